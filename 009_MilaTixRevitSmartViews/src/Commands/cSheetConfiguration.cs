@@ -1,0 +1,31 @@
+using MilaTix.Revit.FramingDimensioning.Plugin.Starts;
+using MilaTix.Revit.SmartViews.SheetConfiguration;
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Result = Autodesk.Revit.UI.Result;
+
+namespace MilaTix.Revit.SmartViews.Commands
+{
+    [Regeneration(RegenerationOption.Manual)]
+    [Transaction(TransactionMode.Manual)]
+    public class cSheetConfiguration : IExternalCommand, ICommandStart
+    {
+        /// <summary>
+        /// Returns Succeeded whatever happens in the form.
+        /// </summary>
+        public Result Start(UIApplication uiApp)
+        {
+            var sheetConfigView = new SheetConfigView();
+            sheetConfigView.ShowForm(uiApp);
+            return Result.Succeeded;
+        }
+        
+        public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+        {
+            Core.Core core = new Core.Core(commandData.Application, this);
+            core.Start();
+            return core.Result;
+        }
+    }
+}
