@@ -1,0 +1,173 @@
+// Stand-in for the host CAD program's API (Autodesk.Revit.DB): views and sheets as plain in-memory elements.
+// Not the real API.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public enum ViewFamily { Invalid = 0, ThreeDimensional = 102, Walkthrough = 103, ImageView = 104, CostReport = 105, Elevation = 106, Section = 107, FloorPlan = 109, Schedule = 110, CeilingPlan = 111, AreaPlan = 112, StructuralPlan = 113, Legend = 114, Detail = 115, Drafting = 116, Sheet = 117 }
+    public enum ViewDiscipline { Architectural = 1, Structural = 2, Mechanical = 4, Electrical = 8, Plumbing = 16, Coordination = 4095 }
+    public enum TemporaryViewMode { RevealHiddenElements = 1, TemporaryHideIsolate = 2 }
+
+    public partial class ViewFamilyType : ElementType
+    {
+        public ViewFamily ViewFamily { get; set; }
+        protected internal override void WriteXml(XElement e) => e.Add(new XAttribute("viewFamily", ViewFamily));
+        protected internal override void ReadXml(XElement e) =>
+            ViewFamily = e.Attribute("viewFamily") is XAttribute a ? (ViewFamily)Enum.Parse(typeof(ViewFamily), a.Value) : ViewFamily.Invalid;
+    }
+
+    public partial class View : Element
+    {
+        internal readonly HashSet<ElementId> _hidden = new HashSet<ElementId>();
+        internal HashSet<ElementId> _isolated;
+
+        public ViewType ViewType { get; set; } = ViewType.FloorPlan;
+        public int Scale { get; set; } = 100;
+        public XYZ Origin { get; set; } = XYZ.Zero;
+        public XYZ ViewDirection { get; set; } = XYZ.BasisZ;
+        public XYZ RightDirection { get; set; } = XYZ.BasisX;
+        public XYZ UpDirection { get; set; } = XYZ.BasisY;
+        public BoundingBoxXYZ CropBox { get; set; } = new BoundingBoxXYZ { Min = new XYZ(-50, -50, -50), Max = new XYZ(50, 50, 50) };
+        public bool CropBoxActive { get; set; }
+        public bool CropBoxVisible { get; set; }
+        public bool IsTemplate { get; set; }
+        public ElementId ViewTemplateId { get; set; } = ElementId.InvalidElementId;
+        public bool CanBePrinted => !IsTemplate;
+        public ViewDiscipline Discipline { get; set; } = ViewDiscipline.Coordination;
+        public ElementId GenLevelId => LevelId;
+        public Level GenLevel => Document?.GetElement(LevelId) as Level;
+
+        public bool IsVisible(Element e) => !_hidden.Contains(e.Id) && (_isolated == null || _isolated.Contains(e.Id));
+        public void HideElements(ICollection<ElementId> ids) { Document.EnsureModifiable(); _hidden.UnionWith(ids); }
+        public void UnhideElements(ICollection<ElementId> ids) { Document.EnsureModifiable(); _hidden.ExceptWith(ids); }
+        public void IsolateElementsTemporary(ICollection<ElementId> ids) { _isolated = new HashSet<ElementId>(ids); }
+        public void HideElementsTemporary(ICollection<ElementId> ids) { _hidden.UnionWith(ids); }
+        public void DisableTemporaryViewMode(TemporaryViewMode mode) { _isolated = null; }
+        public bool IsInTemporaryViewMode(TemporaryViewMode mode) => _isolated != null;
+        public void ConvertTemporaryHideIsolateToPermanent()
+        {
+            if (_isolated == null) return;
+            _hidden.UnionWith(Document.Elements.Where(e => !_isolated.Contains(e.Id) && !(e is View) && !(e is ElementType)).Select(e => e.Id));
+            _isolated = null;
+        }
+        public bool IsElementVisibleInTemporaryViewMode(TemporaryViewMode mode, ElementId id) => _isolated == null || _isolated.Contains(id);
+        public bool CanCategoryBeHidden(ElementId categoryId) => true;
+
+        protected internal override void WriteXml(XElement e)
+        {
+            e.Add(new XAttribute("viewType", ViewType), new XAttribute("scale", Scale), new XAttribute("cropActive", CropBoxActive), new XAttribute("template", IsTemplate),
+                new XElement("Origin", ModelFile.Xyz(Origin)), new XElement("ViewDirection", ModelFile.Xyz(ViewDirection)),
+                new XElement("RightDirection", ModelFile.Xyz(RightDirection)), new XElement("UpDirection", ModelFile.Xyz(UpDirection)),
+                new XElement("CropBox", ModelFile.Xyz(CropBox.Min, "min"), ModelFile.Xyz(CropBox.Max, "max")),
+                _hidden.Select(h => new XElement("Hidden", h.Value)));
+            if (ViewTemplateId != ElementId.InvalidElementId) e.Add(new XAttribute("templateId", ViewTemplateId.Value));
+        }
+
+        protected internal override void ReadXml(XElement e)
+        {
+            if (e.Attribute("viewType") is XAttribute vt) ViewType = (ViewType)Enum.Parse(typeof(ViewType), vt.Value);
+            Scale = (int?)e.Attribute("scale") ?? 100;
+            CropBoxActive = (bool?)e.Attribute("cropActive") ?? false;
+            IsTemplate = (bool?)e.Attribute("template") ?? false;
+            ViewTemplateId = e.Attribute("templateId") is XAttribute t ? new ElementId((long)t) : ElementId.InvalidElementId;
+            if (e.Element("Origin") is XElement o) Origin = ModelFile.Xyz(o, "");
+            if (e.Element("ViewDirection") is XElement v) ViewDirection = ModelFile.Xyz(v, "");
+            if (e.Element("RightDirection") is XElement r) RightDirection = ModelFile.Xyz(r, "");
+            if (e.Element("UpDirection") is XElement u) UpDirection = ModelFile.Xyz(u, "");
+            if (e.Element("CropBox") is XElement c) CropBox = new BoundingBoxXYZ { Min = ModelFile.Xyz(c, "min"), Max = ModelFile.Xyz(c, "max") };
+            _hidden.Clear();
+            foreach (var h in e.Elements("Hidden")) _hidden.Add(new ElementId((long)h));
+            _isolated = null;
+        }
+    }
+
+    public partial class ViewPlan : View
+    {
+        public static ViewPlan Create(Document doc, ElementId viewFamilyTypeId, ElementId levelId) =>
+            doc.Create(new ViewPlan { Category = Category.GetCategory(doc, BuiltInCategory.OST_Views), TypeId = viewFamilyTypeId, LevelId = levelId, Name = "Plan " + doc.Elements.OfType<ViewPlan>().Count() });
+    }
+
+    public partial class ViewDrafting : View
+    {
+        public static ViewDrafting Create(Document doc, ElementId viewFamilyTypeId) =>
+            doc.Create(new ViewDrafting { Category = Category.GetCategory(doc, BuiltInCategory.OST_Views), TypeId = viewFamilyTypeId, ViewType = ViewType.DraftingView, Name = "Drafting " + doc.Elements.OfType<ViewDrafting>().Count() });
+    }
+
+    public partial class View3D : View
+    {
+        public static View3D CreateIsometric(Document doc, ElementId viewFamilyTypeId) =>
+            doc.Create(new View3D { Category = Category.GetCategory(doc, BuiltInCategory.OST_Views), TypeId = viewFamilyTypeId, ViewType = ViewType.ThreeD, Name = "3D " + doc.Elements.OfType<View3D>().Count(), ViewDirection = new XYZ(-1, 1, -1).Normalize() });
+    }
+
+    public partial class ViewSection : View
+    {
+        /// <summary>A section looking along the box's Z axis; the box becomes its crop box.</summary>
+        public static ViewSection CreateSection(Document doc, ElementId viewFamilyTypeId, BoundingBoxXYZ sectionBox)
+        {
+            var t = sectionBox.Transform ?? Transform.Identity;
+            return doc.Create(new ViewSection
+            {
+                Category = Category.GetCategory(doc, BuiltInCategory.OST_Views), TypeId = viewFamilyTypeId, ViewType = ViewType.Section,
+                Name = "Section " + doc.Elements.OfType<ViewSection>().Count(), Origin = t.Origin, RightDirection = t.BasisX, UpDirection = t.BasisY,
+                ViewDirection = t.BasisZ, CropBox = new BoundingBoxXYZ { Min = sectionBox.Min, Max = sectionBox.Max, Transform = t }, CropBoxActive = true
+            });
+        }
+    }
+
+    public partial class ViewSheet : View
+    {
+        public string SheetNumber { get => get_Parameter(BuiltInParameter.SHEET_NUMBER)?.AsString() ?? ""; set => AddParameter("Sheet Number", StorageType.String, value, BuiltInParameter.SHEET_NUMBER); }
+
+        public static ViewSheet Create(Document doc, ElementId titleBlockTypeId)
+        {
+            var number = 1;
+            var used = new HashSet<string>(doc.Elements.OfType<ViewSheet>().Select(s => s.SheetNumber));
+            while (used.Contains("A" + number)) number++;
+            var sheet = doc.Create(new ViewSheet { Category = Category.GetCategory(doc, BuiltInCategory.OST_Sheets), ViewType = ViewType.DrawingSheet, Name = "Unnamed", Scale = 1 });
+            sheet.SheetNumber = "A" + number;
+            sheet.AddParameter("Sheet Name", StorageType.String, "Unnamed", BuiltInParameter.SHEET_NAME);
+            if (titleBlockTypeId != null && titleBlockTypeId != ElementId.InvalidElementId)
+                doc.Create(new FamilyInstance { Category = Category.GetCategory(doc, BuiltInCategory.OST_TitleBlocks), TypeId = titleBlockTypeId, OwnerViewId = sheet.Id, Location = new LocationPoint(XYZ.Zero) });
+            return sheet;
+        }
+
+        public ISet<ElementId> GetAllViewports() =>
+            new HashSet<ElementId>(Document.Elements.OfType<Viewport>().Where(v => v.SheetId == Id).Select(v => v.Id));
+        public ISet<ElementId> GetAllPlacedViews() =>
+            new HashSet<ElementId>(Document.Elements.OfType<Viewport>().Where(v => v.SheetId == Id).Select(v => v.ViewId));
+    }
+
+    public partial class Viewport : Element
+    {
+        public ElementId SheetId => OwnerViewId;
+        public ElementId ViewId { get; private set; } = ElementId.InvalidElementId;
+
+        public static bool CanAddViewToSheet(Document doc, ElementId sheetId, ElementId viewId) =>
+            doc.GetElement(sheetId) is ViewSheet && doc.GetElement(viewId) is View v && !(v is ViewSheet)
+            && !doc.Elements.OfType<Viewport>().Any(p => p.ViewId == viewId);
+
+        public static Viewport Create(Document doc, ElementId sheetId, ElementId viewId, XYZ point)
+        {
+            if (!CanAddViewToSheet(doc, sheetId, viewId)) throw new Exceptions.ArgumentException("The view cannot be added to the sheet.");
+            return doc.Create(new Viewport { Category = Category.GetCategory(doc, BuiltInCategory.OST_Viewports), OwnerViewId = sheetId, ViewId = viewId, Location = new LocationPoint(point) });
+        }
+
+        /// <summary>The viewport's outline on the sheet: the view's crop box over its scale.</summary>
+        public Outline GetBoxOutline()
+        {
+            var view = (View)Document.GetElement(ViewId);
+            var c = GetBoxCenter();
+            var w = (view.CropBox.Max.X - view.CropBox.Min.X) / view.Scale / 2;
+            var h = (view.CropBox.Max.Y - view.CropBox.Min.Y) / view.Scale / 2;
+            return new Outline(new XYZ(c.X - w, c.Y - h, 0), new XYZ(c.X + w, c.Y + h, 0));
+        }
+        public XYZ GetBoxCenter() => ((LocationPoint)Location).Point;
+        public void SetBoxCenter(XYZ point) { Document.EnsureModifiable(); Location = new LocationPoint(point); }
+
+        protected internal override void WriteXml(XElement e) => e.Add(new XAttribute("viewId", ViewId.Value));
+        protected internal override void ReadXml(XElement e) => ViewId = new ElementId((long?)e.Attribute("viewId") ?? -1);
+    }
+}
