@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using MilaTix.Geometry;
 
 namespace MilaTix.ElementUtils
 {

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using MilaTix.Repository.Data.Xml.Implemantations;
 using MilaTix.Repository.Repositories.Implementations;
 using MilaTix.Repository.Repositories.Interfaces;
-using MilaTix.Utilities;
+using AppDomainUtils = MilaTix.Utilities.AppDomainUtils;
 using ScreenPoint = System.Drawing.Point;
 using ScreenSize = System.Drawing.Size;
 

@@ -70,8 +70,8 @@ namespace Autodesk.Revit.DB
             return element;
         }
 
-        /// <summary>Stand-in only: creates an element inside an open transaction.</summary>
-        internal T Create<T>(T element) where T : Element
+        /// <summary>Stand-in only: creates an element inside an open transaction (named apart from the Create property).</summary>
+        internal T CreateElement<T>(T element) where T : Element
         {
             EnsureModifiable();
             return AddElement(element);

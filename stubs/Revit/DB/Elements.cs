@@ -120,7 +120,7 @@ namespace Autodesk.Revit.DB
 
         public static Wall Create(Document doc, Curve curve, ElementId wallTypeId, ElementId levelId, double height, double offset, bool flip, bool structural)
         {
-            var wall = doc.Create(new Wall { Category = Category.GetCategory(doc, BuiltInCategory.OST_Walls), Location = new LocationCurve(curve), LevelId = levelId, TypeId = wallTypeId });
+            var wall = doc.CreateElement(new Wall { Category = Category.GetCategory(doc, BuiltInCategory.OST_Walls), Location = new LocationCurve(curve), LevelId = levelId, TypeId = wallTypeId });
             wall.AddParameter("Unconnected Height", StorageType.Double, height);
             wall.AddParameter("Base Offset", StorageType.Double, offset);
             if (flip) wall.Flip();

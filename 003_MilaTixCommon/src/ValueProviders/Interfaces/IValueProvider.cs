@@ -1,4 +1,11 @@
 namespace MilaTix.Common.ValueProviders.Interfaces {
+    /// <summary>
+    /// A value that needs no input item.
+    /// </summary>
+    public interface IValueProvider<TValue> {
+        TValue Provide();
+    }
+
     public interface IValueProvider<T, TValue> {
         TValue Provide(T item);
     }

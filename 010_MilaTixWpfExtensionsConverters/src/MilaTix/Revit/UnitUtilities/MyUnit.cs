@@ -1,0 +1,43 @@
+using System;
+using System.Globalization;
+using Autodesk.Revit.DB;
+
+namespace MilaTix.Revit.UnitUtilities
+{
+    /// <summary>
+    /// Lengths between the host's internal unit (feet) and the text the user sees in the project's unit
+    /// system: millimetres in a metric project, feet in an imperial one.
+    /// </summary>
+    public static class MyUnit
+    {
+        private const double MillimetersPerFoot = 304.8;
+
+        private static bool IsMetric(Document doc) => doc.DisplayUnitSystem == DisplayUnit.METRIC;
+
+        /// <summary>
+        /// Formats an internal length in the project's units; forEditing leaves out the unit symbol so
+        /// the text can be typed over.
+        /// </summary>
+        public static string ConvertLengthFromApiToVisibleStringValue(double feet, Document doc, bool forEditing)
+        {
+            string text = IsMetric(doc)
+                ? Math.Round(feet * MillimetersPerFoot, 0).ToString("0", CultureInfo.InvariantCulture)
+                : Math.Round(feet, 2).ToString("0.##", CultureInfo.InvariantCulture);
+            if (forEditing) return text;
+            return IsMetric(doc) ? text + " mm" : text + "'";
+        }
+
+        /// <summary>
+        /// Reads a length typed in the project's units (a trailing unit symbol is allowed) and gives it
+        /// in feet; text that is not a number throws FormatException.
+        /// </summary>
+        public static double ConvertLengthToApiFromVisibleStringValue(string text, Document doc)
+        {
+            var value = text.Trim();
+            var symbol = IsMetric(doc) ? "mm" : "'";
+            if (value.EndsWith(symbol)) value = value.Substring(0, value.Length - symbol.Length).Trim();
+            var number = double.Parse(value.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture);
+            return IsMetric(doc) ? number / MillimetersPerFoot : number;
+        }
+    }
+}
