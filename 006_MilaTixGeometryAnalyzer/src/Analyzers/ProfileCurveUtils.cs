@@ -1,15 +1,10 @@
 using Autodesk.Revit.DB;
 using MilaTix.Geometry.DataClasses;
 using MilaTix.Geometry.Extensions;
-using MilaTix.Geometry.Init;
 using MilaTix.Geometry.Comparers;
 using MilaTix.GeometryAnalyzer.ValueObjects;
 using MilaTix.Geometry;
 using MilaTix.Utilities;
-using MilaTix.Common;
-using MilaTix.Repository.Revit;
-using MilaTix.Revit.UnitUtils;
-using MilaTix.Repository;
 using MilaTix.ElementUtils;
 using MilaTix.CollectionExtensions;
 using System.Collections.Generic;
@@ -354,7 +349,7 @@ namespace MilaTix.GeometryAnalyzer.Analyzers
 
         private static ProfileCurveModel FillProfileSidesByBoundingPlanesFor3SidesLoop(BoundingPlanes BP, List<Curve> curves, double curvesTolerance = 0.0001)
         {
-            if (curves.IsEmpty() || curves.Count == 3)
+            if (curves.IsEmpty() || curves.Count < 3)
             {
                 return null;
             }

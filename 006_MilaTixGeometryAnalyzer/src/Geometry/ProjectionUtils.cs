@@ -1,0 +1,17 @@
+using Autodesk.Revit.DB;
+
+namespace MilaTix.Geometry
+{
+    public static class ProjectionUtils
+    {
+        /// <summary>
+        /// The foot of the perpendicular from the point onto the line.
+        /// </summary>
+        public static XYZ GetPointProjectedWith90Deg(Line line, XYZ point)
+        {
+            var origin = line.Origin;
+            var dir = line.Direction;
+            return origin + dir * (point - origin).DotProduct(dir);
+        }
+    }
+}

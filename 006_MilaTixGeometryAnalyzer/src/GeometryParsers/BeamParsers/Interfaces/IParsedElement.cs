@@ -1,0 +1,9 @@
+namespace MilaTix.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces
+{
+    /// <summary>
+    /// An element whose geometry has been parsed.
+    /// </summary>
+    public interface IParsedElement
+    {
+    }
+}

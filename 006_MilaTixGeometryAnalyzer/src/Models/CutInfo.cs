@@ -1,0 +1,9 @@
+namespace MilaTix.GeometryAnalyzer.Models
+{
+    /// <summary>
+    /// A cut found on an element's faces.
+    /// </summary>
+    public class CutInfo
+    {
+    }
+}

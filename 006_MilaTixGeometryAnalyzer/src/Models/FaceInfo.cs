@@ -1,0 +1,9 @@
+namespace MilaTix.GeometryAnalyzer.Models
+{
+    /// <summary>
+    /// A face of a parsed element.
+    /// </summary>
+    public class FaceInfo
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections;
+
+namespace MilaTix.Utilities
+{
+    public static class CollectionUtils
+    {
+        public static bool IsNullOrEmptyIList(IList list) => list == null || list.Count == 0;
+    }
+}
