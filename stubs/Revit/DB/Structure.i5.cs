@@ -1,0 +1,33 @@
+// Stand-in for the host CAD program's API (Autodesk.Revit.DB.Structure): rebar sets, hosted by a concrete element,
+// laid out along a normal. Not the real API.
+using System.Xml.Linq;
+
+namespace Autodesk.Revit.DB.Structure
+{
+    public partial class Rebar : Element
+    {
+        /// <summary>Stand-in only: the direction the set's bars are distributed along.</summary>
+        public XYZ Normal { get; set; } = XYZ.BasisZ;
+
+        public ElementId GetHostId() => HostedBy;
+
+        /// <summary>Stand-in only: sets the host element.</summary>
+        public void SetHostId(ElementId hostId) { HostedBy = hostId; }
+
+        public RebarShapeDrivenAccessor GetShapeDrivenAccessor() => new RebarShapeDrivenAccessor(this);
+
+        protected internal override void WriteXml(XElement e) { e.SetAttributeValue("normal", $"{Normal.X} {Normal.Y} {Normal.Z}"); }
+        protected internal override void ReadXml(XElement e)
+        {
+            var v = ((string)e.Attribute("normal"))?.Split(' ');
+            if (v != null) Normal = new XYZ(double.Parse(v[0], System.Globalization.CultureInfo.InvariantCulture), double.Parse(v[1], System.Globalization.CultureInfo.InvariantCulture), double.Parse(v[2], System.Globalization.CultureInfo.InvariantCulture));
+        }
+    }
+
+    public partial class RebarShapeDrivenAccessor
+    {
+        private readonly Rebar _rebar;
+        internal RebarShapeDrivenAccessor(Rebar rebar) { _rebar = rebar; }
+        public XYZ Normal => _rebar.Normal;
+    }
+}
