@@ -320,6 +320,26 @@ namespace MilaTix.Wpf.Styles
         /// A member added after DataGridRowHighlight takes 270 onward and collides with nothing.
         /// Adding keys here is the only place that leaves every existing value unchanged.
         /// </summary>
-        DataGridRowHighlight
+        DataGridRowHighlight,
+
+        Grid_TransparentColor,
+        Grid_GroupingParameter,
+        Grid_ImutableParameter,
+        Grid_ParameterSource_CalculatedWithTransaction,
+        Grid_ParameterSource_CustomWithTransaction,
+        Grid_ParameterSource_TypeWithTransaction,
+        Grid_ParameterSource_TypeSharedWithTransaction,
+        Grid_ParameterSource_GlobalWithTransaction,
+        Grid_ParameterSource_GlobalSharedWithTransaction,
+        Grid_ParameterSource_InstanceSharedWithTransaction,
+        Grid_ParameterSource_InstanceWithTransaction,
+        Theme7_ControlBrushKey,
+        Theme8_ControlBrushKey,
+        Theme9_ControlBrushKey,
+        Theme10_ControlBrushKey,
+        Theme11_ControlBrushKey,
+        Theme14_ControlBrushKey,
+        Theme15_ControlBrushKey,
+        Theme44_ControlBrushKey
     }
 }

@@ -1,4 +1,3 @@
-using MilaTix.CommonControls.Converters;
 using MilaTix.BimCore.Models.BimElement;
 using MilaTix.BimCore.Models.Parameters;
 using MilaTix.Wpf.Controls;
@@ -10,8 +9,8 @@ using System.Windows.Markup;
 using MilaTix.Wpf.Styles;
 using MilaTix.BimCore.Enums;
 using MilaTix.BimCore.Enumerations;
-using Ac.CutOpening.UI.Extensions;
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using System.Windows;
 
 namespace MilaTix.BimTreeCore.Converters

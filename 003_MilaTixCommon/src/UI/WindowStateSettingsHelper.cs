@@ -5,6 +5,7 @@ using MilaTix.Repository.Data.Xml.Implemantations;
 using MilaTix.Repository.Repositories.Implementations;
 using MilaTix.Repository.Repositories.Interfaces;
 using MilaTix.Utilities;
+using AppDomainUtils = MilaTix.Utilities.AppDomainUtils;
 using ScreenPoint = System.Drawing.Point;
 using ScreenSize = System.Drawing.Size;
 

@@ -10,6 +10,7 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 
 using MilaTix.ElementExtentions;
 using Autodesk.Revit.DB.Mechanical;

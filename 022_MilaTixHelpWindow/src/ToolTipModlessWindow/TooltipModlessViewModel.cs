@@ -1,6 +1,8 @@
 using MilaTix.Common.ValueProviders.Interfaces;
 using MilaTix.HelpWindow.Events;
 using MilaTix.Utilities;
+using AppDomainUtils = MilaTix.Utilities.AppDomainUtils;
+using SerializationUtils = MilaTix.Utilities.SerializationUtils;
 using MilaTix.Wpf.Common;
 using MilaTix.Wpf.Extensions.Base;
 using Prism.Events;

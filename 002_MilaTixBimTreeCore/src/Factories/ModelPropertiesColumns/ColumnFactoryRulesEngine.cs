@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Controls;
 using MilaTix.BimCore.Models.Parameters;
 using MilaTix.BimTreeCore.ViewModels.ModelPropertiesViewModels;
-using MilaTix.Wpf.Extensions.Extensions;
 using MilaTix.BimCore.Enumerations;
 
 namespace MilaTix.BimTreeCore.Factories.ModelPropertiesColumns

@@ -9,6 +9,7 @@ using MilaTix.Repository.Data.Factory.Implemantations;
 using MilaTix.Repository.Data.Factory.Interfaces;
 using MilaTix.Repository.Repositories.Implementations;
 using MilaTix.Utilities;
+using AppDomainUtils = MilaTix.Utilities.AppDomainUtils;
 using Prism.Events;
 using System;
 using System.Collections.Generic;

@@ -9,7 +9,6 @@ using MilaTix.CommonControls.UI.TreeConfiguration;
 using MilaTix.CommonControls.UI.TreeConfiguration.Configuration;
 using MilaTix.CommonControls.UI.TreeConfiguration.Classes;
 using MilaTix.ElementExtentions;
-using MilaTix.Global;
 using MilaTix.Repository.Configuration;
 using MilaTix.Repository.Configuration.Interfaces;
 using Prism.Events;
@@ -59,7 +58,7 @@ namespace MilaTix.CommonControls.UI.RepositoriesUI.RepositoryManager.ViewModels
                 _eventAggregator.GetEvent<RepositoryChangedEvent<TConfiguration>>().Subscribe(BindActiveConfig);
 
                 _repository = repository;
-                _repository.Init();
+                _repository.Initialize();
                 DefaultConfigName = _repository.CurrentConfig.Item.ConfigurationName;
 
 

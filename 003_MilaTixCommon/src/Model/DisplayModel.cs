@@ -1,0 +1,24 @@
+namespace MilaTix.Common.Model
+{
+    /// <summary>
+    /// A value as a list or grid shows it: its id, the name shown, and the value itself.
+    /// </summary>
+    public class DisplayModel<T>
+    {
+        public string Uid { get; set; }
+        public string Name { get; set; }
+        public T Value { get; set; }
+
+        public DisplayModel(string uid, string name, T value)
+        {
+            Uid = uid;
+            Name = name;
+            Value = value;
+        }
+
+        public override string ToString()
+        {
+            return Name;
+        }
+    }
+}

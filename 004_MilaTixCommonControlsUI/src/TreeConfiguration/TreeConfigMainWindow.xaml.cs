@@ -1,0 +1,33 @@
+using System.Windows;
+using MilaTix.CommonControls.UI.TreeConfiguration.Classes;
+
+namespace MilaTix.CommonControls.UI.TreeConfiguration
+{
+    /// <summary>
+    /// Window that edits one configuration as a tree: the configurations to pick from, save and the
+    /// save as / rename / delete menu above, the tree of the configuration bound with BindCurrentConfig.
+    /// </summary>
+    public partial class TreeConfigMainWindow : Window
+    {
+        public TreeConfigMainWindow()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// The view model of the configuration shown.
+        /// </summary>
+        public TreeWindowVM Nodes { get; private set; }
+
+        public void BindCurrentConfig(TreeWindowVM treeWindowVm)
+        {
+            Nodes = treeWindowVm;
+            DataContext = treeWindowVm;
+        }
+
+        private void ButtonOk_Click(object sender, RoutedEventArgs e)
+        {
+            DialogResult = true;
+        }
+    }
+}

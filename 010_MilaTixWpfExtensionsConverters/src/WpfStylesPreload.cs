@@ -1,0 +1,9 @@
+namespace MilaTix.Wpf.Extensions
+{
+    /// <summary>
+    /// Created by Preloader.Load so that this library is loaded before any XAML that names it is parsed.
+    /// </summary>
+    public class WpfStylesPreload
+    {
+    }
+}
