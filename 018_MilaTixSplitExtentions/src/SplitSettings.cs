@@ -68,10 +68,11 @@ namespace MilaTix.SplitExtentions
         }
 
         /// <summary>
-        /// Values missing from the file keep their defaults.
+        /// Values missing from the file, or a missing file, keep their defaults.
         /// </summary>
         public static SplitSettings Load(string fileName)
         {
+            if (!File.Exists(fileName)) return new SplitSettings { FileName = fileName };
             var root = XElement.Load(fileName);
             var settings = new SplitSettings { FileName = fileName, Name = (string)root.Attribute(nameof(Name)) ?? "Default" };
             foreach (var element in root.Elements().Where(e => LengthNames.Contains(e.Name.LocalName)))
