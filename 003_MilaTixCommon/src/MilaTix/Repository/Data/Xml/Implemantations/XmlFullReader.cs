@@ -1,25 +1,35 @@
 using System.IO;
-using System.Xml.Serialization;
+using MilaTix.Utilities.SerializationUtils;
 
 namespace MilaTix.Repository.Data.Xml.Implemantations
 {
     /// <summary>
-    /// Reads a whole item from an XML file; a missing file gives the default.
+    /// Reads and writes one whole object as one XML file.
     /// </summary>
     public class XmlFullReader<T>
     {
-        private readonly string _path;
+        public string Path { get; }
 
         public XmlFullReader(string path)
         {
-            _path = path;
+            Path = path;
         }
 
+        /// <summary>
+        /// Default when the file is missing or holds no <typeparamref name="T"/>.
+        /// </summary>
         public T Read()
         {
-            if (!File.Exists(_path)) return default;
-            using (var stream = File.OpenRead(_path))
-                return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
+            return Serializer.DeserializeXml(typeof(T), Path) is T item ? item : default(T);
+        }
+
+        /// <summary>
+        /// Creates the file's folder when needed.
+        /// </summary>
+        public void Write(T item)
+        {
+            Directory.CreateDirectory(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(Path)));
+            Serializer.SerializeXml(item, Path);
         }
     }
 }
