@@ -250,7 +250,7 @@ namespace MilaTix.Revit.Extentions.Forms
     {
       // Any attempt to check a row listed in _disabledIndices is turned back to unchecked before
       // the state changes.
-      if (!(_disabledIndices as List<int>).Contains(e.Index))
+      if (_disabledIndices == null || !_disabledIndices.Contains(e.Index))
         return;
       e.NewValue = CheckState.Unchecked;
     }
@@ -258,7 +258,7 @@ namespace MilaTix.Revit.Extentions.Forms
     public void OpenHelp(object sender, HelpEventArgs hlpevent)
     {
       // Handles F1 by showing the help of the configured app domain.
-      AppDomainUtils.ConfigAppDomain.ShowHelp();
+      MilaTix.Utilities.AppDomainUtils.ConfigAppDomain.ShowHelp();
     }
 
     private void buttonCancel_Click(object sender, EventArgs e)
@@ -330,6 +330,7 @@ namespace MilaTix.Revit.Extentions.Forms
       listView.UseCompatibleStateImageBehavior = false;
       listView.View = View.Details;
       listView.DoubleClick += new EventHandler(listView_DoubleClick);
+      listView.ItemCheck += new ItemCheckEventHandler(listView_ItemCheck);
       nameColumn.Text = "Name";
       valueColumn.Text = "Value";
       buttonDeselect.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
