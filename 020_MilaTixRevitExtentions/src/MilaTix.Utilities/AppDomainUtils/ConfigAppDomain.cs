@@ -17,6 +17,11 @@ namespace MilaTix.Utilities.AppDomainUtils
         public static string GetComponentDisplayName() =>
             AppDomain.CurrentDomain.GetData(ComponentDisplayNameKey) as string ?? GetComponentName();
 
+        /// <summary>A setting of the running component, or the default when it was never set.</summary>
+        public static string GetValue(string key, string defaultValue) => AppDomain.CurrentDomain.GetData(key) as string ?? defaultValue;
+
+        public static void SetValue(string key, object value) => AppDomain.CurrentDomain.SetData(key, value);
+
         /// <summary>Opens the component's help file, when one is set and present on this machine.</summary>
         public static void ShowHelp()
         {

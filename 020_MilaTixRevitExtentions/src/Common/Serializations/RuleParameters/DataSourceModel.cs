@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Xml.Serialization;
+
+namespace MilaTix.Revit.Extentions.Common.Serializations.RuleParameters
+{
+    /// <summary>How a rule parameter's choices are offered: a pick list from one table, or a set of rows picked from a data set.</summary>
+    public enum DataSourceDataType { DataTable, DataSet }
+
+    /// <summary>
+    /// The choices of a rule parameter taken from data: a table (or a data set holding it) whose DisplayName column
+    /// is shown and whose ValueName column holds the value behind it. The choice made is kept by its display name.
+    /// </summary>
+    public class DataSourceModel
+    {
+        public DataSourceDataType DataSourceType { get; set; }
+        public string DataTableName { get; set; }
+        public string DisplayName { get; set; }
+        public string ValueName { get; set; }
+        public string SelectedDisplayName { get; set; }
+        /// <summary>The display names of the rows picked (DataSet sources).</summary>
+        public List<string> ValueStrings { get; set; } = new List<string>();
+
+        [XmlIgnore] public DataSet DataSet;
+
+        [XmlIgnore]
+        public DataTable DataTable
+        {
+            get => DataSet?.Tables[DataTableName];
+            set
+            {
+                if (DataSet == null) DataSet = new DataSet();
+                if (DataSet.Tables.Contains(value.TableName)) DataSet.Tables.Remove(value.TableName);
+                if (value.DataSet != null) value = value.Copy();
+                if (string.IsNullOrEmpty(value.TableName)) value.TableName = "Data";
+                DataSet.Tables.Add(value);
+                DataTableName = value.TableName;
+            }
+        }
+
+        /// <summary>The picked rows' display names as one text.</summary>
+        public string ValueStrings_ToString() => string.Join("; ", ValueStrings ?? new List<string>());
+
+        /// <summary>The chosen display name when the table still holds it, else null.</summary>
+        public string GetValueByDisplayName()
+        {
+            if (DataTable == null || string.IsNullOrEmpty(SelectedDisplayName)) return null;
+            return DataTable.Rows.Cast<DataRow>().Any(r => r[DisplayName]?.ToString() == SelectedDisplayName) ? SelectedDisplayName : null;
+        }
+
+        /// <summary>The value behind a display name, or null.</summary>
+        public object GetValue(string displayName)
+        {
+            var row = DataTable?.Rows.Cast<DataRow>().FirstOrDefault(r => r[DisplayName]?.ToString() == displayName);
+            return row?[ValueName];
+        }
+    }
+}

@@ -1,0 +1,12 @@
+// The part's images. The art is not in the repository: each is a blank placeholder of its size.
+using System.Drawing;
+
+namespace MilaTix.Revit.Extentions.Properties
+{
+    internal static class Resources
+    {
+        internal static Bitmap _Blank128 => new Bitmap(128, 128);
+        internal static Bitmap LockIcon24x24 => new Bitmap(24, 24);
+        internal static Bitmap UnLockIcon24x30 => new Bitmap(24, 30);
+    }
+}

@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using MilaTix.Revit.Extentions.Common.Forms;
+using MilaTix.Revit.Extentions.Common.Serializations.RuleParameters;
+using MilaTix.Tests.Support;
+using MilaTix.Utilities.AppDomainUtils;
+using Xunit;
+
+namespace MilaTix.Tests
+{
+    /// <summary>Part 020, Common/Forms: editing rule-parameter sets.</summary>
+    [Collection("020 settings folder")]
+    public class ExtentionsRuleParametersTests
+    {
+        internal static string SettingsFolder()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "milatix-i7-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            ConfigAppDomain.SetValue("ApplicationData_ConfigsRootPath", dir);
+            return dir;
+        }
+
+        internal static RuleParameterSet Set(string serializationName = null) => new RuleParameterSet
+        {
+            Caption = "Insert",
+            SerializationName = serializationName,
+            RuleParameters = new List<RuleParameter>
+            {
+                new RuleParameter { Name = "Elevation", Caption = "Elevation", ValueString = "900", UnitType = SpecTypeId.Length },
+                new RuleParameter { Name = "Group", Caption = "Group", ValueString = "False", DataType = typeof(bool) },
+                new RuleParameter { Name = "Justification", Caption = "Justification", ValueString = "L",
+                    KeyValues = new List<RuleParameterKeyValue> { new RuleParameterKeyValue("L", "Left"), new RuleParameterKeyValue("R", "Right") } },
+                new RuleParameter { Name = "Title", Caption = "Title", ValueString = "fixed", ReadOnly = true },
+            },
+        };
+
+        [Fact]
+        public void FormRuleParameters_OkWritesTheEditedValuesIntoTheSet_AndSavesIt()
+        {
+            var dir = SettingsFolder();
+            var doc = new Document();
+            var set = Set("insertRules");
+            using (var form = new FormRuleParameters(set, "Rules", true, doc))
+            {
+                form.Show(); Application.DoEvents();
+                var grid = form.dgData;
+                Assert.IsType<DataGridViewCheckBoxCell>(grid.Rows[1].Cells["Value"]);
+                Assert.IsType<DataGridViewComboBoxCell>(grid.Rows[2].Cells["Value"]);
+                Assert.True(grid.Rows[3].ReadOnly);
+                grid.Rows[0].Cells["Value"].Value = "1200";
+                grid.Rows[1].Cells["Value"].Value = true;
+                grid.Rows[2].Cells["Value"].Value = "Right";
+                Priv.Get<Button>(form, "buttonOK").PerformClick();
+                Assert.Equal(DialogResult.OK, form.DialogResult);
+            }
+            Assert.Equal(1200, set.GetValueDouble("Elevation"));
+            Assert.Equal(1200 / 304.8, set.GetRuleParameter("Elevation").ValueDouble, 9);
+            Assert.True(set.GetValueBoolean("Group"));
+            Assert.Equal("R", set.GetValueString("Justification"));
+            var saved = File.ReadAllText(Path.Combine(dir, "insertRules.xml"));
+            Assert.Contains("<ValueString>1200</ValueString>", saved);
+        }
+
+        [Fact]
+        public void FormRuleParameters_WithoutASerializationName_OkOnlyUpdatesTheSet_AndCancelLeavesIt()
+        {
+            var dir = SettingsFolder();
+            var set = Set();
+            using (var form = new FormRuleParameters(set, null, false))
+            {
+                form.Show(); Application.DoEvents();
+                form.dgData.Rows[0].Cells["Value"].Value = "50";
+                Priv.Get<Button>(form, "buttonCancel").PerformClick();
+            }
+            Assert.Equal("900", set.GetValueString("Elevation"));
+            using (var form = new FormRuleParameters(set, null, false))
+            {
+                form.Show(); Application.DoEvents();
+                form.dgData.Rows[0].Cells["Value"].Value = "50";
+                Priv.Get<Button>(form, "buttonOK").PerformClick();
+            }
+            Assert.Equal("50", set.GetValueString("Elevation"));
+            Assert.Empty(Directory.GetFiles(dir));
+        }
+    }
+}
