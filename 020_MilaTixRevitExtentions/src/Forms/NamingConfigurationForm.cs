@@ -276,7 +276,7 @@ namespace MilaTix.Revit.Extentions.Forms
         /// </summary>
         public void Initialize(string standartSuffix, FamilySymbol familyElementSymbol, long namingCategoryId)
         {
-            _standartSuffix = "";
+            _standartSuffix = standartSuffix;
             _family = familyElementSymbol.Family;
 
             _namingCategoryId = namingCategoryId;
@@ -1304,7 +1304,7 @@ namespace MilaTix.Revit.Extentions.Forms
                             int number3 = LetterToNumberLower(suffix);
                             customSufixTextbox.Text = NumberToLetterLower(number3);
                         }
-                        else if (IsUpper(symbol))
+                        else if (IsUpper(suffix))
                         {
                             int number4 = LetterToNumber(suffix);
                             customSufixTextbox.Text = NumberToLetter(number4);
