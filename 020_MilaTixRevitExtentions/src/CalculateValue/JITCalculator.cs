@@ -1,0 +1,203 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+
+namespace MilaTix.Revit.Extentions.CalculateValue
+{
+    /// <summary>
+    /// Evaluates one formula written in C# expression form, with the parameters' values already put in its place:
+    /// numbers ("2.5"), texts in quotes, + - * / % and parentheses, the functions Math.Abs, Sqrt, Pow, Round, Floor,
+    /// Ceiling, Min, Max, Sin, Cos, Tan, Log, Log10, Exp, and on texts .ToUpper(), .ToLower(), .Trim(), .Length,
+    /// .Replace(a, b), .Substring(start[, length]). A number and a text added together give the text.
+    /// </summary>
+    public class JITCalculator
+    {
+        /// <summary>The formula's value in result (a double or a string); false when it can't be evaluated.</summary>
+        public bool CompileFormula(string formula, ref object result)
+        {
+            try
+            {
+                var p = new Parser(formula);
+                var value = p.ParseExpression();
+                p.ExpectEnd();
+                result = value;
+                return true;
+            }
+            catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is ArgumentException || ex is IndexOutOfRangeException)
+            {
+                LastError = ex.Message;
+                return false;
+            }
+        }
+
+        /// <summary>Why the last formula failed.</summary>
+        public string LastError { get; private set; }
+
+        private class Parser
+        {
+            private readonly string _s;
+            private int _i;
+
+            public Parser(string s) { _s = s ?? ""; }
+
+            private void Skip() { while (_i < _s.Length && char.IsWhiteSpace(_s[_i])) _i++; }
+            private bool Eat(char c) { Skip(); if (_i < _s.Length && _s[_i] == c) { _i++; return true; } return false; }
+            private void Expect(char c) { if (!Eat(c)) throw new FormatException($"'{c}' expected at {_i} in: {_s}"); }
+            public void ExpectEnd() { Skip(); if (_i < _s.Length) throw new FormatException($"Unexpected '{_s[_i]}' at {_i} in: {_s}"); }
+
+            public object ParseExpression()
+            {
+                var left = ParseTerm();
+                while (true)
+                {
+                    if (Eat('+'))
+                    {
+                        var right = ParseTerm();
+                        left = left is string || right is string ? (object)(Text(left) + Text(right)) : Num(left) + Num(right);
+                    }
+                    else if (Eat('-')) left = Num(left) - Num(ParseTerm());
+                    else return left;
+                }
+            }
+
+            private object ParseTerm()
+            {
+                var left = ParseUnary();
+                while (true)
+                {
+                    if (Eat('*')) left = Num(left) * Num(ParseUnary());
+                    else if (Eat('/')) left = Num(left) / Num(ParseUnary());
+                    else if (Eat('%')) left = Num(left) % Num(ParseUnary());
+                    else return left;
+                }
+            }
+
+            private object ParseUnary()
+            {
+                if (Eat('-')) return -Num(ParseUnary());
+                if (Eat('+')) return Num(ParseUnary());
+                return ParsePostfix(ParsePrimary());
+            }
+
+            private object ParsePrimary()
+            {
+                Skip();
+                if (_i >= _s.Length) throw new FormatException("Formula ends too early: " + _s);
+                char c = _s[_i];
+                if (Eat('(')) { var v = ParseExpression(); Expect(')'); return v; }
+                if (c == '"') return ParseString();
+                if (char.IsDigit(c) || c == '.') return ParseNumber();
+                if (char.IsLetter(c)) return ParseFunction();
+                throw new FormatException($"Unexpected '{c}' at {_i} in: {_s}");
+            }
+
+            private object ParsePostfix(object value)
+            {
+                while (true)
+                {
+                    Skip();
+                    if (_i >= _s.Length || _s[_i] != '.') return value;
+                    _i++;
+                    var name = Identifier();
+                    var args = Eat('(') ? Arguments() : null;
+                    var text = Text(value);
+                    switch (name)
+                    {
+                        case "ToUpper": value = text.ToUpper(); break;
+                        case "ToLower": value = text.ToLower(); break;
+                        case "Trim": value = text.Trim(); break;
+                        case "Length": value = (double)text.Length; break;
+                        case "Replace": value = text.Replace(Text(args[0]), Text(args[1])); break;
+                        case "Substring": value = args.Count > 1 ? text.Substring((int)Num(args[0]), (int)Num(args[1])) : text.Substring((int)Num(args[0])); break;
+                        case "ToString": value = text; break;
+                        default: throw new FormatException("Unknown member: " + name);
+                    }
+                }
+            }
+
+            private List<object> Arguments()
+            {
+                var args = new List<object>();
+                if (Eat(')')) return args;
+                do args.Add(ParseExpression()); while (Eat(','));
+                Expect(')');
+                return args;
+            }
+
+            private string Identifier()
+            {
+                Skip();
+                int start = _i;
+                while (_i < _s.Length && (char.IsLetterOrDigit(_s[_i]) || _s[_i] == '_')) _i++;
+                if (start == _i) throw new FormatException($"Name expected at {_i} in: {_s}");
+                return _s.Substring(start, _i - start);
+            }
+
+            private object ParseFunction()
+            {
+                var name = Identifier();
+                if (name == "Math" && Eat('.')) name = Identifier();
+                if (name == "PI") return Math.PI;
+                if (name == "E") return Math.E;
+                Expect('(');
+                var a = Arguments().Select(Num).ToArray();
+                switch (name)
+                {
+                    case "Abs": return Math.Abs(a[0]);
+                    case "Sqrt": return Math.Sqrt(a[0]);
+                    case "Pow": return Math.Pow(a[0], a[1]);
+                    case "Round": return a.Length > 1 ? Math.Round(a[0], (int)a[1]) : Math.Round(a[0]);
+                    case "Floor": return Math.Floor(a[0]);
+                    case "Ceiling": return Math.Ceiling(a[0]);
+                    case "Min": return Math.Min(a[0], a[1]);
+                    case "Max": return Math.Max(a[0], a[1]);
+                    case "Sin": return Math.Sin(a[0]);
+                    case "Cos": return Math.Cos(a[0]);
+                    case "Tan": return Math.Tan(a[0]);
+                    case "Log": return a.Length > 1 ? Math.Log(a[0], a[1]) : Math.Log(a[0]);
+                    case "Log10": return Math.Log10(a[0]);
+                    case "Exp": return Math.Exp(a[0]);
+                    default: throw new FormatException("Unknown function: " + name);
+                }
+            }
+
+            private object ParseString()
+            {
+                var sb = new StringBuilder();
+                _i++;
+                while (_i < _s.Length && _s[_i] != '"')
+                {
+                    if (_s[_i] == '\\' && _i + 1 < _s.Length) _i++;
+                    sb.Append(_s[_i++]);
+                }
+                if (_i >= _s.Length) throw new FormatException("Unclosed text in: " + _s);
+                _i++;
+                return sb.ToString();
+            }
+
+            private object ParseNumber()
+            {
+                int start = _i;
+                while (_i < _s.Length && (char.IsDigit(_s[_i]) || _s[_i] == '.')) _i++;
+                if (_i < _s.Length && (_s[_i] == 'e' || _s[_i] == 'E'))
+                {
+                    _i++;
+                    if (_i < _s.Length && (_s[_i] == '+' || _s[_i] == '-')) _i++;
+                    while (_i < _s.Length && char.IsDigit(_s[_i])) _i++;
+                }
+                return double.Parse(_s.Substring(start, _i - start), NumberStyles.Float, CultureInfo.InvariantCulture);
+            }
+
+            private static double Num(object v)
+            {
+                if (v is double d) return d;
+                if (v is string s && double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out d)) return d;
+                throw new InvalidCastException($"\"{v}\" is not a number");
+            }
+
+            private static string Text(object v) => v is double d ? d.ToString(CultureInfo.InvariantCulture) : (string)v;
+        }
+    }
+}

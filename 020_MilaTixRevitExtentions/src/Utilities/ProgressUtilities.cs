@@ -1,0 +1,31 @@
+using MilaTix.ProgressBar;
+
+namespace MilaTix.Revit.Extentions.Utilities
+{
+    /// <summary>The progress window as the screens use it: shown with a caption, counted step by step, hidden.</summary>
+    public static class ProgressUtilities
+    {
+        public static void ShowProgress(string caption, bool showCounter, bool showCancel) => Progress.Show(caption, showCounter, showCancel);
+
+        /// <summary>Starts counting the given number of steps (with showComment, the status tells the step).</summary>
+        public static void InitCounter(int steps, bool showComment)
+        {
+            _steps = steps;
+            _done = 0;
+            _showComment = showComment;
+            Progress.SetMaximum(steps);
+        }
+
+        public static void IncrementProgressCounter(bool showComment)
+        {
+            _done++;
+            Progress.Step();
+            if (showComment || _showComment) Progress.SetStatus($"{_done} / {_steps}");
+        }
+
+        public static void Hide() => Progress.Hide();
+
+        private static int _steps, _done;
+        private static bool _showComment;
+    }
+}
