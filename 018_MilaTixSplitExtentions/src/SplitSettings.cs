@@ -50,7 +50,7 @@ namespace MilaTix.SplitExtentions
 
         public static string GetDefaultFileName(string name)
         {
-            return ApplicationData.GetFileName(Path.Combine("Split Settings", name + ".xml"), true);
+            return ApplicationData.GetFileName(Path.Combine("Split Settings", name + ".xml"));
         }
 
         public void Save()

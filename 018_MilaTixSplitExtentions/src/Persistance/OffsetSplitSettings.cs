@@ -20,7 +20,7 @@ namespace MilaTix.SplitExtentions.Persistance
 
         public static string GetDefaultFileName()
         {
-            return ApplicationData.GetFileName(Path.Combine("Split Settings", "Offset.xml"), true);
+            return ApplicationData.GetFileName(Path.Combine("Split Settings", "Offset.xml"));
         }
 
         public void Save()

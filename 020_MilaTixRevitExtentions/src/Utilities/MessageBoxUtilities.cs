@@ -1,50 +1,30 @@
+// Message boxes of the add-in: the text (or a localized key) with the component's display name as the title.
 using System.Windows.Forms;
+using MilaTix.Utilities.AppDomainUtils;
 
 namespace MilaTix.Revit.Extentions.Utilities
 {
-    /// <summary>
-    /// The tools' message boxes (WinForms), with an OK button unless a question is asked.
-    /// </summary>
     public static class MessageBoxUtilities
     {
-        private const string Caption = "Revit";
+        private static string Title => ConfigAppDomain.GetComponentDisplayName();
 
-        /// <summary>
-        /// Shows a text; topMost keeps the box above other windows, localize takes the text as a key of
-        /// the string table.
-        /// </summary>
-        public static void ShowMessage1(string text, MessageBoxIcon icon, bool topMost = false, bool localize = false)
-        {
-            if (localize) text = Ac.Mui.Localization.GetString(text);
-            Show(text, Caption, MessageBoxButtons.OK, icon, topMost);
-        }
+        /// <summary>Shows the localized text of a key.</summary>
+        public static DialogResult ShowMessage(string key, MessageBoxIcon icon) =>
+            MessageBox.Show(Ac.Mui.Localization.GetString(key), Title, MessageBoxButtons.OK, icon);
 
-        /// <summary>Shows the text of a string-table key.</summary>
-        public static void ShowMessage(string key, MessageBoxIcon icon)
-        {
-            ShowMessage1(key, icon, false, true);
-        }
+        /// <summary>Shows a text; with topMost the box stays above all windows.</summary>
+        public static DialogResult ShowMessage1(string text, MessageBoxIcon icon, bool topMost = false, bool rightAlign = false) =>
+            MessageBox.Show(text, Title, MessageBoxButtons.OK, icon, MessageBoxDefaultButton.Button1,
+                (topMost ? MessageBoxOptions.DefaultDesktopOnly : 0) | (rightAlign ? MessageBoxOptions.RightAlign : 0));
 
-        public static void ShowMessageWithTitle(string text, string title, MessageBoxIcon icon)
-        {
-            Show(text, title, MessageBoxButtons.OK, icon, false);
-        }
+        public static DialogResult ShowMessageWithTitle(string text, string title, MessageBoxIcon icon) =>
+            MessageBox.Show(text, title, MessageBoxButtons.OK, icon);
 
-        public static DialogResult ShowMessageYesNo(string text, MessageBoxIcon icon, bool topMost = false)
-        {
-            return Show(text, Caption, MessageBoxButtons.YesNo, icon, topMost);
-        }
+        public static DialogResult ShowMessageYesNo(string text, MessageBoxIcon icon, bool topMost = false) =>
+            MessageBox.Show(text, Title, MessageBoxButtons.YesNo, icon, MessageBoxDefaultButton.Button1,
+                topMost ? MessageBoxOptions.DefaultDesktopOnly : 0);
 
-        public static void ShowText(string text, MessageBoxIcon icon)
-        {
-            Show(text, Caption, MessageBoxButtons.OK, icon, false);
-        }
-
-        private static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, bool topMost)
-        {
-            if (!topMost) return MessageBox.Show(text, caption, buttons, icon);
-            using (var owner = new Form { TopMost = true })
-                return MessageBox.Show(owner, text, caption, buttons, icon);
-        }
+        public static DialogResult ShowText(string text, MessageBoxIcon icon) =>
+            MessageBox.Show(text, Title, MessageBoxButtons.OK, icon);
     }
 }

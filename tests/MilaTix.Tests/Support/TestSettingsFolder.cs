@@ -14,11 +14,18 @@ namespace MilaTix.Tests.Support
         {
             var root = Path.Combine(Path.GetTempPath(), "MilaTixTests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(root);
-            ConfigAppDomain.SetValue(ApplicationData.ConfigsRootPathKey, root);
             return root;
         });
 
-        public static string Root => _root.Value;
+        /// <summary>The folder; set again on every use, since other tests point the setting elsewhere.</summary>
+        public static string Root
+        {
+            get
+            {
+                ConfigAppDomain.SetValue("ApplicationData_ConfigsRootPath", _root.Value);
+                return _root.Value;
+            }
+        }
 
         /// <summary>A new empty folder under the root.</summary>
         public static string NewFolder()

@@ -39,5 +39,19 @@ namespace MilaTix.Revit.UnitUtilities
             var number = double.Parse(value.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture);
             return IsMetric(doc) ? number / MillimetersPerFoot : number;
         }
+
+        public static bool IsValidUnitType(ForgeTypeId unitType) =>
+            unitType != null && (unitType == SpecTypeId.Length || unitType == SpecTypeId.Area || unitType == SpecTypeId.Volume || unitType == SpecTypeId.Angle);
+
+        /// <summary>A value typed in the document's display units (mm, m², m³ for a metric document; degrees) in internal units.</summary>
+        public static double CovertToAPI(double value, Document doc, ForgeTypeId unitType)
+        {
+            if (unitType == SpecTypeId.Angle) return value * Math.PI / 180.0;
+            bool metric = doc == null || doc.DisplayUnitSystem == DisplayUnit.METRIC;
+            if (!metric || !IsValidUnitType(unitType)) return value;
+            if (unitType == SpecTypeId.Length) return value / 304.8;
+            if (unitType == SpecTypeId.Area) return value / 0.09290304;
+            return value / 0.028316846592;
+        }
     }
 }
