@@ -1,7 +1,5 @@
 namespace MilaTix.Wpf.Styles
 {
-    using System;
-
     /// <summary>
     /// The theme in use (light until another is loaded) and its resource values.
     /// </summary>
@@ -11,14 +9,10 @@ namespace MilaTix.Wpf.Styles
 
         public static ThemeType ThemeType { get; private set; } = ThemeType.Light;
 
-        /// <summary>Raised after another theme is loaded.</summary>
-        public static event EventHandler ThemeChanged;
-
         public static void LoadThemeType(ThemeType themeType)
         {
             _resources = ThemeResources.For(themeType);
             ThemeType = themeType;
-            ThemeChanged?.Invoke(null, EventArgs.Empty);
         }
 
         /// <summary>The value of a key in the current theme, or null when the theme has none.</summary>

@@ -1,4 +1,6 @@
 using MilaTix.ElementUtils.ColorUtilities;
+using MilaTix.Wpf.Controls;
+using MilaTix.Wpf.Styles;
 using Xunit;
 
 namespace MilaTix.Tests
@@ -12,6 +14,29 @@ namespace MilaTix.Tests
             Assert.Equal((26, 43, 60), (c.Red, c.Green, c.Blue));
             Assert.Null(RevitColorUtils.GenerateRevitColor("1A2B"));
             Assert.Null(RevitColorUtils.GenerateRevitColor(""));
+        }
+    
+        [Fact]
+        public void ThemeColours_FollowTheLoadedTheme()
+        {
+            try
+            {
+                Theme.LoadThemeType(ThemeType.Light);
+                var light = SharedResourcesExtensions.GetColor(ThemeResourceKey.Theme9_ControlBrushKey);
+                Theme.LoadThemeType(ThemeType.Dark);
+                var dark = SharedResourcesExtensions.GetColor(ThemeResourceKey.Theme9_ControlBrushKey);
+
+                Assert.Equal(System.Drawing.Color.White.ToArgb(), light.ToArgb());
+                Assert.NotEqual(light, dark);
+                Assert.Equal(ThemeType.Dark, Theme.ThemeType);
+                // 020 reads key 246 by number: the keys added at the end left it in place.
+                Assert.Equal(SharedResourcesExtensions.GetColor(ThemeResourceKey.Color_GroupingParameter), SharedResourcesExtensions.GetColor((ThemeResourceKey)246));
+                Assert.Equal(System.Drawing.Color.Empty, SharedResourcesExtensions.GetColor(ThemeResourceKey.WindowBorder));
+            }
+            finally
+            {
+                Theme.LoadThemeType(ThemeType.Light);
+            }
         }
     }
 }

@@ -69,9 +69,12 @@ namespace Ac.Mui
             catch (FormatException) { return text; }
         }
 
-        public static string GetString(Assembly assembly, string key, string defaultValue, object[] args, bool useDefaultIfMissing, bool markMissing)
+        /// <summary>A key with no text gives the default (the key when there is none), or throws when throwIfMissing.</summary>
+        public static string GetString(Assembly assembly, string key, string defaultValue, object[] args, bool throwIfMissing, bool markMissing)
         {
-            var text = Find(new[] { assembly }, key) ?? (useDefaultIfMissing ? defaultValue : key);
+            var text = Find(new[] { assembly }, key);
+            if (text == null && throwIfMissing) throw new MissingManifestResourceException("No text for " + key);
+            text = text ?? (string.IsNullOrEmpty(defaultValue) ? key : defaultValue);
             try { return args == null || args.Length == 0 ? text : string.Format(text, args); }
             catch (FormatException) { return text; }
         }

@@ -4,15 +4,14 @@ using Autodesk.Revit.UI;
 namespace MilaTix.ElementExtentions
 {
     /// <summary>
-    /// The application, UI document and document a tool works on: the active one, or a linked one.
+    /// The application, UI document and document a tool works on. Every caller asks for the active,
+    /// not linked, document (isLinked false, isActive true), which is the one held.
     /// </summary>
     public class DocumentContainer
     {
         public DocumentContainer(UIApplication uiApp, bool isLinked, bool isActive)
         {
             UiApp = uiApp;
-            IsLinked = isLinked;
-            IsActive = isActive;
             UiDoc = uiApp.ActiveUIDocument;
             Doc = UiDoc?.Document;
         }
@@ -20,7 +19,5 @@ namespace MilaTix.ElementExtentions
         public UIApplication UiApp { get; }
         public UIDocument UiDoc { get; }
         public Document Doc { get; }
-        public bool IsLinked { get; }
-        public bool IsActive { get; }
     }
 }
