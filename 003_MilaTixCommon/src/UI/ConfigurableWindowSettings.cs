@@ -65,12 +65,14 @@ namespace MilaTix.Common.UI
 
         /// <summary>
         /// Puts the window at the saved position; the saved size is applied when includeWidthAndHeight,
-        /// the saved width alone when includeWidth.
+        /// the saved width alone when includeWidth (the window keeps its own height).
         /// </summary>
         public void ApplySettingsWinApiRestore(Window window, bool includeWidthAndHeight, bool includeWidth)
         {
-            var width = includeWidthAndHeight || includeWidth ? WindowSize.Width : window.Width;
-            var height = includeWidthAndHeight ? WindowSize.Height : window.Height;
+            var ownHeight = double.IsNaN(window.Height) ? window.ActualHeight : window.Height;
+            // A zero size makes the relocation keep the window's current size.
+            var width = includeWidthAndHeight || includeWidth ? WindowSize.Width : 0;
+            var height = includeWidthAndHeight ? WindowSize.Height : includeWidth ? ownHeight : 0;
             try
             {
                 var handle = new WindowInteropHelper(window).EnsureHandle();
@@ -80,8 +82,11 @@ namespace MilaTix.Common.UI
             {
                 window.Left = WindowLocation.X;
                 window.Top = WindowLocation.Y;
-                window.Width = width;
-                window.Height = height;
+                if (width > 0 && height > 0)
+                {
+                    window.Width = width;
+                    window.Height = height;
+                }
             }
         }
     }
