@@ -22,17 +22,18 @@ namespace MilaTix.HelpWindow.ToolTipModlessWindow
         {
             try
             {
-                // Cancel disposes the old token source and creates a fresh one, so the wait below
-                // starts on an uncancelled token.
+                // Cancel disposes the old token source and creates a fresh one; the wait below keeps
+                // that new token, so a later call cancels it.
                 Cancel();
+                var token = _isRunning.Token;
 
                 await Task.Run(async () =>
                 {
                     try
                     {
-                        _isRunning.Token.ThrowIfCancellationRequested(); // Respect a cancellation request before work begins
-                        await Task.Delay(_delay, _isRunning.Token);      // Support cancellation.
-                        _isRunning.Token.ThrowIfCancellationRequested(); // Respect a cancellation request before beginning the work.
+                        token.ThrowIfCancellationRequested(); // Respect a cancellation request before work begins
+                        await Task.Delay(_delay, token);      // Support cancellation.
+                        token.ThrowIfCancellationRequested(); // Respect a cancellation request before beginning the work.
 
                         // f runs on a thread-pool thread, not on the caller's thread.
                         f();
@@ -41,7 +42,7 @@ namespace MilaTix.HelpWindow.ToolTipModlessWindow
                     {
 
                     }
-                }, _isRunning.Token);
+                }, token);
             }
             catch (Exception) // ignore OperationCanceledException
             {
