@@ -6,6 +6,7 @@ using MilaTix.Geometry.Comparers;
 using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags;
 using MilaTix.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Enumerations;
 using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags.Enums;
+using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags.Tags;
 
 namespace MilaTix.Revit.SmartTags
 {
@@ -224,8 +225,8 @@ namespace MilaTix.Revit.SmartTags
                     // Checked first, so a section view always goes vertical whatever the
                     // orientation. Matched entries are removed even when neither outside position
                     // applies, and are then never moved.
-                    if (ant.TagOrientation == 1
-                        || tDet.ViewType == ElementViewType.SectionView)
+                    if (ant.TagOrientation == TagOrientation.Vertical
+                        || tDet.ViewType == ElementViewType.Section)
                     {
                         if (ant.TaggingDetailsExec.PreferredPosition.TagginRulePositionVertical ==
                                             TagginRulePositionVertical.TopOutside)
@@ -241,7 +242,7 @@ namespace MilaTix.Revit.SmartTags
 
                         rebarAnnotations.RemoveAt(i);
                     }
-                    else if (ant.TagOrientation == 0 || tDet.ViewType == ElementViewType.ElevationView)
+                    else if (ant.TagOrientation == 0 || tDet.ViewType == ElementViewType.Elevation)
                     {
                         if (ant.TaggingDetailsExec.PreferredPosition.TagginRulePositionHorizontal ==
                                             TagginRulePositionHorizontal.LeftOutside)

@@ -1,0 +1,92 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+using Autodesk.Revit.UI;
+using MilaTix.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Enumerations;
+using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags;
+using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags.Enums;
+using Xunit;
+
+namespace MilaTix.Tests
+{
+    public class SmartTagsTests
+    {
+        private static T Add<T>(Document doc, T e, BuiltInCategory? category = null, XYZ min = null, XYZ max = null) where T : Element
+        {
+            doc.AddElement(e);
+            if (category.HasValue) e.Category = Category.GetCategory(doc, category.Value);
+            if (min != null) e.BoundingBox = new BoundingBoxXYZ { Min = min, Max = max };
+            return e;
+        }
+
+        private static TaggingDetails PlanDetail(TaggingConfiguration config, BuiltInCategory category) =>
+            config.TaggingRules.Single(r => r.Category == (long)category).TaggingDetails.Single(d => d.ViewType == ElementViewType.Plan);
+
+        [Fact]
+        public void ElementsOfAView_AreTaggedAtThePreferredEdge()
+        {
+            var doc = new Document();
+            var view = Add(doc, new ViewPlan { Scale = 50 });
+            var tagType = Add(doc, new FamilySymbol { Name = "Wall Tag" });
+            Add(doc, new Wall(), BuiltInCategory.OST_Walls, new XYZ(0, 0, 0), new XYZ(10, 1, 3));
+            Add(doc, new Wall(), BuiltInCategory.OST_Walls, new XYZ(0, 5, 0), new XYZ(10, 6, 3));
+            Add(doc, new FamilyInstance(), BuiltInCategory.OST_Furniture, new XYZ(2, 2, 0), new XYZ(3, 3, 1));
+            var config = TaggingConfiguration.CreateDefault("Walls");
+            var detail = PlanDetail(config, BuiltInCategory.OST_Walls);
+            detail.TaggingTemplate.TaggingGUID.GUID = tagType.UniqueId;
+            detail.PreferredPosition.TagginRulePositionVertical = TagginRulePositionVertical.Up;
+
+            using (var tr = new Transaction(doc, "Tags"))
+            {
+                tr.Start();
+                new SmartTagsCreator().FindElementsToTagAndTag(new List<View> { view }, config, tr, new UIDocument(doc));
+                tr.Commit();
+            }
+
+            var tags = doc.Elements.OfType<IndependentTag>().ToList();
+            Assert.Equal(2, tags.Count);
+            Assert.All(tags, t => Assert.Equal(view.Id, t.OwnerViewId));
+            Assert.Equal(new[] { 1.0, 6.0 }, tags.Select(t => t.TagHeadPosition.Y).OrderBy(y => y));
+            Assert.All(tags, t => Assert.Equal(5.0, t.TagHeadPosition.X, 6));
+        }
+
+        [Fact]
+        public void StackedRebarAnnotations_DoNotOverlap()
+        {
+            var doc = new Document();
+            var view = Add(doc, new ViewPlan { Scale = 50 });
+            var dimType = Add(doc, new DimensionType());
+            dimType.AddParameter("Dimension Line Snap Distance", StorageType.Double, 0.04);
+            var annotationType = Add(doc, new MultiReferenceAnnotationType { DimensionStyleId = dimType.Id, TagTypeId = Add(doc, new FamilySymbol { FamilyName = "Rebar Tag" }).Id });
+            Add(doc, new Family { Name = "Rebar Tag" });
+            var slab = Add(doc, new FamilyInstance(), BuiltInCategory.OST_Floors, new XYZ(0, 0, 0), new XYZ(4, 4, 0.5));
+            for (int i = 0; i < 3; i++)
+            {
+                var rebar = Add(doc, new Rebar { Normal = XYZ.BasisY }, BuiltInCategory.OST_Rebar, new XYZ(1, 1 + 0.1 * i, 0.1), new XYZ(3, 3, 0.2));
+                rebar.SetHostId(slab.Id);
+            }
+            var config = TaggingConfiguration.CreateDefault("Rebar");
+            config.TaggingRules.Single(r => r.Category == (long)BuiltInCategory.OST_Rebar).CommonSettings.TagMultiRebarAnnotation = true;
+            var detail = PlanDetail(config, BuiltInCategory.OST_Rebar);
+            detail.TaggingTemplate.TaggingGUID.GUID = annotationType.UniqueId;
+            detail.PreferredPosition.TagginRulePositionVertical = TagginRulePositionVertical.TopOutside;
+            detail.PreferredPosition.TagginRuleAvoidTagOverlap = TagginRuleAvoidTagOverlap.Stack;
+            detail.PreferredPosition.AnnotationRebarInfo.DimensionFromRebar = false;
+
+            using (var tr = new Transaction(doc, "Tags"))
+            {
+                tr.Start();
+                new SmartTagsCreator().FindElementsToTagAndTag(new List<View> { view }, config, tr, new UIDocument(doc));
+                tr.Commit();
+            }
+
+            var boxes = doc.Elements.OfType<MultiReferenceAnnotation>().Select(a => a.get_BoundingBox(view)).OrderBy(b => b.Min.Y).ToList();
+            Assert.Equal(3, boxes.Count);
+            for (int i = 0; i + 1 < boxes.Count; i++)
+                Assert.True(boxes[i].Max.Y < boxes[i + 1].Min.Y);
+            // Stacked above the slab, from its top edge up.
+            Assert.True(boxes[0].Min.Y > 3);
+        }
+    }
+}
