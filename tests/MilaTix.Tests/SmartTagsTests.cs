@@ -6,6 +6,7 @@ using Autodesk.Revit.UI;
 using MilaTix.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Enumerations;
 using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags;
 using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags.Enums;
+using MilaTix.Revit.SmartTags;
 using Xunit;
 
 namespace MilaTix.Tests
@@ -87,6 +88,32 @@ namespace MilaTix.Tests
                 Assert.True(boxes[i].Max.Y < boxes[i + 1].Min.Y);
             // Stacked above the slab, from its top edge up.
             Assert.True(boxes[0].Min.Y > 3);
+        }
+
+        [Fact]
+        public void TaggingConfiguration_SavedRenamedAndLoadedAgain()
+        {
+            var root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "i5tags" + System.Guid.NewGuid().ToString("N"));
+            System.AppDomain.CurrentDomain.SetData(TaggingRepository.ConfigsRootPathKey, root);
+            var doc = new Document();
+            var app = new UIApplication(null) { ActiveUIDocument = new UIDocument(doc) };
+
+            SmartTagsInitializer.PrepareSmartTags(app);
+            var repository = TaggingRepository.Create();
+            var config = repository.Get().Single();
+            Assert.Equal(SmartTagsInitializer.DefaultConfigurationName, config.Name);
+
+            PlanDetail(config, BuiltInCategory.OST_Walls).PreferredPosition.TagginRulePositionVertical = TagginRulePositionVertical.Down;
+            // Rename as the configuration window does: drop the old entry, save under the new name.
+            repository.Delete(config.Name);
+            config.Name = "Walls below";
+            repository.Save(config);
+
+            var loaded = TaggingRepository.Create().Get().Single();
+            Assert.Equal(("Walls below", config.ID), (loaded.Name, loaded.ID));
+            Assert.Equal(TagginRulePositionVertical.Down, PlanDetail(loaded, BuiltInCategory.OST_Walls).PreferredPosition.TagginRulePositionVertical);
+            Assert.False(repository.Get(SmartTagsInitializer.DefaultConfigurationName).HasValue);
+            System.IO.Directory.Delete(root, true);
         }
     }
 }
