@@ -39,5 +39,16 @@ namespace MilaTix.Utilities.SerializationUtils
                 return null;
             }
         }
+
+        public static T CloneObjectByXmlSerialization<T>(T source)
+        {
+            var serializer = new XmlSerializer(typeof(T));
+            using (var stream = new MemoryStream())
+            {
+                serializer.Serialize(stream, source);
+                stream.Position = 0;
+                return (T)serializer.Deserialize(stream);
+            }
+        }
     }
 }
