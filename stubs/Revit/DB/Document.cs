@@ -71,7 +71,7 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>Stand-in only: creates an element inside an open transaction.</summary>
-        internal T Create<T>(T element) where T : Element
+        internal T CreateElement<T>(T element) where T : Element
         {
             EnsureModifiable();
             return AddElement(element);

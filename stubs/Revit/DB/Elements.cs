@@ -120,9 +120,9 @@ namespace Autodesk.Revit.DB
 
         public static Wall Create(Document doc, Curve curve, ElementId wallTypeId, ElementId levelId, double height, double offset, bool flip, bool structural)
         {
-            var wall = doc.Create(new Wall { Category = Category.GetCategory(doc, BuiltInCategory.OST_Walls), Location = new LocationCurve(curve), LevelId = levelId, TypeId = wallTypeId });
-            wall.AddParameter("Unconnected Height", StorageType.Double, height);
-            wall.AddParameter("Base Offset", StorageType.Double, offset);
+            var wall = doc.CreateElement(new Wall { Category = Category.GetCategory(doc, BuiltInCategory.OST_Walls), Location = new LocationCurve(curve), LevelId = levelId, TypeId = wallTypeId });
+            wall.AddParameter("Unconnected Height", StorageType.Double, height, BuiltInParameter.WALL_USER_HEIGHT_PARAM);
+            wall.AddParameter("Base Offset", StorageType.Double, offset, BuiltInParameter.WALL_BASE_OFFSET);
             if (flip) wall.Flip();
             return wall;
         }

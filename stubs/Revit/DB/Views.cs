@@ -87,19 +87,19 @@ namespace Autodesk.Revit.DB
     public partial class ViewPlan : View
     {
         public static ViewPlan Create(Document doc, ElementId viewFamilyTypeId, ElementId levelId) =>
-            doc.Create(new ViewPlan { Category = Category.GetCategory(doc, BuiltInCategory.OST_Views), TypeId = viewFamilyTypeId, LevelId = levelId, Name = "Plan " + doc.Elements.OfType<ViewPlan>().Count() });
+            doc.CreateElement(new ViewPlan { Category = Category.GetCategory(doc, BuiltInCategory.OST_Views), TypeId = viewFamilyTypeId, LevelId = levelId, Name = "Plan " + doc.Elements.OfType<ViewPlan>().Count() });
     }
 
     public partial class ViewDrafting : View
     {
         public static ViewDrafting Create(Document doc, ElementId viewFamilyTypeId) =>
-            doc.Create(new ViewDrafting { Category = Category.GetCategory(doc, BuiltInCategory.OST_Views), TypeId = viewFamilyTypeId, ViewType = ViewType.DraftingView, Name = "Drafting " + doc.Elements.OfType<ViewDrafting>().Count() });
+            doc.CreateElement(new ViewDrafting { Category = Category.GetCategory(doc, BuiltInCategory.OST_Views), TypeId = viewFamilyTypeId, ViewType = ViewType.DraftingView, Name = "Drafting " + doc.Elements.OfType<ViewDrafting>().Count() });
     }
 
     public partial class View3D : View
     {
         public static View3D CreateIsometric(Document doc, ElementId viewFamilyTypeId) =>
-            doc.Create(new View3D { Category = Category.GetCategory(doc, BuiltInCategory.OST_Views), TypeId = viewFamilyTypeId, ViewType = ViewType.ThreeD, Name = "3D " + doc.Elements.OfType<View3D>().Count(), ViewDirection = new XYZ(-1, 1, -1).Normalize() });
+            doc.CreateElement(new View3D { Category = Category.GetCategory(doc, BuiltInCategory.OST_Views), TypeId = viewFamilyTypeId, ViewType = ViewType.ThreeD, Name = "3D " + doc.Elements.OfType<View3D>().Count(), ViewDirection = new XYZ(-1, 1, -1).Normalize() });
     }
 
     public partial class ViewSection : View
@@ -108,7 +108,7 @@ namespace Autodesk.Revit.DB
         public static ViewSection CreateSection(Document doc, ElementId viewFamilyTypeId, BoundingBoxXYZ sectionBox)
         {
             var t = sectionBox.Transform ?? Transform.Identity;
-            return doc.Create(new ViewSection
+            return doc.CreateElement(new ViewSection
             {
                 Category = Category.GetCategory(doc, BuiltInCategory.OST_Views), TypeId = viewFamilyTypeId, ViewType = ViewType.Section,
                 Name = "Section " + doc.Elements.OfType<ViewSection>().Count(), Origin = t.Origin, RightDirection = t.BasisX, UpDirection = t.BasisY,
@@ -126,11 +126,11 @@ namespace Autodesk.Revit.DB
             var number = 1;
             var used = new HashSet<string>(doc.Elements.OfType<ViewSheet>().Select(s => s.SheetNumber));
             while (used.Contains("A" + number)) number++;
-            var sheet = doc.Create(new ViewSheet { Category = Category.GetCategory(doc, BuiltInCategory.OST_Sheets), ViewType = ViewType.DrawingSheet, Name = "Unnamed", Scale = 1 });
+            var sheet = doc.CreateElement(new ViewSheet { Category = Category.GetCategory(doc, BuiltInCategory.OST_Sheets), ViewType = ViewType.DrawingSheet, Name = "Unnamed", Scale = 1 });
             sheet.SheetNumber = "A" + number;
             sheet.AddParameter("Sheet Name", StorageType.String, "Unnamed", BuiltInParameter.SHEET_NAME);
             if (titleBlockTypeId != null && titleBlockTypeId != ElementId.InvalidElementId)
-                doc.Create(new FamilyInstance { Category = Category.GetCategory(doc, BuiltInCategory.OST_TitleBlocks), TypeId = titleBlockTypeId, OwnerViewId = sheet.Id, Location = new LocationPoint(XYZ.Zero) });
+                doc.CreateElement(new FamilyInstance { Category = Category.GetCategory(doc, BuiltInCategory.OST_TitleBlocks), TypeId = titleBlockTypeId, OwnerViewId = sheet.Id, Location = new LocationPoint(XYZ.Zero) });
             return sheet;
         }
 
@@ -152,7 +152,7 @@ namespace Autodesk.Revit.DB
         public static Viewport Create(Document doc, ElementId sheetId, ElementId viewId, XYZ point)
         {
             if (!CanAddViewToSheet(doc, sheetId, viewId)) throw new Exceptions.ArgumentException("The view cannot be added to the sheet.");
-            return doc.Create(new Viewport { Category = Category.GetCategory(doc, BuiltInCategory.OST_Viewports), OwnerViewId = sheetId, ViewId = viewId, Location = new LocationPoint(point) });
+            return doc.CreateElement(new Viewport { Category = Category.GetCategory(doc, BuiltInCategory.OST_Viewports), OwnerViewId = sheetId, ViewId = viewId, Location = new LocationPoint(point) });
         }
 
         /// <summary>The viewport's outline on the sheet: the view's crop box over its scale.</summary>

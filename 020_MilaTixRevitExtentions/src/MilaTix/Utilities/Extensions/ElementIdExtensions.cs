@@ -1,0 +1,13 @@
+using Autodesk.Revit.DB;
+
+namespace MilaTix.Utilities.Extensions
+{
+    public static class ElementIdExtensions
+    {
+        /// <summary>The id's number, the same whether the host keeps ids as int or long.</summary>
+        public static long IntOrLong(this ElementId id)
+        {
+            return id.Value;
+        }
+    }
+}
