@@ -8,6 +8,7 @@ using Xunit;
 
 namespace MilaTix.Tests
 {
+    [Collection("Modal dialogs")]
     public class AreaManagerTests
     {
         private class Model

@@ -67,6 +67,11 @@ namespace Autodesk.Revit.Creation
                 HostedBy = host?.Id ?? ElementId.InvalidElementId,
                 Name = symbol.Name,
             });
+            // the family's instance parameters (as the other instances of the symbol carry them), without values
+            var sibling = _doc.Elements.OfType<FamilyInstance>().FirstOrDefault(e => e != fi && e.GetTypeId() == symbol.Id);
+            if (sibling != null)
+                foreach (var p in sibling._parameters)
+                    fi.AddParameter(p.Definition.Name, p.StorageType, null, ((InternalDefinition)p.Definition).BuiltInParameter).IsReadOnly = p.IsReadOnly;
             fi.AddParameter("Host Id", StorageType.ElementId, host?.Id ?? ElementId.InvalidElementId, BuiltInParameter.HOST_ID_PARAM).IsReadOnly = true;
             return fi;
         }
