@@ -1,9 +1,22 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 
 namespace MilaTix.ElementUtils
 {
+    /// <summary>
+    /// Element look-ups in a document.
+    /// </summary>
     public static class CollectorUtils
     {
+        /// <summary>Every element of the document that is of the given class (or derives from it).</summary>
+        public static List<Element> GetElementsOfCategoryClass(Document doc, Type type)
+        {
+            return new FilteredElementCollector(doc).OfClass(type).ToElements().ToList();
+        }
+
+        /// <summary>The element of that id, or null.</summary>
         public static Element GetElement(Document document, ElementId id)
         {
             if (document == null || id == null)

@@ -3,35 +3,31 @@ using System.Windows.Forms;
 namespace MilaTix.Revit.Extentions.Utilities
 {
     /// <summary>
-    /// Message boxes of the add-in, captioned with the component's name.
+    /// The tools' message boxes (WinForms), with an OK button unless a question is asked.
     /// </summary>
     public static class MessageBoxUtilities
     {
-        private static string Caption => Ac.Mui.Localization.GetString("globalCaptionApplicationName", "MilaTix");
+        private const string Caption = "Revit";
 
         /// <summary>
-        /// Shows an already translated text. topMost keeps the box above the host's windows; translate looks the
-        /// text up as a localization key first.
+        /// Shows a text; topMost keeps the box above other windows, localize takes the text as a key of
+        /// the string table.
         /// </summary>
-        public static DialogResult ShowMessage1(string text, MessageBoxIcon icon, bool topMost = false, bool translate = false)
+        public static void ShowMessage1(string text, MessageBoxIcon icon, bool topMost = false, bool localize = false)
         {
-            return Show(translate ? Ac.Mui.Localization.GetString(text) : text, Caption, MessageBoxButtons.OK, icon, topMost);
+            if (localize) text = Ac.Mui.Localization.GetString(text);
+            Show(text, Caption, MessageBoxButtons.OK, icon, topMost);
         }
 
-        /// <summary>Shows the text of a localization key.</summary>
-        public static DialogResult ShowMessage(string key, MessageBoxIcon icon)
+        /// <summary>Shows the text of a string-table key.</summary>
+        public static void ShowMessage(string key, MessageBoxIcon icon)
         {
-            return ShowMessage1(key, icon, false, true);
+            ShowMessage1(key, icon, false, true);
         }
 
-        public static DialogResult ShowText(string text, MessageBoxIcon icon)
+        public static void ShowMessageWithTitle(string text, string title, MessageBoxIcon icon)
         {
-            return ShowMessage1(text, icon);
-        }
-
-        public static DialogResult ShowMessageWithTitle(string text, string title, MessageBoxIcon icon)
-        {
-            return Show(text, string.IsNullOrEmpty(title) ? Caption : title, MessageBoxButtons.OK, icon, false);
+            Show(text, title, MessageBoxButtons.OK, icon, false);
         }
 
         public static DialogResult ShowMessageYesNo(string text, MessageBoxIcon icon, bool topMost = false)
@@ -39,14 +35,16 @@ namespace MilaTix.Revit.Extentions.Utilities
             return Show(text, Caption, MessageBoxButtons.YesNo, icon, topMost);
         }
 
+        public static void ShowText(string text, MessageBoxIcon icon)
+        {
+            Show(text, Caption, MessageBoxButtons.OK, icon, false);
+        }
+
         private static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, bool topMost)
         {
-            if (!topMost)
-                return MessageBox.Show(text, caption, buttons, icon);
-            using (Form owner = new Form { TopMost = true, ShowInTaskbar = false, StartPosition = FormStartPosition.CenterScreen, Size = new System.Drawing.Size(1, 1), Opacity = 0 })
-            {
+            if (!topMost) return MessageBox.Show(text, caption, buttons, icon);
+            using (var owner = new Form { TopMost = true })
                 return MessageBox.Show(owner, text, caption, buttons, icon);
-            }
         }
     }
 }

@@ -5,11 +5,6 @@ using Autodesk.Revit.DB.Structure;
 
 namespace Autodesk.Revit.DB
 {
-    public partial class Document
-    {
-        public Creation.Document Create => new Creation.Document(this);
-    }
-
     public partial class SketchPlane : Element
     {
         public Plane GetPlane() => _plane;
@@ -35,9 +30,6 @@ namespace Autodesk.Revit.Creation
 
     public partial class Document
     {
-        private readonly DB.Document _doc;
-        internal Document(DB.Document doc) { _doc = doc; }
-
         /// <summary>A boundary line of the area plan's area scheme, drawn in that plan.</summary>
         public ModelCurve NewAreaBoundaryLine(SketchPlane sketchPlane, Curve geometryCurve, ViewPlan areaView)
         {

@@ -70,7 +70,7 @@ namespace Autodesk.Revit.DB
             return element;
         }
 
-        /// <summary>Stand-in only: creates an element inside an open transaction.</summary>
+        /// <summary>Stand-in only: creates an element inside an open transaction (named apart from the Create property).</summary>
         internal T CreateElement<T>(T element) where T : Element
         {
             EnsureModifiable();

@@ -72,6 +72,8 @@ namespace Autodesk.Revit.DB
         ELEM_FAMILY_AND_TYPE_PARAM = -1002052,
         ID_PARAM = -1002100,
         HOST_ID_PARAM = -1002411,
+        RBS_SYSTEM_NAME_PARAM = -1140325,
+        TEXT_SIZE = -1005001,
         VIEW_NAME = -1005110,
         SHEET_NUMBER = -1007400,
         SHEET_NAME = -1007401,

@@ -1,0 +1,31 @@
+// Stand-in for the host CAD program's API (Autodesk.Revit.DB): data types of parameters (specs), and looking up a
+// category by its built-in value with an indexer. Not the real API.
+using System.Runtime.CompilerServices;
+
+namespace Autodesk.Revit.DB
+{
+    public static partial class SpecTypeId
+    {
+        public static partial class Boolean
+        {
+            public static ForgeTypeId YesNo { get; } = new ForgeTypeId("autodesk.spec:spec.bool-1.0.0");
+        }
+    }
+
+    public partial class Definition
+    {
+        private ForgeTypeId _dataType;
+
+        /// <summary>The parameter's spec; an empty id when it has none.</summary>
+        public ForgeTypeId GetDataType() => _dataType ?? new ForgeTypeId();
+
+        /// <summary>Stand-in only: gives a parameter made by AddParameter its spec (Yes/No, length...).</summary>
+        public void SetDataType(ForgeTypeId dataType) { _dataType = dataType; }
+    }
+
+    public partial class Categories
+    {
+        [IndexerName("ItemByBuiltInCategory")]
+        public Category this[BuiltInCategory bic] => get_Item(bic);
+    }
+}
