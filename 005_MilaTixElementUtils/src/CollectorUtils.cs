@@ -15,5 +15,18 @@ namespace MilaTix.ElementUtils
         {
             return new FilteredElementCollector(doc).OfClass(type).ToElements().ToList();
         }
+
+        /// <summary>The element of that id, or null.</summary>
+        public static Element GetElement(Document document, ElementId id)
+        {
+            if (document == null || id == null)
+                return null;
+            return document.GetElement(id);
+        }
+
+        public static Element GetElement(Document document, long id)
+        {
+            return GetElement(document, new ElementId(id));
+        }
     }
 }

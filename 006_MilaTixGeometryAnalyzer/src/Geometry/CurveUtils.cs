@@ -102,5 +102,10 @@ namespace MilaTix.Geometry
                 chain.Add(Line.CreateBound(end, start));
             return chain;
         }
+
+        public static Arc NewArc(XYZ end0, XYZ end1, XYZ pointOnArc)
+        {
+            return Arc.Create(end0, end1, pointOnArc);
+        }
     }
 }

@@ -12,5 +12,10 @@ namespace MilaTix.Geometry
         {
             return bound ? Line.CreateBound(point, endOrDirection) : Line.CreateUnbound(point, endOrDirection);
         }
+
+        public static Line NewLineBound(XYZ start, XYZ end)
+        {
+            return Line.CreateBound(start, end);
+        }
     }
 }

@@ -30,6 +30,9 @@ namespace MilaTix.ProgressBar
             Application.DoEvents();
         }
 
+        /// <summary>Shows the window with no caption.</summary>
+        public static void Show(bool showCounter, bool showCancel) => Show(string.Empty, showCounter, showCancel);
+
         public static void SetStatus(string text)
         {
             if (!IsShown) return;
