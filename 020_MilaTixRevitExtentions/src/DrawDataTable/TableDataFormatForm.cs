@@ -562,6 +562,8 @@ namespace MilaTix.Revit.Extentions.DrawDataTable {
         // Only fields that allow totals store a rounding index, so -1 from a disabled combo is
         // never kept.
         _formatingContent[_selectedIndexes.selectedIndex].roundingNumber = selectedIndex;
+        // The table texts are rebuilt so the drawn values and totals take the new rounding.
+        CalCulateTableWidthAndHeight();
       }
     }
     /// <summary>
