@@ -188,7 +188,7 @@ namespace MilaTix.Revit.Extentions.ElementsFilter
 				// filter.
 				IEnumerable<ElementFilterInfo> res = TreeNodeExtensions.GetLeafNodes(TreeNodeExtensions.GetOnlySelected(this.rootNode, true))
 					.Select(node => (ElementFilterInfo)node.Tag);
-				if (res != null && res.ElementAt(0) != null)
+				if (res != null && res.FirstOrDefault() != null)
 				{
 					elementFilters = new List<ElementFilterInfo>();
 					res = ElementFilter.ExtendFilters(res, _elementFilters);            

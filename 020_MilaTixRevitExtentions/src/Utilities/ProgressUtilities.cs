@@ -23,6 +23,10 @@ namespace MilaTix.Revit.Extentions.Utilities
             if (showComment || _showComment) Progress.SetStatus($"{_done} / {_steps}");
         }
 
+        /// <summary>Shows a line of text under the caption (with showCounter, after the step count).</summary>
+        public static void SetComment(string comment, bool showCounter) =>
+            Progress.SetStatus(showCounter ? $"{_done} / {_steps} {comment}" : comment);
+
         public static void Hide() => Progress.Hide();
 
         private static int _steps, _done;

@@ -1,0 +1,37 @@
+using Autodesk.Revit.DB;
+
+namespace MilaTix.ElementExtentions
+{
+    /// <summary>What the screens show of an element: the element and its category, family, type and level names.</summary>
+    public class ElementInfoCS
+    {
+        public ElementInfoCS(Element element) : this(element, false) { }
+
+        public ElementInfoCS(Element element, bool readOnly) : this(element, null, readOnly, null, true) { }
+
+        /// <param name="document">The document the element is read from (a linked one), or null for its own.</param>
+        /// <param name="linkTransform">The placement of a linked document, or null.</param>
+        /// <param name="initializeNames">Whether the family, type and level names are read now.</param>
+        public ElementInfoCS(Element element, Document document, bool readOnly, Transform linkTransform, bool initializeNames)
+        {
+            Element = element;
+            Document = document ?? element.Document;
+            ReadOnly = readOnly;
+            Category = element.Category?.Name ?? "";
+            if (!initializeNames) return;
+            var type = Document.GetElement(element.GetTypeId()) as ElementType;
+            Type = type?.Name ?? (element is ElementType ? element.Name : "");
+            Family = type?.FamilyName ?? (element is ElementType t ? t.FamilyName : "");
+            Level = (Document.GetElement(element.LevelId) as Level)?.Name ?? "";
+        }
+
+        public Element Element { get; }
+        public Document Document { get; }
+        public ElementId Id => Element.Id;
+        public bool ReadOnly { get; set; }
+        public string Category { get; }
+        public string Family { get; } = "";
+        public string Type { get; } = "";
+        public string Level { get; } = "";
+    }
+}

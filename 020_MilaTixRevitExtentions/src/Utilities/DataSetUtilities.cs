@@ -1,0 +1,16 @@
+using System;
+
+namespace MilaTix.Revit.Extentions.Utilities
+{
+    public static class DataSetUtilities
+    {
+        /// <summary>A DataView row-filter clause for a column having a value: quoted text, plain number, or "is null".</summary>
+        public static string GetString4RowFilter(string columnName, object value)
+        {
+            if (value == null || value is DBNull) return "[" + columnName + "] is null";
+            if (value is string s) return "[" + columnName + "]='" + s.Replace("'", "''") + "'";
+            if (value is IFormattable f) return "[" + columnName + "]=" + f.ToString(null, System.Globalization.CultureInfo.InvariantCulture);
+            return "[" + columnName + "]='" + value.ToString().Replace("'", "''") + "'";
+        }
+    }
+}
