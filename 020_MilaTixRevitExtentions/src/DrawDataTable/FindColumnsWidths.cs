@@ -7,73 +7,63 @@ using Autodesk.Revit.DB;
 
 namespace MilaTix.Revit.Extentions.DrawDataTable
 {
-    /// <summary>Measures a table's texts: widths of its columns, heights of its rows and of the whole.</summary>
+    /// <summary>
+    /// Sizes the table: each column as wide as its longest line (measured in the grid's font, scaled to the text
+    /// type's size and width factor) plus a margin; each row as high as its lines times the row-height factor.
+    /// </summary>
     public static class FindColumnsWidths
     {
-        internal const double DefaultTextSize = 2.5 / 304.8;
+        private const double FeetToMm = 304.8;
 
-        /// <summary>
-        /// data: the header row, the data rows and, when a field is totalled, the total row. rows: how many entries
-        /// of data count for the height (with maximumNumberIsOn: the header and that many rows, the height of one
-        /// sheet, given as heightRows). rowHeightFactor: a row's height in text heights per line.
-        /// </summary>
-        public static TableDimensions calculateTableDimmensions(Document document, Graphics graphics, List<List<string>> data, TableTextTypes textTypes,
-            string rowHeightFactor, int rows, bool maximumNumberIsOn, List<DataFormattingSettings> formatting)
+        /// <param name="rows">How many rows (header included) the height counts; with maximumNumberIsOn the body rows of one sheet.</param>
+        public static TableDimensions calculateTableDimmensions(Document document, Graphics g, List<List<string>> data, TableTextTypes textTypes,
+            string rowHeightFactorText, int rows, bool maximumNumberIsOn, List<DataFormattingSettings> formatting)
         {
-            double factor;
-            if (!double.TryParse(rowHeightFactor, NumberStyles.Float, CultureInfo.CurrentCulture, out factor) || factor <= 0)
-                factor = 1;
+            if (!double.TryParse(rowHeightFactorText, NumberStyles.Float, CultureInfo.CurrentCulture, out var factor) || factor <= 0) factor = 1;
             bool hasTotal = formatting.Any(f => !f.hidden && f.calculateTotal);
-            TableDimensions dimensions = new TableDimensions();
+            var dims = new TableDimensions();
             int columns = data.Count == 0 ? 0 : data.Max(r => r.Count);
-            for (int c = 0; c < columns; c++)
-                dimensions.columnWidths.Add(0);
+            using (var font = new Font(FontFamily.GenericSansSerif, 10f, GraphicsUnit.Pixel))
+            {
+                for (int c = 0; c < columns; c++)
+                {
+                    double width = 0;
+                    for (int r = 0; r < data.Count; r++)
+                    {
+                        var type = TypeOfRow(textTypes, r, data.Count, hasTotal);
+                        var text = c < data[r].Count ? data[r][c] ?? "" : "";
+                        foreach (var line in text.Split('\n'))
+                            width = Math.Max(width, g.MeasureString(line, font).Width / font.Size * type.TextSize * type.WidthFactor);
+                        width = Math.Max(width, type.TextSize);
+                    }
+                    dims.columnWidths.Add(width + 2 * TypeOfRow(textTypes, 1, data.Count, hasTotal).TextSize);
+                }
+            }
             for (int r = 0; r < data.Count; r++)
             {
-                double size = TextSize(TypeOfRow(textTypes, r, data.Count, hasTotal));
-                int lines = 1;
-                for (int c = 0; c < data[r].Count; c++)
-                {
-                    string[] textLines = (data[r][c] ?? string.Empty).Split('\n');
-                    lines = Math.Max(lines, textLines.Length);
-                    double width = textLines.Max(l => TextWidth(graphics, l, size)) + size;
-                    dimensions.columnWidths[c] = Math.Max(dimensions.columnWidths[c], width);
-                }
-                dimensions.rowHeights.Add(lines * size * factor);
+                var type = TypeOfRow(textTypes, r, data.Count, hasTotal);
+                int lines = data[r].Count == 0 ? 1 : data[r].Max(t => (t ?? "").Split('\n').Length);
+                dims.rowHeights.Add(lines * type.TextSize * factor);
             }
-            double widthFeet = dimensions.columnWidths.Sum();
-            int counted = Math.Min(maximumNumberIsOn ? rows + 1 : rows, dimensions.rowHeights.Count);
-            double heightFeet = dimensions.rowHeights.Take(counted).Sum();
-            dimensions.tableWidth = Math.Round(widthFeet * 304.8, 1);
-            dimensions.tableHeight = Math.Round(dimensions.rowHeights.Sum() * 304.8, 1);
-            dimensions.heightRows = Math.Round(heightFeet * 304.8, 1);
-            return dimensions;
+            dims.tableWidth = Mm(dims.columnWidths.Sum());
+            if (maximumNumberIsOn)
+            {
+                dims.heightRows = Mm(dims.rowHeights.Take(1 + rows).Sum());
+                dims.tableHeight = dims.heightRows;
+            }
+            else
+                dims.tableHeight = Mm(dims.rowHeights.Take(rows).Sum());
+            return dims;
         }
 
-        internal static TextNoteType TypeOfRow(TableTextTypes textTypes, int row, int rowCount, bool hasTotal)
+        /// <summary>The header type for row 0, the footer type for a total row, else the value type.</summary>
+        internal static TextNoteType TypeOfRow(TableTextTypes types, int row, int rowCount, bool hasTotal)
         {
-            if (row == 0)
-                return textTypes.headerType;
-            if (hasTotal && row == rowCount - 1)
-                return textTypes.footerType;
-            return textTypes.textType;
+            if (row == 0) return types.headerType;
+            if (hasTotal && row == rowCount - 1) return types.footerType;
+            return types.textType;
         }
 
-        /// <summary>The height of the type's letters on paper, in feet.</summary>
-        internal static double TextSize(TextNoteType type)
-        {
-            Parameter size = type != null ? type.get_Parameter(BuiltInParameter.TEXT_SIZE) : null;
-            return size != null && size.AsDouble() > 0 ? size.AsDouble() : DefaultTextSize;
-        }
-
-        private static double TextWidth(Graphics graphics, string text, double size)
-        {
-            if (string.IsNullOrEmpty(text))
-                return 0;
-            if (graphics == null)
-                return text.Length * size * 0.6;
-            using (Font font = new Font(FontFamily.GenericSansSerif, 100, GraphicsUnit.Pixel))
-                return graphics.MeasureString(text, font).Width / 100 * size;
-        }
+        private static double Mm(double feet) => Math.Round(feet * FeetToMm, 1);
     }
 }

@@ -3,113 +3,116 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using MilaTix.ElementUtils;
 
 namespace MilaTix.Revit.Extentions.DrawDataTable
 {
+    /// <summary>
+    /// Draws the table in a drafting view: a text note per cell and detail lines around the cells, grouped in a group
+    /// named like the view (an update first deletes that group and its members). With a number of rows per sheet,
+    /// the body rows are split into parts drawn side by side, each under its own header row.
+    /// </summary>
     public static class InitializeTable
     {
-        private const double SheetGap = 10 / 304.8;
-
-        /// <summary>
-        /// Draws the table in the drafting view as text notes in a grid of detail lines, grouped under the view's
-        /// name. update: the view's former table (its group of that name) is taken away first. The data rows go in
-        /// sheets of maximumNumberOfRows rows (each under the header), side by side; the total row ends the last.
-        /// ownTransaction: the drawing opens its own transaction (else the caller's is used).
-        /// </summary>
-        public static void DrawDataTable(UIApplication uiApp, bool update, View view, string name, List<List<string>> data, List<int> alignmentSet,
-            List<int> alignmentTextSet, TableTextTypes textTypes, bool wrapHeaderName, double rowHeightFactor, int maximumNumberOfRows,
-            TableDimensions dimensions, List<DataFormattingSettings> formatting, bool ownTransaction)
+        public static void DrawDataTable(UIApplication uiApp, bool update, View view, string viewName, List<List<string>> data,
+            List<int> alignmentHeaders, List<int> alignmentText, TableTextTypes textTypes, bool wrapHeaderName, double rowHeightFactor,
+            int maximumNumberOfRows, TableDimensions dimensions, List<DataFormattingSettings> formatting, bool initTransaction)
         {
-            if (view == null || data == null || data.Count == 0 || dimensions == null)
-                return;
-            Document document = uiApp.ActiveUIDocument.Document;
-            Transaction transaction = ownTransaction ? new Transaction(document, "Drawing table") : null;
-            if (transaction != null)
+            var document = uiApp.ActiveUIDocument.Document;
+            if (view == null || data.Count == 0) return;
+            Transaction transaction = null;
+            if (initTransaction)
+            {
+                transaction = new Transaction(document, "Drawing table");
                 transaction.Start();
+            }
             try
             {
                 if (update)
-                {
-                    foreach (Group old in new FilteredElementCollector(document).WherePasses(new ElementOwnerViewFilter(view.Id)).OfClass(typeof(Group)).Cast<Group>()
-                        .Where(g => g.Name == view.Name).ToList())
-                    {
-                        List<ElementId> members = old.GetMemberIds().ToList();
-                        document.Delete(old.Id);
-                        document.Delete(members.Where(id => document.GetElement(id) != null).ToList());
-                    }
-                }
-                else if (!string.IsNullOrWhiteSpace(name))
-                {
-                    view.Name = name;
-                }
+                    DeleteTable(document, view);
+                else if (!string.IsNullOrWhiteSpace(viewName))
+                    view.Name = viewName;
 
-                List<int> shown = Enumerable.Range(0, formatting.Count).Where(i => !formatting[i].hidden).ToList();
                 bool hasTotal = formatting.Any(f => !f.hidden && f.calculateTotal);
-                int dataRows = data.Count - 1;
-                int perSheet = maximumNumberOfRows > 0 && maximumNumberOfRows < dataRows ? maximumNumberOfRows : Math.Max(dataRows, 1);
-                double scale = view.Scale > 0 ? view.Scale : 1;
-                double tableWidth = dimensions.columnWidths.Sum() * scale;
-
-                List<ElementId> created = new List<ElementId>();
-                int sheet = 0;
-                for (int first = 1; first <= Math.Max(dataRows, 1); first += perSheet, sheet++)
+                var body = Enumerable.Range(1, data.Count - 1).ToList();
+                int perSheet = maximumNumberOfRows >= data.Count || maximumNumberOfRows <= 0 ? Math.Max(1, body.Count) : maximumNumberOfRows;
+                var created = new List<ElementId>();
+                double tableWidth = dimensions.columnWidths.Sum();
+                double gap = textTypes.textType.TextSize * 4;
+                for (int part = 0; part * perSheet < Math.Max(1, body.Count); part++)
                 {
-                    List<int> rows = new List<int> { 0 };
-                    rows.AddRange(Enumerable.Range(first, Math.Min(perSheet, dataRows - first + 1)));
-                    DrawSheet(document, view, data, rows, shown, alignmentSet, alignmentTextSet, textTypes, hasTotal, dimensions, scale,
-                        sheet * (tableWidth + SheetGap * scale), created);
+                    var rows = new List<int> { 0 };
+                    rows.AddRange(body.Skip(part * perSheet).Take(perSheet));
+                    var origin = new XYZ(part * (tableWidth + gap), 0, 0);
+                    created.AddRange(DrawPart(document, view, data, rows, alignmentHeaders, alignmentText, textTypes, dimensions, hasTotal, origin));
                 }
-                if (created.Count > 0)
-                {
-                    Group group = document.Create.NewGroup(created);
-                    group.GroupType.Name = view.Name;
-                }
-                if (transaction != null)
-                    transaction.Commit();
+                var group = document.Create.NewGroup(created);
+                group.Name = view.Name;
+                transaction?.Commit();
             }
-            finally
+            catch
             {
-                if (transaction != null && transaction.HasStarted())
-                    transaction.RollBack();
+                if (transaction != null && transaction.HasStarted() && !transaction.HasEnded()) transaction.RollBack();
+                throw;
             }
+            if (uiApp.ActiveUIDocument.ActiveView != view)
+                uiApp.ActiveUIDocument.ActiveView = view;
         }
 
-        private static void DrawSheet(Document document, View view, List<List<string>> data, List<int> rows, List<int> shown, List<int> alignmentSet,
-            List<int> alignmentTextSet, TableTextTypes textTypes, bool hasTotal, TableDimensions dimensions, double scale, double left, List<ElementId> created)
+        private static void DeleteTable(Document document, View view)
         {
-            double width = dimensions.columnWidths.Sum() * scale;
-            double top = 0;
-            created.Add(document.Create.NewDetailCurve(view, Line.CreateBound(new XYZ(left, top, 0), new XYZ(left + width, top, 0))).Id);
-            foreach (int r in rows)
+            var groups = new FilteredElementCollector(document).WherePasses(new ElementOwnerViewFilter(view.Id)).OfClass(typeof(Group))
+                .Cast<Group>().Where(g => g.Name == view.Name).ToList();
+            var ids = new List<ElementId>();
+            foreach (var g in groups)
             {
-                double height = dimensions.rowHeights[r] * scale;
-                TextNoteType type = FindColumnsWidths.TypeOfRow(textTypes, r, data.Count, hasTotal);
-                List<int> alignments = r == 0 ? alignmentSet : alignmentTextSet;
-                double x = left;
-                for (int c = 0; c < data[r].Count && c < dimensions.columnWidths.Count; c++)
+                ids.AddRange(g.GetMemberIds());
+                ids.Add(g.Id);
+            }
+            if (ids.Count > 0) document.Delete(ids);
+        }
+
+        private static IEnumerable<ElementId> DrawPart(Document document, View view, List<List<string>> data, List<int> rows,
+            List<int> alignmentHeaders, List<int> alignmentText, TableTextTypes textTypes, TableDimensions dimensions, bool hasTotal, XYZ origin)
+        {
+            var ids = new List<ElementId>();
+            var widths = dimensions.columnWidths;
+            double width = widths.Sum();
+            double y = origin.Y;
+            var rowTops = new List<double> { y };
+            foreach (var r in rows)
+            {
+                var type = FindColumnsWidths.TypeOfRow(textTypes, r, data.Count, hasTotal);
+                var align = r == 0 ? alignmentHeaders : alignmentText;
+                double x = origin.X;
+                double margin = type.TextSize;
+                for (int c = 0; c < widths.Count; c++)
                 {
-                    double columnWidth = dimensions.columnWidths[c] * scale;
-                    int alignment = c < shown.Count && shown[c] < alignments.Count ? alignments[shown[c]] : 0;
-                    double margin = FindColumnsWidths.TextSize(type) * scale / 2;
-                    double textX = alignment == 1 ? x + margin : alignment == 2 ? x + columnWidth - margin : x + columnWidth / 2;
-                    if (!string.IsNullOrEmpty(data[r][c]) && type != null)
+                    var text = c < data[r].Count ? data[r][c] : "";
+                    if (!string.IsNullOrEmpty(text))
                     {
-                        TextNote note = TextNote.Create(document, view.Id, new XYZ(textX, top - height / 2, 0), data[r][c], type.Id);
-                        note.HorizontalAlignment = alignment == 1 ? HorizontalTextAlignment.Left : alignment == 2 ? HorizontalTextAlignment.Right : HorizontalTextAlignment.Center;
-                        created.Add(note.Id);
+                        int a = c < align.Count ? align[c] : 0;
+                        double tx = a == 1 ? x + margin : a == 2 ? x + widths[c] - margin : x + widths[c] / 2;
+                        var options = new TextNoteOptions(type.Id)
+                        {
+                            HorizontalAlignment = a == 1 ? HorizontalTextAlignment.Left : a == 2 ? HorizontalTextAlignment.Right : HorizontalTextAlignment.Center,
+                        };
+                        ids.Add(TextNote.Create(document, view.Id, new XYZ(tx, y - margin / 2, 0), text, options).Id);
                     }
-                    x += columnWidth;
+                    x += widths[c];
                 }
-                top -= height;
-                created.Add(document.Create.NewDetailCurve(view, Line.CreateBound(new XYZ(left, top, 0), new XYZ(left + width, top, 0))).Id);
+                y -= dimensions.rowHeights[r];
+                rowTops.Add(y);
             }
-            double columnX = left;
-            created.Add(document.Create.NewDetailCurve(view, Line.CreateBound(new XYZ(columnX, 0, 0), new XYZ(columnX, top, 0))).Id);
-            foreach (double columnWidth in dimensions.columnWidths)
+            foreach (var top in rowTops)
+                ids.Add(document.Create.NewDetailCurve(view, Line.CreateBound(new XYZ(origin.X, top, 0), new XYZ(origin.X + width, top, 0))).Id);
+            double left = origin.X;
+            for (int c = 0; c <= widths.Count; c++)
             {
-                columnX += columnWidth * scale;
-                created.Add(document.Create.NewDetailCurve(view, Line.CreateBound(new XYZ(columnX, 0, 0), new XYZ(columnX, top, 0))).Id);
+                ids.Add(document.Create.NewDetailCurve(view, Line.CreateBound(new XYZ(left, rowTops[0], 0), new XYZ(left, y, 0))).Id);
+                if (c < widths.Count) left += widths[c];
             }
+            return ids;
         }
     }
 }

@@ -1,6 +1,6 @@
 namespace MilaTix.Revit.Extentions.DrawDataTable
 {
-    /// <summary>What is picked in the table format form's lists and combos.</summary>
+    /// <summary>What is chosen in the form's lists: the field, the three text types, the alignments and the view to update.</summary>
     public class SelectedFieldIndexes
     {
         public int selectedIndex;

@@ -3,15 +3,15 @@ using System.Collections.Generic;
 namespace MilaTix.Revit.Extentions.DrawDataTable
 {
     /// <summary>
-    /// The size of a table: column widths and row heights in feet (as drawn), the whole width and height and the
-    /// height of one sheet of rows in millimetres on paper (as shown in the form).
+    /// The table's size on paper: in millimetres for the form (whole table; the rows of one sheet), and the column
+    /// widths and row heights in feet for drawing.
     /// </summary>
     public class TableDimensions
     {
-        public List<double> columnWidths = new List<double>();
-        public List<double> rowHeights = new List<double>();
         public double tableWidth;
         public double tableHeight;
         public double heightRows;
+        public List<double> columnWidths = new List<double>();
+        public List<double> rowHeights = new List<double>();
     }
 }

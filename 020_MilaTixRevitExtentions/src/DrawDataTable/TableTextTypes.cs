@@ -2,7 +2,7 @@ using Autodesk.Revit.DB;
 
 namespace MilaTix.Revit.Extentions.DrawDataTable
 {
-    /// <summary>The text types of a table's header row, data rows and total row.</summary>
+    /// <summary>The text note types of the table's header row, value rows and total row.</summary>
     public class TableTextTypes
     {
         public TextNoteType headerType;

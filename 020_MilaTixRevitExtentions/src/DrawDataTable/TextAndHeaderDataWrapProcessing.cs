@@ -3,46 +3,39 @@ using System.Globalization;
 
 namespace MilaTix.Revit.Extentions.DrawDataTable
 {
-    /// <summary>The texts of a table's rows: shown fields only, wrapped at spaces where asked, numbers rounded.</summary>
+    /// <summary>The texts of the table's rows: visible fields only, rounded and wrapped (a line per word) as set.</summary>
     public static class TextAndHeaderDataWrapProcessing
     {
         public static List<string> PopulateHeaderData(List<DataFormattingSettings> formatting)
         {
-            List<string> header = new List<string>();
-            foreach (DataFormattingSettings field in formatting)
+            var row = new List<string>();
+            foreach (var f in formatting)
+                if (!f.hidden) row.Add(f.wrapHeaderName ? Wrap(f.columnHeaderName) : f.columnHeaderName);
+            return row;
+        }
+
+        public static List<string> PopulateTextData(List<List<string>> rowData, int rowIndex, List<DataFormattingSettings> formatting)
+        {
+            var row = new List<string>();
+            for (int i = 0; i < formatting.Count; i++)
             {
-                if (!field.hidden)
-                    header.Add(field.wrapHeaderName ? Wrap(field.columnHeaderName) : field.columnHeaderName);
+                var f = formatting[i];
+                if (f.hidden) continue;
+                var text = i < rowData[rowIndex].Count ? rowData[rowIndex][i] : "";
+                text = Round(text, f);
+                row.Add(f.wrapText ? Wrap(text) : text);
             }
-            return header;
+            return row;
         }
 
-        /// <summary>rowData[row] holds the row number first, then the grid's visible cells, in the order of formatting.</summary>
-        public static List<string> PopulateTextData(List<List<string>> rowData, int row, List<DataFormattingSettings> formatting)
+        /// <summary>A numeric field's value with the field's decimals; other values as they are.</summary>
+        internal static string Round(string text, DataFormattingSettings f)
         {
-            List<string> texts = new List<string>();
-            for (int i = 0; i < formatting.Count && i < rowData[row].Count; i++)
-            {
-                if (formatting[i].hidden)
-                    continue;
-                string text = Round(rowData[row][i], formatting[i].roundingNumber);
-                texts.Add(formatting[i].wrapText ? Wrap(text) : text);
-            }
-            return texts;
+            if (!f.calculateTotalCheckBoxEnabled || f.roundingNumber < 0) return text;
+            return double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out var v)
+                ? v.ToString("F" + f.roundingNumber, CultureInfo.CurrentCulture) : text;
         }
 
-        /// <summary>A number with that many decimals; other texts, and any text for -1, stay as they are.</summary>
-        internal static string Round(string text, int decimals)
-        {
-            double value;
-            if (decimals < 0 || !double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out value))
-                return text;
-            return value.ToString("F" + decimals, CultureInfo.CurrentCulture);
-        }
-
-        private static string Wrap(string text)
-        {
-            return (text ?? string.Empty).Trim().Replace(' ', '\n');
-        }
+        private static string Wrap(string text) => (text ?? "").Trim().Replace(' ', '\n');
     }
 }

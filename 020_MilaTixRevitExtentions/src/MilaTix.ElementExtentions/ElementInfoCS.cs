@@ -1,44 +1,37 @@
 using Autodesk.Revit.DB;
-using MilaTix.ElementUtils;
 
 namespace MilaTix.ElementExtentions
 {
-    /// <summary>
-    /// An element with the names the browsers show for it: id, category, family, type and level.
-    /// </summary>
+    /// <summary>What the screens show of an element: the element and its category, family, type and level names.</summary>
     public class ElementInfoCS
     {
-        public ElementInfoCS(Element element)
-            : this(element, true)
-        {
-        }
+        public ElementInfoCS(Element element) : this(element, false) { }
 
-        /// <summary>initialize: fill the names at once (they are always filled; callers pass either).</summary>
-        public ElementInfoCS(Element element, bool initialize)
+        public ElementInfoCS(Element element, bool readOnly) : this(element, null, readOnly, null, true) { }
+
+        /// <param name="document">The document the element is read from (a linked one), or null for its own.</param>
+        /// <param name="linkTransform">The placement of a linked document, or null.</param>
+        /// <param name="initializeNames">Whether the family, type and level names are read now.</param>
+        public ElementInfoCS(Element element, Document document, bool readOnly, Transform linkTransform, bool initializeNames)
         {
             Element = element;
-            Id = element.Id.Value;
-            Category = element.Category != null ? element.Category.Name : string.Empty;
-            Level level = LevelUtils.Level(element);
-            Level = level != null ? level.Name : string.Empty;
-            ElementType type = element.Document != null ? element.Document.GetElement(element.GetTypeId()) as ElementType : null;
-            Type = type != null ? type.Name : string.Empty;
-            Family = type != null ? type.FamilyName : string.Empty;
+            Document = document ?? element.Document;
+            ReadOnly = readOnly;
+            Category = element.Category?.Name ?? "";
+            if (!initializeNames) return;
+            var type = Document.GetElement(element.GetTypeId()) as ElementType;
+            Type = type?.Name ?? (element is ElementType ? element.Name : "");
+            Family = type?.FamilyName ?? (element is ElementType t ? t.FamilyName : "");
+            Level = (Document.GetElement(element.LevelId) as Level)?.Name ?? "";
         }
 
         public Element Element { get; }
-        public long Id { get; }
-        public string Category { get; }
-        public string Family { get; }
-        public string Type { get; }
-        /// <summary>The name of the element's level; empty when it has none.</summary>
-        public string Level { get; }
-        /// <summary>Rows of read-only elements are never written to the model.</summary>
+        public Document Document { get; }
+        public long Id => Element.Id.Value;
         public bool ReadOnly { get; set; }
-
-        public override string ToString()
-        {
-            return Id.ToString();
-        }
+        public string Category { get; }
+        public string Family { get; } = "";
+        public string Type { get; } = "";
+        public string Level { get; } = "";
     }
 }

@@ -50,5 +50,21 @@ namespace MilaTix.Utilities.SerializationUtils
                 return (T)serializer.Deserialize(stream);
             }
         }
+
+        public static object DeserializeXmlAndCatchExeption(Type type, string fileName, out Exception exception)
+        {
+            exception = null;
+            if (string.IsNullOrEmpty(fileName) || !File.Exists(fileName)) return null;
+            try
+            {
+                using (var reader = new StreamReader(fileName))
+                    return new XmlSerializer(type).Deserialize(reader);
+            }
+            catch (Exception e)
+            {
+                exception = e.InnerException ?? e;
+                return null;
+            }
+        }
     }
 }
