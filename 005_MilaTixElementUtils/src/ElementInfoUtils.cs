@@ -9,5 +9,19 @@ namespace MilaTix.ElementUtils
         /// <summary>The types of a family.</summary>
         public static IEnumerable<FamilySymbol> Symbols(Family family) =>
             family.GetFamilySymbolIds().Select(id => family.Document.GetElement(id)).OfType<FamilySymbol>().ToList();
+
+        /// <summary>
+        /// The family and type names of an element and the name shown for it ("Family : Type", or the element's
+        /// name when it has no type); space gets the MEP space the element stands in when findSpace is set.
+        /// </summary>
+        public static void GetFamilyAndTypeInfo(Element element, ref string family, ref string type, ref string name, ref Autodesk.Revit.DB.Mechanical.Space space, bool findSpace)
+        {
+            var elementType = element.Document?.GetElement(element.GetTypeId()) as ElementType;
+            family = elementType?.FamilyName ?? "";
+            type = elementType?.Name ?? "";
+            name = elementType == null ? element.Name : family + " : " + type;
+            if (findSpace)
+                space = MilaTix.ElementExtentions.ElementInfoCS.GetSpatialElement(element, false) as Autodesk.Revit.DB.Mechanical.Space;
+        }
     }
 }

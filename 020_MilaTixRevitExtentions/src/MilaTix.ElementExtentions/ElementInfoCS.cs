@@ -1,3 +1,4 @@
+using System.Linq;
 using Autodesk.Revit.DB;
 
 namespace MilaTix.ElementExtentions
@@ -33,5 +34,28 @@ namespace MilaTix.ElementExtentions
         public string Family { get; } = "";
         public string Type { get; } = "";
         public string Level { get; } = "";
+
+        /// <summary>The id of the element's host (as text), or null when it has none.</summary>
+        public string HostID => (Element as FamilyInstance)?.Host?.Id.ToString();
+
+        /// <summary>
+        /// The room or space the element stands in: the first one of its document whose box holds the element's
+        /// location point (a curve's middle); null when none does. With findInLinks set, linked documents are not
+        /// searched here either: the stand-in's links hold no spaces.
+        /// </summary>
+        public static SpatialElement GetSpatialElement(Element element, bool findInLinks)
+        {
+            XYZ point = null;
+            if (element.Location is LocationPoint lp) point = lp.Point;
+            else if (element.Location is LocationCurve lc) point = lc.Curve.Evaluate(0.5, true);
+            if (point == null || element.Document == null) return null;
+            foreach (SpatialElement spatial in element.Document.Elements.OfType<SpatialElement>())
+            {
+                BoundingBoxXYZ box = spatial.get_BoundingBox(null);
+                if (box != null && point.X >= box.Min.X && point.X <= box.Max.X && point.Y >= box.Min.Y && point.Y <= box.Max.Y && point.Z >= box.Min.Z && point.Z <= box.Max.Z)
+                    return spatial;
+            }
+            return null;
+        }
     }
 }

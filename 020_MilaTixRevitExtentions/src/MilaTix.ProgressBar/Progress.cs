@@ -65,5 +65,16 @@ namespace MilaTix.ProgressBar
             }
             _form = null;
         }
+
+        /// <summary>Turns the bar into a running (marquee) bar, for work of unknown length.</summary>
+        public static void ProgressMargue()
+        {
+            if (!IsShown) return;
+            _bar.Style = ProgressBarStyle.Marquee;
+            Application.DoEvents();
+        }
+
+        /// <summary>The line under the caption.</summary>
+        public static void SetComment(string text) => SetStatus(text);
     }
 }

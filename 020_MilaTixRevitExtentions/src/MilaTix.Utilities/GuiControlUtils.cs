@@ -10,5 +10,18 @@ namespace MilaTix.Utilities
             var found = parent.Controls.Find(name, true);
             return found.Length > 0 ? found[0] : null;
         }
+
+        /// <summary>The index of the last separator among the items, or -1.</summary>
+        public static int GetLastMenuSeparatorIndex(ToolStripItemCollection items)
+        {
+            for (int i = items.Count - 1; i >= 0; i--)
+            {
+                if (items[i] is ToolStripSeparator)
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace MilaTix.Revit.Extentions.Utilities
 {
@@ -11,6 +13,12 @@ namespace MilaTix.Revit.Extentions.Utilities
             if (value is string s) return "[" + columnName + "]='" + s.Replace("'", "''") + "'";
             if (value is IFormattable f) return "[" + columnName + "]=" + f.ToString(null, System.Globalization.CultureInfo.InvariantCulture);
             return "[" + columnName + "]='" + value.ToString().Replace("'", "''") + "'";
+        }
+
+        /// <summary>A DataView sort string over the fields, ascending: "[A], [B]".</summary>
+        public static string GetSortString4DataView(List<string> fields)
+        {
+            return string.Join(", ", fields.Select(f => "[" + f + "]"));
         }
     }
 }

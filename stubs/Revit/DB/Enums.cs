@@ -82,6 +82,8 @@ namespace Autodesk.Revit.DB
         ALL_MODEL_INSTANCE_COMMENTS = -1010106,
         PHASE_CREATED = -1012100,
         ELEM_CATEGORY_PARAM = -1140362,
+        ROOM_NUMBER = -1006901,
+        VIEW_DISCIPLINE = -1154602,
     }
 
     public enum StorageType { None = 0, Integer = 1, Double = 2, String = 3, ElementId = 4 }

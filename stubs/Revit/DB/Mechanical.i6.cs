@@ -2,7 +2,7 @@
 namespace Autodesk.Revit.DB.Mechanical
 {
     /// <summary>An MEP space: a room-like volume of the model.</summary>
-    public partial class Space : Element
+    public partial class Space : SpatialElement
     {
     }
 }

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
-using MilaTix.Revit.Extentions.Common.EventHandlers;
 using MilaTix.Revit.Extentions.Common.Interfaces;
 using MilaTix.Revit.Extentions.Common.Controls.DataSerializations;
 using MilaTix.Revit.Extentions.DrawDataTable;
@@ -41,6 +40,7 @@ using DataRowState = System.Data.DataRowState;
 using View = Autodesk.Revit.DB.View;
 using ElementFilter = MilaTix.Revit.Extentions.Common.Controls.DataSerializations.ElementFilter;
 using MilaTix.Revit.Extentions.Forms;
+using FormConfgirueFilter = MilaTix.Revit.Extentions.Forms.FormConfgirueFilterModify2;
 
 namespace MilaTix.Revit.Extentions.Common.Controls
 {

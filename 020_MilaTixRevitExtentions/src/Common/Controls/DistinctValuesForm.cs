@@ -36,6 +36,17 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             Controls.Add(buttons);
         }
 
+        /// <summary>The same, with the columns headed by the texts given for their names.</summary>
+        public DistinctValuesForm(DataTable distinctValues, System.Collections.Generic.Dictionary<string, string> columnHeaders) : this(distinctValues)
+        {
+            dataGridView.DataBindingComplete += (s, e) =>
+            {
+                foreach (DataGridViewColumn column in dataGridView.Columns)
+                    if (columnHeaders != null && columnHeaders.TryGetValue(column.Name, out string header))
+                        column.HeaderText = header;
+            };
+        }
+
         /// <summary>The picked cells (empty cells, where a column has fewer values, are left out).</summary>
         public DataGridViewCell[] SelectedCells
         {

@@ -70,6 +70,34 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             return table;
         }
 
+        /// <summary>
+        /// Adds to an existing table the columns the elements have and it lacks, filled row by row (rows are matched
+        /// by their element); the table's own columns and values are kept. With no table a new one is built. The
+        /// stand-in reads every parameter of an element at once, so the field groups ask for nothing more.
+        /// </summary>
+        public DataTable RefillDataTable(List<ElementInfoCS> elements, HashSet<string> hiddenColumns, ref Dictionary<string, ParameterInfo> allParameters,
+            ref Dictionary<string, ParameterInfo> commonParameters, List<Document> documents, bool refill, DataTable dataTable,
+            MilaTix.Global.ElementFieldGroups groups, List<Document> allDocuments)
+        {
+            DataTable fresh = BuildTable(elements, hiddenColumns, ref allParameters, ref commonParameters, documents);
+            if (dataTable == null || !dataTable.Columns.Contains(ElementColumnName))
+                return fresh;
+            Dictionary<ElementInfoCS, DataRow> freshRows = fresh.Rows.Cast<DataRow>().ToDictionary(r => (ElementInfoCS)r[ElementColumnName]);
+            foreach (DataColumn column in fresh.Columns)
+            {
+                if (dataTable.Columns.Contains(column.ColumnName))
+                    continue;
+                dataTable.Columns.Add(column.ColumnName, column.DataType).ReadOnly = column.ReadOnly;
+                DataColumn added = dataTable.Columns[column.ColumnName];
+                added.ReadOnly = false;
+                foreach (DataRow row in dataTable.Rows)
+                    if (row.RowState != DataRowState.Deleted && row[ElementColumnName] is ElementInfoCS info && freshRows.TryGetValue(info, out DataRow source))
+                        row[column.ColumnName] = source[column.ColumnName];
+                added.ReadOnly = column.ReadOnly;
+            }
+            return dataTable;
+        }
+
         private IEnumerable<Parameter> Parameters(Element element)
         {
             foreach (Parameter parameter in element.GetOrderedParameters())

@@ -18,7 +18,8 @@ namespace MilaTix.Revit.Extentions.Common.Controls
 
         public FormGetValue(string caption, DataGridViewCell cell)
         {
-            _valueType = cell.ValueType ?? typeof(string);
+            // A cell of no known type (object) takes the value as typed: nothing converts text to a plain object.
+            _valueType = cell.ValueType == null || cell.ValueType == typeof(object) ? typeof(string) : cell.ValueType;
             Text = caption;
             FormBorderStyle = FormBorderStyle.FixedDialog;
             StartPosition = FormStartPosition.CenterParent;

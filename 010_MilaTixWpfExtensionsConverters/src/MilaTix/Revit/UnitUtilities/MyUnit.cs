@@ -53,5 +53,12 @@ namespace MilaTix.Revit.UnitUtilities
             if (unitType == SpecTypeId.Area) return value / 0.09290304;
             return value / 0.028316846592;
         }
+
+        /// <summary>A number parameter's value in the document's display units, rounded to 3 decimals (to whole units with roundToInteger).</summary>
+        public static double CovertFromApiWithRounding(Parameter parameter, bool roundToInteger)
+        {
+            double value = parameter.AsDouble().Parameter_DUT_FromApi(parameter);
+            return Math.Round(value, roundToInteger ? 0 : 3);
+        }
     }
 }

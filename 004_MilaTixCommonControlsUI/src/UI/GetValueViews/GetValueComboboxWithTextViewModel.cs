@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using MilaTix.Common.Model;
+using MilaTix.Wpf.Extensions.Base;
+
+namespace MilaTix.CommonControls.UI.GetValueViews
+{
+    /// <summary>A value asked for as a choice from a list (SelectedItem) together with a typed text (TextValue).</summary>
+    public class GetValueComboboxWithTextViewModel<TText, TItem> : ViewModelBase
+    {
+        private DisplayModel<TItem> _selectedItem;
+        private TText _textValue;
+
+        public List<DisplayModel<TItem>> Items { get; set; }
+        public string ComboboxLabel { get; set; }
+
+        public DisplayModel<TItem> SelectedItem
+        {
+            get { return _selectedItem; }
+            set { SetProperty(ref _selectedItem, value); }
+        }
+
+        public TText TextValue
+        {
+            get { return _textValue; }
+            set { SetProperty(ref _textValue, value); }
+        }
+
+        /// <summary>The first item is chosen.</summary>
+        public static GetValueComboboxWithTextViewModel<TText, TItem> Create(List<DisplayModel<TItem>> items)
+        {
+            return new GetValueComboboxWithTextViewModel<TText, TItem> { Items = items, SelectedItem = items.Count > 0 ? items[0] : null };
+        }
+    }
+
+    /// <summary>A choice and a text of the same type.</summary>
+    public static class GetValueBySelection<T>
+    {
+        public static GetValueComboboxWithTextViewModel<T, T> Create(List<DisplayModel<T>> items, DisplayModel<T> selectedItem)
+        {
+            GetValueComboboxWithTextViewModel<T, T> viewModel = GetValueComboboxWithTextViewModel<T, T>.Create(items);
+            if (selectedItem != null)
+            {
+                viewModel.SelectedItem = selectedItem;
+            }
+            return viewModel;
+        }
+    }
+}

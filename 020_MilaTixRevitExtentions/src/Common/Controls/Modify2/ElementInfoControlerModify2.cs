@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using System.Linq;
+using MilaTix.ElementExtentions;
+using MilaTix.Revit.Extentions.Common.Controls.DataSerializations;
+
+namespace MilaTix.Revit.Extentions.Common.Controls.Modify2
+{
+    /// <summary>
+    /// The controller of the "Modify elements" browser for one settings file pair: the grouping file
+    /// (grouping_sp_&lt;Category&gt;.xml, the grouping levels and field groups chosen) and the selected-parameters
+    /// file (sp_&lt;Category&gt;.xml). The fields offered for grouping are the parameters the browser lays out plus
+    /// the form's default parameters, each in the field group FormDefaultGrouping puts it in ("Common" otherwise).
+    /// </summary>
+    public class ElementInfoControlerModify2 : BidBrowserControler
+    {
+        public const string CommonGroup = "Common";
+
+        private string _groupingFile;
+        private string _selectedParametersFile;
+
+        public List<ParameterInfo> FormDefaultParameters = new List<ParameterInfo>();
+        public Dictionary<string, List<string>> FormDefaultGrouping = new Dictionary<string, List<string>>();
+        /// <summary>The parameters of the elements the browser shows; set by the browser.</summary>
+        public List<ParameterInfo> AvailableParameters = new List<ParameterInfo>();
+
+        public ElementInfoControlerModify2(string groupingFile, string selectedParametersFile)
+        {
+            Init(groupingFile, selectedParametersFile);
+        }
+
+        public void Init(string groupingFile, string selectedParametersFile)
+        {
+            _groupingFile = groupingFile;
+            _selectedParametersFile = selectedParametersFile;
+        }
+
+        public string GroupingFile => _groupingFile;
+
+        public string SelectedParametersFile => _selectedParametersFile;
+
+        public override void GetFilter(out ElementFilter filter, out ElementFilterSelected filterSelected)
+        {
+            Dictionary<string, string> fields = new Dictionary<string, string>();
+            foreach (ParameterInfo parameter in FormDefaultParameters.Concat(AvailableParameters))
+            {
+                if (parameter != null && !string.IsNullOrEmpty(parameter.Name) && !fields.ContainsKey(parameter.Name))
+                {
+                    fields.Add(parameter.Name, GetGroup(parameter.Name));
+                }
+            }
+            filter = new ElementFilter(_groupingFile, fields);
+            filterSelected = filter.DeserializeSelected();
+        }
+
+        private string GetGroup(string field)
+        {
+            foreach (KeyValuePair<string, List<string>> group in FormDefaultGrouping)
+            {
+                if (group.Value != null && group.Value.Contains(field))
+                {
+                    return group.Key;
+                }
+            }
+            return CommonGroup;
+        }
+    }
+}
