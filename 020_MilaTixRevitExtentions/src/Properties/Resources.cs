@@ -8,5 +8,6 @@ namespace MilaTix.Revit.Extentions.Properties
         internal static Bitmap _Blank128 => new Bitmap(128, 128);
         internal static Bitmap LockIcon24x24 => new Bitmap(24, 24);
         internal static Bitmap UnLockIcon24x30 => new Bitmap(24, 30);
+        internal static Bitmap menuArrow => new Bitmap(16, 16);
     }
 }

@@ -24,7 +24,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.CommandManager
         private string _tag;
         public bool visible = true;
 
-        public Command(string tag, ExecuteHandler handlerExecute, UpdateHandler handlerUpdate)
+        public Command(string tag, ExecuteHandler handlerExecute, UpdateHandler handlerUpdate = null)
         {
             _commandUIInstances = new CommandUIInstances(this);
             _tag = tag;
