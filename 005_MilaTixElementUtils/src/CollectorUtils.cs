@@ -28,5 +28,17 @@ namespace MilaTix.ElementUtils
         {
             return GetElement(document, new ElementId(id));
         }
+    
+        public static List<Element> GetElementsOfCategory(Document doc, Category category) =>
+            new FilteredElementCollector(doc).WhereElementIsNotElementType().Where(e => e.Category != null && e.Category.Id == category.Id).ToList();
+
+        public static List<Element> GetElementsOfCategory(Document doc, BuiltInCategory category) =>
+            new FilteredElementCollector(doc).Where(e => e.Category != null && e.Category.Id.Value == (long)category).ToList();
+
+        /// <summary>Drops the elements no longer in the model from the list.</summary>
+        public static void CheckElementListForDestroyesElements(ref List<Element> elements)
+        {
+            elements = elements?.Where(e => e != null && e.IsValidObject).ToList();
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using Autodesk.Revit.DB;
 
 namespace MilaTix.ElementUtils
@@ -10,5 +11,15 @@ namespace MilaTix.ElementUtils
             if (element != null && element.IsValidObject)
                 document.Delete(element.Id);
         }
+    
+        /// <summary>Deletes the elements of the set that are still in the model.</summary>
+        public static void DeleteElement(Document document, ElementSet elements)
+        {
+            foreach (var element in elements.Cast<Element>().ToList())
+                DeleteElement(document, element);
+        }
+
+        /// <summary>Whether the element is not of this document (it comes from a linked model).</summary>
+        public static bool IsElementLinked(this Element e, Document document) => e != null && document != null && e.Document != document;
     }
 }

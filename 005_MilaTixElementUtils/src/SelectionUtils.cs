@@ -17,5 +17,18 @@ namespace MilaTix.ElementUtils
         {
             uiDocument.Selection.SetElementIds(elements.Where(e => e != null && e.Document == uiDocument.Document).Select(e => e.Id).ToList());
         }
+    
+        /// <summary>Selects the elements in the model (with showElements, also shows them).</summary>
+        public static void SelectElements(UIDocument uiDocument, List<Element> elements, bool showElements)
+        {
+            var ids = elements.Where(e => e != null && e.Document == uiDocument.Document).Select(e => e.Id).ToList();
+            uiDocument.Selection.SetElementIds(ids);
+            if (showElements && ids.Count > 0) uiDocument.ShowElements(ids);
+        }
+
+        /// <summary>The selected elements of the categories (by id).</summary>
+        public static List<Element> GetElementsFromSelection(UIDocument uiDocument, List<long> categoryIds) =>
+            uiDocument.Selection.GetElementIds().Select(uiDocument.Document.GetElement)
+                .Where(e => e != null && e.Category != null && categoryIds.Contains(e.Category.Id.Value)).ToList();
     }
 }

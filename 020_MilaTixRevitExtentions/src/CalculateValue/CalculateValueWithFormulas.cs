@@ -16,6 +16,7 @@ using static MilaTix.Utilities.DoubleUtilities;
 using MilaTix.Revit.Extentions.Common;
 using MilaTix.Revit.UnitUtilities;
 using Color = System.Drawing.Color;
+using Rectangle = System.Drawing.Rectangle;
 #endregion
 
 namespace MilaTix.Revit.Extentions.CalculateValue

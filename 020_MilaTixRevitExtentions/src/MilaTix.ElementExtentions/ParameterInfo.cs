@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Serialization;
 using Autodesk.Revit.DB;
 
 namespace MilaTix.ElementExtentions
@@ -14,11 +17,128 @@ namespace MilaTix.ElementExtentions
             Name = parameter.Definition.Name;
             StorageType = parameter.StorageType;
             IsReadOnly = parameter.IsReadOnly;
+            P = parameter;
+            ParameterId = parameter.Id.Value;
+            IsShared = parameter.IsShared;
+            Instance = !(parameter.Element is ElementType);
+            BuiltinParam = (parameter.Definition as InternalDefinition)?.BuiltInParameter ?? BuiltInParameter.INVALID;
+        }
+
+        public ParameterInfo(string name, StorageType storageType)
+        {
+            Name = name;
+            StorageType = storageType;
         }
 
         public string Name { get; set; }
         public StorageType StorageType { get; set; }
         public bool IsReadOnly { get; set; }
+        /// <summary>The text key of the column's caption, for the columns the program names itself.</summary>
+        public string mlCode { get; set; }
+        public long ParameterId { get; set; }
+        public bool IsShared { get; set; }
+        public bool Instance { get; set; } = true;
+        public BuiltInParameter BuiltinParam { get; set; } = BuiltInParameter.INVALID;
+        /// <summary>The parameter read from one element, and its value as shown.</summary>
+        [XmlIgnore] public Parameter P { get; set; }
+        /// <summary>The value as shown (display units).</summary>
+        public string Value { get; set; }
+        /// <summary>The value in the host's internal units.</summary>
+        public double ApiValueDouble { get; set; }
+        [XmlIgnore] public ForgeTypeId ParameterType => P?.Definition.GetDataType();
+
+        /// <summary>The element's parameter of this name: the instance's, else its type's.</summary>
+        public static Parameter GetParameter(Element element, ParameterInfo info) =>
+            info == null ? null : MilaTix.ElementUtils.ParameterUtilsAc.GetParameter_InstanceOrType(element, info.Name);
+
+        /// <summary>The element type's column ("Type").</summary>
+        public static ParameterInfo GetTypeParameterInfo()
+        {
+            return new ParameterInfo("Type", StorageType.ElementId) { mlCode = "globalCaptionType", BuiltinParam = BuiltInParameter.ELEM_TYPE_PARAM, ParameterId = (long)BuiltInParameter.ELEM_TYPE_PARAM };
+        }
+
+        /// <summary>A space's zone name.</summary>
+        public static ParameterInfo GetZoneNameParameterInfo()
+        {
+            return new ParameterInfo("Zone", StorageType.String) { BuiltinParam = BuiltInParameter.SPACE_ASSOC_ZONE_NAME, ParameterId = (long)BuiltInParameter.SPACE_ASSOC_ZONE_NAME, IsReadOnly = true };
+        }
+
+        /// <summary>The parameters of the elements (with their types' when asked), one per name, by name.</summary>
+        public static List<ParameterInfo> ExtractParametersFromElements(List<Element> elements, bool withType)
+        {
+            var all = new Dictionary<string, ParameterInfo>();
+            foreach (var e in elements)
+                foreach (var p in Read(e, withType))
+                    if (!all.ContainsKey(p.Definition.Name)) all[p.Definition.Name] = new ParameterInfo(p);
+            return all.Values.OrderBy(p => p.Name).ToList();
+        }
+
+        /// <summary>The parameters every one of the elements has.</summary>
+        public static List<ParameterInfo> ExtractCommonParametersFromElements(List<Element> elements, bool withType)
+        {
+            var all = ExtractParametersFromElements(elements, withType);
+            return all.Where(pi => elements.All(e => Read(e, withType).Any(p => p.Definition.Name == pi.Name))).ToList();
+        }
+
+        /// <summary>A type's parameters (and its instances' when asked for) as a family type offers them.</summary>
+        public static List<ParameterInfo> ExtractParametersFromSymbol(Document document, FamilySymbol symbol, bool withInstance, bool withType)
+        {
+            var list = new List<Element>();
+            if (withType) list.Add(symbol);
+            if (withInstance)
+                list.AddRange(new FilteredElementCollector(document).WhereElementIsNotElementType().Where(e => e.GetTypeId() == symbol.Id).Take(1));
+            return ExtractParametersFromElements(list, false);
+        }
+
+        /// <summary>The values of the named parameters of an element, to put back after its type is changed.</summary>
+        public static List<ParameterInfo> SaveParameters(Element element, List<ParameterInfo> parameters)
+        {
+            var saved = new List<ParameterInfo>();
+            foreach (var pi in parameters)
+            {
+                var p = element.LookupParameter(pi.Name);
+                if (p == null || p.IsReadOnly) continue;
+                saved.Add(new ParameterInfo(p) { Value = p.StorageType == StorageType.ElementId ? p.AsElementId().Value.ToString() : MilaTix.ElementUtils.ParameterUtilsAc.GetParameterValueString(p), ApiValueDouble = p.AsDouble() });
+            }
+            return saved;
+        }
+
+        public static void RestoreParameters(Element element, List<ParameterInfo> saved)
+        {
+            foreach (var pi in saved)
+            {
+                var p = element.LookupParameter(pi.Name);
+                if (p == null || p.IsReadOnly || pi.Value == null) continue;
+                if (p.StorageType == StorageType.Double) p.Set(pi.ApiValueDouble);
+                else MilaTix.ElementUtils.ParameterUtilsAc.SetParameterValueNonApi(element.Document, p, pi.Value);
+            }
+        }
+
+        /// <summary>The storage of a parameter as the elements hold it; String when none has it.</summary>
+        public static StorageType GetStorageType(List<ElementInfoCS> elements, string parameterName)
+        {
+            foreach (var e in elements)
+            {
+                var p = e.Element.LookupParameter(parameterName);
+                if (p != null) return p.StorageType;
+            }
+            return StorageType.String;
+        }
+
+        /// <summary>The parameter ids of the named fields, from the given infos.</summary>
+        public static List<ElementId> GetFieldsParametrIds(List<string> fields, List<ParameterInfo> groupInfos, List<ParameterInfo> selected, Dictionary<string, ParameterInfo> all)
+        {
+            var infos = groupInfos.Concat(selected ?? new List<ParameterInfo>()).Concat(all?.Values ?? Enumerable.Empty<ParameterInfo>()).ToList();
+            return fields.Select(f => infos.FirstOrDefault(i => i.Name == f))
+                .Where(i => i != null && i.ParameterId != 0).Select(i => new ElementId(i.ParameterId)).ToList();
+        }
+
+        private static IEnumerable<Parameter> Read(Element e, bool withType)
+        {
+            foreach (Parameter p in e.Parameters) yield return p;
+            if (withType && e.Document?.GetElement(e.GetTypeId()) is ElementType t)
+                foreach (Parameter p in t.Parameters) yield return p;
+        }
 
         /// <summary>The Mark parameter every model element has.</summary>
         public static ParameterInfo GetMarkParameterInfo()

@@ -26,6 +26,13 @@ namespace MilaTix.ProgressBar
             _bar = new System.Windows.Forms.ProgressBar { Dock = DockStyle.Bottom, Height = 22, Style = showCounter ? ProgressBarStyle.Continuous : ProgressBarStyle.Marquee };
             _form.Controls.Add(_status);
             _form.Controls.Add(_bar);
+            WasCancelled = false;
+            if (showCancel)
+            {
+                var cancel = new Button { Name = "buttonCancel", Text = Ac.Mui.Localization.GetString("buttonCancel"), Dock = DockStyle.Right, Width = 70 };
+                cancel.Click += (s, e) => WasCancelled = true;
+                _form.Controls.Add(cancel);
+            }
             _form.Show();
             Application.DoEvents();
         }
@@ -55,6 +62,17 @@ namespace MilaTix.ProgressBar
             if (_bar.Value < _bar.Maximum) _bar.Value++;
             Application.DoEvents();
         }
+
+        /// <summary>Whether the user clicked the window's Cancel since it was shown.</summary>
+        public static bool WasCancelled { get; private set; }
+
+        /// <summary>Makes the bar run as a marquee (no step count).</summary>
+        public static void ProgressMargue()
+        {
+            if (IsShown) _bar.Style = ProgressBarStyle.Marquee;
+        }
+
+        public static void SetComment(string text) => SetStatus(text);
 
         public static void Hide()
         {

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows.Forms;
 
 namespace MilaTix.Utilities
@@ -9,6 +10,42 @@ namespace MilaTix.Utilities
         {
             var found = parent.Controls.Find(name, true);
             return found.Length > 0 ? found[0] : null;
+        }
+    
+        public static void UnhideSeparators(ToolStripItemCollection items)
+        {
+            foreach (var separator in items.OfType<ToolStripSeparator>())
+                separator.Visible = true;
+        }
+
+        /// <summary>
+        /// Hides the separators that separate nothing: at the start or end of the shown items, or right after another
+        /// shown separator. Items count as shown unless set hidden.
+        /// </summary>
+        public static void ClearOutMenuStripFromRedundantToolStripSeparators(ToolStripItemCollection items)
+        {
+            ToolStripItem previous = null;
+            foreach (ToolStripItem item in items)
+            {
+                if (!item.Available && !(item is ToolStripSeparator)) continue;
+                if (item is ToolStripSeparator && (previous == null || previous is ToolStripSeparator))
+                {
+                    item.Visible = false;
+                    continue;
+                }
+                previous = item;
+            }
+            if (previous is ToolStripSeparator) previous.Visible = false;
+        }
+
+        public static void SetMenuItemVisible(this ToolStripItem item, bool visible)
+        {
+            if (item != null) item.Visible = visible;
+        }
+
+        public static void SetMenuItemEnabled(this ToolStripItem item, bool enabled)
+        {
+            if (item != null) item.Enabled = enabled;
         }
     }
 }

@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using MilaTix.ElementExtentions.StorageClasses;
+using MilaTix.Revit.Extentions.Common.Controls;
 
 namespace MilaTix.Revit.Extentions.Utilities
 {
@@ -12,5 +16,13 @@ namespace MilaTix.Revit.Extentions.Utilities
             if (value is IFormattable f) return "[" + columnName + "]=" + f.ToString(null, System.Globalization.CultureInfo.InvariantCulture);
             return "[" + columnName + "]='" + value.ToString().Replace("'", "''") + "'";
         }
+    
+        /// <summary>A DataView sort string: the fields ascending, in order.</summary>
+        public static string GetSortString4DataView(List<string> fields) =>
+            string.Join(", ", (fields ?? new List<string>()).Select(f => "[" + f + "] ASC"));
+
+        /// <summary>A tree node's path (its grouping tags) as row-filter conditions.</summary>
+        public static List<KeyValue> GetKeyValueList4RowFilter(List<BidBrowserTreeViewTag> tags) =>
+            tags.Where(t => t != null).Select(t => new KeyValue(t.FieldName, t.FieldValue == null ? "" : t.FieldValue.ToString())).ToList();
     }
 }

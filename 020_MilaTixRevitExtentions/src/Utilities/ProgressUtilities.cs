@@ -8,7 +8,7 @@ namespace MilaTix.Revit.Extentions.Utilities
         public static void ShowProgress(string caption, bool showCounter, bool showCancel) => Progress.Show(caption, showCounter, showCancel);
 
         /// <summary>Starts counting the given number of steps (with showComment, the status tells the step).</summary>
-        public static void InitCounter(int steps, bool showComment)
+        public static void InitCounter(int steps, bool showComment = false)
         {
             _steps = steps;
             _done = 0;
@@ -16,7 +16,7 @@ namespace MilaTix.Revit.Extentions.Utilities
             Progress.SetMaximum(steps);
         }
 
-        public static void IncrementProgressCounter(bool showComment)
+        public static void IncrementProgressCounter(bool showComment = false)
         {
             _done++;
             Progress.Step();
@@ -28,6 +28,18 @@ namespace MilaTix.Revit.Extentions.Utilities
             Progress.SetStatus(showCounter ? $"{_done} / {_steps} {comment}" : comment);
 
         public static void Hide() => Progress.Hide();
+
+        /// <summary>Hides the window (the flag only says it is hidden even when a caller showed it).</summary>
+        public static void Hide(bool force) => Progress.Hide();
+
+        public static void Show(string caption, bool showCounter) => Progress.Show(caption, showCounter, false);
+
+        /// <summary>Shows the window with the caption of a text key.</summary>
+        public static void ShowByCode(string code) => Progress.Show(Ac.Mui.Localization.GetString(code), false, false);
+
+        public static void SetStatus(string text) => Progress.SetStatus(text);
+
+        public static bool WasTerminatedByUser() => Progress.WasCancelled;
 
         private static int _steps, _done;
         private static bool _showComment;

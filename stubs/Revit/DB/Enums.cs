@@ -82,6 +82,12 @@ namespace Autodesk.Revit.DB
         ALL_MODEL_INSTANCE_COMMENTS = -1010106,
         PHASE_CREATED = -1012100,
         ELEM_CATEGORY_PARAM = -1140362,
+        ELEM_TYPE_PARAM = -1002051,
+        ELEM_FAMILY_PARAM = -1002053,
+        LEVEL_PARAM = -1001320,
+        DATUM_TEXT = -1002500,
+        ROOM_PHASE = -1006412,
+        SPACE_ASSOC_ZONE_NAME = -1012040,
     }
 
     public enum StorageType { None = 0, Integer = 1, Double = 2, String = 3, ElementId = 4 }

@@ -14,6 +14,7 @@ using MilaTix.ElementExtentions.StorageClasses;
 using MilaTix.Revit.Extentions.Common;
 using MilaTix.Revit.UnitUtilities;
 using MilaTix.Utilities;
+using MilaTix.Revit.Extentions.Common.Controls;
 
 namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
 {
@@ -552,7 +553,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
             this.ColorCells();
         }
 
-        public void RefreshDataLIGHT(List<Element> proceedElements, List<string> proceedParameterNames, bool addedNewParameter)
+        public void RefreshDataLIGHT(List<Element> proceedElements, List<string> proceedParameterNames, bool addedNewParameter = false)
         {
             this.performColoring = false;
 
@@ -929,7 +930,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
                                 // as a unit-formatted value in the document's units, for a length,
                                 // say, or an area. If neither parse works, the cell stays in edit
                                 // mode.
-                                if (DoubleUtilities.TryParse(e.FormattedValue.ToString(), out valApi))
+                                if (DoubleUtilities.TryParse(e.FormattedValue.ToString(), ref valApi))
                                 {
                                     canNotConvert = false;
                                 }

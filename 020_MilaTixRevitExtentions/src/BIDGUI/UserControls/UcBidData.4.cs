@@ -6,19 +6,13 @@ using MilaTix.Common;
 using MilaTix.Wpf.Extensions;
 using MilaTix.TreeListViewControl;
 using MilaTix.Revit.Extentions.BIDGUI.Forms;
-using MilaTix.Revit.Extentions.BIDGUI.Forms.DataGridViewForms;
-using MilaTix.Revit.Extentions.BIDGUI.Forms.Models.NameGrouping;
-using MilaTix.Revit.Extentions.BIDGUI.Groupers;
 using MilaTix.Revit.Extentions.BIDGUI.Utils;
-using MilaTix.Revit.Extentions.Exceptions;
-using MilaTix.Revit.Extentions.Exceptions.BidExceptions;
 using MilaTix.Revit.Extentions.Utilities;
 using MilaTix.Revit.UnitUtilities;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
-using Configuration = MilaTix.Utilities.Configuration;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
@@ -449,7 +443,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
         /// </summary>
         /// <param name="rollback">Flag whether to commit or rollback changes in data.</param>
         /// <param name="dispose">Flag whether to dispose resources after finishing transition.</param>
-        public void EndTransaction(bool rollback, bool dispose = false)
+        public void EndTransaction(bool rollback = false, bool dispose = false)
         {
             // This mirrors StartTransaction, so it has no effect in modal mode.
             if (IsModeless)

@@ -17,8 +17,6 @@ using MilaTix.ElementExtentions.StorageClasses;
 using MilaTix.ElementUtils;
 using MilaTix.ElementUtils.StorageClasses;
 using MilaTix.Global;
-using MilaTix.GlobalConstants;
-using MilaTix.MepUtils;
 using MilaTix.ProgressBar;
 using MilaTix.Revit.Extentions.BIDGUI.BidDataFormInfoPersistance;
 using MilaTix.Revit.Extentions.BIDGUI.Forms;

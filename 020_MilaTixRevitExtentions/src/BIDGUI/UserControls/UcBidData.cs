@@ -10,7 +10,6 @@ using MilaTix.Revit.Extentions.BIDGUI.CommandsController;
 using MilaTix.Revit.Extentions.BIDGUI.ElementViewController;
 using MilaTix.Revit.Extentions.BIDGUI.Interfaces;
 using MilaTix.Revit.Extentions.BIDGUI.TreeViewControllers;
-using MilaTix.Revit.Extentions.Migrate2013.Schedules;
 using MilaTix.Utilities;
 using MilaTix.Utilities.Comparers;
 using MilaTix.Utilities.DataGridViewUtils;

@@ -37,6 +37,16 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         }
 
         /// <summary>The picked cells (empty cells, where a column has fewer values, are left out).</summary>
+        /// <summary>The values with the grid's column captions over them (by column name).</summary>
+        public DistinctValuesForm(DataTable distinctValues, System.Collections.Generic.Dictionary<string, string> headers) : this(distinctValues)
+        {
+            dataGridView.DataBindingComplete += (s, e) =>
+            {
+                foreach (DataGridViewColumn c in dataGridView.Columns)
+                    if (headers.TryGetValue(c.Name, out var header)) c.HeaderText = header;
+            };
+        }
+
         public DataGridViewCell[] SelectedCells
         {
             get

@@ -12,7 +12,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
     /// </summary>
     public class FormGetValue : Form
     {
-        private readonly Type _valueType;
+        private Type _valueType;
         private readonly TextBox textBoxValue;
         private readonly CheckBox checkBoxValue;
 
@@ -47,6 +47,21 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             Controls.AddRange(new Control[] { labelName, textBoxValue, checkBoxValue, buttonOK, buttonCancel });
         }
 
+        private Autodesk.Revit.DB.Units _units;
+        private Autodesk.Revit.DB.ForgeTypeId _spec;
+
+        /// <summary>
+        /// A value for a parameter of that storage: text as typed, a whole number, or a number in the display units of
+        /// the parameter's spec (given back in internal units).
+        /// </summary>
+        public FormGetValue(string caption, DataGridViewCell cell, Autodesk.Revit.DB.StorageType storageType, Autodesk.Revit.DB.Units units, Autodesk.Revit.DB.ForgeTypeId spec)
+            : this(caption, cell)
+        {
+            _valueType = storageType == Autodesk.Revit.DB.StorageType.Double ? typeof(double) : storageType == Autodesk.Revit.DB.StorageType.Integer ? typeof(int) : typeof(string);
+            _units = units;
+            _spec = spec;
+        }
+
         /// <summary>The value as typed (for Yes/No "True" or "False").</summary>
         public string ReturnValue { get; private set; }
         /// <summary>The value as the cell's type.</summary>
@@ -61,7 +76,16 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             }
             else
             {
-                try
+                if (_units != null && _valueType == typeof(double))
+                {
+                    if (!MilaTix.Revit.UnitUtilities.MyUnit.ConvertToApiFromVisibleStringValue(textBoxValue.Text, _units, _spec, out var api))
+                    {
+                        MessageBox.Show(this, Localization.GetString("messageEnterValidValue", "Enter a valid value."), Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        return;
+                    }
+                    ReturnValueObject = api;
+                }
+                else try
                 {
                     ReturnValueObject = _valueType == typeof(string) ? textBoxValue.Text
                         : TypeDescriptor.GetConverter(_valueType).ConvertFromString(null, CultureInfo.CurrentCulture, textBoxValue.Text);

@@ -52,6 +52,11 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             FillList();
         }
 
+        /// <summary>Whether the parameters are marked by kind (instance or type); the list shows names only.</summary>
+        public bool ColorParameterCellsByType { get; set; }
+        /// <summary>The grid of offered parameters a caller hooks typing into; this form lists them in a check list instead.</summary>
+        public readonly DataGridView dgAvailable = new DataGridView { Name = "dgAvailable" };
+
         /// <summary>The ticked parameters, in the order of the list, once OK is pressed.</summary>
         public List<ParameterInfo> SelectedParameters { get; private set; }
 

@@ -53,5 +53,17 @@ namespace MilaTix.Revit.UnitUtilities
             if (unitType == SpecTypeId.Area) return value / 0.09290304;
             return value / 0.028316846592;
         }
+    
+        /// <summary>A value typed in the units' display units (a trailing unit symbol allowed) in internal units; false when it is not a number.</summary>
+        public static bool ConvertToApiFromVisibleStringValue(string text, Units units, ForgeTypeId unitType, out double value)
+        {
+            value = 0;
+            var t = (text ?? "").Trim().TrimEnd('\'', '°').Replace("mm", "").Replace("m²", "").Replace("m³", "").Trim().Replace(',', '.');
+            if (!double.TryParse(t, NumberStyles.Float, CultureInfo.InvariantCulture, out var number)) return false;
+            if (unitType == SpecTypeId.Angle) { value = number * Math.PI / 180.0; return true; }
+            if (units.UnitSystem != UnitSystem.Metric || !IsValidUnitType(unitType)) { value = number; return true; }
+            value = unitType == SpecTypeId.Length ? number / 304.8 : unitType == SpecTypeId.Area ? number / 0.09290304 : number / 0.028316846592;
+            return true;
+        }
     }
 }

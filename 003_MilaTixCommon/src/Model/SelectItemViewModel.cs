@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+
+namespace MilaTix.Common.Model
+{
+    /// <summary>The values a user picks one of, as shown, and the one picked.</summary>
+    public class SelectItemViewModel<T>
+    {
+        public SelectItemViewModel(List<DisplayModel<T>> items)
+        {
+            Items = items;
+        }
+
+        public List<DisplayModel<T>> Items { get; }
+        public DisplayModel<T> SelectedItem { get; set; }
+    }
+}

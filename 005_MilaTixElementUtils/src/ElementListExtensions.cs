@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+
+namespace MilaTix.ElementUtils
+{
+    public static class ElementListExtensions
+    {
+        public static List<ElementId> ConvertToListOfIds(this IEnumerable<Element> elements) => elements.Where(e => e != null).Select(e => e.Id).ToList();
+    }
+}
