@@ -115,6 +115,259 @@ namespace MilaTix.Tests
             }
         }
         [Fact]
+        public void BidData_RunModal_ChangesTheModelInTheHostsTransaction()
+        {
+            var m = new Model();
+            bool modeless = true;
+            using (var t = new Transaction(m.Doc, "host command"))
+            using (var host = new Form())
+            {
+                t.Start();
+                host.Load += (s, e) =>
+                {
+                    var c = new UcBidData { Dock = DockStyle.Fill };
+                    host.Controls.Add(c);
+                    _ = TestSettingsFolder.Root;
+                    c.DocumentHolder = new DocumentContainer(m.UiApp, false, true);
+                    c.BidDataHolder = new BidDataHolder(c.DocumentHolder, new List<Category> { m.WallsCategory }) { FormDefaultParameters = new List<string> { "Mark" } };
+                    c.InitializeContentControllers(false, false, true, "sp_" + Guid.NewGuid().ToString("N") + ".xml", "g_" + Guid.NewGuid().ToString("N") + ".xml");
+                    c.InitializeCommandsManager(null);
+                    c.UpdateTree();
+                    modeless = c.IsModeless;
+                    c.dataGridView.Rows[RowOf(c, "W1")].Selected = true;
+                    c.menuItemDeleteRows_Click(new ToolStripMenuItem("Delete rows"), EventArgs.Empty);
+                    host.BeginInvoke(new Action(host.Close));
+                };
+                host.ShowDialog();
+                Assert.False(modeless);
+                var id = m.Walls[2].Id;
+                Assert.Null(m.Doc.GetElement(id));
+                t.RollBack();
+                Assert.NotNull(m.Doc.GetElement(id));
+            }
+        }
+
+        [Fact]
+        public void DeleteRows_DeletesTheRowsElementsFromTheModel_AndTellsTheHost()
+        {
+            var m = new Model();
+            using (var host = new Form())
+            {
+                var c = Control(m, host);
+                int afterDelete = 0;
+                c.AfterDelete += (s, e) => afterDelete++;
+                c.dataGridView.Rows[RowOf(c, "W1")].Selected = true;
+                c.dataGridView.Rows[RowOf(c, "D0")].Selected = true;
+                c.menuItemDeleteRows_Click(new ToolStripMenuItem("Delete rows"), EventArgs.Empty);
+                Assert.False(m.Walls[2].IsValidObject);
+                Assert.False(m.Doors[0].IsValidObject);
+                Assert.True(m.Walls[0].IsValidObject);
+                Assert.Equal(new[] { "D1", "W2", "W3" }, Column(c, "Mark").OrderBy(x => x));
+                Assert.True(afterDelete > 0);
+                Assert.False(m.Doc.IsModifiable);
+            }
+        }
+
+        [Fact]
+        public void ChangeValue_WritesTheTypedValueIntoTheSelectedRowsParameter()
+        {
+            var m = new Model();
+            using (var host = new Form())
+            {
+                var c = Control(m, host);
+                SelectCells(c, "Comments", RowOf(c, "W2"), RowOf(c, "W3"));
+                using (var d = DialogCloser.Start(f =>
+                {
+                    var box = f.Controls.Find("textBoxValue", true).OfType<TextBox>().FirstOrDefault();
+                    if (box == null) return false;
+                    box.Text = "checked";
+                    f.Controls.Find("buttonOK", true).OfType<Button>().Single().PerformClick();
+                    return true;
+                }))
+                    c.menuItemChangeValue_Click(new ToolStripMenuItem("Change value"), EventArgs.Empty);
+                Assert.Equal("checked", m.Walls[0].LookupParameter("Comments").AsString());
+                Assert.Equal("checked", m.Walls[1].LookupParameter("Comments").AsString());
+                Assert.Equal("", m.Walls[2].LookupParameter("Comments").AsString());
+                Assert.Equal("checked", Column(c, "Comments")[RowOf(c, "W2")]);
+            }
+        }
+
+        [Fact]
+        public void SortMark_NumbersTheSelectedElementsMarksByPlace()
+        {
+            var m = new Model();
+            using (var host = new Form())
+            {
+                var c = Control(m, host);
+                SelectCells(c, "Mark", RowOf(c, "W1"), RowOf(c, "W2"), RowOf(c, "W3"));
+                c.menuItemSortMark_Click(new ToolStripMenuItem("Sort mark"), EventArgs.Empty);
+                Assert.Equal(new[] { "1", "2", "3" }, m.Walls.Select(w => w.LookupParameter("Mark").AsString()));
+                Assert.Equal("D0", m.Doors[0].LookupParameter("Mark").AsString());
+                Assert.Contains("3", Column(c, "Mark"));
+            }
+        }
+
+        [Fact]
+        public void FilterBySelectedData_ShowsOnlyMatchingRows_AndRemoveFilterShowsAllAgain()
+        {
+            var m = new Model();
+            using (var host = new Form())
+            {
+                var c = Control(m, host);
+                SelectCells(c, "Type", Column(c, "Type").IndexOf("Basic 200"));
+                c.menuItemFilterBySelectedData_Click(null, EventArgs.Empty);
+                Assert.Equal(new[] { "W2", "W3" }, Column(c, "Mark").OrderBy(x => x));
+                c.menuItemRemoveFilter_Click(null, EventArgs.Empty);
+                Assert.Equal(5, c.dataGridView.Rows.Count);
+            }
+        }
+
+        [Fact]
+        public void ExcelImport_ChangeValues_WritesTheEditedValuesByElementId()
+        {
+            var m = new Model();
+            using (var host = new Form())
+            {
+                var c = Control(m, host);
+                var table = ((DataTable)c.dataGridView.DataSource).Clone();
+                table.Columns.Add("Id", typeof(int));
+                table.Columns.Remove("ParameterInfoList");
+                table.Columns.Remove(BidDataHolder.ElementColumn);
+                var row = table.NewRow();
+                row["Id"] = (int)m.Doors[1].Id.Value;
+                row["Comments"] = "from Excel";
+                table.Rows.Add(row);
+                c.ChangeValues(table);
+                Assert.Equal("from Excel", m.Doors[1].LookupParameter("Comments").AsString());
+                Assert.Equal("", m.Doors[0].LookupParameter("Comments").AsString());
+            }
+        }
+
+        [Fact]
+        public void Buttons_RaiseTheirEventsForTheHost_InPlaceOfTheirOwnAction()
+        {
+            var m = new Model();
+            using (var host = new Form())
+            {
+                var c = Control(m, host);
+                var raised = new List<string>();
+                c.OKClick += (s, e) => raised.Add("OK");
+                c.CancelClick += (s, e) => raised.Add("Cancel");
+                c.SelectCategoriesClick += (s, e) => raised.Add("Categories");
+                c.ButtonOK.PerformClick();
+                c.ButtonCancel.PerformClick();
+                c.ButtonSelectCategories.PerformClick();
+                Assert.Equal(new[] { "OK", "Cancel", "Categories" }, raised);
+                Assert.Equal(5, c.dataGridView.Rows.Count);
+            }
+        }
+
+        [Fact]
+        public void SelectCategories_RebuildsTheTreeForTheCategoriesChosen()
+        {
+            var m = new Model();
+            using (var host = new Form())
+            {
+                var c = Control(m, host);
+                using (var d = DialogCloser.Start(f =>
+                {
+                    var list = f.Controls.Find("checkedListBoxCategories", true).OfType<CheckedListBox>().FirstOrDefault();
+                    if (list == null) return false;
+                    for (int i = 0; i < list.Items.Count; i++) list.SetItemChecked(i, list.Items[i].ToString() == "Doors");
+                    f.Controls.Find("buttonOK", true).OfType<Button>().Single().PerformClick();
+                    return true;
+                }))
+                    c.ButtonSelectCategories.PerformClick();
+                Application.DoEvents();
+                Assert.Equal(new[] { "Doors" }, c.treeView.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Assert.Equal(new[] { "D0", "D1" }, Column(c, "Mark").OrderBy(x => x));
+            }
+        }
+
+        [Fact]
+        public void CommandsController_EnablesSelectionCommandsOnlyWithASelection_AndViewCommandsIsolateAndUnhide()
+        {
+            var m = new Model();
+            using (var t = new Transaction(m.Doc, "view"))
+            {
+                t.Start();
+                m.Doc.ActiveView = m.Doc.AddElement(new ViewPlan { Name = "Floor" });
+                t.Commit();
+            }
+            using (var host = new Form())
+            {
+                var c = Control(m, host);
+                var items = c.CommandsController._contextMenuItems;
+                c.dataGridView.ClearSelection();
+                // Mono's grid doesn't raise SelectionChanged on ClearSelection; the controller is told as the grid would.
+                c.CommandsController.dataGridView_SelectionChanged(c.dataGridView, EventArgs.Empty);
+                Assert.False(items[GlobalConstants.menuItemDeleteRows].Enabled);
+                Assert.False(items[GlobalConstants.menuItemUnhideHiddenElements].Enabled);
+                Assert.Contains(c.CommandsController.menuStrip.Items.Cast<ToolStripItem>(), i => i.Name == "stripMenuItemSort");
+
+                SelectCells(c, "Mark", RowOf(c, "W1"));
+                c.CommandsController.dataGridView_SelectionChanged(c.dataGridView, EventArgs.Empty);
+                Assert.True(items[GlobalConstants.menuItemDeleteRows].Enabled);
+
+                ((ToolStripMenuItem)items[GlobalConstants.menuItemIsolateSelectedElementsInActiveView]).PerformClick();
+                var view = m.Doc.ActiveView;
+                Assert.True(m.Walls[0].IsHidden(view));
+                Assert.False(m.Walls[2].IsHidden(view));
+                Assert.True(items[GlobalConstants.menuItemUnhideHiddenElements].Enabled);
+
+                ((ToolStripMenuItem)items[GlobalConstants.menuItemUnhideHiddenElements]).PerformClick();
+                Assert.False(m.Walls[0].IsHidden(view));
+                Assert.False(m.Doc.IsModifiable);
+
+                c.CommandsController.EnableCommand(GlobalConstants.menuItemSort, false);
+                Assert.False(c.CommandsController.menuStrip.Items.Cast<ToolStripItem>().Single(i => i.Name == "stripMenuItemSort").Enabled);
+            }
+        }
+
+        [Fact]
+        public void ElementViewControl_SyncsTheGridSelectionToTheModelsSelection()
+        {
+            var m = new Model();
+            using (var host = new Form())
+            {
+                var c = Control(m, host);
+                SelectCells(c, "Mark", RowOf(c, "W2"), RowOf(c, "D1"));
+                c._elementViewControl.SelectElementsInProject(true);
+                Assert.Equal(new[] { m.Walls[1].Id, m.Doors[1].Id }.OrderBy(i => i.Value), m.UiApp.ActiveUIDocument.Selection.GetElementIds().OrderBy(i => i.Value));
+            }
+        }
+
+        [Fact]
+        public void DocumentContainer_IgnoresARollBackAfterTheCommit()
+        {
+            var m = new Model();
+            var holder = new DocumentContainer(m.UiApp, false, true);
+            holder.StartTransaction("Mark");
+            m.Walls[0].LookupParameter("Mark").Set("X");
+            holder.CommitTransaction(false, false);
+            holder.CommitTransaction(true, false);
+            Assert.Equal("X", m.Walls[0].LookupParameter("Mark").AsString());
+            Assert.False(m.Doc.IsModifiable);
+        }
+
+        [Fact]
+        public void DeleteRows_WithCellsButNoWholeRowSelected_DeletesNothing()
+        {
+            var m = new Model();
+            using (var host = new Form())
+            {
+                var c = Control(m, host);
+                c.dataGridView.ClearSelection();
+                c.dataGridView.Rows[RowOf(c, "W1")].Cells["Mark"].Selected = true;
+                c.dataGridView.Rows[RowOf(c, "W2")].Cells["Comments"].Selected = true;
+                c.menuItemDeleteRows_Click(new ToolStripMenuItem("Delete rows"), EventArgs.Empty);
+                Assert.Equal(new[] { "W3", "W2", "W1" }, m.Walls.Select(w => w.LookupParameter("Mark").AsString()));
+                Assert.True(m.Walls.All(w => w.IsValidObject));
+                Assert.Equal(5, c.dataGridView.Rows.Count);
+            }
+        }
+
+        [Fact]
         public void Command_BoundToMenuItemAndButton_RunsOnClick_AndPushesEnabledAndVisible()
         {
             var manager = new CommandManager();
