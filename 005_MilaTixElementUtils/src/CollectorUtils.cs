@@ -28,5 +28,13 @@ namespace MilaTix.ElementUtils
         {
             return GetElement(document, new ElementId(id));
         }
+
+        /// <summary>The element of that unique id, or null.</summary>
+        public static Element GetElement(Document document, string uniqueId)
+        {
+            if (document == null || string.IsNullOrEmpty(uniqueId))
+                return null;
+            return document.GetElement(uniqueId);
+        }
     }
 }

@@ -10,5 +10,13 @@ namespace MilaTix.ElementUtils
             if (element != null && element.IsValidObject)
                 document.Delete(element.Id);
         }
+
+        /// <summary>True when the document is the one the user works in (not a linked one).</summary>
+        public static bool IsActiveUIDocument(Autodesk.Revit.UI.UIApplication uiApp, Document document) =>
+            IsActiveUIDocument(uiApp?.ActiveUIDocument?.Document, document);
+
+        /// <summary>True when both are the same document.</summary>
+        public static bool IsActiveUIDocument(Document activeDocument, Document document) =>
+            activeDocument != null && document != null && ReferenceEquals(activeDocument, document);
     }
 }

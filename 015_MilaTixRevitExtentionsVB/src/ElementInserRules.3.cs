@@ -6,8 +6,8 @@ namespace MilaTix.Revit.Extentions.VB
         /// Places one element beside each host insert (window, door) listed by GetRows, inside the
         /// room or space that adjoins it. When item is given, its RelatedElement replaces the row's
         /// element and the loop stops after the first row, so only one placement is attempted.
-        /// oFamilyInstance and boundaryLine are ref outputs; boundaryLine is only assigned when it
-        /// is still null, so a non-null value passed in is kept for every row.
+        /// oFamilyInstance and boundaryLine are ref outputs; both are cleared at each row, so they hold
+        /// what the last row placed and found.
         /// </summary>
         private void InsetElements2Wall(Autodesk.Revit.UI.UIApplication uiApp, MilaTix.ElementExtentions.StorageClasses.InsertedElementData oElementSet, Autodesk.Revit.DB.FamilySymbol oFamilySymbol, double HorizontalOffset, double elevation, double offset, MilaTix.Revit.Extentions.InsertElements.InsertElements.Justification _justification, MilaTix.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration.HostType hostType, MilaTix.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration.LayoutDirection _layoutDirection, [System.Runtime.InteropServices.Optional] [System.Runtime.InteropServices.DefaultParameterValue(null)] MilaTix.Revit.Extentions.Calculate.Heating.RadiatorParameters.InserRadiatorData item, [System.Runtime.InteropServices.Optional] [System.Runtime.InteropServices.DefaultParameterValue(null)] ref Autodesk.Revit.DB.FamilyInstance oFamilyInstance, [System.Runtime.InteropServices.Optional] [System.Runtime.InteropServices.DefaultParameterValue(null)] ref Autodesk.Revit.DB.Line boundaryLine, [System.Runtime.InteropServices.Optional] [System.Runtime.InteropServices.DefaultParameterValue(null)] ref System.Collections.Generic.List<MilaTix.ElementExtentions.DocumentInfo> documentsInfo)
         {
@@ -57,6 +57,8 @@ namespace MilaTix.Revit.Extentions.VB
                 // failed cast) skips only that row.
                 try
                 {
+                    boundaryLine = null;
+                    oFamilyInstance = null;
                     var row = oDataRows[i];
                     var HostElement = GetElement(uiApp, row, false);
                     if (item is object)
@@ -371,6 +373,8 @@ namespace MilaTix.Revit.Extentions.VB
             {
                 try
                 {
+                    boundaryLine = null;
+                    oFamilyInstance = null;
                     var row = oDataRows[i];
                     var HostElement = GetElement(uiApp, row, false);
                     if (item is object)

@@ -7,7 +7,7 @@ using MilaTix.Utilities.Extensions;
 using MilaTix.Revit.Extentions.Calculate.Heating;
 using MilaTix.Revit.Extentions.Common.Persistence;
 using MilaTix.Revit.Extentions.Common.Serializations.RuleParameters;
-using MilaTix.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
+using static MilaTix.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
 using MilaTix.Revit.Extentions.MEP.Common;
 using MilaTix.Revit.Extentions.MEP.TubesConnectorsControl;
 using MilaTix.Revit.Extentions.Utilities;
@@ -333,7 +333,7 @@ namespace MilaTix.Revit.Extentions.VB
                                 var oLayoutDirection = (LayoutDirection)Conversions.ToInteger(LayoutDirectionN);
                                 Line outLocationLine = null;
 
-                                InsetElements2Wall4SpatialElement(uiApp, oElementSet, (FamilySymbol)oData.FamilySymbol, API_SEExtension, API_Elevation, API_Offset, oJustification, HostType.Wall, oLayoutDirection, oData, ref oFamilyInstance, ref outLocationLine, oLinkedDocumentInformation);
+                                InsetElements2Wall4SpatialElement(uiApp, oElementSet, (FamilySymbol)oData.FamilySymbol, API_SEExtension, API_Elevation, API_Offset, oJustification, HostType.BasedPoint, oLayoutDirection, oData, ref oFamilyInstance, ref outLocationLine, oLinkedDocumentInformation);
                                 // Regenerate before rotating, so the new instance and its location
                                 // line reflect the placement.
                                 DocumentRefreshUtils.RegenerateDocument(uiApp);

@@ -7,27 +7,19 @@ using Autodesk.Revit.UI;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using System.Windows.Forms;
-using MilaTix.IElementIdBuilder;
-using MilaTix.ElementAssignement.ElementByElement;
 using MilaTix.ElementExtentions;
 using MilaTix.ElementUtils;
 using MilaTix.Geometry;
 using MilaTix.Revit.Extentions.Common.Serializations.RuleParameters;
-using MilaTix.Revit.Extentions.DynamicFilters.Filters;
 using MilaTix.Utilities;
 using MilaTix.Revit.Extentions.InsertElements.InsertElements;
 using static MilaTix.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
 using static MilaTix.Revit.Extentions.InsertElements.DataTableMethods;
 using static MilaTix.Revit.Extentions.InsertElements.InsertElements.ElementInserRules;
-using MilaTix.Revit.Extentions.UI.CustomControls;
-using MilaTix.Revit.Extentions.UI;
-using MilaTix.Revit.Extentions.UI.Dialogs;
 using Autodesk.Revit;
-using MilaTix.GlobalConstants.SymbolDefinition;
 using Ac.Mui;
 using MilaTix.Revit.UnitUtilities;
 using MilaTix.Common;
-using MilaTix.GlobalConstants;
 using MilaTix.MepUtils;
 using static MilaTix.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration.HostType;
 using Elsehemy.Windows.Forms;
@@ -111,37 +103,37 @@ namespace MilaTix.Revit.Extentions.VB
 
             switch (NameHostType)
             {
-                case object _ when NameHostType == Localization.GetString("labelLocationPoint"):
+                case object _ when NameHostType == Localization.GetString("labelLocationPoint", "Location Point"):
                     {
                         hostType = MilaTix.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration.HostType.LocationPoint;
                         break;
                     }
 
-                case object _ when NameHostType == Localization.GetString("labelLine"):
+                case object _ when NameHostType == Localization.GetString("labelLine", "Line"):
                     {
                         hostType = MilaTix.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration.HostType.Line;
                         break;
                     }
 
-                case object _ when NameHostType == Localization.GetString("labelCeiling"):
+                case object _ when NameHostType == Localization.GetString("labelCeiling", "Ceiling"):
                     {
                         hostType = MilaTix.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration.HostType.Ceiling;
                         break;
                     }
 
-                case object _ when NameHostType == Localization.GetString("labelWall"):
+                case object _ when NameHostType == Localization.GetString("labelWall", "Wall"):
                     {
                         hostType = MilaTix.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration.HostType.Wall;
                         break;
                     }
 
-                case object _ when NameHostType == Localization.GetString("labelFace"):
+                case object _ when NameHostType == Localization.GetString("labelFace", "Face"):
                     {
                         hostType = MilaTix.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration.HostType.Face;
                         break;
                     }
 
-                case object _ when NameHostType == Localization.GetString("labelAreaPlan"):
+                case object _ when NameHostType == Localization.GetString("labelAreaPlan", "Area Plan"):
                     {
                         hostType = MilaTix.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration.HostType.AreaPlan;
                         break;

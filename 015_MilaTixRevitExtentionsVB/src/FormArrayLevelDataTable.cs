@@ -1,5 +1,6 @@
 using Autodesk.Revit.DB;
 using MilaTix.Revit.Extentions.Utilities;
+using MilaTix.Revit.Extentions.Common.FormSettings;
 using MilaTix.Revit.Extentions.VB.PelreLiaSerialization;
 using System;
 using System.Windows.Forms;

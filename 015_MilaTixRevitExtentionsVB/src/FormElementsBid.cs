@@ -3,7 +3,6 @@ using Elsehemy.Windows.Forms;
 using Autodesk.Revit;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Autodesk.Revit.UI.Events;
 using MilaTix.Revit.UnitUtilities;
 using MilaTix;
 using MilaTix.Geometry;

@@ -5,7 +5,6 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
-using GlobalConstantsIE = GlobalConstants;
 namespace MilaTix.Revit.Extentions.VB;
 
 internal partial class UserControlRuleParameters : UserControl
@@ -206,10 +205,12 @@ internal partial class UserControlRuleParameters : UserControl
     }
 
     /// <summary>
-    /// Empty here; subclasses override it to react to edits.
+    /// Once the grid is loaded, an edit reaches the controller; subclasses may override it.
     /// </summary>
     protected virtual void dgData_CellValueChanged(object sender, DataGridViewCellEventArgs e)
     {
+        if (_isLoaded && e.RowIndex >= 0)
+            InsertElementsControler?.ParameterCellValueChanged(dgData, e);
     }
 
     private void FormRuleParameters_Shown()

@@ -17,5 +17,11 @@ namespace MilaTix.Geometry
         {
             return Line.CreateBound(start, end);
         }
+
+        /// <summary>The endless line through the point along the direction.</summary>
+        public static Line NewLineUnbound(XYZ point, XYZ direction) => Line.CreateUnbound(point, direction);
+
+        /// <summary>True for a line running (within 0.001 of its unit direction) straight up or down.</summary>
+        public static bool IsLineVertical(Line line) => System.Math.Abs(System.Math.Abs(line.Direction.Z) - 1) < 0.001;
     }
 }

@@ -13,5 +13,8 @@ namespace MilaTix.Geometry
             var dir = line.Direction;
             return origin + dir * (point - origin).DotProduct(dir);
         }
+
+        /// <summary>The point of the curve nearest to the point (within a bound curve's ends).</summary>
+        public static XYZ GetPointProjected(Curve curve, XYZ point) => curve.Project(point).XYZPoint;
     }
 }

@@ -33,5 +33,28 @@ namespace MilaTix.ElementExtentions
         public string Family { get; } = "";
         public string Type { get; } = "";
         public string Level { get; } = "";
+
+        /// <summary>
+        /// The room an insert (door, window) opens into: looked for just beyond the wall on its facing side, then on
+        /// the other side; null when there is none.
+        /// </summary>
+        public static SpatialElement GetSpatialElement(FamilyInstance familyInstance, bool linked)
+        {
+            var point = (familyInstance?.Location as LocationPoint)?.Point;
+            if (point == null) return null;
+            double width = (familyInstance.Host as Wall)?.Width ?? 0;
+            var facing = familyInstance.FacingOrientation.Normalize();
+            foreach (var side in new[] { 1.0, -1.0 })
+            {
+                var probe = point + facing * (side * (width / 2 + 0.5)) + new XYZ(0, 0, 0.5);
+                var room = MilaTix.ElementUtils.SpatialElementUtils.GetSpatialElementAtPoint(familyInstance.Document, null, probe, false);
+                if (room != null) return room;
+            }
+            return null;
+        }
+
+        /// <summary>The room the element's insert opens into.</summary>
+        public static SpatialElement GetSpatialElement(ElementInfoCS elementInfo, bool linked) =>
+            GetSpatialElement(elementInfo?.Element as FamilyInstance, linked);
     }
 }

@@ -13,5 +13,12 @@ namespace MilaTix.Revit.UnitUtilities
                 return value / 304.8;
             return value;
         }
+
+        /// <summary>A length as the document shows it (mm in a metric document, feet in an imperial one) in internal units (feet).</summary>
+        public static double Document_Length_DUT_ToApi(this double value, Document document) =>
+            document != null && document.DisplayUnitSystem == DisplayUnit.METRIC ? value / 304.8 : value;
+
+        /// <summary>Millimetres in internal units (feet).</summary>
+        public static double DUT_MILLIMETERS_ToApi(double value) => value / 304.8;
     }
 }

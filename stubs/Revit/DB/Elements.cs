@@ -74,7 +74,7 @@ namespace Autodesk.Revit.DB
         public bool flipHand() { HandFlipped = !HandFlipped; return true; }
         private double Rotation => (Location as LocationPoint)?.Rotation ?? 0;
         public XYZ HandOrientation => new XYZ(Math.Cos(Rotation), Math.Sin(Rotation), 0) * (HandFlipped ? -1 : 1);
-        public XYZ FacingOrientation => new XYZ(-Math.Sin(Rotation), Math.Cos(Rotation), 0) * (FacingFlipped ? -1 : 1);
+        public XYZ FacingOrientation => (FaceNormal ?? new XYZ(-Math.Sin(Rotation), Math.Cos(Rotation), 0)) * (FacingFlipped ? -1 : 1);
 
         protected internal override void WriteXml(XElement e)
         {

@@ -1,0 +1,14 @@
+using Autodesk.Revit.DB;
+
+namespace MilaTix.ElementUtils
+{
+    public static class FilteredElementCollectorUtils
+    {
+        /// <summary>The document's elements (not types, when onlyInstances) whose boxes meet the box from min to max.</summary>
+        public static FilteredElementCollector GetFilteredElementCollectorByBoundingBoxXYZ(Document document, XYZ min, XYZ max, bool onlyInstances)
+        {
+            var collector = new FilteredElementCollector(document).WherePasses(new BoundingBoxIntersectsFilter(new Outline(min, max)));
+            return onlyInstances ? collector.WhereElementIsNotElementType() : collector;
+        }
+    }
+}

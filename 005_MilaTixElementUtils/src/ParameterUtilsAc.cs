@@ -1,0 +1,81 @@
+using System;
+using System.Globalization;
+using Autodesk.Revit.DB;
+
+namespace MilaTix.ElementUtils
+{
+    public static class ParameterUtilsAc
+    {
+        /// <summary>The element's parameter of that name, else its type's.</summary>
+        public static Parameter GetParameter_InstanceOrType(Element element, string name) =>
+            element.LookupParameter(name) ?? element.Document?.GetElement(element.GetTypeId())?.LookupParameter(name);
+
+        /// <summary>The instance's parameter of that name, else its type's; null without one.</summary>
+        public static Parameter GetParameter(Element element, string name) =>
+            element == null ? null : GetParameter_InstanceOrType(element, name);
+
+        /// <summary>The parameter's value (double, int, text or element id); null when the element has no such parameter or no value.</summary>
+        public static object GetParameterValue(Element element, BuiltInParameter parameter)
+        {
+            var p = element?.get_Parameter(parameter);
+            if (p == null || !p.HasValue) return null;
+            switch (p.StorageType)
+            {
+                case StorageType.Double: return p.AsDouble();
+                case StorageType.Integer: return p.AsInteger();
+                case StorageType.String: return p.AsString();
+                case StorageType.ElementId: return p.AsElementId();
+                default: return null;
+            }
+        }
+
+        /// <summary>The parameter's number, 0 when the element has none.</summary>
+        public static double GetParameterValueAsDoubleNotNullable(Element element, BuiltInParameter parameter) =>
+            GetParameterValue(element, parameter) is double d ? d : 0;
+
+        /// <summary>Writes the value on the element's parameter of that name; false without one.</summary>
+        public static bool SetParameterValue(Element element, string name, object value) =>
+            SetParameterValue(element?.LookupParameter(name), value);
+
+        /// <summary>Writes the value on the element's built-in parameter; false without one.</summary>
+        public static bool SetParameterValue(Element element, BuiltInParameter parameter, object value) =>
+            SetParameterValue(element?.get_Parameter(parameter), value);
+
+        /// <summary>
+        /// Writes the value as the parameter stores it (a number, an integer, text or an element id; text is read
+        /// in the current culture, then invariantly). False when there is no parameter, it is read-only, or the
+        /// value does not fit.
+        /// </summary>
+        public static bool SetParameterValue(Parameter parameter, object value)
+        {
+            if (parameter == null || parameter.IsReadOnly || value == null || value is DBNull) return false;
+            switch (parameter.StorageType)
+            {
+                case StorageType.Double:
+                    return ToDouble(value, out var d) && parameter.Set(d);
+                case StorageType.Integer:
+                    if (value is bool b) return parameter.Set(b ? 1 : 0);
+                    return ToDouble(value, out var i) && parameter.Set((int)Math.Round(i));
+                case StorageType.String:
+                    return parameter.Set(Convert.ToString(value, CultureInfo.CurrentCulture));
+                case StorageType.ElementId:
+                    if (value is ElementId id) return parameter.Set(id);
+                    return ToDouble(value, out var n) && parameter.Set(new ElementId((long)n));
+                default:
+                    return false;
+            }
+        }
+
+        private static bool ToDouble(object value, out double result)
+        {
+            if (value is IConvertible && !(value is string))
+            {
+                result = Convert.ToDouble(value, CultureInfo.InvariantCulture);
+                return true;
+            }
+            var text = Convert.ToString(value, CultureInfo.CurrentCulture);
+            return double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out result)
+                || double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out result);
+        }
+    }
+}

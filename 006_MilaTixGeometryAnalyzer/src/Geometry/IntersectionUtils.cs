@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+
+namespace MilaTix.Geometry
+{
+    public static class IntersectionUtils
+    {
+        /// <summary>
+        /// The points where the line passes through the side faces of the straight wall (its two faces half the
+        /// wall's width either side of its location line, from its base up its height), with those faces in the
+        /// same order; a face whose normal points along the wall's orientation comes first.
+        /// </summary>
+        public static List<XYZ> GetIntersections(Line line, Wall wall, ref List<Face> faces)
+        {
+            faces = new List<Face>();
+            var points = new List<XYZ>();
+            if (!((wall.Location as LocationCurve)?.Curve is Line axis)) return points;
+            var level = wall.Document.GetElement(wall.LevelId) as Level;
+            double bottom = (level?.Elevation ?? axis.GetEndPoint(0).Z) + (wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET)?.AsDouble() ?? 0);
+            double height = wall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM)?.AsDouble() ?? 10;
+            var normal = wall.Orientation.Normalize();
+            var a = new XYZ(axis.GetEndPoint(0).X, axis.GetEndPoint(0).Y, bottom);
+            var b = new XYZ(axis.GetEndPoint(1).X, axis.GetEndPoint(1).Y, bottom);
+            var up = new XYZ(0, 0, height);
+            foreach (var side in new[] { 1.0, -1.0 })
+            {
+                var shift = normal * (side * wall.Width / 2);
+                var corners = new[] { a + shift, b + shift, b + shift + up, a + shift + up };
+                if (side < 0) corners = corners.Reverse().ToArray();
+                var faceNormal = normal * side;
+                double denominator = line.Direction.DotProduct(faceNormal);
+                if (System.Math.Abs(denominator) < 1e-9) continue;
+                double t = (corners[0] - line.Origin).DotProduct(faceNormal) / denominator;
+                var point = line.Origin + line.Direction * t;
+                double along = (point - a).DotProduct(axis.Direction);
+                if (along < -1e-6 || along > axis.Length + 1e-6 || point.Z < bottom - 1e-6 || point.Z > bottom + height + 1e-6) continue;
+                var loop = CurveLoop.Create(Enumerable.Range(0, 4).Select(i => (Curve)Line.CreateBound(corners[i], corners[(i + 1) % 4])).ToList());
+                faces.Add(new PlanarFace(new List<CurveLoop> { loop }));
+                points.Add(point);
+            }
+            return points;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using Autodesk.Revit.DB;
+
+namespace MilaTix.Geometry
+{
+    public static class LocationUtils
+    {
+        /// <summary>The element's location point; null for an element placed along a curve or without a location.</summary>
+        public static XYZ GetLocationPointPoint(Element element) => (element?.Location as LocationPoint)?.Point;
+
+        /// <summary>The element's location curve; null for a point-placed element or one without a location.</summary>
+        public static Curve GetLocationCurveCurve(Element element) => (element?.Location as LocationCurve)?.Curve;
+
+        /// <summary>The distance from the point to the element's location (its point, or the nearest point of its curve).</summary>
+        public static double DistanceTo(Element element, XYZ point)
+        {
+            var p = GetLocationPointPoint(element);
+            if (p != null) return p.DistanceTo(point);
+            var c = GetLocationCurveCurve(element);
+            return c != null ? c.Distance(point) : double.MaxValue;
+        }
+    }
+}
