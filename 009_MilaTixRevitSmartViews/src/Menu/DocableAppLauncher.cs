@@ -40,7 +40,7 @@ namespace MilaTix.Revit.SmartViews.Menu
                                                 typeof(Commands.cSmartViews).FullName,
                                                 Properties.Resources.SmartViews16);
 
-            DockableMenuItemmSmartViews.LongDescription = Localization.GetString("cSmartViewsToolTip");
+            DockableMenuItemmSmartViews.LongDescription = Localization.GetString("cSmartViewsTooltip");
             DockableMenuItemmSmartViews.LargeImage = Properties.Resources.cSmartViewsForStackElementsOld16;
 
             DockableMenuItem DockableMenuItemmcSmartViewsForStackElements = new DockableMenuItem(
@@ -50,7 +50,7 @@ namespace MilaTix.Revit.SmartViews.Menu
                                                typeof(Commands.cSmartViewsForStackElements).FullName,
                                                Properties.Resources.cSmartViewsForStackElementsOld16);
 
-            DockableMenuItemmcSmartViewsForStackElements.LongDescription = Localization.GetString("cSmartViewsForStackElementsToolTip");
+            DockableMenuItemmcSmartViewsForStackElements.LongDescription = Localization.GetString("cSmartViewsForStackElementsTooltip");
             DockableMenuItemmcSmartViewsForStackElements.LargeImage = Properties.Resources.cSmartViews32;
 
             DockableMenuItem DockableMenuItemmcSmartViewsUpdate = new DockableMenuItem(
@@ -60,7 +60,7 @@ namespace MilaTix.Revit.SmartViews.Menu
                                             typeof(Commands.cSmartViewsUpdate).FullName,
                                             Properties.Resources.cSmartViewsUpdate32);
 
-            DockableMenuItemmcSmartViewsUpdate.LongDescription = Localization.GetString("cSmartViewsUpdateToolTip");
+            DockableMenuItemmcSmartViewsUpdate.LongDescription = Localization.GetString("cSmartViewsUpdateTooltip");
             DockableMenuItemmcSmartViewsUpdate.LargeImage = Properties.Resources.cSmartViewsUpdate32;
 
             DockableMenuItem DockableMenuItemmcDeleteViews = new DockableMenuItem(
@@ -70,7 +70,7 @@ namespace MilaTix.Revit.SmartViews.Menu
                                             typeof(Commands.cDeleteViews).FullName,
                                             Properties.Resources.cDeleteViews16);
 
-            DockableMenuItemmcDeleteViews.LongDescription = Localization.GetString("cDeleteViewsToolTip");
+            DockableMenuItemmcDeleteViews.LongDescription = Localization.GetString("cDeleteViewsTooltip");
             DockableMenuItemmcDeleteViews.LargeImage = Properties.Resources.cDeleteViews16;
 
             DockableMenuItem DockableMenuItemmcSmartDimension = new DockableMenuItem(
@@ -80,7 +80,7 @@ namespace MilaTix.Revit.SmartViews.Menu
                                             typeof(Commands.cSmartDimension).FullName,
                                             Properties.Resources.cSmartDimension32);
 
-            DockableMenuItemmcSmartDimension.LongDescription = Localization.GetString("cSmartDimensionToolTip");
+            DockableMenuItemmcSmartDimension.LongDescription = Localization.GetString("cSmartDimensionTooltip");
             DockableMenuItemmcSmartDimension.LargeImage = Properties.Resources.cSmartDimension32;
 
             DocableMenuGroup DocableMenuGroup1 = new DocableMenuGroup();
@@ -103,7 +103,7 @@ namespace MilaTix.Revit.SmartViews.Menu
                                             typeof(Commands.cSmartViewsUpdateForStackElements).FullName,
                                             Properties.Resources.cSmartViewsUpdateForStackElements16);
 
-            DockableMenuItemmcSmartViewsUpdateForStackElements.LongDescription = Localization.GetString("cSmartViewsUpdateForStackElementsToolTip");
+            DockableMenuItemmcSmartViewsUpdateForStackElements.LongDescription = Localization.GetString("cSmartViewsUpdateForStackElementsTooltip");
             DockableMenuItemmcSmartViewsUpdateForStackElements.LargeImage = Properties.Resources.cSmartViewsUpdateForStackElements16;
 
             DocableMenuGroup DocableMenuGroup2 = new DocableMenuGroup();
@@ -123,7 +123,7 @@ namespace MilaTix.Revit.SmartViews.Menu
                                             typeof(Commands.cSmartViewsConfiguration).FullName,
                                             Properties.Resources.cSmartViewsConfiguration16);
 
-            DockableMenuItemmcSmartViewsConfiguration.LongDescription = Localization.GetString("cSmartViewsConfigurationToolTip");
+            DockableMenuItemmcSmartViewsConfiguration.LongDescription = Localization.GetString("cSmartViewsConfigurationTooltip");
             DockableMenuItemmcSmartViewsConfiguration.LargeImage = Properties.Resources.cSmartViewsConfiguration16;
 
             DockableMenuItem DockableMenuItemmcSmartDimensionsConfiguration = new DockableMenuItem(
@@ -133,7 +133,7 @@ namespace MilaTix.Revit.SmartViews.Menu
                                             typeof(Commands.cSmartDimensionsConfiguration).FullName,
                                             Properties.Resources.cSmartDimensionsConfiguration16);
 
-            DockableMenuItemmcSmartDimensionsConfiguration.LongDescription = Localization.GetString("cSmartDimensionsConfigurationToolTip");
+            DockableMenuItemmcSmartDimensionsConfiguration.LongDescription = Localization.GetString("cSmartDimensionsConfigurationTooltip");
             DockableMenuItemmcSmartDimensionsConfiguration.LargeImage = Properties.Resources.cSmartDimensionsConfiguration16;
 
             DockableMenuItem DockableMenuItemmcSmartTaggingConfiguration = new DockableMenuItem(
@@ -143,7 +143,7 @@ namespace MilaTix.Revit.SmartViews.Menu
                                 typeof(Commands.cSmartTaggingConfiguration).FullName,
                                 Properties.Resources.cSmartTaggingConfiguration16);
 
-            DockableMenuItemmcSmartTaggingConfiguration.LongDescription = Localization.GetString("cSmartTaggingConfigurationToolTip");
+            DockableMenuItemmcSmartTaggingConfiguration.LongDescription = Localization.GetString("cSmartTaggingConfigurationTooltip");
             DockableMenuItemmcSmartTaggingConfiguration.LargeImage = Properties.Resources.cSmartTaggingConfiguration16;
 
             DockableMenuItem DockableMenuItemmcConfigurePaths = new DockableMenuItem(
@@ -153,7 +153,7 @@ namespace MilaTix.Revit.SmartViews.Menu
                typeof(Commands.cConfigurePaths).FullName,
                Properties.Resources.cConfigurePaths16);
 
-            DockableMenuItemmcConfigurePaths.LongDescription = Localization.GetString("cConfigurePathsToolTip");
+            DockableMenuItemmcConfigurePaths.LongDescription = Localization.GetString("cConfigurePathsTooltip");
             DockableMenuItemmcConfigurePaths.LargeImage = Properties.Resources.cConfigurePaths16;
 
             DockableMenuItem DockableMenuItemmcDimensioningRuleConfigurePaths = new DockableMenuItem(
@@ -163,7 +163,7 @@ namespace MilaTix.Revit.SmartViews.Menu
                typeof(Commands.cDimensioningRuleConfigurePaths).FullName,
                Properties.Resources.cDimensioningRuleConfigurePaths16);
 
-            DockableMenuItemmcDimensioningRuleConfigurePaths.LongDescription = Localization.GetString("cDimensioningRuleConfigurePathsToolTip");
+            DockableMenuItemmcDimensioningRuleConfigurePaths.LongDescription = Localization.GetString("cDimensioningRuleConfigurePathsTooltip");
             DockableMenuItemmcDimensioningRuleConfigurePaths.LargeImage = Properties.Resources.cDimensioningRuleConfigurePaths16;
 
             DocableMenuGroup DocableMenuGroup3 = new DocableMenuGroup();

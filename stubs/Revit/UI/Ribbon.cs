@@ -1,5 +1,7 @@
 // Stand-in for the host CAD program's API (Autodesk.Revit.UI): the ribbon that an add-in builds at start-up.
 // Buttons keep their assembly path and command class name. Not the real API.
+// Images are kept in fields of type object, so the stand-in loads where WPF is absent (Mono); only code that reads or
+// sets an image needs WPF.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -44,14 +46,16 @@ namespace Autodesk.Revit.UI
         public string Text { get; set; }
         public string ToolTip { get; set; }
         public string LongDescription { get; set; }
-        public ImageSource ToolTipImage { get; set; }
+        internal object _toolTipImage;
+        public ImageSource ToolTipImage { get => (ImageSource)_toolTipImage; set => _toolTipImage = value; }
     }
 
     public abstract partial class ButtonData : RibbonItemData
     {
         protected ButtonData(string name, string text) : base(name) { Text = text; }
-        public ImageSource Image { get; set; }
-        public ImageSource LargeImage { get; set; }
+        internal object _image, _largeImage;
+        public ImageSource Image { get => (ImageSource)_image; set => _image = value; }
+        public ImageSource LargeImage { get => (ImageSource)_largeImage; set => _largeImage = value; }
     }
 
     public partial class PushButtonData : ButtonData
@@ -86,9 +90,10 @@ namespace Autodesk.Revit.UI
 
     public partial class RibbonButton : RibbonItem
     {
-        protected RibbonButton(ButtonData data) : base(data) { Image = data.Image; LargeImage = data.LargeImage; }
-        public ImageSource Image { get; set; }
-        public ImageSource LargeImage { get; set; }
+        protected RibbonButton(ButtonData data) : base(data) { _image = data._image; _largeImage = data._largeImage; }
+        internal object _image, _largeImage;
+        public ImageSource Image { get => (ImageSource)_image; set => _image = value; }
+        public ImageSource LargeImage { get => (ImageSource)_largeImage; set => _largeImage = value; }
     }
 
     public partial class PushButton : RibbonButton

@@ -1,4 +1,4 @@
-namespace MilaTix.Revit.SmartViews.Resources.MilaTix.Revit.SmartViews {
+namespace MilaTix.Revit.SmartViews.MuiResources {
     using System;
     
     

@@ -1,0 +1,8 @@
+namespace MilaTix.Revit.FramingExtensions4D
+{
+    public static class GLOBAL_STATE
+    {
+        /// <summary>The settings folder of the running tool.</summary>
+        public static string CommonSettingFolderName { get; set; } = "";
+    }
+}
