@@ -8,6 +8,7 @@ using Autodesk.Revit.UI;
 using MilaTix.Revit.FramingExtensions4D;
 using MilaTix.Revit.SmartViews.Applications;
 using MilaTix.Revit.SmartViews.Commands;
+using MilaTix.Revit.SmartViews.Menu;
 using MilaTix.Tests.Support;
 using Xunit;
 using RevitApplication = Autodesk.Revit.ApplicationServices.Application;
@@ -75,21 +76,45 @@ namespace MilaTix.Tests
         }
 
         [Fact]
+        public void DockedMenu_HoldsItsThreeGroupsOfTheAddInsCommands()
+        {
+            var assembly = typeof(StartUp).Assembly;
+
+            var menu = new DocableAppLauncher().CreateDocableAplicationMenus(null);
+
+            Assert.Equal(new[] { "Select sheets", "Create Stack Views", "Configurations" }, menu.MenuGroups.Select(g => g.Definition.Text));
+            Assert.Equal(new[] { 4, 3, 5 }, menu.MenuGroups.Select(g => g.MenuItems.Count));
+            Assert.All(menu.MenuGroups.SelectMany(g => g.MenuItems), item =>
+            {
+                Assert.Equal(assembly.Location, item.AssemblyPath);
+                Assert.True(typeof(IExternalCommand).IsAssignableFrom(assembly.GetType(item.ClassName, true)));
+            });
+            // the dimensions item is one item shown in both create groups
+            Assert.Same(menu.MenuGroups[0].MenuItems[3], menu.MenuGroups[1].MenuItems[2]);
+            // the long descriptions are the localized tooltips
+            Assert.Equal("Updates, creates and deletes detail views based on detail view rules", menu.MenuGroups[0].MenuItems[0].LongDescription);
+        }
+
+        [Fact]
         public void Execute_WithoutLicence_StopsBeforeTheCommandStarts()
         {
             var uiApp = OpenModel();
+            var doc = uiApp.ActiveUIDocument.Document;
+            int views = doc.Elements.OfType<View>().Count();
+            uiApp.ActiveUIDocument.Selection.SetElementIds(new[] { new ElementId(2001L) });
             GLOBAL_SETTINGS.DocumentStatic = null;
             string message = "";
 
             using (var dialogs = DialogCloser.Start())
             {
-                new cConfigurePaths().Execute(new ExternalCommandData(uiApp), ref message, new ElementSet());
-                // the one dialog is the licence refusal: no folder was asked for
+                new cSmartViews().Execute(new ExternalCommandData(uiApp), ref message, new ElementSet());
+                // the one dialog is the licence refusal
                 Assert.Single(dialogs.Seen);
             }
-            // the shared start-up (settings, then the command's Start) never ran
+            // neither the shared start-up (settings, then the command's Start) nor the views job ran
             Assert.Null(GLOBAL_SETTINGS.DocumentStatic);
-            Assert.False(uiApp.ActiveUIDocument.Document.IsModified);
+            Assert.Equal(views, doc.Elements.OfType<View>().Count());
+            Assert.False(doc.IsModified);
         }
 
         [Fact]

@@ -9,7 +9,7 @@ using MilaTix.Revit.FramingDimensioning.Plugin.Starts;
 using MilaTix.Revit.FramingExtensions4D.Classes.Utils;
 using MilaTix.Revit.SmartViews.Properties;
 using MilaTix.Revit.SmartViews.Starts;
-using MilaTix.Revit.SmartViews.Starts.SmartViewsUpdate;
+using static MilaTix.Revit.SmartViews.Starts.SmartViewsUpdate;
 using MilaTix.Utilities;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;

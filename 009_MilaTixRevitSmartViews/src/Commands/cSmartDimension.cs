@@ -9,9 +9,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using MilaTix.Revit.FramingDimensioning.Plugin.Starts;
 using Result = Autodesk.Revit.UI.Result;
-using MilaTix.Revit.FramingDimensioning.Plugin.Starts.minErrorReport;
 using MilaTix.Revit.SmartViews.Properties;
-using MilaTix.Revit.FramingExtensions4D.Classes.Settings;
 
 namespace MilaTix.Revit.SmartViews.Commands
 {

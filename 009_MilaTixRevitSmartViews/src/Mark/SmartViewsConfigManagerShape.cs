@@ -1,4 +1,5 @@
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using MilaTix.CommonControls.UI.TreeConfiguration.Classes;
 using MilaTix.CommonControls.UI.TreeConfiguration.Classes.Interfaces;
 using MilaTix.CommonControls.UI.TreeConfiguration.Configuration;

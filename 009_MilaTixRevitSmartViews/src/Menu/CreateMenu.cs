@@ -21,13 +21,26 @@ namespace MilaTix.Revit.SmartViews.Menu
             application.CreateRibbonTab(tabName);
 
             RibbonPanel createModify = application.CreateRibbonPanel(tabName, Localization.GetString("DockGroupCreateModify", "Create/Modify"));
+            AddButton(createModify, typeof(cSmartViews), Properties.Resources.SmartViews16, Properties.Resources.cSmartViews32);
+            AddButton(createModify, typeof(cSmartViewsUpdate), Properties.Resources.cSmartViewsUpdate32, Properties.Resources.cSmartViewsUpdate32);
+            AddButton(createModify, typeof(cDeleteViews), Properties.Resources.cDeleteViews16, Properties.Resources.cDeleteViews16);
+            AddButton(createModify, typeof(cSmartDimension), Properties.Resources.cSmartDimension32, Properties.Resources.cSmartDimension32);
 
             RibbonPanel stackViews = application.CreateRibbonPanel(tabName, Localization.GetString("DockGroupCreateModifyStackViews", "Create/Modify Multiple Elements"));
+            AddButton(stackViews, typeof(cSmartViewsForStackElements), Properties.Resources.cSmartViewsForStackElementsOld16, Properties.Resources.cSmartViewsForStackElements32);
+            AddButton(stackViews, typeof(cSmartViewsUpdateForStackElements), Properties.Resources.cSmartViewsUpdateForStackElements16, Properties.Resources.cSmartViewsUpdateForStackElements32);
+            AddButton(stackViews, typeof(cSmartDimension), Properties.Resources.cSmartDimension32, Properties.Resources.cSmartDimension32);
 
             RibbonPanel sheets = application.CreateRibbonPanel(tabName, Localization.GetString("PlaceViewsOnTheSheets", "Place views on the sheets"));
+            AddButton(sheets, typeof(cPlaceSheet), Properties.Resources.cPlaceSheet32, Properties.Resources.cPlaceSheet32);
+            AddButton(sheets, typeof(cSheetConfiguration), Properties.Resources.cSheetConfiguration16, Properties.Resources.cSheetConfiguration16);
 
             RibbonPanel configuration = application.CreateRibbonPanel(tabName, Localization.GetString("DockGroupConfiguration", "Configurations"));
+            AddButton(configuration, typeof(cSmartViewsConfiguration), Properties.Resources.cSmartViewsConfiguration16, Properties.Resources.cSmartViewsConfiguration16);
+            AddButton(configuration, typeof(cSmartDimensionsConfiguration), Properties.Resources.cSmartDimensionsConfiguration16, Properties.Resources.cSmartDimensionsConfiguration16);
+            AddButton(configuration, typeof(cSmartTaggingConfiguration), Properties.Resources.cSmartTaggingConfiguration16, Properties.Resources.cSmartTaggingConfiguration16);
             AddButton(configuration, typeof(cConfigurePaths), Properties.Resources.cConfigurePaths16, Properties.Resources.cConfigurePaths16);
+            AddButton(configuration, typeof(cDimensioningRuleConfigurePaths), Properties.Resources.cDimensioningRuleConfigurePaths16, Properties.Resources.cDimensioningRuleConfigurePaths16);
             AddButton(configuration, typeof(cEHelp), Properties.Resources.cEHelp16, Properties.Resources.cEHelp16);
         }
 

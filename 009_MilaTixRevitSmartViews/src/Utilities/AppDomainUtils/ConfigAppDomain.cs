@@ -10,6 +10,7 @@ namespace MilaTix.Utilities.AppDomainUtils
     {
         internal const string LanguageKey = "PelreLiaRevitBidExtentionsSV41.Language";
         internal const string ProductFolderKey = "PelreLiaRevitBidExtentionsSV41.ProductFolder";
+        internal const string HelpUrlKey = "PelreLiaRevitBidExtentionsSV41.HelpUrl";
         internal const string ComponentDisplayNameKey = "PelreLiaRevitBidExtentionsSV41.ComponentDisplayName";
 
         public static void SetValue(string key, object value)
@@ -36,6 +37,13 @@ namespace MilaTix.Utilities.AppDomainUtils
             SetValue(LanguageKey, language);
             SetValue(ProductFolderKey, productFolder);
             SetValue(ComponentDisplayNameKey, componentTitle);
+        }
+
+        /// <summary>The component's help page for the topic; empty when no help page is set for the session.</summary>
+        public static string GetHelpUrl(string topic)
+        {
+            var url = GetValue(HelpUrlKey, "");
+            return string.IsNullOrEmpty(url) ? "" : url + topic;
         }
 
         public static string GetComponentDisplayName()

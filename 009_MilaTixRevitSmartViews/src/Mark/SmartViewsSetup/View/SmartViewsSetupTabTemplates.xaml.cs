@@ -1,6 +1,5 @@
 using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
 using MilaTix.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewModels.TreeViewModels;
-using MilaTix.Revit.FramingExtensions4D.Forms.PartConfiguration.Controls;
 using MilaTix.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using Autodesk.Revit.DB;
+using MilaTix.CommonControls.UI.TreeConfiguration.Classes;
+using MilaTix.Repository.Repositories.Implementations;
+using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.Managers;
+using MilaTix.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewModels.TreeViewModels;
+
+namespace MilaTix.CommonControls.UI.TreeConfiguration.Configuration
+{
+    /// <summary>
+    /// Runs a configuration window over a repository: one view model per configuration, the current one shown;
+    /// "Create new" adds a configuration with a free name.
+    /// </summary>
+    public class GenericConfigManager<T, TVm> : IConfigManagerVM<TVm>
+        where T : class, IWorkShopmanager, new()
+        where TVm : TreeWindowVM
+    {
+        protected readonly GenericRepository<T> _repository;
+        protected readonly Document _doc;
+        protected string _defaultConfigName;
+        private readonly Func<T, TVm> _createVm;
+        private readonly TreeConfigMainWindow _form;
+        private List<TVm> _configVms = new List<TVm>();
+        private TVm _current;
+
+        public GenericConfigManager(GenericRepository<T> repository, Func<T, TVm> createVm, TreeConfigMainWindow form, Document doc, string activateConfiguration)
+        {
+            _repository = repository;
+            _createVm = createVm;
+            _form = form;
+            _doc = doc;
+            _defaultConfigName = string.IsNullOrEmpty(activateConfiguration) ? repository.GetDefaultConfiggg()?.ConfigurationName : activateConfiguration;
+            if (form != null)
+            {
+                form.TreeConfigCreateNewMenuItem.Click += btCreateNew_Click;
+                form.listBox.SelectionChanged += (s, e) =>
+                {
+                    if (form.listBox.SelectedItem is TVm vm && vm != _current)
+                    {
+                        _current = vm;
+                        form.BindCurrentConfig(vm);
+                    }
+                };
+            }
+            ReloadUI(true);
+        }
+
+        /// <summary>The names a new or renamed configuration may not take.</summary>
+        public List<string> ReservedNames { get; private set; } = new List<string>();
+
+        public void SetGetValueReservedNames()
+        {
+            ReservedNames = GetConfigsFromrepository().Select(c => c.ConfigurationName).ToList();
+        }
+
+        public IEnumerable<T> GetConfigsFromrepository()
+        {
+            return _repository.Configurations.Select(c => c.Item);
+        }
+
+        public void btCreateNew_Click(object sender, RoutedEventArgs e)
+        {
+            var configuration = new T
+            {
+                ConfigurationName = TreeConfigurationSelectionViewModel.GetNonExestingName(
+                    Ac.Mui.Localization.GetString("NewConfig", "New configuration"), GetConfigsFromrepository().Select(c => c.ConfigurationName))
+            };
+            configuration.Persist(_repository.GetPath());
+            _defaultConfigName = configuration.ConfigurationName;
+            Reload(true);
+        }
+
+        /// <summary>Reads the configurations again and shows them.</summary>
+        public void Reload(bool selectDefault)
+        {
+            _repository.ReLoad();
+            ReloadUI(selectDefault);
+        }
+
+        /// <summary>Builds the configurations' view models again and shows the default (or the first) one.</summary>
+        public void ReloadUI(bool selectDefault)
+        {
+            _configVms = GetConfigsFromrepository().Select(_createVm).ToList();
+            _current = (selectDefault ? _configVms.FirstOrDefault(v => v.Model.ConfigurationName == _defaultConfigName) : null) ?? _configVms.FirstOrDefault();
+            SetGetValueReservedNames();
+            if (_form == null) return;
+            _form.listBox.ItemsSource = _configVms;
+            _form.listBox.SelectedItem = _current;
+            _form.BindCurrentConfig(_current);
+        }
+
+        public TVm GetCurentConfigVM()
+        {
+            return _current;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace MilaTix.CommonControls.UI.TreeConfiguration.Configuration
+{
+    public interface IConfigManagerVM<TConfigurationVm>
+    {
+        TConfigurationVm GetCurentConfigVM();
+    }
+}

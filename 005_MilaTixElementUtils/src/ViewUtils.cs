@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+
+namespace MilaTix.ElementUtils
+{
+    public static class ViewUtils
+    {
+        /// <summary>True for a callout: a view cropped out of a parent view, which it names.</summary>
+        public static bool IsViewCallout(this View view)
+        {
+            return !string.IsNullOrEmpty(view.LookupParameter("Parent View")?.AsString());
+        }
+
+        /// <summary>The document's viewport types.</summary>
+        public static IEnumerable<ElementType> GetViewPortTypes(Document doc)
+        {
+            return new FilteredElementCollector(doc).OfClass(typeof(ElementType)).Cast<ElementType>()
+                .Where(t => t.FamilyName == "Viewport").ToList();
+        }
+
+        /// <summary>The element types whose family has one of the names (the viewport family's name in other languages).</summary>
+        public static IEnumerable<ElementType> GetAllViewportsByElementTypeCategoryName(Document doc, IEnumerable<string> names)
+        {
+            var set = new HashSet<string>(names);
+            return new FilteredElementCollector(doc).OfClass(typeof(ElementType)).Cast<ElementType>()
+                .Where(t => set.Contains(t.FamilyName)).ToList();
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace MilaTix.Revit.FramingDimensioning.Common.Factories
+{
+    public interface IFactory<T, TArgument>
+    {
+        T Create(TArgument argument);
+    }
+}
