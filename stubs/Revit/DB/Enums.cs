@@ -75,6 +75,7 @@ namespace Autodesk.Revit.DB
         RBS_SYSTEM_NAME_PARAM = -1140325,
         TEXT_SIZE = -1005001,
         VIEW_NAME = -1005110,
+        VIEWER_CROP_REGION_VISIBLE = -1005164,
         SHEET_NUMBER = -1007400,
         SHEET_NAME = -1007401,
         AREA_SCHEME_ID = -1007513,

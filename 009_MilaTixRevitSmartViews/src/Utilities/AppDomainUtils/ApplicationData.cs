@@ -10,19 +10,33 @@ namespace MilaTix.Utilities.AppDomainUtils
     {
         public enum FileExistsAction { None, OverWrite, IncrementFileName }
 
+        /// <summary>
+        /// The component's folder under the user's application data: product folder, then component display name.
+        /// </summary>
+        public static string GetApplicationDataAndToolFolder(string subFolder = "", bool create = false)
+        {
+            var path = Path.Combine(
+                Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
+                ConfigAppDomain.GetValue(ConfigAppDomain.ProductFolderKey, ""),
+                ConfigAppDomain.GetComponentDisplayName(),
+                subFolder ?? "");
+            if (create && !Directory.Exists(path))
+            {
+                Directory.CreateDirectory(path);
+            }
+            return path;
+        }
+
+        /// <summary>Where settings files go: the configured root ("ApplicationData_ConfigsRootPath"), else the component's folder.</summary>
         private static string Root
         {
             get
             {
-                var root = ConfigAppDomain.GetValue("ApplicationData_ConfigsRootPath", null)
-                           ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), ConfigAppDomain.GetComponentName());
+                var root = ConfigAppDomain.GetValue("ApplicationData_ConfigsRootPath", null) ?? GetApplicationDataAndToolFolder();
                 Directory.CreateDirectory(root);
                 return root;
             }
         }
-
-        /// <summary>The full path of a settings file (a rooted path stays as it is); its folder is created.</summary>
-        public static string GetApplicationDataAndToolFolder() => Root;
 
         public static string GetFolderInApplicationDataAndToolFolder(string folderName, bool createIfNotExists)
         {
