@@ -304,7 +304,7 @@ namespace MilaTix.Revit.SmartViews.Mark
 
                 TreeConfigWindowHelper.SetTemplateDictionaries(myWindowShower.Form);
 
-                var templateStype = new Uri("pack://application:,,,/MilaTix.Revit.SmartViews;component\\Mark\\SmartViewsSetup\\View\\SmartViewsSetupTabTemplates.xaml",
+                var templateStype = new Uri("pack://application:,,,/MilaTix;component/009_MilaTixRevitSmartViews/src/Mark/SmartViewsSetup/View/SmartViewsSetupTabTemplates.xaml",
                         UriKind.RelativeOrAbsolute);
                 var viewForm = new ResourceDictionary() { Source = templateStype };
                 myWindowShower.Form.Resources.MergedDictionaries.Add(viewForm);

@@ -317,8 +317,8 @@ namespace MilaTix.Revit.SmartViews.Starts
                 }
                 else
                 {
-                    transGrp.Assimilate();
                     tr.Commit();
+                    transGrp.Assimilate();
 
                 }
 

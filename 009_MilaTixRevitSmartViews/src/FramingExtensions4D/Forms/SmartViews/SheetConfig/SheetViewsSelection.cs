@@ -9,8 +9,9 @@ namespace MilaTix.Revit.FramingExtensions4D.Forms.SmartViews.SheetConfig
     {
         public List<SheetViewConfig> SheetViewConfigs { get; set; } = new List<SheetViewConfig>();
 
-        /// <summary>The view types whose views are placed; null until set from the document.</summary>
-        public List<string> SheetFilterParams { get; set; }
+        /// <summary>The view types whose views are placed; null until set from the document (an array, so a stored
+        /// configuration without it reads back as not set).</summary>
+        public string[] SheetFilterParams { get; set; }
 
         /// <summary>What the views are placed in the order of.</summary>
         public string SortBy { get; set; }
@@ -18,7 +19,7 @@ namespace MilaTix.Revit.FramingExtensions4D.Forms.SmartViews.SheetConfig
         /// <summary>Lets every view type of the document through.</summary>
         public void SetSheetFilterByAvailableParams(Document doc)
         {
-            SheetFilterParams = doc.Elements.OfType<ViewFamilyType>().Select(t => t.Name).Distinct().ToList();
+            SheetFilterParams = doc.Elements.OfType<ViewFamilyType>().Select(t => t.Name).Distinct().ToArray();
         }
 
         /// <summary>Places the views in the order of their names.</summary>
