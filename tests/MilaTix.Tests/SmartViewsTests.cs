@@ -5,6 +5,14 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using MilaTix.Revit.FramingExtensions4D;
+using MilaTix.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
+using MilaTix.Revit.FramingDimensioning.BusinessLogic.Providers;
+using MilaTix.Revit.FramingDimensioning.Common.Factories;
+using MilaTix.Revit.FramingDimensioning.DataAccess.DimensionRepositories;
+using MilaTix.Revit.FramingDimensioning.DataAccess.Repositories;
+using MilaTix.Revit.FramingExtensions4D.Classes.Dimensions;
+using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags;
+using MilaTix.Common.ValueProviders.Implementations;
 using MilaTix.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using MilaTix.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
 using MilaTix.Revit.FramingExtensions4D.Classes.Views.SmartViews;
@@ -68,6 +76,11 @@ namespace MilaTix.Tests
                     new SmartViewsCreate(_uiApp.ActiveUIDocument).CreateSmartViews(ref views, manager.SmartViewsConfig, new List<FramingHost> { host },
                         new Dictionary<FrameLayerType, List<TotalFrame>>(), false, ParameterUtilsAc.GetMark(element), null, tr, selected);
                     persistence.AddViewIdsSchemaToElement(element, views.Select(v => v.Id).ToList(), manager.ConfigurationName);
+                    tr.Commit();
+                    tr.Start();
+                    new FramingAssemblyDimensionManager<View>(_uiApp.ActiveUIDocument, views, new List<Element> { element }, manager.SmartViewsConfig,
+                        SmartDimensionsAvailableParametersProvider.Create(Doc)).CreateDimensions(tr, SmartViewsGenerate.GetSmartDimensionsAppSettingsPath());
+                    new SmartTagsCreator().FindElementsToTagAndTag(views, manager.SmartViewsConfig, tr, _uiApp.ActiveUIDocument);
                     result[element] = views;
                 }
                 tr.Commit();
@@ -85,9 +98,18 @@ namespace MilaTix.Tests
                 .All(p => p.X >= crop.Min.X && p.X <= crop.Max.X && p.Y >= crop.Min.Y && p.Y <= crop.Max.Y && p.Z >= crop.Min.Z && p.Z <= crop.Max.Z);
         }
 
+        private List<Revit.FramingDimensioning.BusinessLogic.Model.DTOs.MeasuredDimension> Dimensions(View view) =>
+            new DimensionGroupEntityRepository(new QuickProvider<Element>(view), new DimensionSchemaProvider(new SchemaFactory("DimensionRepository")), d => d.ID).GetAll();
+
         [Fact]
         public void Generate_MakesTheRulesViewsAroundEachElement_AndStoresThemOnIt()
         {
+            // one dimensioning rule in the rules folder: the element's extent across the views only
+            var rules = SmartViewsGenerate.GetSmartDimensionsAppSettingsPath();
+            Directory.CreateDirectory(rules);
+            using (var file = File.Create(Path.Combine(rules, "rule.xml")))
+                new System.Xml.Serialization.XmlSerializer(typeof(ElementMeasureRule)).Serialize(file, new ElementMeasureRule { MeasureVertical = false });
+
             var made = Generate(2001, 2002, 3001);
 
             var persistence = new SmartViewElementDataPerisistance();
@@ -104,9 +126,28 @@ namespace MilaTix.Tests
             var front = (ViewSection)made[El(2001)][0];
             Assert.True(front.ViewDirection.IsAlmostEqualTo(new XYZ(0, -1, 0)));
             Assert.True(((ViewSection)made[El(2001)][1]).ViewDirection.IsAlmostEqualTo(XYZ.BasisX));
+            // the front view of W1 has its length dimensioned; the 3D view has no dimensions
+            Assert.Equal(40, Assert.Single(Dimensions(front)).Value, 6);
+            Assert.Empty(Dimensions(made[El(2001)][3]));
             // elements that have views are not picked for creation again
             _uiApp.ActiveUIDocument.Selection.SetElementIds(new[] { new ElementId(2001L) });
             Assert.Empty(SmartViewsGenerate.SelectElementsForSmartViews(persistence, _uiApp.ActiveUIDocument, creation: true));
+        }
+
+        [Fact]
+        public void DimensionElement_MeasuresWithTheDefaultRule_ButNotIn3DViews()
+        {
+            var views = Generate(3101)[El(3101)];
+            using (var tr = new Transaction(Doc, "dimension"))
+            {
+                tr.Start();
+                Assert.Equal(Result.Failed, SmartViewsGenerate.DimensionElementStart(_uiApp, El(3101), views[3]));
+                Assert.Equal(Result.Succeeded, SmartViewsGenerate.DimensionElementStart(_uiApp, El(3101), views[0]));
+                tr.Commit();
+            }
+            // no rule in the folder: the default rule measures across and up the view
+            Assert.Equal(2, Dimensions(views[0]).Count);
+            Assert.Empty(Dimensions(views[3]));
         }
 
         [Fact]
