@@ -135,6 +135,45 @@ namespace MilaTix.Tests
         }
 
         [Fact]
+        public void GenerateStack_MakesOneSetOfViewsForTheStackedElements_AlongTheDirectionElement()
+        {
+            var persistence = new SmartViewElementDataPerisistance(true);
+            var manager = SmartViewsSetupRepository.GetDefaultSmartViewsWorkShopmanager(Doc);
+            var stacked = new List<Element> { El(2001), El(2005) };
+            var hosts = stacked.Select(e => new FramingHost(e)).ToList();
+            hosts.ForEach(h => SmartViewsGenerate.SetSmartViewElementMainVectors(h, Doc));
+            var direction = new FramingHost(El(2002));
+            SmartViewsGenerate.SetSmartViewElementMainVectors(direction, Doc);
+            var views = new List<View>();
+
+            // the stack job's steps: views for all hosts together, then each stacked element stores the views, the
+            // stacked elements, the stack's name and the direction element
+            using (var tr = new Transaction(Doc, "cSmartViewsForStackElements"))
+            {
+                tr.Start();
+                new SmartViewsCreate(_uiApp.ActiveUIDocument).CreateSmartViews(ref views, manager.SmartViewsConfig, hosts,
+                    new Dictionary<FrameLayerType, List<TotalFrame>>(), true, "ST-1", direction, tr, stacked);
+                foreach (var element in stacked)
+                {
+                    var ids = views.Select(v => v.Id).Concat(stacked.Select(e => e.Id)).ToList();
+                    persistence.AddViewIdsSchemaToElement(element, ids, manager.ConfigurationName, "ST-1", El(2002).Id);
+                }
+                tr.Commit();
+            }
+
+            Assert.Equal(new[] { "ST-1 - Front", "ST-1 - Side", "ST-1 - Top", "ST-1 - 3D" }, views.Select(v => v.Name));
+            Assert.All(views, v => Assert.True(stacked.All(e => CropHolds(v, e)), v.Name));
+            // W2 runs along Y: the stack's front looks along its normal
+            Assert.True(((ViewSection)views[0]).ViewDirection.IsAlmostEqualTo(XYZ.BasisX), views[0].ViewDirection.ToString());
+            foreach (var element in stacked)
+            {
+                // the update reads the stack's name before the configuration's, and the direction element last
+                Assert.Equal("ST-1\\Default", persistence.GetSmartViewsConfigName(element));
+                Assert.Equal(El(2002).Id, persistence.RetrieveDataFromElement(element).Last());
+            }
+        }
+
+        [Fact]
         public void DimensionElement_MeasuresWithTheDefaultRule_ButNotIn3DViews()
         {
             var views = Generate(3101)[El(3101)];
