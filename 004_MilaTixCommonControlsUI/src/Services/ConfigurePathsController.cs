@@ -36,9 +36,10 @@ namespace MilaTix.CommonControls.Services
             return this;
         }
 
+        /// <summary>The stored choice; without a settings directory there is none, and the initial path is the active one.</summary>
         public IRepository<ConfigPaths> ConstructRepository()
         {
-            return new ConfigPathsRepository(Path.Combine(_directoryPath, SettingsFileName), _initialPersonalPath);
+            return new ConfigPathsRepository(string.IsNullOrEmpty(_directoryPath) ? null : Path.Combine(_directoryPath, SettingsFileName), _initialPersonalPath);
         }
 
         public ConfigPaths GetSettings()
@@ -79,7 +80,7 @@ namespace MilaTix.CommonControls.Services
 
             public ConfigPaths Load()
             {
-                if (File.Exists(_file))
+                if (_file != null && File.Exists(_file))
                 {
                     try
                     {
@@ -99,6 +100,7 @@ namespace MilaTix.CommonControls.Services
 
             public void Save(ConfigPaths item)
             {
+                if (_file == null) throw new System.InvalidOperationException("No settings directory is set to keep the choice in.");
                 Directory.CreateDirectory(Path.GetDirectoryName(_file));
                 using (var stream = File.Create(_file))
                 {

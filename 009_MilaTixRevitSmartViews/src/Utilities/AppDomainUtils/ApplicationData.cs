@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Xml.Serialization;
 
 namespace MilaTix.Utilities.AppDomainUtils
 {
@@ -21,6 +22,36 @@ namespace MilaTix.Utilities.AppDomainUtils
                 Directory.CreateDirectory(path);
             }
             return path;
+        }
+
+        /// <summary>A folder in the tool's folder (created on request).</summary>
+        public static string GetFolderInApplicationDataAndToolFolder(string folder, bool create)
+        {
+            return GetApplicationDataAndToolFolder(folder, create);
+        }
+
+        /// <summary>The path of a settings file in the tool's folder; the folder is created on request.</summary>
+        public static string GetFileName(string fileName, bool createFolder)
+        {
+            return Path.Combine(GetApplicationDataAndToolFolder("", createFolder), fileName);
+        }
+
+        /// <summary>Writes the object as XML to the settings file of the tool's folder.</summary>
+        public static void SerializeXml(object item, string fileName)
+        {
+            using (var stream = File.Create(GetFileName(fileName, true)))
+            {
+                new XmlSerializer(item.GetType()).Serialize(stream, item);
+            }
+        }
+
+        /// <summary>Reads an object of the type from the settings file of the tool's folder.</summary>
+        public static object DeserializeXml(Type type, string fileName)
+        {
+            using (var stream = File.OpenRead(GetFileName(fileName, false)))
+            {
+                return new XmlSerializer(type).Deserialize(stream);
+            }
         }
     }
 }

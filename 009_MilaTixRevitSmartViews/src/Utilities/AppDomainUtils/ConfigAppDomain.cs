@@ -46,6 +46,13 @@ namespace MilaTix.Utilities.AppDomainUtils
             return string.IsNullOrEmpty(url) ? "" : url + topic;
         }
 
+        /// <summary>Opens the component's help page, when one is set for the session.</summary>
+        public static void ShowHelp()
+        {
+            var url = GetHelpUrl("");
+            if (!string.IsNullOrEmpty(url)) Ac.Gui.Controls.HttpLinkLauncher.OpenLink(url);
+        }
+
         public static string GetComponentDisplayName()
         {
             return GetValue(ComponentDisplayNameKey, "");
