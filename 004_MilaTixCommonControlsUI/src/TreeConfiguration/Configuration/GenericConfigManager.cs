@@ -12,7 +12,7 @@ namespace MilaTix.CommonControls.UI.TreeConfiguration.Configuration
 {
     /// <summary>
     /// Runs a configuration window over a repository: one view model per configuration, the current one shown;
-    /// "Create new" adds a configuration with a free name.
+    /// "Create new" adds a configuration with a free name; closing the window with OK saves the configurations.
     /// </summary>
     public class GenericConfigManager<T, TVm> : IConfigManagerVM<TVm>
         where T : class, IWorkShopmanager, new()
@@ -36,6 +36,10 @@ namespace MilaTix.CommonControls.UI.TreeConfiguration.Configuration
             if (form != null)
             {
                 form.TreeConfigCreateNewMenuItem.Click += btCreateNew_Click;
+                form.Closing += (s, e) =>
+                {
+                    if (form.DialogResult == true) SaveAll();
+                };
                 form.listBox.SelectionChanged += (s, e) =>
                 {
                     if (form.listBox.SelectedItem is TVm vm && vm != _current)
@@ -90,6 +94,15 @@ namespace MilaTix.CommonControls.UI.TreeConfiguration.Configuration
             _form.listBox.ItemsSource = _configVms;
             _form.listBox.SelectedItem = _current;
             _form.BindCurrentConfig(_current);
+        }
+
+        /// <summary>Writes every configuration shown (with the user's changes) back to the repository.</summary>
+        public void SaveAll()
+        {
+            foreach (var vm in _configVms)
+            {
+                vm.Model.Persist(_repository.GetPath());
+            }
         }
 
         public TVm GetCurentConfigVM()
