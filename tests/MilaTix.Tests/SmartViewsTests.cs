@@ -122,6 +122,10 @@ namespace MilaTix.Tests
                 Assert.Equal(pair.Value.Select(v => v.Id), persistence.RetrieveDataFromElement(pair.Key));
                 Assert.Equal("Default", persistence.GetSmartViewsConfigName(pair.Key));
             }
+            // the 3D view is cut to the element's section box
+            var view3D = (View3D)made[El(2001)][3];
+            Assert.True(view3D.IsSectionBoxActive);
+            Assert.True(view3D.GetSectionBox().Transform.Origin.IsAlmostEqualTo(new XYZ(20, 0, 0.5)));
             // the wall W1 runs along X: its front view looks across it, its side view along it
             var front = (ViewSection)made[El(2001)][0];
             Assert.True(front.ViewDirection.IsAlmostEqualTo(new XYZ(0, -1, 0)));

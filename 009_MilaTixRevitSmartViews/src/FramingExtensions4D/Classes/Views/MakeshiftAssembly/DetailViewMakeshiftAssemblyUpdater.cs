@@ -45,6 +45,7 @@ namespace MilaTix.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly
                 view.UpDirection = box.Transform.BasisY;
                 view.ViewDirection = box.Transform.BasisZ;
                 view.CropBox = box;
+                if (view is View3D view3D) view3D.SetSectionBox(box);
                 view.Scale = item.Scale;
             }
         }

@@ -64,6 +64,7 @@ namespace MilaTix.Revit.FramingExtensions4D.Classes.Views.SmartViews
                 var type3D = doc.Elements.OfType<ViewFamilyType>().FirstOrDefault(t => t.ViewFamily == ViewFamily.ThreeDimensional);
                 if (type3D == null) return null;
                 var view3D = View3D.CreateIsometric(doc, type3D.Id);
+                view3D.SetSectionBox(box);
                 view3D.CropBox = box;
                 return view3D;
             }
