@@ -1,9 +1,8 @@
 namespace MilaTix.Revit.FramingExtensions4D
 {
-    /// <summary>What the framing tools work on: single elements or assemblies.</summary>
+    /// <summary>What the framing tools work on: single elements.</summary>
     public enum FrameHostType
     {
-        Element,
-        Assembly
+        Element
     }
 }

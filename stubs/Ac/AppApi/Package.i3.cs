@@ -14,7 +14,6 @@ namespace Ac.AppApi.Models
     public class Package
     {
         public string Name { get; set; } = "";
-        public int VersionMajor { get; set; }
         public int VersionMinor { get; set; }
     }
 
@@ -56,7 +55,6 @@ namespace Ac.AppApi.Models
                     Package = new Package
                     {
                         Name = (string)x.Attribute("name") ?? "",
-                        VersionMajor = (int?)x.Attribute("versionMajor") ?? 0,
                         VersionMinor = (int?)x.Attribute("versionMinor") ?? 0
                     }
                 };

@@ -4,7 +4,6 @@ namespace MilaTix.CommonControls.UI.DialogService
     public enum MessageDialogResult
     {
         Ok,
-        OK = Ok,
-        Cancel
+        OK = Ok
     }
 }

@@ -3,9 +3,8 @@ using Autodesk.Revit.DB;
 
 namespace MilaTix.Revit.FramingExtensions4D.Frame.Layers
 {
-    /// <summary>The members of one frame of a layer; view creation may fill it for extra views of the layer.</summary>
+    /// <summary>One frame of a layer, which view creation may be given for extra views of the layer.</summary>
     public class TotalFrame
     {
-        public List<ElementId> MemberIds { get; } = new List<ElementId>();
     }
 }

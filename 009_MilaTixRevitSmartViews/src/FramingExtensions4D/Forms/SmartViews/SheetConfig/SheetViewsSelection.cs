@@ -13,9 +13,6 @@ namespace MilaTix.Revit.FramingExtensions4D.Forms.SmartViews.SheetConfig
         /// configuration without it reads back as not set).</summary>
         public string[] SheetFilterParams { get; set; }
 
-        /// <summary>What the views are placed in the order of.</summary>
-        public string SortBy { get; set; }
-
         /// <summary>Lets every view type of the document through.</summary>
         public void SetSheetFilterByAvailableParams(Document doc)
         {
@@ -25,7 +22,6 @@ namespace MilaTix.Revit.FramingExtensions4D.Forms.SmartViews.SheetConfig
         /// <summary>Places the views in the order of their names.</summary>
         public void SetSortByAvailableParams(Document doc)
         {
-            SortBy = nameof(SheetViewConfig.Name);
             SheetViewConfigs = SheetViewConfigs.OrderBy(v => v.Name).ToList();
         }
 

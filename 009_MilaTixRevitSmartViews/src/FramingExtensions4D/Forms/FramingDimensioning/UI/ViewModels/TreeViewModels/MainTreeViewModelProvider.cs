@@ -8,16 +8,14 @@ namespace MilaTix.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewMod
     public class MainTreeViewModelProvider
     {
         private readonly ConfigurationFileRepository<ElementMeasureRule> _items;
+        private readonly bool _allowEdit;
+        private readonly bool _allowCreate;
 
         public MainTreeViewModelProvider(ConfigurationFileRepository<ElementMeasureRule> items, object selectedRule, object applyExecutor, bool allowEdit, bool allowCreate)
         {
             _items = items;
-            AllowEdit = allowEdit;
-            AllowCreate = allowCreate;
+            _allowEdit = allowEdit;
+            _allowCreate = allowCreate;
         }
-
-        public bool AllowEdit { get; }
-        public bool AllowCreate { get; }
-        public List<ElementMeasureRule> Rules => _items.Get();
     }
 }
