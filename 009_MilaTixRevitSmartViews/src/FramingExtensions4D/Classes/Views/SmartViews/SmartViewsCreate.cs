@@ -7,6 +7,7 @@ using MilaTix.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop;
 using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.SmartViews;
 using MilaTix.Revit.FramingExtensions4D.Frame.Layers;
+using MilaTix.Utilities;
 
 namespace MilaTix.Revit.FramingExtensions4D.Classes.Views.SmartViews
 {
@@ -35,6 +36,8 @@ namespace MilaTix.Revit.FramingExtensions4D.Classes.Views.SmartViews
             if (hosts == null || hosts.Count == 0) return;
             var vectorsHost = useForStackElements && stackViewHost != null ? stackViewHost : hosts[0];
             var elements = hosts.Select(h => h.DirectFrameHost).ToList();
+            // without a name given, views are named after the (first) element's mark, else its id
+            if (string.IsNullOrEmpty(viewName)) viewName = elements[0].GetMark();
             if (string.IsNullOrEmpty(viewName)) viewName = elements[0].Id.ToString();
 
             foreach (var rule in config.AssemblyViewConfigItems.Where(r => r.IsCreateViewOrCreateFreeView(WorkshopViewType.Assembly)))
