@@ -1,8 +1,6 @@
 // The running component's settings, kept in the application domain's data so that every part of the add-in reads
 // the same values: language, product folder, the component's name and display name, and the help it opens.
 using System;
-using System.Diagnostics;
-using System.IO;
 
 namespace MilaTix.Utilities.AppDomainUtils
 {
@@ -51,11 +49,11 @@ namespace MilaTix.Utilities.AppDomainUtils
 
         public static string GetComponentDisplayName() => GetValue(ComponentDisplayNameKey, GetComponentName());
 
+        /// <summary>Opens the component's help page, when one is set for the session.</summary>
         public static void ShowHelp()
         {
-            var help = GetValue(HelpUrlKey, "");
-            if (!string.IsNullOrEmpty(help) && File.Exists(help))
-                Process.Start(help);
+            var url = GetHelpUrl("");
+            if (!string.IsNullOrEmpty(url)) Ac.Gui.Controls.HttpLinkLauncher.OpenLink(url);
         }
     }
 }

@@ -7,6 +7,7 @@ using MilaTix.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop;
 using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.SmartViews;
 using MilaTix.Revit.FramingExtensions4D.Frame.Layers;
+using MilaTix.Utilities;
 
 namespace MilaTix.Revit.FramingExtensions4D.Classes.Views.SmartViews
 {
@@ -35,6 +36,8 @@ namespace MilaTix.Revit.FramingExtensions4D.Classes.Views.SmartViews
             if (hosts == null || hosts.Count == 0) return;
             var vectorsHost = useForStackElements && stackViewHost != null ? stackViewHost : hosts[0];
             var elements = hosts.Select(h => h.DirectFrameHost).ToList();
+            // without a name given, views are named after the (first) element's mark, else its id
+            if (string.IsNullOrEmpty(viewName)) viewName = elements[0].GetMark();
             if (string.IsNullOrEmpty(viewName)) viewName = elements[0].Id.ToString();
 
             foreach (var rule in config.AssemblyViewConfigItems.Where(r => r.IsCreateViewOrCreateFreeView(WorkshopViewType.Assembly)))
@@ -64,6 +67,7 @@ namespace MilaTix.Revit.FramingExtensions4D.Classes.Views.SmartViews
                 var type3D = doc.Elements.OfType<ViewFamilyType>().FirstOrDefault(t => t.ViewFamily == ViewFamily.ThreeDimensional);
                 if (type3D == null) return null;
                 var view3D = View3D.CreateIsometric(doc, type3D.Id);
+                view3D.SetSectionBox(box);
                 view3D.CropBox = box;
                 return view3D;
             }
