@@ -7,6 +7,11 @@ using MilaTix.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Enumerations;
 using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags;
 using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags.Enums;
 using MilaTix.Revit.SmartTags;
+using MilaTix.CommonControls.UI.GetValueViews;
+using MilaTix.CommonControls.UI.TreeConfiguration;
+using MilaTix.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewModels.TreeViewModels;
+using MilaTix.Revit.SmartTags.TreeView.Events;
+using Prism.Events;
 using Xunit;
 
 namespace MilaTix.Tests
@@ -114,6 +119,30 @@ namespace MilaTix.Tests
             Assert.Equal(TagginRulePositionVertical.Down, PlanDetail(loaded, BuiltInCategory.OST_Walls).PreferredPosition.TagginRulePositionVertical);
             Assert.False(repository.Get(SmartTagsInitializer.DefaultConfigurationName).HasValue);
             System.IO.Directory.Delete(root, true);
+        }
+
+        [Fact]
+        public void SelectingAConfiguration_RebuildsTheRuleTreeInRuleOrder()
+        {
+            var events = new EventAggregator();
+            var tree = new TaggingTreeViewModel(events);
+            var config = TaggingConfiguration.CreateDefault("A");
+
+            events.GetEvent<TaggingConfigurationChangeEvent>().Publish(new TaggingConfigurationWrapper(config));
+            events.GetEvent<TaggingConfigurationChangeEvent>().Publish(new TaggingConfigurationWrapper(config));
+
+            Assert.Equal(config.TaggingRules, tree.TreeNodeViewModel.TreeNodes.SelectMany(n => n.TabsProvider.Select(t => ((TaggingTreeViewTabViewModel)t).Rule)));
+        }
+
+        [Fact]
+        public void NewAndRenamedConfigurationNames_DoNotCollide()
+        {
+            Assert.Equal("New Config 2", TreeConfigurationSelectionViewModel.GetNonExestingName("New Config", new[] { "New Config", "New Config 1" }));
+            var rename = new GetValueViewModel("A");
+            rename.SetReservedValues(new[] { "A", "B" });
+            Assert.False(rename.IsValid);
+            rename.Value = "C";
+            Assert.True(rename.IsValid);
         }
     }
 }

@@ -16,7 +16,6 @@ using MilaTix.CommonControls.UI.MessageBoxEx;
 using Prism.Events;
 using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags;
 using MilaTix.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Base;
-using MilaTix.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.MessageViewModels;
 using MilaTix.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewModels.TreeViewModels;
 using MilaTix.Revit.FramingExtensions4D.Forms.SmartAssemblies.BaseUI;
 using MilaTix.Revit.FramingDimensioning.DataAccess.ConfigurationRepositories;
