@@ -12,6 +12,9 @@ using MilaTix.CommonControls.UI.TreeConfiguration;
 using MilaTix.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewModels.TreeViewModels;
 using MilaTix.Revit.SmartTags.TreeView.Events;
 using Prism.Events;
+using MilaTix.Common.ValueProviders.Implementations;
+using MilaTix.Revit.FramingDimensioning.DataAccess.Repositories;
+using MilaTix.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewModels;
 using Xunit;
 
 namespace MilaTix.Tests
@@ -143,6 +146,31 @@ namespace MilaTix.Tests
             Assert.False(rename.IsValid);
             rename.Value = "C";
             Assert.True(rename.IsValid);
+        }
+
+        [Fact]
+        public void ConfigurationPicker_PreselectsReportsAndRelistsAfterEdit()
+        {
+            var folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "i5pick" + System.Guid.NewGuid().ToString("N"));
+            var repository = new MilaTix.Revit.FramingDimensioning.DataAccess.ConfigurationRepositories.ConfigurationFileRepository<TaggingConfiguration>(folder);
+            repository.Save(TaggingConfiguration.CreateDefault("A"));
+            repository.Save(TaggingConfiguration.CreateDefault("B"));
+            var picked = new List<string>();
+
+            var vm = new ConfigurationSelectionMainViewModel(new FileRepository(folder, ".xml"), null, new QuickProvider<string>("B"))
+            {
+                OnSelectionChanged = picked.Add,
+                EditCommandAction = name => repository.Save(TaggingConfiguration.CreateDefault("C"))
+            };
+            Assert.Equal(new[] { "A", "B" }, vm.Configurations);
+            Assert.Equal("B", vm.SelectedConfiguration);
+            vm.SelectedConfiguration = "A";
+            vm.EditCommand.Execute(null);
+
+            Assert.Equal(new[] { "A", "B", "C" }, vm.Configurations);
+            Assert.Equal("A", vm.SelectedConfiguration);
+            Assert.Equal("A", picked.First());
+            System.IO.Directory.Delete(folder, true);
         }
     }
 }
