@@ -51,14 +51,19 @@ namespace MilaTix.Tests
         }
 
         [Fact]
-        public void TriangularLoop_IsSplitByTheTriangleRoutine()
+        public void TriangularFace_IsSplitByTheTriangleRoutine_WithSidesInLoopDirection()
         {
-            var pcm = Loop(P(0, 0), P(4, 0), P(0, 3)).GetProfileCurveModel(-XYZ.BasisX, XYZ.BasisZ);
+            var face = new PlanarFace(new List<CurveLoop> { CurveLoop.Create(Loop(P(0, 0), P(4, 0), P(0, 3))) });
+            var rectangle = new PlanarFace(new List<CurveLoop> { CurveLoop.Create(Loop(P(0, 0), P(4, 0), P(4, 3), P(0, 3))) });
 
-            Assert.NotNull(pcm);
+            var pcm = ProfileCurveUtils.GetFaceProfileModel(face, -XYZ.BasisX, XYZ.BasisZ);
+
             Assert.True(Is(pcm.LeftSideCurves, P(0, 0), P(0, 3)));
             Assert.True(Is(pcm.BottomCurves, P(0, 0), P(4, 0)));
-            Assert.Single(pcm.RightSideCurves);
+            Assert.True(Is(pcm.RightSideCurves, P(4, 0), P(0, 3)));
+            // The left side runs as in a rectangle's profile: up, with the clockwise loop.
+            Assert.True(pcm.LeftSideCurves[0].GetEndPoint(1).IsAlmostEqualTo(P(0, 3)));
+            Assert.True(ProfileCurveUtils.GetFaceProfileModel(rectangle, -XYZ.BasisX, XYZ.BasisZ).LeftSideCurves[0].GetEndPoint(1).IsAlmostEqualTo(P(0, 3)));
         }
 
         [Fact]

@@ -354,6 +354,9 @@ namespace MilaTix.GeometryAnalyzer.Analyzers
                 return null;
             }
 
+            // Curves are removed from this list as sides claim them; directions are restored from
+            // the untouched copy.
+            List<Curve> loopCurves = curves.ToList();
             ProfileCurveModel pcm = new ProfileCurveModel();
             pcm.LeftSideCurves = curves.FindAll(x => BP.Left.IsCurveOnPlane(x));
             if (CollectionUtils.IsNullOrEmptyIList(pcm.LeftSideCurves))
@@ -413,10 +416,10 @@ namespace MilaTix.GeometryAnalyzer.Analyzers
                 pcm.TopCurves = curves.Select(x => x).ToList();
             }
 
-            pcm.BottomCurves = CorrectCurvesDirectionsByInput(pcm.BottomCurves, curves);
-            pcm.TopCurves = CorrectCurvesDirectionsByInput(pcm.TopCurves, curves);
-            pcm.LeftSideCurves = CorrectCurvesDirectionsByInput(pcm.LeftSideCurves, curves);
-            pcm.RightSideCurves = CorrectCurvesDirectionsByInput(pcm.RightSideCurves, curves);
+            pcm.BottomCurves = CorrectCurvesDirectionsByInput(pcm.BottomCurves, loopCurves);
+            pcm.TopCurves = CorrectCurvesDirectionsByInput(pcm.TopCurves, loopCurves);
+            pcm.LeftSideCurves = CorrectCurvesDirectionsByInput(pcm.LeftSideCurves, loopCurves);
+            pcm.RightSideCurves = CorrectCurvesDirectionsByInput(pcm.RightSideCurves, loopCurves);
             return pcm;
         }
 
