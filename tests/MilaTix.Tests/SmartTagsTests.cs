@@ -172,5 +172,33 @@ namespace MilaTix.Tests
             Assert.Equal("A", picked.First());
             System.IO.Directory.Delete(folder, true);
         }
+
+        [Fact]
+        public void RebarAnnotationAnchoredToNoSide_GoesToTheNearerHostEdge_AndLeavesTheRuleAsItWas()
+        {
+            var doc = new Document();
+            var view = Add(doc, new ViewPlan { Scale = 50 });
+            var dimType = Add(doc, new DimensionType());
+            var annotationType = Add(doc, new MultiReferenceAnnotationType { DimensionStyleId = dimType.Id, TagTypeId = Add(doc, new FamilySymbol { FamilyName = "Rebar Tag" }).Id });
+            Add(doc, new Family { Name = "Rebar Tag" });
+            var slab = Add(doc, new FamilyInstance(), BuiltInCategory.OST_Floors, new XYZ(0, 0, 0), new XYZ(10, 4, 0.5));
+            Add(doc, new Rebar(), BuiltInCategory.OST_Rebar, new XYZ(7, 1, 0.1), new XYZ(8, 3, 0.2)).SetHostId(slab.Id);
+            var config = TaggingConfiguration.CreateDefault("Rebar");
+            config.TaggingRules.Single(r => r.Category == (long)BuiltInCategory.OST_Rebar).CommonSettings.TagMultiRebarAnnotation = true;
+            var detail = PlanDetail(config, BuiltInCategory.OST_Rebar);
+            detail.TaggingTemplate.TaggingGUID.GUID = annotationType.UniqueId;
+            detail.PreferredPosition.TagginRulePositionHorizontal = TagginRulePositionHorizontal.NonRebarAnchored;
+
+            using (var tr = new Transaction(doc, "Tags"))
+            {
+                tr.Start();
+                new SmartTagsCreator().FindElementsToTagAndTag(new List<View> { view }, config, tr, new UIDocument(doc));
+                tr.Commit();
+            }
+
+            var annotation = Assert.Single(doc.Elements.OfType<MultiReferenceAnnotation>());
+            Assert.Equal(10, ((LocationPoint)annotation.Location).Point.X, 6);
+            Assert.Equal(TagginRulePositionHorizontal.NonRebarAnchored, detail.PreferredPosition.TagginRulePositionHorizontal);
+        }
     }
 }
