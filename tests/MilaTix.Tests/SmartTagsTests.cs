@@ -7,6 +7,14 @@ using MilaTix.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Enumerations;
 using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags;
 using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags.Enums;
 using MilaTix.Revit.SmartTags;
+using MilaTix.CommonControls.UI.GetValueViews;
+using MilaTix.CommonControls.UI.TreeConfiguration;
+using MilaTix.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewModels.TreeViewModels;
+using MilaTix.Revit.SmartTags.TreeView.Events;
+using Prism.Events;
+using MilaTix.Common.ValueProviders.Implementations;
+using MilaTix.Revit.FramingDimensioning.DataAccess.Repositories;
+using MilaTix.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewModels;
 using Xunit;
 
 namespace MilaTix.Tests
@@ -114,6 +122,83 @@ namespace MilaTix.Tests
             Assert.Equal(TagginRulePositionVertical.Down, PlanDetail(loaded, BuiltInCategory.OST_Walls).PreferredPosition.TagginRulePositionVertical);
             Assert.False(repository.Get(SmartTagsInitializer.DefaultConfigurationName).HasValue);
             System.IO.Directory.Delete(root, true);
+        }
+
+        [Fact]
+        public void SelectingAConfiguration_RebuildsTheRuleTreeInRuleOrder()
+        {
+            var events = new EventAggregator();
+            var tree = new TaggingTreeViewModel(events);
+            var config = TaggingConfiguration.CreateDefault("A");
+
+            events.GetEvent<TaggingConfigurationChangeEvent>().Publish(new TaggingConfigurationWrapper(config));
+            events.GetEvent<TaggingConfigurationChangeEvent>().Publish(new TaggingConfigurationWrapper(config));
+
+            Assert.Equal(config.TaggingRules, tree.TreeNodeViewModel.TreeNodes.SelectMany(n => n.TabsProvider.Select(t => ((TaggingTreeViewTabViewModel)t).Rule)));
+        }
+
+        [Fact]
+        public void NewAndRenamedConfigurationNames_DoNotCollide()
+        {
+            Assert.Equal("New Config 2", TreeConfigurationSelectionViewModel.GetNonExestingName("New Config", new[] { "New Config", "New Config 1" }));
+            var rename = new GetValueViewModel("A");
+            rename.SetReservedValues(new[] { "A", "B" });
+            Assert.False(rename.IsValid);
+            rename.Value = "C";
+            Assert.True(rename.IsValid);
+        }
+
+        [Fact]
+        public void ConfigurationPicker_PreselectsReportsAndRelistsAfterEdit()
+        {
+            var folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "i5pick" + System.Guid.NewGuid().ToString("N"));
+            var repository = new MilaTix.Revit.FramingDimensioning.DataAccess.ConfigurationRepositories.ConfigurationFileRepository<TaggingConfiguration>(folder);
+            repository.Save(TaggingConfiguration.CreateDefault("A"));
+            repository.Save(TaggingConfiguration.CreateDefault("B"));
+            var picked = new List<string>();
+
+            var vm = new ConfigurationSelectionMainViewModel(new FileRepository(folder, ".xml"), null, new QuickProvider<string>("B"))
+            {
+                OnSelectionChanged = picked.Add,
+                EditCommandAction = name => repository.Save(TaggingConfiguration.CreateDefault("C"))
+            };
+            Assert.Equal(new[] { "A", "B" }, vm.Configurations);
+            Assert.Equal("B", vm.SelectedConfiguration);
+            vm.SelectedConfiguration = "A";
+            vm.EditCommand.Execute(null);
+
+            Assert.Equal(new[] { "A", "B", "C" }, vm.Configurations);
+            Assert.Equal("A", vm.SelectedConfiguration);
+            Assert.Equal("A", picked.First());
+            System.IO.Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void RebarAnnotationAnchoredToNoSide_GoesToTheNearerHostEdge_AndLeavesTheRuleAsItWas()
+        {
+            var doc = new Document();
+            var view = Add(doc, new ViewPlan { Scale = 50 });
+            var dimType = Add(doc, new DimensionType());
+            var annotationType = Add(doc, new MultiReferenceAnnotationType { DimensionStyleId = dimType.Id, TagTypeId = Add(doc, new FamilySymbol { FamilyName = "Rebar Tag" }).Id });
+            Add(doc, new Family { Name = "Rebar Tag" });
+            var slab = Add(doc, new FamilyInstance(), BuiltInCategory.OST_Floors, new XYZ(0, 0, 0), new XYZ(10, 4, 0.5));
+            Add(doc, new Rebar(), BuiltInCategory.OST_Rebar, new XYZ(7, 1, 0.1), new XYZ(8, 3, 0.2)).SetHostId(slab.Id);
+            var config = TaggingConfiguration.CreateDefault("Rebar");
+            config.TaggingRules.Single(r => r.Category == (long)BuiltInCategory.OST_Rebar).CommonSettings.TagMultiRebarAnnotation = true;
+            var detail = PlanDetail(config, BuiltInCategory.OST_Rebar);
+            detail.TaggingTemplate.TaggingGUID.GUID = annotationType.UniqueId;
+            detail.PreferredPosition.TagginRulePositionHorizontal = TagginRulePositionHorizontal.NonRebarAnchored;
+
+            using (var tr = new Transaction(doc, "Tags"))
+            {
+                tr.Start();
+                new SmartTagsCreator().FindElementsToTagAndTag(new List<View> { view }, config, tr, new UIDocument(doc));
+                tr.Commit();
+            }
+
+            var annotation = Assert.Single(doc.Elements.OfType<MultiReferenceAnnotation>());
+            Assert.Equal(10, ((LocationPoint)annotation.Location).Point.X, 6);
+            Assert.Equal(TagginRulePositionHorizontal.NonRebarAnchored, detail.PreferredPosition.TagginRulePositionHorizontal);
         }
     }
 }

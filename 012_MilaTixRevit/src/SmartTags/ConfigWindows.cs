@@ -1,34 +1,44 @@
-using System.Windows;
-using System.Windows.Controls;
+using System;
 using Autodesk.Revit.UI;
-using MilaTix.Common.Excecutors.Implementations;
+using MilaTix.Common.Excecutors.Interfaces;
+using MilaTix.CommonControls.UI.TreeConfiguration;
 using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags;
-using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.VM;
+using MilaTix.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewModels.TreeViewModels;
+using MilaTix.Revit.SmartTags.TreeView;
+using Prism.Events;
 
 namespace MilaTix.Revit.SmartTags
 {
     public static class ConfigWindows
     {
+        /// <summary>
+        /// The tagging configuration window.
+        /// </summary>
         public static class ShowTagsConfiguration
         {
             /// <summary>
-            /// The tagging configurations window: the configurations of the tagging folder; with an apply action set,
-            /// Apply runs it. fromSelection: opened from the configuration picker (modal over it).
+            /// Opens the window on the active document's configurations; with an executor it
+            /// offers Apply. Returns whether it was closed with OK.
             /// </summary>
-            public static bool? Show(UIApplication uiApp, ActionExecutor applyExecutor, bool fromSelection)
+            public static bool Show(UIApplication uiApp, IExecutor<Action> actionExecutor, bool modal)
             {
                 TaggingRepository.SetTaggingConfigPath(uiApp.ActiveUIDocument?.Document);
-                var list = new ListBox { ItemsSource = TaggingRepository.GetConfigurationNames(uiApp.ActiveUIDocument?.Document), DisplayMemberPath = nameof(GuidAndName.Name), MinHeight = 160 };
-                var panel = new StackPanel { Margin = new Thickness(8) };
-                panel.Children.Add(list);
-                if (applyExecutor != null)
+                var eventAggregator = new EventAggregator();
+                var view = new TreeConfigMainWindow();
+                var treeViewModel = new TaggingTreeViewModel(eventAggregator);
+                var viewModel = new TaggingTreeConfigurationSelectionViewModel(view, treeViewModel, TaggingRepository.Create(), eventAggregator);
+                viewModel.SetActionExecutor(actionExecutor);
+                view.treeView.ItemsSource = treeViewModel.TreeNodeViewModel.TreeNodes;
+                // Reading the list loads it and selects the configuration, which fills the tree.
+                var configurations = viewModel.TaggingConfigurations;
+
+                if (!modal)
                 {
-                    var apply = new Button { Content = "Apply", MinWidth = 80, HorizontalAlignment = HorizontalAlignment.Right, Margin = new Thickness(0, 6, 0, 0) };
-                    apply.Click += (s, e) => applyExecutor.Execute();
-                    panel.Children.Add(apply);
+                    view.Show();
+                    return false;
                 }
-                var window = new Window { Title = Ac.Mui.Localization.GetString("cSmartTaggingConfiguration", "Configure tags"), Content = panel, Width = 320, SizeToContent = SizeToContent.Height, Topmost = fromSelection };
-                return window.ShowDialog();
+                view.ShowDialog();
+                return viewModel.ShowResult;
             }
         }
     }
