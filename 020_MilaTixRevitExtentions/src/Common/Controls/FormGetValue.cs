@@ -63,7 +63,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             {
                 try
                 {
-                    ReturnValueObject = _valueType == typeof(string) ? textBoxValue.Text
+                    ReturnValueObject = _valueType == typeof(string) || _valueType == typeof(object) ? textBoxValue.Text
                         : TypeDescriptor.GetConverter(_valueType).ConvertFromString(null, CultureInfo.CurrentCulture, textBoxValue.Text);
                 }
                 catch (Exception)

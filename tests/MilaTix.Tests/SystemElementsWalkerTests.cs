@@ -1,0 +1,230 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Plumbing;
+using Autodesk.Revit.UI;
+using MilaTix.ElementExtentions;
+using MilaTix.Revit.Extentions.MEP;
+using MilaTix.Revit.Extentions.MEP.BalancingSystem;
+using MilaTix.Revit.Extentions.MEP.CompleteSystemElementsWalker;
+using MilaTix.Tests.Support;
+using MilaTix.Utilities.AppDomainUtils;
+using Xunit;
+
+namespace MilaTix.Tests
+{
+    /// <summary>
+    /// A sprinkler system: main pipe P0 - tee F1 - range pipe P1 - fitting F2 with sprinklers S1..S4, and from F1 a
+    /// second pipe P2 with sprinklers S5, S6. The tree is the walk of it that the system walker's caller hands over.
+    /// </summary>
+    [Collection("Modal dialogs")]
+    public class SystemElementsWalkerTests
+    {
+        private class Model
+        {
+            public Document Doc = new Document();
+            public UIApplication UiApp;
+            public Dictionary<string, Element> E = new Dictionary<string, Element>();
+            public Dictionary<string, SystemTreeElement> T = new Dictionary<string, SystemTreeElement>();
+            public SystemTreeElement Root;
+
+            public Model(bool designPointParameter = true)
+            {
+                UiApp = new UIApplication(null) { ActiveUIDocument = new UIDocument(Doc) };
+                using (var t = new Transaction(Doc, "model"))
+                {
+                    t.Start();
+                    var system = Doc.AddElement(new PipingSystem { Name = "SP 1" });
+                    system.AddParameter("qhmax", StorageType.Double, 2.0);
+                    system.AddParameter("U", StorageType.Integer, 10);
+                    Pipe("P0", 0, 0, 10, 0, 0.15);
+                    Fitting("F1", 10, 0, designPointParameter);
+                    Pipe("P1", 10, 0, 10, 10, 0.1);
+                    Fitting("F2", 10, 10, designPointParameter);
+                    for (int i = 1; i <= 4; i++) Sprinkler("S" + i, 10, 10, "A");
+                    Pipe("P2", 10, 0, 20, 0, 0.1);
+                    Sprinkler("S5", 20, 0, "B");
+                    Sprinkler("S6", 20, 0, "B");
+                    t.Commit();
+                }
+                Root = Node("P0", null);
+                Node("F1", "P0"); Node("P1", "F1"); Node("F2", "P1");
+                for (int i = 1; i <= 4; i++) Node("S" + i, "F2");
+                Node("P2", "F1"); Node("S5", "P2"); Node("S6", "P2");
+                Root.PressureDrop = 100;
+                Root.TotalLineDrop = 250;
+            }
+
+            private T Add<T>(string mark, T e, BuiltInCategory category) where T : Element
+            {
+                e.Category = Category.GetCategory(Doc, category);
+                Doc.AddElement(e);
+                e.AddParameter("Mark", StorageType.String, mark);
+                e.AddParameter("System Name", StorageType.String, "SP 1", BuiltInParameter.RBS_SYSTEM_NAME_PARAM);
+                E[mark] = e;
+                return e;
+            }
+
+            private void Pipe(string mark, double x0, double y0, double x1, double y1, double diameter)
+            {
+                var p = Add(mark, new Pipe { Location = new LocationCurve(Line.CreateBound(new XYZ(x0, y0, 0), new XYZ(x1, y1, 0))) }, BuiltInCategory.OST_PipeCurves);
+                p.AddParameter("Diameter", StorageType.Double, diameter).Definition.SetDataType(SpecTypeId.Length);
+            }
+
+            private void Fitting(string mark, double x, double y, bool designPointParameter)
+            {
+                var f = Add(mark, new FamilyInstance { Location = new LocationPoint(new XYZ(x, y, 0)) }, BuiltInCategory.OST_PipeFitting);
+                if (designPointParameter)
+                    f.AddParameter(SystemGlobalParameters.DesignPoint_ParameterName, StorageType.Integer, 1).Definition.SetDataType(SpecTypeId.Boolean.YesNo);
+            }
+
+            private void Sprinkler(string mark, double x, double y, string group)
+            {
+                var s = Add(mark, new FamilyInstance { Location = new LocationPoint(new XYZ(x, y, -1)) }, BuiltInCategory.OST_Sprinklers);
+                s.AddParameter("Group", StorageType.String, group);
+            }
+
+            private SystemTreeElement Node(string mark, string parent) =>
+                T[mark] = new SystemTreeElement(E[mark], parent == null ? null : T[parent]);
+
+            public int DesignPoint(string mark) => E[mark].LookupParameter(SystemGlobalParameters.DesignPoint_ParameterName).AsInteger();
+        }
+
+        private static T Field<T>(object o, string name) =>
+            (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+
+        private static void Columns(params string[] names) =>
+            ApplicationData.SerializeXml(names.Select(n => new MilaTix.ElementExtentions.ParameterInfo { Name = n }).ToList(), SystemGlobalParameters.SelectedParametersRadiatorsDataFile);
+
+        /// <summary>The walker as its caller runs it: fixtures counted, design points set, then the tree and grid built.</summary>
+        private static SystemElementsForm Open(Model m, Transaction t, out List<Element> designPoints, bool readOnly = false)
+        {
+            var form = new SystemElementsForm(m.UiApp, readOnly, "Balance");
+            var counts = new Dictionary<long, PipeFixtureInformation>();
+            form.CalculateFixtureElements(m.Root, ref counts);
+            designPoints = null;
+            form.SetDesignPoints(m.Root, ref designPoints);
+            form.Show();
+            form.Init(m.Root);
+            return form;
+        }
+
+        private static DataGridView Grid(SystemElementsForm f) => Field<DataGridView>(f, "dataGridView");
+        private static TreeView Tree(SystemElementsForm f) => Field<TreeView>(f, "treeViewIn");
+
+        private static List<string> Marks(DataGridView grid) =>
+            grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["Mark"].Value).ToList();
+
+        private static void Select(DataGridView grid, string column, params string[] marks)
+        {
+            grid.ClearSelection();
+            foreach (DataGridViewRow r in grid.Rows)
+                if (marks.Contains((string)r.Cells["Mark"].Value)) r.Cells[column].Selected = true;
+            // as the grid tells it when the user picks cells
+            typeof(DataGridView).GetMethod("OnSelectionChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { EventArgs.Empty });
+        }
+
+        private static void Click(SystemElementsForm f, string item) => Field<ToolStripMenuItem>(f, item).PerformClick();
+
+        [Fact]
+        public void APipeSystem_IsWalkedIntoATree_WithCountsAndDesignPoints_BesideAGridWhoseEditsGoToTheModel()
+        {
+            var m = new Model();
+            Columns("Mark", "Diameter");
+            using (var t = new Transaction(m.Doc, "walk"))
+            {
+                t.Start();
+                var form = Open(m, t, out var designPoints);
+                try
+                {
+                    var root = Tree(form).Nodes[0];
+                    Assert.Equal("PipeCurves: PD=328.084;  LPD=820.21; NPF=6;", root.Text);
+                    var f2 = root.Nodes[0].Nodes[0].Nodes[0];
+                    Assert.Equal(m.T["F2"], f2.Tag);
+                    Assert.StartsWith("globalCaptionDesingPoint - PipeFitting", f2.Text);
+                    Assert.Equal(System.Drawing.Color.Red, f2.ForeColor);
+                    Assert.Equal(new[] { m.E["F2"] }, designPoints);
+                    Assert.Equal((1, 0), (m.DesignPoint("F2"), m.DesignPoint("F1")));
+                    Assert.Equal(new[] { 6, 4, 2 }, new[] { "F1", "P1", "P2" }.Select(k => m.T[k].PipeFixtureInformation.SK));
+
+                    var grid = Grid(form);
+                    Assert.Equal(11, grid.Rows.Count);
+                    Tree(form).SelectedNode = root.Nodes[0].Nodes[1];
+                    Assert.Equal(new[] { "P2", "S5", "S6" }, Marks(grid));
+
+                    // a length is shown in mm and written back in feet; a mark is written as it is
+                    var p2 = grid.Rows[0];
+                    Assert.Equal(30.48, (double)p2.Cells["Diameter"].Value, 6);
+                    p2.Cells["Diameter"].Value = 50.0;
+                    p2.Cells["Mark"].Value = "RANGE-2";
+                    Assert.Equal(50 / 304.8, m.E["P2"].LookupParameter("Diameter").AsDouble(), 9);
+                    Assert.Equal("RANGE-2", m.E["P2"].LookupParameter("Mark").AsString());
+
+                    // picking rows selects their elements in the model
+                    Select(grid, "Mark", "S5", "S6");
+                    Assert.Equal(new[] { m.E["S5"].Id, m.E["S6"].Id }, m.UiApp.ActiveUIDocument.Selection.GetElementIds().OrderBy(i => i.Value));
+                }
+                finally { form.Close(); }
+                t.Commit();
+            }
+        }
+
+        [Fact]
+        public void TheGrid_FiltersBySelectedAndDistinctValues_ChangesValues_CopiesAndExports()
+        {
+            var m = new Model();
+            Columns("Mark", "Group");
+            using (var t = new Transaction(m.Doc, "walk"))
+            {
+                t.Start();
+                var form = Open(m, t, out _);
+                try
+                {
+                    var grid = Grid(form);
+                    Select(grid, "Group", "S5");
+                    Click(form, "menuItemfilterBySelectedData");
+                    Assert.Equal(new[] { "S5", "S6" }, Marks(grid));
+                    Click(form, "menuItemRemoveAllFilters");
+                    Assert.Equal(11, grid.Rows.Count);
+
+                    // distinct values of Group: A and B; picking A keeps the four sprinklers of F2
+                    Select(grid, "Group", "S1", "S5");
+                    var distinct = new List<object>();
+                    using (DialogCloser.Start(f =>
+                    {
+                        if (f == form) return true;
+                        var g = (DataGridView)f.Controls.Find("dataGridView", true)[0];
+                        distinct.AddRange(g.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value));
+                        g.ClearSelection();
+                        g.Rows[0].Cells[0].Selected = true;
+                        ((Button)f.Controls.Find("buttonOK", true)[0]).PerformClick();
+                        return true;
+                    }))
+                        Click(form, "menuItemdistinctValuesInColumn");
+                    Assert.Equal(new object[] { "A", "B" }, distinct);
+                    Assert.Equal(new[] { "S1", "S2", "S3", "S4" }, Marks(grid));
+
+                    // a new value for the selected cells reaches the elements
+                    Click(form, "menuItemRemoveAllFilters");
+                    Select(grid, "Group", "S5", "S6");
+                    using (DialogCloser.Start(f =>
+                    {
+                        if (f == form) return true;
+                        f.Controls.Find("textBoxValue", true)[0].Text = "C";
+                        ((Button)f.Controls.Find("buttonOK", true)[0]).PerformClick();
+                        return true;
+                    }))
+                        Click(form, "menuItemChangeValue");
+                    Assert.Equal(new[] { "C", "C" }, new[] { "S5", "S6" }.Select(k => m.E[k].LookupParameter("Group").AsString()));
+                }
+                finally { form.Close(); }
+                t.Commit();
+            }
+        }
+    }
+}
