@@ -129,6 +129,8 @@ namespace MilaTix.Tests
             typeof(DataGridView).GetMethod("OnSelectionChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { EventArgs.Empty });
         }
 
+        private static IEnumerable<Control> Descendants(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Descendants(x)));
+
         private static void Click(SystemElementsForm f, string item) => Field<ToolStripMenuItem>(f, item).PerformClick();
 
         [Fact]
@@ -221,6 +223,31 @@ namespace MilaTix.Tests
                     }))
                         Click(form, "menuItemChangeValue");
                     Assert.Equal(new[] { "C", "C" }, new[] { "S5", "S6" }.Select(k => m.E[k].LookupParameter("Group").AsString()));
+
+                    Select(grid, "Mark", "S5");
+                    Click(form, "menuItemCopyToClipboard");
+                    Assert.Contains("S5", Clipboard.GetText());
+
+                    // the grid as shown, written to the workbook the user names
+                    Click(form, "menuItemRemoveAllFilters");
+                    var file = Path.Combine(Path.GetTempPath(), "walker-" + Guid.NewGuid().ToString("N") + ".xlsx");
+                    using (DialogCloser.Start(f =>
+                    {
+                        if (f == form) return true;
+                        var name = Descendants(f).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+                        name.Text = file;
+                        f.AcceptButton.PerformClick();
+                        return true;
+                    }))
+                        Field<Button>(form, "buttonExcel").PerformClick();
+                    using (var workbook = new ClosedXML.Excel.XLWorkbook(file))
+                    {
+                        var sheet = workbook.Worksheet(1);
+                        Assert.Equal(new[] { "Mark", "Group" }, new[] { sheet.Cell(1, 1).GetString(), sheet.Cell(1, 2).GetString() });
+                        Assert.Equal(12, sheet.LastRowUsed().RowNumber());
+                        Assert.Equal("S6", sheet.Cell(12, 1).GetString());
+                    }
+                    File.Delete(file);
                 }
                 finally { form.Close(); }
                 t.Commit();
