@@ -85,7 +85,7 @@ namespace MilaTix.Tests
 
             private void Sprinkler(string mark, double x, double y, string group)
             {
-                var s = Add(mark, new FamilyInstance { Location = new LocationPoint(new XYZ(x, y, -1)) }, BuiltInCategory.OST_Sprinklers);
+                var s = Add(mark, new FamilyInstance { Location = new LocationPoint(new XYZ(x, y, 0)) }, BuiltInCategory.OST_Sprinklers);
                 s.AddParameter("Group", StorageType.String, group);
             }
 
@@ -248,6 +248,74 @@ namespace MilaTix.Tests
                         Assert.Equal("S6", sheet.Cell(12, 1).GetString());
                     }
                     File.Delete(file);
+                }
+                finally { form.Close(); }
+                t.Commit();
+            }
+        }
+
+        [Fact]
+        public void TheTreeAlone_TellsRangesAndFittings_AndPicksTheNodesElementInTheModel()
+        {
+            var m = new Model();
+            m.T["P1"].SystemTreeElementAdditionalInfo = new SystemTreeElementAdditionalInfo { PipeAssignedType = PipeAssignedType.Range };
+            m.T["F2"].SystemTreeElementAdditionalInfo = new SystemTreeElementAdditionalInfo { FittingType = FittingType.Range, RangeConnectionType = RangeConnectionType.Sided, RangeNumber = 3 };
+            m.T["F2"].DesignPoint = true;
+            var counts = new Dictionary<long, PipeFixtureInformation>();
+            using var t = new Transaction(m.Doc, "walk");
+            t.Start();
+
+            // from the main pipe the range fitting shows its range's number; from the range pipe (sprinklers hang
+            // on its end) it does not
+            string F2Caption(SystemTreeElement root)
+            {
+                using (var form = new SystemElementsForm(m.UiApp, true, null))
+                {
+                    form.CalculateFixtureElements(root, ref counts);
+                    form.InitOnlyTree(root);
+                    return Tree(form).Nodes.Cast<TreeNode>().SelectMany(Flatten).Single(n => n.Tag == m.T["F2"]).Text;
+                }
+            }
+            Assert.Equal("PipeFitting: globalCaptionDesignPoint; globalCaptionNumberofSprinklers; globalCaptionDistributionFittingDescription", F2Caption(m.Root));
+            Assert.Equal("PipeFitting: globalCaptionDesignPoint; globalCaptionNumberofSprinklers; globalCaptionDistributionFittingDescriptionWithoutNumber", F2Caption(m.T["P1"]));
+            Assert.True(SystemManager.IsRangePipe(m.E["P2"]));
+            Assert.False(SystemManager.IsRangePipe(m.E["P0"]));
+
+            using (var form = new SystemElementsForm(m.UiApp, true, null))
+            {
+                form.InitOnlyTree(m.Root);
+                form.Show();
+                Tree(form).SelectedNode = Tree(form).Nodes[0].Nodes[0].Nodes[0].Nodes[0];
+                Assert.Equal(new[] { m.E["F2"].Id }, m.UiApp.ActiveUIDocument.Selection.GetElementIds());
+            }
+        }
+
+        private static IEnumerable<TreeNode> Flatten(TreeNode n) => new[] { n }.Concat(n.Nodes.Cast<TreeNode>().SelectMany(Flatten));
+
+        [Fact]
+        public void FittingsWithoutTheDesignPointParameter_AreReported_AndAReadOnlyGridLeavesTheModelAlone()
+        {
+            var m = new Model(designPointParameter: false);
+            Columns("Mark");
+            var boxes = new MessageBoxTexts();
+            using (var t = new Transaction(m.Doc, "walk"))
+            {
+                t.Start();
+                SystemElementsForm form;
+                List<Element> designPoints;
+                using (DialogCloser.Start(f => f is SystemElementsForm || boxes.Handler(f)))
+                    form = Open(m, t, out designPoints, readOnly: true);
+                MilaTix.ProgressBar.Progress.Hide();
+                try
+                {
+                    Assert.Equal(new[] { "messageNoDesignPoint" }, boxes.Texts);
+                    Assert.True(m.T["F2"].DesignPoint);
+                    Assert.Equal(new[] { m.E["F2"] }, designPoints);
+
+                    var grid = Grid(form);
+                    Assert.True(grid.ReadOnly);
+                    grid.Rows[0].Cells["Mark"].Value = "X";
+                    Assert.Equal("P0", m.E["P0"].LookupParameter("Mark").AsString());
                 }
                 finally { form.Close(); }
                 t.Commit();
