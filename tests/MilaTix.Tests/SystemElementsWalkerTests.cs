@@ -224,6 +224,20 @@ namespace MilaTix.Tests
                         Click(form, "menuItemChangeValue");
                     Assert.Equal(new[] { "C", "C" }, new[] { "S5", "S6" }.Select(k => m.E[k].LookupParameter("Group").AsString()));
 
+                    // another column chosen is shown and kept for the next opening
+                    using (DialogCloser.Start(f =>
+                    {
+                        if (f == form) return true;
+                        var list = (CheckedListBox)f.Controls.Find("checkedListBoxParameters", true)[0];
+                        list.SetItemChecked(list.Items.IndexOf("Diameter"), true);
+                        ((Button)f.Controls.Find("buttonOK", true)[0]).PerformClick();
+                        return true;
+                    }))
+                        Field<Button>(form, "buttonSelectParameters").PerformClick();
+                    Assert.True(grid.Columns["Diameter"].Visible);
+                    var kept = (List<MilaTix.ElementExtentions.ParameterInfo>)ApplicationData.DeserializeXml(typeof(List<MilaTix.ElementExtentions.ParameterInfo>), SystemGlobalParameters.SelectedParametersRadiatorsDataFile);
+                    Assert.Equal(new[] { "Diameter", "Group", "Mark" }, kept.Select(p => p.Name));
+
                     Select(grid, "Mark", "S5");
                     Click(form, "menuItemCopyToClipboard");
                     Assert.Contains("S5", Clipboard.GetText());
@@ -243,9 +257,9 @@ namespace MilaTix.Tests
                     using (var workbook = new ClosedXML.Excel.XLWorkbook(file))
                     {
                         var sheet = workbook.Worksheet(1);
-                        Assert.Equal(new[] { "Mark", "Group" }, new[] { sheet.Cell(1, 1).GetString(), sheet.Cell(1, 2).GetString() });
+                        Assert.Equal(new[] { "Diameter", "Group", "Mark" }, new[] { 1, 2, 3 }.Select(c => sheet.Cell(1, c).GetString()));
                         Assert.Equal(12, sheet.LastRowUsed().RowNumber());
-                        Assert.Equal("S6", sheet.Cell(12, 1).GetString());
+                        Assert.Equal(("C", "S6"), (sheet.Cell(12, 2).GetString(), sheet.Cell(12, 3).GetString()));
                     }
                     File.Delete(file);
                 }

@@ -623,6 +623,10 @@ namespace MilaTix.Revit.Extentions.MEP.CompleteSystemElementsWalker
                         param.Set((string)row.Cells[e.ColumnIndex].Value);                        
                         break;
            }
+            // The grid shows a copy of the element's row, so the value also goes to the row the tree shows again.
+            DataRow elementRow = GetDataRowByElementId(elementInfoCS.Id);
+            if (param != null && elementRow != null)
+                elementRow[PropName] = row.Cells[e.ColumnIndex].Value;
         }
 
         /// <summary>
