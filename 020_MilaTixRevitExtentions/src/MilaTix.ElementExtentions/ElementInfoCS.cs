@@ -5,9 +5,10 @@ namespace MilaTix.ElementExtentions
     /// <summary>What the screens show of an element: the element and its category, family, type and level names.</summary>
     public class ElementInfoCS
     {
-        public ElementInfoCS(Element element) : this(element, false) { }
+        public ElementInfoCS(Element element) : this(element, true) { }
 
-        public ElementInfoCS(Element element, bool readOnly) : this(element, null, readOnly, null, true) { }
+        /// <param name="initializeNames">Whether the family, type and level names are read now.</param>
+        public ElementInfoCS(Element element, bool initializeNames) : this(element, null, false, null, initializeNames) { }
 
         /// <param name="document">The document the element is read from (a linked one), or null for its own.</param>
         /// <param name="linkTransform">The placement of a linked document, or null.</param>
