@@ -1,3 +1,4 @@
+using Autodesk.Revit.UI.Selection;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
@@ -7,7 +8,7 @@ namespace MilaTix.ElementUtils
 {
     public static class SelectionUtils
     {
-        public static void ClearSelection(UIDocument uiDocument)
+        public static void ClearSelection(this UIDocument uiDocument)
         {
             uiDocument.Selection.SetElementIds(new List<ElementId>());
         }
@@ -16,6 +17,12 @@ namespace MilaTix.ElementUtils
         public static void SelectElementsInDocument<T>(UIDocument uiDocument, List<T> elements) where T : Element
         {
             uiDocument.Selection.SetElementIds(elements.Where(e => e != null && e.Document == uiDocument.Document).Select(e => e.Id).ToList());
+        }
+        /// <summary>The selected elements that the filter allows.</summary>
+        public static List<Element> GetElementsFromSelection(this UIDocument uiDoc, ISelectionFilter filter)
+        {
+            return uiDoc.Selection.GetElementIds().Select(uiDoc.Document.GetElement)
+                .Where(e => e != null && (filter == null || filter.AllowElement(e))).ToList();
         }
     }
 }

@@ -1,15 +1,26 @@
 using System.Collections.ObjectModel;
+using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.Managers;
 
 namespace MilaTix.CommonControls.UI.TreeConfiguration.Classes
 {
     /// <summary>
-    /// View model of the configuration shown in a TreeConfigMainWindow. Its nodes edit the configuration object
-    /// itself; a derived view model that keeps edits apart puts them into the configuration in SaveConfig,
-    /// SaveAsConfig and RenameConfig, which run before the configuration is written.
+    /// The view model of a configuration tree: the configuration it shows and its nodes. The save, save as and
+    /// rename of the configuration window are forwarded to it.
     /// </summary>
     public class TreeWindowVM
     {
-        public ObservableCollection<object> TreeNodes { get; } = new ObservableCollection<object>();
+        public TreeWindowVM()
+        {
+        }
+
+        public TreeWindowVM(IWorkShopmanager model)
+        {
+            Model = model;
+        }
+
+        public IWorkShopmanager Model { get; }
+        public string Name => Model?.ConfigurationName;
+        public ObservableCollection<TreeViewNodeProvider> TreeNodes { get; } = new ObservableCollection<TreeViewNodeProvider>();
 
         public virtual void SaveConfig()
         {
