@@ -13,7 +13,7 @@ namespace MilaTix.ElementUtils
 
         /// <summary>
         /// A lintel (a beam) over each opening (door, window): along the wall from one side of the opening to the
-        /// other, each end resting Bearing on the wall, at the opening's head height above its level. The beam type
+        /// other, each end resting Bearing on the wall, at the opening's head height above its level (its sill, else its location's height, plus its height). The beam type
         /// is the symbol named symbolName (else the first); levelParameterName, when given, names the opening's
         /// parameter the beam's level is read from (a level name). With deleteExisting, lintels placed over the same
         /// opening before are deleted first.
@@ -29,12 +29,14 @@ namespace MilaTix.ElementUtils
             {
                 if (!(opening.Location is LocationPoint lp)) continue;
                 double width = ParameterUtilsAc.GetParameter(opening, "Width")?.AsDouble() ?? 0;
+                double levelElevation = LevelUtils.Level(opening)?.Elevation ?? 0;
+                double sill = ParameterUtilsAc.GetParameter(opening, "Sill Height")?.AsDouble() ?? lp.Point.Z - levelElevation;
                 double head = ParameterUtilsAc.GetParameter(opening, "Head Height")?.AsDouble()
-                    ?? (ParameterUtilsAc.GetParameter(opening, "Sill Height")?.AsDouble() ?? 0) + (ParameterUtilsAc.GetParameter(opening, "Height")?.AsDouble() ?? 0);
+                    ?? sill + (ParameterUtilsAc.GetParameter(opening, "Height")?.AsDouble() ?? 0);
                 if (width <= 0 || head <= 0) continue;
                 var level = LevelFor(opening, levelParameterName);
                 var hand = opening.HandOrientation.Normalize();
-                var z = new XYZ(0, 0, (LevelUtils.Level(opening)?.Elevation ?? 0) + head - lp.Point.Z);
+                var z = new XYZ(0, 0, levelElevation + head - lp.Point.Z);
                 var start = lp.Point + z - hand * (width / 2 + Bearing);
                 var end = lp.Point + z + hand * (width / 2 + Bearing);
                 if (deleteExisting)

@@ -294,7 +294,7 @@ namespace MilaTix.Revit.Extentions.VB
 
                         // The offset parameter name is built from the host type. If the family has
                         // no such parameter, the outcome depends on SetParameterValue.
-                        string sParameterName = "gOffset " + FamilyInstanceHost.TranslateHostTypesBased(hostType);
+                        string sParameterName = "Offset " + FamilyInstanceHost.TranslateHostTypesBased(hostType);
                         MilaTix.ElementUtils.ParameterUtilsAc.SetParameterValue(oFamilyInstance, sParameterName, offset);
                         // Linked parameters are copied from the host insert, and the flag records
                         // that related elements changed.

@@ -550,7 +550,6 @@ namespace MilaTix.Revit.Extentions.VB
                         else if (_justification == Justification.EndB)
                         {
                             t = end;
-                            end = end1;
                         }
                         else
                         {

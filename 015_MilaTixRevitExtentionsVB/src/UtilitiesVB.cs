@@ -122,6 +122,8 @@ namespace MilaTix.Revit.Extentions.VB
                 long wholePart = Conversions.ToLong(Conversion.Fix(value));
                 long denominator = LargestDenominator;
                 long numerator = Conversions.ToLong(Strings.Format(denominator * Math.Abs(value - wholePart), "0"));
+                // A fraction that rounds up to a whole one carries into the whole part (2.999 gives "3").
+                if (numerator == denominator) { wholePart += Math.Sign(value); numerator = 0L; }
                 // A fraction that rounds to zero prints just the whole number.
                 if (numerator != 0L)
                 {
