@@ -202,9 +202,9 @@ namespace MilaTix.Revit.Extentions.VB
 
 
                                     // If CheckUnionConnectors rejects the fitting, unionConnected
-                                    // stays false and the sub-transaction is neither committed nor
-                                    // rolled back here. The fitting reference is cleared, so
-                                    // nothing is recorded for this point.
+                                    // stays false and the sub-transaction is rolled back below. The
+                                    // fitting reference is cleared, so nothing is recorded for this
+                                    // point.
                                     if (MilaTix.MepUtils.MepCurveUtils.CheckUnionConnectors(ref createdFamilyInstance, (Autodesk.Revit.DB.MEPCurve)dElement, ref connectorLinkPlenum) is false)
                                     {
                                         MilaTix.ElementUtils.DocumentRefreshUtils.RegenerateDocument(uiApp);
@@ -226,6 +226,8 @@ namespace MilaTix.Revit.Extentions.VB
 
                                 if (unionConnected)
                                     st.Commit();
+                                else
+                                    st.RollBack();
                             }
                             catch (Exception ex)
                             {

@@ -52,10 +52,39 @@ namespace MilaTix.Revit.Extentions.VB
                     InsetElementsHangers(_uiApp, elementSet, familySymbol);
                     break;
                 default:
-                    InsetElementsElementsInWall(_uiApp, _ruleParameterSet, familySymbol, elementSet, rulesConfigurationItem);
+                    switch (rulesConfigurationItem.InsertFamilyType)
+                    {
+                        case RulesConfiguration.HostType.Face:
+                        case RulesConfiguration.HostType.BasedPoint:
+                        case RulesConfiguration.HostType.Line:
+                        case RulesConfiguration.HostType.Ceiling:
+                            InsetElementsBesideInserts(_uiApp, elementSet, familySymbol, rulesConfigurationItem.InsertFamilyType);
+                            break;
+                        default:
+                            InsetElementsElementsInWall(_uiApp, _ruleParameterSet, familySymbol, elementSet, rulesConfigurationItem);
+                            break;
+                    }
                     break;
             }
             return elementSet;
+        }
+
+        /// <summary>
+        /// One element beside each insert (window, door) on the host the rule names (the wall's room face, a point, a
+        /// line, the room's ceiling): the rule's lengths are in display units, its enums numbers.
+        /// </summary>
+        private void InsetElementsBesideInserts(UIApplication uiApp, InsertedElementData elementSet, FamilySymbol familySymbol, RulesConfiguration.HostType hostType)
+        {
+            var doc = uiApp.ActiveUIDocument.Document;
+            double horizontalOffset = _ruleParameterSet.GetValueDouble("SEExtension", 0d).Document_Length_DUT_ToApi(doc);
+            double elevation = _ruleParameterSet.GetValueDouble("Elevation", 0d).Document_Length_DUT_ToApi(doc);
+            double offset = _ruleParameterSet.GetValueDouble("Offset", 0d).Document_Length_DUT_ToApi(doc);
+            var justification = (Justification)Conversions.ToInteger(_ruleParameterSet.GetValueString("Justification"));
+            var layoutDirection = (RulesConfiguration.LayoutDirection)Conversions.ToInteger(_ruleParameterSet.GetValueString("LayoutDirection"));
+            FamilyInstance familyInstance = null;
+            Line boundaryLine = null;
+            List<MilaTix.ElementExtentions.DocumentInfo> documentsInfo = null;
+            InsetElements2Wall(uiApp, elementSet, familySymbol, horizontalOffset, elevation, offset, justification, hostType, layoutDirection, null, ref familyInstance, ref boundaryLine, ref documentsInfo);
         }
 
         /// <summary>

@@ -201,6 +201,53 @@ namespace MilaTix.Tests
         }
 
         [Fact]
+        public void BesideAWindow_OnTheWallsRoomFace_AtAPoint_AlongALine_UnderTheCeiling()
+        {
+            (string, string)[] rules = { ("Justification", "5"), ("LayoutDirection", "0"), ("Elevation", "1.5"), ("Offset", "0"), ("SEExtension", "0.5") };
+            FamilyInstance Place(HostType host)
+            {
+                var m = new Model();
+                FamilySymbol symbol = null;
+                m.Do(() => symbol = m.Symbol("Fixture", "F", BuiltInCategory.OST_GenericModel));
+                var data = m.Insert(symbol, host, Related(m.Window1), rules);
+                Assert.Equal(new[] { m.Window1.Id }, data.Items.Select(i => i.RelatedElement.Id));
+                return (FamilyInstance)data.Items[0].InsertedElement;
+            }
+            // the window's centre (3, 0) moved right by half its width and the 0.5 extension
+            var onFace = Place(HostType.Face);
+            Assert.True(((LocationPoint)onFace.Location).Point.IsAlmostEqualTo(new XYZ(4.5, 0.25, 1.5)));   // on the wall's room-side face
+            Assert.True(onFace.FacingOrientation.IsAlmostEqualTo(XYZ.BasisY));
+            var atPoint = Place(HostType.BasedPoint);
+            Assert.True(((LocationPoint)atPoint.Location).Point.IsAlmostEqualTo(new XYZ(4.5, 0, 1.5)));
+            Assert.True(atPoint.FacingOrientation.IsAlmostEqualTo(XYZ.BasisY));                               // into the room
+            var line = ((LocationCurve)Place(HostType.Line).Location).Curve;
+            Assert.True(line.GetEndPoint(0).IsAlmostEqualTo(new XYZ(6, 0, 1.5)) && line.GetEndPoint(1).IsAlmostEqualTo(new XYZ(3, 0, 1.5)));
+            Assert.True(((LocationPoint)Place(HostType.Ceiling).Location).Point.IsAlmostEqualTo(new XYZ(4.5, 0, 8.5)));   // 1.5 under the 10 ft room's top
+        }
+
+        [Fact]
+        public void BesideADoor_AnElementOnItsWall_PastItsEdgeByTheOffset_AtTheElevation_NotBesideAWindow()
+        {
+            var m = new Model();
+            FamilyInstance door = null;
+            FamilySymbol sw = null;
+            m.Do(() =>
+            {
+                door = m.Opening(m.DoorType, m.South, new XYZ(5, 0, 0), 1, 7);
+                sw = m.Symbol("Switch", "SW", BuiltInCategory.OST_GenericModel);
+                m.Sibling(sw).AddParameter("Offset from Host", StorageType.Double, 0.0, (BuiltInParameter)(-1001360));
+            });
+            var data = m.Insert(sw, HostType.Wall, Related(door, m.Window1), ("Rule", ElementInserRules.Rule_NearDoors), ("Offset", "0.25"), ("Elevation", "4"));
+
+            Assert.Equal(new[] { door.Id }, data.Items.Select(i => i.RelatedElement.Id));
+            var placed = (FamilyInstance)data.Items[0].InsertedElement;
+            Assert.True(((LocationPoint)placed.Location).Point.IsAlmostEqualTo(new XYZ(4.25, 0, 0)));   // 0.5 half width + 0.25
+            Assert.Equal(m.South.Id, placed.Host.Id);
+            Assert.Equal(4.0, placed.get_Parameter((BuiltInParameter)(-1001360)).AsDouble(), 6);
+            Assert.True(placed.FacingOrientation.IsAlmostEqualTo(XYZ.BasisY));
+        }
+
+        [Fact]
         public void AWindowWithoutARoom_GetsNothingBesideIt()
         {
             var m = new Model();
