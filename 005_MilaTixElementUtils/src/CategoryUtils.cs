@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace MilaTix.ElementUtils
+{
+    public static class CategoryUtils
+    {
+        /// <summary>
+        /// The categories to choose from, by name: those of the selected elements (which go into elements), or with
+        /// nothing selected, every model category that has instances in the document or its links.
+        /// </summary>
+        public static Dictionary<string, Category> ChooseCategory(UIApplication uiApp, ref List<Element> elements)
+        {
+            var uiDoc = uiApp.ActiveUIDocument;
+            var doc = uiDoc.Document;
+            var result = new Dictionary<string, Category>();
+            var selected = uiDoc.Selection.GetElementIds().Select(doc.GetElement).Where(e => e?.Category != null).ToList();
+            if (selected.Count > 0)
+            {
+                elements = selected;
+                foreach (var e in selected.Where(e => e.Category.CategoryType == CategoryType.Model))
+                    result[e.Category.Name] = e.Category;
+                return result;
+            }
+            foreach (var d in DocumentUtils.GetAllDocuments(doc))
+                foreach (var e in new FilteredElementCollector(d).WhereElementIsNotElementType())
+                    if (e.Category != null && e.Category.CategoryType == CategoryType.Model && !e.ViewSpecific && !result.ContainsKey(e.Category.Name))
+                        result[e.Category.Name] = doc.Settings.Categories.Cast<Category>().FirstOrDefault(c => c.Id == e.Category.Id) ?? e.Category;
+            return result;
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+
+namespace MilaTix.ElementUtils
+{
+    public static class DocumentUtils
+    {
+        /// <summary>The document and the documents linked into it.</summary>
+        public static List<Document> GetAllDocuments(Document document)
+        {
+            var documents = new List<Document> { document };
+            documents.AddRange(new FilteredElementCollector(document).OfClass(typeof(RevitLinkInstance)).Cast<RevitLinkInstance>()
+                .Select(l => l.GetLinkDocument()).Where(d => d != null && !documents.Contains(d)));
+            return documents;
+        }
+    }
+}
