@@ -52,7 +52,7 @@ namespace MilaTix.Tests
                 Assert.True(grid.Rows[3].ReadOnly);
                 grid.Rows[0].Cells["Value"].Value = "1200";
                 grid.Rows[1].Cells["Value"].Value = true;
-                grid.Rows[2].Cells["Value"].Value = "Right";
+                grid.Rows[2].Cells["Value"].Value = "R";   // shown as "Right"
                 Priv.Get<Button>(form, "buttonOK").PerformClick();
                 Assert.Equal(DialogResult.OK, form.DialogResult);
             }
@@ -84,6 +84,56 @@ namespace MilaTix.Tests
             }
             Assert.Equal("50", set.GetValueString("Elevation"));
             Assert.Empty(Directory.GetFiles(dir));
+        }
+    
+        private static RuleParameterSetSet Sets(int count)
+        {
+            var sets = new RuleParameterSetSet();
+            for (int i = 0; i < count; i++)
+            {
+                var set = Set();
+                set.Caption = "Set " + i;
+                sets.Items.Add(set);
+            }
+            return sets;
+        }
+
+        [Fact]
+        public void FormRuleParameterSetSet_ShowsEachSetInItsOwnControl_AndOkTakesTheirValues()
+        {
+            SettingsFolder();
+            var sets = Sets(2);
+            using (var form = new FormRuleParameterSetSet("Rules", sets, new Document()))
+            {
+                form.Show(); Application.DoEvents();
+                Assert.True(form.ruleParameterSetControl1.Visible);
+                Assert.False(form.ruleParameterSetControl2.Visible);
+                Assert.Equal("Set 1", Priv.Get<GroupBox>(form.ruleParameterSetControl1, "groupBoxData").Text);
+                var grid0 = Priv.Get<DataGridView>(form.ruleParameterSetControl0, "dataGrid");
+                var grid1 = Priv.Get<DataGridView>(form.ruleParameterSetControl1, "dataGrid");
+                Assert.IsType<DataGridViewCheckBoxCell>(grid1.Rows[1].Cells["Value"]);
+                grid0.Rows[0].Cells["Value"].Value = "300";
+                grid1.Rows[2].Cells["Value"].Value = "R";
+                form.buttonOK.PerformClick();
+                Assert.Equal(DialogResult.OK, form.DialogResult);
+            }
+            Assert.Equal(300, sets.Items[0].GetValueDouble("Elevation"));
+            Assert.Equal(300 / 304.8, sets.Items[0].GetRuleParameter("Elevation").ValueDouble, 9);
+            Assert.Equal("R", sets.Items[1].GetValueString("Justification"));
+            Assert.Equal("900", sets.Items[1].GetValueString("Elevation"));
+        }
+
+        [Fact]
+        public void FormRuleParameterSetSet_MoreSetsThanControls_KeepsTheFormOpen()
+        {
+            SettingsFolder();
+            using (var form = new FormRuleParameterSetSet("Rules", Sets(4), new Document()))
+            {
+                form.Show(); Application.DoEvents();
+                Assert.False(form.RefreshSets());
+                form.buttonOK.PerformClick();
+                Assert.True(form.Visible);
+            }
         }
     }
 }

@@ -4,6 +4,15 @@ namespace MilaTix.Revit.Extentions.Utilities
 {
     public static class DataSetUtilities
     {
+        /// <summary>A row's value as a bool: false when the column is missing, empty or not a truth value.</summary>
+        public static bool GetValueBool(System.Data.DataRow row, string columnName)
+        {
+            if (row == null || !row.Table.Columns.Contains(columnName)) return false;
+            var value = row[columnName];
+            if (value is bool b) return b;
+            return value != null && !(value is DBNull) && bool.TryParse(value.ToString(), out b) && b;
+        }
+
         /// <summary>A DataView row-filter clause for a column having a value: quoted text, plain number, or "is null".</summary>
         public static string GetString4RowFilter(string columnName, object value)
         {

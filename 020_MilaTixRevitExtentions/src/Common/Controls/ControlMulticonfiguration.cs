@@ -125,7 +125,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         {
             try
             {
-                string directory = AppDomainUtils.ApplicationData.GetFileName(MultiConfigurationFolder);
+                string directory = MilaTix.Utilities.AppDomainUtils.ApplicationData.GetFileName(MultiConfigurationFolder);
                 string[] files = null;
                 try
                 {
@@ -288,7 +288,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                     return;
                 }
 
-                InputOutputUtilities.CopyFile(AppDomainUtils.ApplicationData.GetFileName(this.SelectedItemFileName), configurationFFN);
+                InputOutputUtilities.CopyFile(MilaTix.Utilities.AppDomainUtils.ApplicationData.GetFileName(this.SelectedItemFileName), configurationFFN);
 
                 CloseDataRefresh();
             }
@@ -303,7 +303,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             try
             {
                 string fullFileName = Path.Combine(MultiConfigurationFolder, ConfigurationPrefix + configurationName + ".xml");
-                dspFFN = AppDomainUtils.ApplicationData.GetFileName(fullFileName);
+                dspFFN = MilaTix.Utilities.AppDomainUtils.ApplicationData.GetFileName(fullFileName);
             }
             catch (Exception)
             {
@@ -321,11 +321,11 @@ namespace MilaTix.Revit.Extentions.Common.Controls
 
         private void OpenConfiguration1(string configurationName)
         {
-            string fileName = AppDomainUtils.ApplicationData.GetFileName(Path.Combine(MultiConfigurationFolder, configurationName + ".xml"));
+            string fileName = MilaTix.Utilities.AppDomainUtils.ApplicationData.GetFileName(Path.Combine(MultiConfigurationFolder, configurationName + ".xml"));
 
             // Both open paths overwrite the active settings file with the chosen one, then ask the
             // host to reload from it.
-            string fileName2 = AppDomainUtils.ApplicationData.GetFileName(SelectedItemFileName, AppDomainUtils.ApplicationData.FileExistsAction.OverWrite);
+            string fileName2 = MilaTix.Utilities.AppDomainUtils.ApplicationData.GetFileName(SelectedItemFileName, MilaTix.Utilities.AppDomainUtils.ApplicationData.FileExistsAction.OverWrite);
 
             InputOutputUtilities.CopyFile(fileName, fileName2);
 
@@ -334,9 +334,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls
 
         private void OpenConfiguration(string fullFileName)
         {
-            string fileName = AppDomainUtils.ApplicationData.GetFileName(fullFileName);
+            string fileName = MilaTix.Utilities.AppDomainUtils.ApplicationData.GetFileName(fullFileName);
 
-            string fileName2 = AppDomainUtils.ApplicationData.GetFileName(SelectedItemFileName, AppDomainUtils.ApplicationData.FileExistsAction.OverWrite);
+            string fileName2 = MilaTix.Utilities.AppDomainUtils.ApplicationData.GetFileName(SelectedItemFileName, MilaTix.Utilities.AppDomainUtils.ApplicationData.FileExistsAction.OverWrite);
 
             InputOutputUtilities.CopyFile(fileName, fileName2);
 
@@ -375,13 +375,13 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                         return;
                     }
 
-                    string selectedConfigurationFFN = AppDomainUtils.ApplicationData.GetFileName(Path.Combine(MultiConfigurationFolder, text + ".xml"));
+                    string selectedConfigurationFFN = MilaTix.Utilities.AppDomainUtils.ApplicationData.GetFileName(Path.Combine(MultiConfigurationFolder, text + ".xml"));
 
                     // The saved file is removed and then replaced with a copy of the active
                     // settings file.
                     InputOutputUtilities.DeleteFile(selectedConfigurationFFN);
 
-                    InputOutputUtilities.CopyFile(AppDomainUtils.ApplicationData.GetFileName(SelectedItemFileName), selectedConfigurationFFN);
+                    InputOutputUtilities.CopyFile(MilaTix.Utilities.AppDomainUtils.ApplicationData.GetFileName(SelectedItemFileName), selectedConfigurationFFN);
                 }
             }
             catch (Exception)
@@ -431,16 +431,16 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                         return;
                     }
 
-                    string selectedConfigurationFFN = AppDomainUtils.ApplicationData.GetFileName(Path.Combine(MultiConfigurationFolder, selectedText + ".xml"));
+                    string selectedConfigurationFFN = MilaTix.Utilities.AppDomainUtils.ApplicationData.GetFileName(Path.Combine(MultiConfigurationFolder, selectedText + ".xml"));
 
-                    string selectedConfigurationFFN1 = AppDomainUtils.ApplicationData.GetFileName(Path.Combine(MultiConfigurationFolder, text + ".xml"));
+                    string selectedConfigurationFFN1 = MilaTix.Utilities.AppDomainUtils.ApplicationData.GetFileName(Path.Combine(MultiConfigurationFolder, text + ".xml"));
 
                     // The old file is deleted, and the active settings file is written under the
                     // new name. The new file holds the current settings, not the old file's
                     // content.
                     InputOutputUtilities.DeleteFile(selectedConfigurationFFN1);
 
-                    InputOutputUtilities.CopyFile(AppDomainUtils.ApplicationData.GetFileName(SelectedItemFileName), selectedConfigurationFFN);
+                    InputOutputUtilities.CopyFile(MilaTix.Utilities.AppDomainUtils.ApplicationData.GetFileName(SelectedItemFileName), selectedConfigurationFFN);
 
                     CloseDataRefresh();
                 }
@@ -465,7 +465,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
 
                 string selectedText = this._comboBoxSavedConfiguration.Text;
 
-                string selectedConfigurationFFN = AppDomainUtils.ApplicationData.GetFileName(Path.Combine(MultiConfigurationFolder, selectedText + ".xml"));
+                string selectedConfigurationFFN = MilaTix.Utilities.AppDomainUtils.ApplicationData.GetFileName(Path.Combine(MultiConfigurationFolder, selectedText + ".xml"));
 
                 // The path is built from the combo text before the selection moves to the
                 // placeholder row, because that move changes the text. The move also fires

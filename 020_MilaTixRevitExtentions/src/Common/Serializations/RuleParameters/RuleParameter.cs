@@ -62,31 +62,26 @@ namespace MilaTix.Revit.Extentions.Common.Serializations.RuleParameters
         {
             if (DataType == typeof(bool))
                 return bool.TryParse(ValueString, out var b) && b;
-            if (KeyValues != null && KeyValues.Count > 0)
-                return KeyValues.FirstOrDefault(k => k.Key == ValueString)?.Value ?? ValueString ?? "";
             return (object)ValueString ?? DBNull.Value;
         }
 
         /// <summary>Takes a value typed or picked in the grid.</summary>
         public void SetGridValue(object value)
         {
-            var text = value == null || value is DBNull ? "" : Convert.ToString(value, CultureInfo.CurrentCulture);
-            if (KeyValues != null && KeyValues.Count > 0)
-                text = KeyValues.FirstOrDefault(k => k.Value == text)?.Key ?? text;
-            ValueString = text;
+            ValueString = value == null || value is DBNull ? "" : Convert.ToString(value, CultureInfo.CurrentCulture);
         }
 
-        /// <summary>Makes the cell a pick list of the key values' texts.</summary>
+        /// <summary>Makes the cell a pick list showing the key values' texts; the cell's value is the key.</summary>
         public void SetDataSource(ref DataGridViewCell cell)
         {
-            var combo = new DataGridViewComboBoxCell { FlatStyle = FlatStyle.Flat };
-            foreach (var kv in KeyValues) combo.Items.Add(kv.Value);
-            var current = cell.Value;
+            var combo = new DataGridViewComboBoxCell
+            {
+                FlatStyle = FlatStyle.Flat, DataSource = KeyValues.ToList(),
+                ValueMember = nameof(RuleParameterKeyValue.Key), DisplayMember = nameof(RuleParameterKeyValue.Value),
+            };
+            var current = cell.Value?.ToString();
             cell = combo;
-            if (current != null && !(current is DBNull) && combo.Items.Contains(current.ToString()))
-                cell.Value = current.ToString();
-            else if (combo.Items.Count > 0)
-                cell.Value = combo.Items[0];
+            cell.Value = KeyValues.Any(k => k.Key == current) ? current : KeyValues[0].Key;
         }
 
         /// <summary>Makes the cell a pick list of the data source table's display names.</summary>
@@ -107,12 +102,11 @@ namespace MilaTix.Revit.Extentions.Common.Serializations.RuleParameters
             cell.ReadOnly = true;
         }
 
-        /// <summary>The value behind a shown text: the data source's value, else the key value's key, else the text.</summary>
-        public object GetValueObject(string shown)
+        /// <summary>The value behind a cell's value: the data source's value for a shown name, else the value itself.</summary>
+        public object GetValueObject(string cellValue)
         {
-            if (DataSource?.DataTable != null) return DataSource.GetValue(shown);
-            if (KeyValues != null && KeyValues.Count > 0) return KeyValues.FirstOrDefault(k => k.Value == shown)?.Key;
-            return shown;
+            if (DataSource?.DataTable != null) return DataSource.GetValue(cellValue);
+            return cellValue;
         }
     }
 }
