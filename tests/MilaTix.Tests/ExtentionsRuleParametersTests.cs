@@ -7,6 +7,8 @@ using MilaTix.Revit.Extentions.Common.Forms;
 using MilaTix.Revit.Extentions.Common.Serializations.RuleParameters;
 using MilaTix.Tests.Support;
 using MilaTix.Utilities.AppDomainUtils;
+using System.Linq;
+using MilaTix;
 using Xunit;
 
 namespace MilaTix.Tests
@@ -133,6 +135,88 @@ namespace MilaTix.Tests
                 Assert.False(form.RefreshSets());
                 form.buttonOK.PerformClick();
                 Assert.True(form.Visible);
+            }
+        }
+    
+        private class GridManager : MilaTix.Revit.Extentions.InsertElements.VirtualGrid.IVirtualGridManager
+        {
+            public bool IsLocked { get; set; }
+            public MilaTix.Revit.Extentions.InsertElements.VirtualGrid.VirtualGridInfo GridInfo { get; } = new MilaTix.Revit.Extentions.InsertElements.VirtualGrid.VirtualGridInfo();
+            public MilaTix.Revit.Extentions.InsertElements.VirtualGrid.VirtualGrid VGrid { get; set; }
+            public Element Space { get; set; }
+        }
+
+        private static void ClickValue(FormExtendedRuleParameters form, string parameter)
+        {
+            var grid = form.dgData;
+            var row = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Name"].Value == parameter);
+            Priv.Call(form, "dgData_CellMouseClick", grid, new DataGridViewCellMouseEventArgs(grid.Columns["Value"].Index, row.Index, 1, 1,
+                new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0)));
+        }
+
+        private static string Value(FormExtendedRuleParameters form, string parameter) =>
+            form.dgData.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Name"].Value == parameter).Cells["Value"].Value?.ToString();
+
+        [Fact]
+        public void FormExtendedRuleParameters_SpacingRowCountsTheGridPoints_LockFreezesIt_AndTheGridRowClosesTheForm()
+        {
+            SettingsFolder();
+            var doc = new Document();
+            var space = doc.AddElement(new Wall { Name = "Space 1", BoundingBox = new BoundingBoxXYZ { Min = new XYZ(0, 0, 0), Max = new XYZ(10, 6, 3) } });
+            var manager = new GridManager { Space = space, VGrid = new MilaTix.Revit.Extentions.InsertElements.VirtualGrid.VirtualGrid(space) };
+            manager.GridInfo.Distance_X = 1;
+            manager.GridInfo.Distance_Y = 1;
+            var set = manager.GridInfo.CreateRuleParameterSet(doc, space, manager);
+            using (var form = new FormExtendedRuleParameters(set, "Grid", true, doc, (n, v) => v > 0,
+                MilaTix.Revit.Extentions.InsertElements.VirtualGrid.VirtualGridType.Rectangular, manager))
+            {
+                form.Show(); Application.DoEvents();
+                Assert.Equal("False", Value(form, "Calculate_Array_Distance"));
+                Assert.IsType<MilaTix.Revit.Extentions.Common.Controls.DataGridViewDisableButtonCell>(form.dgData.Rows[5].Cells["Value"]);
+                form.dgData.Rows[0].Cells["Value"].Value = (2 * 304.8).ToString();
+                form.dgData.Rows[1].Cells["Value"].Value = (3 * 304.8).ToString();
+                ClickValue(form, "calculateBySpacingButton");
+                Assert.Equal("6", Value(form, "Calculater_Nr_Of_X"));
+                Assert.Equal("3", Value(form, "Calculater_Nr_Of_Y"));
+                Assert.True(Priv.Get<Button>(form, "buttonApply").Enabled);
+
+                Priv.Get<Button>(form, "buttonLock").PerformClick();
+                Assert.True(manager.IsLocked);
+                Assert.True(form.dgData.ReadOnly);
+                ClickValue(form, "createVirtualGridButton");
+                Assert.True(form.Visible);
+                Priv.Get<Button>(form, "buttonLock").PerformClick();
+                Assert.False(manager.IsLocked);
+                ClickValue(form, "createVirtualGridButton");
+                Assert.Equal(Global.FormExitCodes.CreateVirtualGridBtClick, form.ExitCode);
+                Assert.Equal(DialogResult.Cancel, form.DialogResult);
+            }
+        }
+
+        [Fact]
+        public void FormExtendedRuleParameters_OkSavesTheSet_ARefusingValidatorKeepsItOpen_AndAdjustViewSaysSo()
+        {
+            var dir = SettingsFolder();
+            var set = Set("extended");
+            using (var form = new FormExtendedRuleParameters(set, "Rules", true, new Document(), (n, v) => true))
+            {
+                bool refuse = true;
+                form.ExternalFormValidator = (s, e) => e.Cancel = refuse;
+                form.Show(); Application.DoEvents();
+                form.dgData.Rows[0].Cells["Value"].Value = "450";
+                Priv.Get<Button>(form, "buttonOK").PerformClick();
+                Assert.True(form.Visible);
+                Assert.Equal("450", set.GetValueString("Elevation"));
+                refuse = false;
+                Priv.Get<Button>(form, "buttonOK").PerformClick();
+                Assert.Equal(DialogResult.OK, form.DialogResult);
+            }
+            Assert.Contains("<ValueString>450</ValueString>", File.ReadAllText(Path.Combine(dir, "extended.xml")));
+            using (var form = new FormExtendedRuleParameters(Set(), "Rules", true, new Document(), (n, v) => true))
+            {
+                form.Show(); Application.DoEvents();
+                Priv.Get<Button>(form, "buttonAdjustView").PerformClick();
+                Assert.Equal(Global.FormExitCodes.AdjustViewBtnClick, form.ExitCode);
             }
         }
     }

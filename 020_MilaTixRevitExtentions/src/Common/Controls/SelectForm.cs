@@ -28,9 +28,39 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             _grid = new DataGridView { Dock = DockStyle.Fill, AllowUserToAddRows = false, RowHeadersVisible = false };
             var ok = new Button { Text = "OK", Dock = DockStyle.Bottom };
             ok.Click += (s, e) => { Accept(); DialogResult = DialogResult.OK; Close(); };
+            _panelMove = new FlowLayoutPanel { Dock = DockStyle.Right, AutoSize = true, FlowDirection = FlowDirection.TopDown };
+            var up = new Button { Text = "▲", Width = 30 };
+            var down = new Button { Text = "▼", Width = 30 };
+            up.Click += (s, e) => MoveRow(-1);
+            down.Click += (s, e) => MoveRow(1);
+            _panelMove.Controls.Add(up);
+            _panelMove.Controls.Add(down);
             Controls.Add(_grid);
+            Controls.Add(_panelMove);
             Controls.Add(ok);
             Load += (s, e) => Fill();
+        }
+
+        private readonly FlowLayoutPanel _panelMove;
+
+        /// <summary>Hides the buttons that move a row up and down (the picked rows' order then stays the table's).</summary>
+        public void HidePanelMove() => _panelMove.Visible = false;
+
+        private void MoveRow(int step)
+        {
+            var view = (DataTable)_grid.DataSource;
+            var source = _dataSet.Tables[_tableName];
+            int i = _grid.CurrentCell?.RowIndex ?? -1, j = i + step;
+            if (i < 0 || j < 0 || j >= view.Rows.Count) return;
+            foreach (var table in new[] { view, source })
+            {
+                var items = table.Rows[i].ItemArray;
+                table.Rows.RemoveAt(i);
+                var row = table.NewRow();
+                row.ItemArray = items;
+                table.Rows.InsertAt(row, j);
+            }
+            _grid.CurrentCell = _grid.Rows[j].Cells[_grid.CurrentCell?.ColumnIndex ?? 0];
         }
 
         private void Fill()
