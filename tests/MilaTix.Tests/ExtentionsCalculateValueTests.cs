@@ -1,9 +1,11 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using MilaTix.Revit.Extentions.CalculateValue;
 using MilaTix.Tests.Support;
+using MilaTix;
 using Xunit;
 
 namespace MilaTix.Tests
@@ -75,10 +77,12 @@ namespace MilaTix.Tests
         [Fact]
         public void JITCalculator_FollowsPrecedence_AndRefusesBrokenFormulas()
         {
-            var calc = new JITCalculator();
+            var calc = new JITCalculator { ShowMessages = false };
             object r = null;
             Assert.True(calc.CompileFormula("(1+2)*3 - 4/2 + Math.Pow(2.0, 3)", ref r));
             Assert.Equal(15.0, r);
+            Assert.True(calc.CompileFormula("2^3^2 + sqrt(16) + round(2.5) + sin(90)", ref r));
+            Assert.Equal(512.0 + 4 + 3 + 1, (double)r, 9);
             Assert.True(calc.CompileFormula("\"ab\".ToUpper() + 1", ref r));
             Assert.Equal("AB1", r);
             Assert.False(calc.CompileFormula("2 *", ref r));
@@ -89,6 +93,92 @@ namespace MilaTix.Tests
             var twice = "5--2+-1";
             CommonForCalculateValue.ReplaceRepeatedSignsInFormula(ref twice);
             Assert.Equal("5+2-1", twice);
+        }
+    
+        private static (Document doc, List<Element> elements, Dictionary<string, ElementExtentions.ParameterInfo> parameters) Model()
+        {
+            var doc = new Document();
+            var wallsCategory = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Walls);
+            var elements = new List<Element>();
+            foreach (var (length, mark) in new[] { (1.0, "A"), (2.0, "B"), (0.5, "C") })
+            {
+                var w = doc.AddElement(new Wall { Category = wallsCategory, Name = "Wall " + mark });
+                w.AddParameter("Length", StorageType.Double, length).Definition.DataType = SpecTypeId.Length;
+                w.AddParameter("Offset", StorageType.Double, 0.0).Definition.DataType = SpecTypeId.Length;
+                w.AddParameter("Mark", StorageType.String, mark);
+                w.AddParameter("Comments", StorageType.String, "ext");
+                elements.Add(w);
+            }
+            var door = doc.AddElement(new FamilyInstance { Category = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Doors), Name = "Door" });
+            door.AddParameter("Offset", StorageType.Double, 0.0).Definition.DataType = SpecTypeId.Length;
+            elements.Add(door);
+            var parameters = new[] { "Length", "Offset", "Mark", "Comments" }.ToDictionary(n => n, n => new ElementExtentions.ParameterInfo(elements[0].LookupParameter(n)));
+            return (doc, elements, parameters);
+        }
+
+        [Fact]
+        public void CalculateValueWithFormulas_ANumericFormulaGivesEachWallItsValue_AndGoesIntoTheHistory()
+        {
+            var (doc, elements, parameters) = Model();
+            var checkFamily = Path.GetTempFileName();
+            ParameterFormulas history = null;
+            using (var closer = DialogCloser.Start(f => f is CalculateValueWithFormulas))
+            using (var form = new CalculateValueWithFormulas(doc, parameters, elements, parameters["Offset"], null) { PathForFormulaCheckFamily = checkFamily })
+            {
+                form.Show(); Application.DoEvents();
+                Priv.Get<ComboBox>(form, "comboBoxParametersCalculateFormula").Text = "Length * 2 + 100";
+                Priv.Get<Button>(form, "buttonCalculateFormula").PerformClick();
+                Assert.Equal(DialogResult.OK, form.DialogResult);
+                Assert.Equal(elements.Take(3), form.ElementsAfterCalculation);
+                var mm = form.SelectedCalculatedValues.Select(v => (double)v * 304.8).ToArray();
+                Assert.Equal(new[] { 709.6, 1319.2, 404.8 }, mm.Select(v => System.Math.Round(v, 6)));
+                Assert.Contains(closer.Seen, s => s.Contains("messageParameterForElementNotFound"));   // the door has no Length
+                history = form.FormulasForParameter;
+            }
+            Assert.Equal("Length * 2 + 100", history.CurrentFormula.formulaTXT);
+
+            using (var form = new CalculateValueWithFormulas(doc, parameters, elements, parameters["Offset"], history) { PathForFormulaCheckFamily = checkFamily })
+            {
+                form.Show(); Application.DoEvents();
+                var combo = Priv.Get<ComboBox>(form, "comboBoxParametersCalculateFormula");
+                Assert.Contains("Length * 2 + 100", combo.Items.Cast<string>());
+                combo.Text = "Length * 2 + 100";
+                Priv.Get<Button>(form, "buttonRemove").PerformClick();
+                Assert.True(form.UpdateFormulas);
+                Assert.Empty(history.AllFormulas);
+            }
+        }
+
+        [Fact]
+        public void CalculateValueWithFormulas_TextFormulasJoinValues_ATypedNumberIsTakenForAll_AndNumbersNeedTheCheckFamily()
+        {
+            var (doc, elements, parameters) = Model();
+            var walls = elements.Take(3).ToList();
+            using (var form = new CalculateValueWithFormulas(doc, parameters, walls, parameters["Mark"], null))
+            {
+                form.Show(); Application.DoEvents();
+                Priv.Get<ComboBox>(form, "comboBoxParametersCalculateFormula").Text = "Mark + \"-\" + Comments";
+                Priv.Get<Button>(form, "buttonCalculateFormula").PerformClick();
+                Assert.Equal(new object[] { "A-ext", "B-ext", "C-ext" }, form.SelectedCalculatedValues.ToArray());
+            }
+            using (var form = new CalculateValueWithFormulas(doc, parameters, walls, parameters["Offset"], null))
+            {
+                form.Show(); Application.DoEvents();
+                var combo = Priv.Get<ComboBox>(form, "comboBoxParametersCalculateFormula");
+                combo.Text = "   ";
+                Priv.Get<Button>(form, "buttonCalculateFormula").PerformClick();
+                Assert.Null(form.SelectedCalculatedValues);
+                using (var closer = DialogCloser.Start(f => f is CalculateValueWithFormulas))
+                {
+                    combo.Text = "Length + 1";
+                    Priv.Get<Button>(form, "buttonCalculateFormula").PerformClick();
+                    Assert.Equal(2, closer.Seen.Count);   // the form and the message
+                }
+                Assert.Null(form.SelectedCalculatedValues);
+                combo.Text = "304.8";
+                Priv.Get<Button>(form, "buttonCalculateFormula").PerformClick();
+                Assert.Equal(new object[] { 1.0, 1.0, 1.0 }, form.SelectedCalculatedValues.Select(v => System.Math.Round((double)v, 9)).Cast<object>().ToArray());
+            }
         }
     }
 }

@@ -7,10 +7,11 @@ using System.Text;
 namespace MilaTix.Revit.Extentions.CalculateValue
 {
     /// <summary>
-    /// Evaluates one formula written in C# expression form, with the parameters' values already put in its place:
-    /// numbers ("2.5"), texts in quotes, + - * / % and parentheses, the functions Math.Abs, Sqrt, Pow, Round, Floor,
-    /// Ceiling, Min, Max, Sin, Cos, Tan, Log, Log10, Exp, and on texts .ToUpper(), .ToLower(), .Trim(), .Length,
-    /// .Replace(a, b), .Substring(start[, length]). A number and a text added together give the text.
+    /// Evaluates one formula, with the parameters' values already put in its place: numbers ("2.5"), texts in quotes,
+    /// + - * / % ^ and parentheses; the host's formula functions abs, sqrt, round, roundup, rounddown, sin, cos, tan,
+    /// asin, acos, atan (in degrees), exp, log (base 10), ln, pi(); the C# forms Math.Abs, Sqrt, Pow, Round, Floor,
+    /// Ceiling, Min, Max, Sin, Cos, Tan, Log, Log10, Exp (radians); and on texts .ToUpper(), .ToLower(), .Trim(),
+    /// .Length, .Replace(a, b), .Substring(start[, length]). A number and a text added together give the text.
     /// </summary>
     public class JITCalculator
     {
@@ -27,13 +28,21 @@ namespace MilaTix.Revit.Extentions.CalculateValue
             }
             catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is ArgumentException || ex is IndexOutOfRangeException)
             {
-                LastError = ex.Message;
+                var message = ex.Message;
+                errors = ConcatanateErrorMessages && !string.IsNullOrEmpty(errors) ? errors + Environment.NewLine + message : message;
+                if (ShowMessages)
+                    System.Windows.Forms.MessageBox.Show(message, Ac.Mui.Localization.GetString("messageCouldNotCalculateFormula"),
+                        System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
                 return false;
             }
         }
 
-        /// <summary>Why the last formula failed.</summary>
-        public string LastError { get; private set; }
+        /// <summary>Whether a formula that fails is reported in a message box.</summary>
+        public bool ShowMessages = true;
+        /// <summary>Whether errors keeps every failure (else only the last).</summary>
+        public bool ConcatanateErrorMessages;
+        /// <summary>Why formulas failed.</summary>
+        public string errors = string.Empty;
 
         private class Parser
         {
@@ -78,7 +87,8 @@ namespace MilaTix.Revit.Extentions.CalculateValue
             {
                 if (Eat('-')) return -Num(ParseUnary());
                 if (Eat('+')) return Num(ParseUnary());
-                return ParsePostfix(ParsePrimary());
+                var value = ParsePostfix(ParsePrimary());
+                return Eat('^') ? Math.Pow(Num(value), Num(ParseUnary())) : value;
             }
 
             private object ParsePrimary()
@@ -139,6 +149,7 @@ namespace MilaTix.Revit.Extentions.CalculateValue
             {
                 var name = Identifier();
                 if (name == "Math" && Eat('.')) name = Identifier();
+                else if (HostFunction(name, out var value)) return value;
                 if (name == "PI") return Math.PI;
                 if (name == "E") return Math.E;
                 Expect('(');
@@ -161,6 +172,37 @@ namespace MilaTix.Revit.Extentions.CalculateValue
                     case "Exp": return Math.Exp(a[0]);
                     default: throw new FormatException("Unknown function: " + name);
                 }
+            }
+
+            /// <summary>The host's formula functions (lower case; angles in degrees).</summary>
+            private bool HostFunction(string name, out object value)
+            {
+                const double deg = Math.PI / 180;
+                Func<double, double> f;
+                switch (name)
+                {
+                    case "abs": f = Math.Abs; break;
+                    case "sqrt": f = Math.Sqrt; break;
+                    case "round": f = x => Math.Round(x, MidpointRounding.AwayFromZero); break;
+                    case "roundup": f = Math.Ceiling; break;
+                    case "rounddown": f = Math.Floor; break;
+                    case "sin": f = x => Math.Sin(x * deg); break;
+                    case "cos": f = x => Math.Cos(x * deg); break;
+                    case "tan": f = x => Math.Tan(x * deg); break;
+                    case "asin": f = x => Math.Asin(x) / deg; break;
+                    case "acos": f = x => Math.Acos(x) / deg; break;
+                    case "atan": f = x => Math.Atan(x) / deg; break;
+                    case "exp": f = Math.Exp; break;
+                    case "log": f = Math.Log10; break;
+                    case "ln": f = Math.Log; break;
+                    case "pi": Expect('('); Expect(')'); value = Math.PI; return true;
+                    default: value = null; return false;
+                }
+                Expect('(');
+                var args = Arguments();
+                if (args.Count != 1) throw new FormatException(name + " takes one value");
+                value = f(Num(args[0]));
+                return true;
             }
 
             private object ParseString()
