@@ -44,7 +44,7 @@ namespace MilaTix.Tests
             var walls = Walls();
             using (var form = Form(walls, StorageType.Double))
             {
-                form.TextBoxParametersCalculateFormula.Text = "Length*2 - Math.Abs(Length) + 1";
+                form.TextBoxParametersCalculateFormula.Text = "Length*2 - abs(Length) + 1";
                 form.Calculate();
                 Assert.Equal(DialogResult.OK, form.DialogResult);
                 Assert.Equal(new object[] { 3.0, 4.5, -11.0 }, form.SelectedCalculatedValues.ToArray());
@@ -79,7 +79,7 @@ namespace MilaTix.Tests
         {
             var calc = new JITCalculator { ShowMessages = false };
             object r = null;
-            Assert.True(calc.CompileFormula("(1+2)*3 - 4/2 + Math.Pow(2.0, 3)", ref r));
+            Assert.True(calc.CompileFormula("(1+2)*3 - 4/2 + 2.0^3", ref r));
             Assert.Equal(15.0, r);
             Assert.True(calc.CompileFormula("2^3^2 + sqrt(16) + round(2.5) + sin(90)", ref r));
             Assert.Equal(512.0 + 4 + 3 + 1, (double)r, 9);

@@ -9,9 +9,8 @@ namespace MilaTix.Revit.Extentions.CalculateValue
     /// <summary>
     /// Evaluates one formula, with the parameters' values already put in its place: numbers ("2.5"), texts in quotes,
     /// + - * / % ^ and parentheses; the host's formula functions abs, sqrt, round, roundup, rounddown, sin, cos, tan,
-    /// asin, acos, atan (in degrees), exp, log (base 10), ln, pi(); the C# forms Math.Abs, Sqrt, Pow, Round, Floor,
-    /// Ceiling, Min, Max, Sin, Cos, Tan, Log, Log10, Exp (radians); and on texts .ToUpper(), .ToLower(), .Trim(),
-    /// .Length, .Replace(a, b), .Substring(start[, length]). A number and a text added together give the text.
+    /// asin, acos, atan (in degrees), exp, log (base 10), ln, pi(); and on texts .ToUpper(), .ToLower(), .Trim(),
+    /// .Replace(a, b), .Substring(start[, length]). A number and a text added together give the text.
     /// </summary>
     public class JITCalculator
     {
@@ -118,10 +117,8 @@ namespace MilaTix.Revit.Extentions.CalculateValue
                         case "ToUpper": value = text.ToUpper(); break;
                         case "ToLower": value = text.ToLower(); break;
                         case "Trim": value = text.Trim(); break;
-                        case "Length": value = (double)text.Length; break;
                         case "Replace": value = text.Replace(Text(args[0]), Text(args[1])); break;
                         case "Substring": value = args.Count > 1 ? text.Substring((int)Num(args[0]), (int)Num(args[1])) : text.Substring((int)Num(args[0])); break;
-                        case "ToString": value = text; break;
                         default: throw new FormatException("Unknown member: " + name);
                     }
                 }
@@ -148,30 +145,8 @@ namespace MilaTix.Revit.Extentions.CalculateValue
             private object ParseFunction()
             {
                 var name = Identifier();
-                if (name == "Math" && Eat('.')) name = Identifier();
-                else if (HostFunction(name, out var value)) return value;
-                if (name == "PI") return Math.PI;
-                if (name == "E") return Math.E;
-                Expect('(');
-                var a = Arguments().Select(Num).ToArray();
-                switch (name)
-                {
-                    case "Abs": return Math.Abs(a[0]);
-                    case "Sqrt": return Math.Sqrt(a[0]);
-                    case "Pow": return Math.Pow(a[0], a[1]);
-                    case "Round": return a.Length > 1 ? Math.Round(a[0], (int)a[1]) : Math.Round(a[0]);
-                    case "Floor": return Math.Floor(a[0]);
-                    case "Ceiling": return Math.Ceiling(a[0]);
-                    case "Min": return Math.Min(a[0], a[1]);
-                    case "Max": return Math.Max(a[0], a[1]);
-                    case "Sin": return Math.Sin(a[0]);
-                    case "Cos": return Math.Cos(a[0]);
-                    case "Tan": return Math.Tan(a[0]);
-                    case "Log": return a.Length > 1 ? Math.Log(a[0], a[1]) : Math.Log(a[0]);
-                    case "Log10": return Math.Log10(a[0]);
-                    case "Exp": return Math.Exp(a[0]);
-                    default: throw new FormatException("Unknown function: " + name);
-                }
+                if (HostFunction(name, out var value)) return value;
+                throw new FormatException("Unknown function: " + name);
             }
 
             /// <summary>The host's formula functions (lower case; angles in degrees).</summary>

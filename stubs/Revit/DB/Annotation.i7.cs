@@ -69,14 +69,6 @@ namespace Autodesk.Revit.DB
     public partial class Group : Element
     {
         public ICollection<ElementId> GetMemberIds() => Document.Elements.Where(e => e.GroupId == Id).Select(e => e.Id).ToList();
-
-        public ICollection<ElementId> UngroupMembers()
-        {
-            var members = GetMemberIds();
-            foreach (var id in members) Document.GetElement(id).GroupId = ElementId.InvalidElementId;
-            Document.Delete(Id);
-            return members;
-        }
     }
 
     public partial class ElementOwnerViewFilter : ElementFilter

@@ -25,19 +25,7 @@ namespace MilaTix.Revit.Extentions.Common.Serializations.RuleParameters
         [XmlIgnore] public DataSet DataSet;
 
         [XmlIgnore]
-        public DataTable DataTable
-        {
-            get => DataSet?.Tables[DataTableName];
-            set
-            {
-                if (DataSet == null) DataSet = new DataSet();
-                if (DataSet.Tables.Contains(value.TableName)) DataSet.Tables.Remove(value.TableName);
-                if (value.DataSet != null) value = value.Copy();
-                if (string.IsNullOrEmpty(value.TableName)) value.TableName = "Data";
-                DataSet.Tables.Add(value);
-                DataTableName = value.TableName;
-            }
-        }
+        public DataTable DataTable => DataSet?.Tables[DataTableName];
 
         /// <summary>The picked rows' display names as one text.</summary>
         public string ValueStrings_ToString() => string.Join("; ", ValueStrings ?? new List<string>());
