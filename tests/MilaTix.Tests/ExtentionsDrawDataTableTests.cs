@@ -93,7 +93,7 @@ namespace MilaTix.Tests
         }
 
         [Fact]
-        public void TableDataFormat_RowsPerSheetSplitTheTable_AndAnEmptyNameDrawsNothing()
+        public void TableDataFormat_RowsPerSheetSplitTheTable_AndEmptyOrInvalidNamesDrawNothing()
         {
             var uiApp = Model();
             var doc = uiApp.ActiveUIDocument.Document;
@@ -108,6 +108,14 @@ namespace MilaTix.Tests
                         Draw(uiApp, form);
                         Assert.NotEmpty(closer.Seen.Where(s => s.StartsWith("Revit")));
                     }
+                    Assert.Empty(doc.Elements.OfType<ViewDrafting>());
+                    foreach (var bad in new[] { "Table [1]", "x:y" })
+                        using (var closer = DialogCloser.Start(f => f is TableDataFormatForm || f == host))
+                        {
+                            Priv.Get<TextBox>(form, "TextBoxDraftingName").Text = bad;
+                            Draw(uiApp, form);
+                            Assert.NotEmpty(closer.Seen.Where(s => s.StartsWith("Revit")));
+                        }
                     Assert.Empty(doc.Elements.OfType<ViewDrafting>());
                     Priv.Get<TextBox>(form, "TextBoxDraftingName").Text = "Split";
                     Priv.Get<CheckBox>(form, "checkBoxMaximumNumberOfRows").Checked = true;

@@ -106,6 +106,21 @@ namespace MilaTix.Tests
         }
     
         [Fact]
+        public void ElementFiltering_GivenFilters_ShowOnlyTheElementsTheyMatch()
+        {
+            ExtentionsRuleParametersTests.SettingsFolder();
+            var uiApp = Model();
+            var walls = new ElementFilterInfo(new[] { new ElementFilterCondition(GlobalConstants.Global_Category, "Walls") });
+            using (var form = new FormElementFiltering(uiApp, new[] { GlobalConstants.Global_Level }, new[] { walls }))
+            {
+                form.Show(); Application.DoEvents();
+                Tick(form, true, "Level 1");
+                Assert.Equal(2, form.SelectedElementsInfo.Count);
+                Assert.Equal(new[] { "Walls" }, form.SelectedDataFilters.SelectMany(f => f.Conditions).Where(c => c.Field == GlobalConstants.Global_Category).Select(c => c.Value).Distinct());
+            }
+        }
+
+        [Fact]
         public void ChoosedCategories_AreSavedAndReadBack_AndAnUnreadableFileGivesNull()
         {
             var dir = ExtentionsRuleParametersTests.SettingsFolder();

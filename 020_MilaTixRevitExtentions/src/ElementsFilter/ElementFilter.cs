@@ -39,10 +39,18 @@ namespace MilaTix.Revit.Extentions.ElementsFilter
             }
         }
 
-        /// <summary>Adds an element's branch to the tree (one node per level value); extra filters, when given, must match it.</summary>
+        /// <summary>
+        /// Adds an element's branch to the tree (one node per level value). Extra filters, when given, must match the
+        /// element, and the nodes' filters carry the conditions of the one that matched.
+        /// </summary>
         public static void FormFilterTree(ElementInfoCS info, GroupingNodeInfo levels, ref TreeNode rootNode, IEnumerable<ElementFilterInfo> elementFilters)
         {
-            if (elementFilters != null && elementFilters.Any() && !FilterElementMatch(info, elementFilters)) return;
+            ElementFilterInfo extra = null;
+            if (elementFilters != null && elementFilters.Any())
+            {
+                extra = elementFilters.FirstOrDefault(f => f != null && FilterElementMatch(info, new[] { f }));
+                if (extra == null) return;
+            }
             var node = rootNode;
             var conditions = new List<ElementFilterCondition>();
             for (var level = levels; level != null; level = level.NextLevelInfo)
@@ -53,7 +61,7 @@ namespace MilaTix.Revit.Extentions.ElementsFilter
                 if (child == null)
                 {
                     child = node.Nodes.Add(value, string.IsNullOrEmpty(value) ? "<>" : value);
-                    child.Tag = new ElementFilterInfo(conditions);
+                    child.Tag = extra == null ? new ElementFilterInfo(conditions) : ExtendFilters(new[] { new ElementFilterInfo(conditions) }, new[] { extra }).First();
                     child.Checked = node.Checked;
                 }
                 node = child;
