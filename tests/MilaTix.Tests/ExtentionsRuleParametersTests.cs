@@ -67,6 +67,38 @@ namespace MilaTix.Tests
         }
 
         [Fact]
+        public void FormRuleParameters_AParameterFedByATable_OffersItsNames_AndKeepsThePickedOne()
+        {
+            SettingsFolder();
+            var types = new System.Data.DataTable("Types");
+            types.Columns.Add("Name");
+            types.Columns.Add("Id");
+            types.Rows.Add("Basic 200", "11");
+            types.Rows.Add("Basic 300", "12");
+            var data = new System.Data.DataSet();
+            data.Tables.Add(types);
+            var set = new RuleParameterSet
+            {
+                RuleParameters = new List<RuleParameter>
+                {
+                    new RuleParameter { Name = "WallType", Caption = "Wall type", DataSource = new DataSourceModel { DataSet = data, DataTableName = "Types", DisplayName = "Name", ValueName = "Id" } },
+                },
+            };
+            using (var form = new FormRuleParameters(set, "Rules", true))
+            {
+                form.Show(); Application.DoEvents();
+                var cell = Assert.IsType<DataGridViewComboBoxCell>(form.dgData.Rows[0].Cells["Value"]);
+                Assert.Equal("11", cell.Value);
+                cell.Value = "12";
+                Priv.Get<Button>(form, "buttonOK").PerformClick();
+            }
+            var p = set.GetRuleParameter("WallType");
+            Assert.Equal("Basic 300", p.DataSource.SelectedDisplayName);
+            Assert.Equal("12", p.ValueString);
+            Assert.Equal("12", p.GetValueObject(p.ValueString));
+        }
+
+        [Fact]
         public void FormRuleParameters_WithoutASerializationName_OkOnlyUpdatesTheSet_AndCancelLeavesIt()
         {
             var dir = SettingsFolder();

@@ -30,18 +30,16 @@ namespace MilaTix.Revit.Extentions.Common.Serializations.RuleParameters
         /// <summary>The picked rows' display names as one text.</summary>
         public string ValueStrings_ToString() => string.Join("; ", ValueStrings ?? new List<string>());
 
-        /// <summary>The chosen display name when the table still holds it, else null.</summary>
-        public string GetValueByDisplayName()
-        {
-            if (DataTable == null || string.IsNullOrEmpty(SelectedDisplayName)) return null;
-            return DataTable.Rows.Cast<DataRow>().Any(r => r[DisplayName]?.ToString() == SelectedDisplayName) ? SelectedDisplayName : null;
-        }
+        /// <summary>The value (ValueName column, as text) of the row shown under the chosen display name, or null.</summary>
+        public string GetValueByDisplayName() => Row(DisplayName, SelectedDisplayName)?[ValueName]?.ToString();
 
-        /// <summary>The value behind a display name, or null.</summary>
-        public object GetValue(string displayName)
-        {
-            var row = DataTable?.Rows.Cast<DataRow>().FirstOrDefault(r => r[DisplayName]?.ToString() == displayName);
-            return row?[ValueName];
-        }
+        /// <summary>The display name of the row holding a value, or null.</summary>
+        public string GetDisplayName(object value) => Row(ValueName, value?.ToString())?[DisplayName]?.ToString();
+
+        /// <summary>The value of the row whose value reads as the given text, or null.</summary>
+        public object GetValue(string value) => Row(ValueName, value)?[ValueName];
+
+        private DataRow Row(string column, string text) =>
+            DataTable == null || text == null ? null : DataTable.Rows.Cast<DataRow>().FirstOrDefault(r => r[column]?.ToString() == text);
     }
 }

@@ -84,15 +84,17 @@ namespace MilaTix.Revit.Extentions.Common.Serializations.RuleParameters
             cell.Value = KeyValues.Any(k => k.Key == current) ? current : KeyValues[0].Key;
         }
 
-        /// <summary>Makes the cell a pick list of the data source table's display names.</summary>
+        /// <summary>Makes the cell a pick list of the data source table: its display names shown, its values kept.</summary>
         public void SetDataSource1(ref DataGridViewCell cell)
         {
-            var combo = new DataGridViewComboBoxCell { FlatStyle = FlatStyle.Flat };
-            foreach (DataRow row in DataSource.DataTable.Rows) combo.Items.Add(row[DataSource.DisplayName]?.ToString() ?? "");
-            var current = cell.Value?.ToString();
+            var combo = new DataGridViewComboBoxCell
+            {
+                FlatStyle = FlatStyle.Flat, DataSource = DataSource.DataTable, ValueMember = DataSource.ValueName, DisplayMember = DataSource.DisplayName,
+            };
+            var current = cell.Value;
             cell = combo;
-            if (!string.IsNullOrEmpty(current) && combo.Items.Contains(current))
-                cell.Value = current;
+            var value = current == null || current is DBNull ? null : DataSource.GetValue(current.ToString());
+            cell.Value = value ?? (object)DBNull.Value;
         }
 
         /// <summary>Shows the rows picked from a data set; a click on the cell picks them.</summary>
@@ -102,7 +104,7 @@ namespace MilaTix.Revit.Extentions.Common.Serializations.RuleParameters
             cell.ReadOnly = true;
         }
 
-        /// <summary>The value behind a cell's value: the data source's value for a shown name, else the value itself.</summary>
+        /// <summary>The value behind a cell's value: the data source's row value, else the value itself.</summary>
         public object GetValueObject(string cellValue)
         {
             if (DataSource?.DataTable != null) return DataSource.GetValue(cellValue);

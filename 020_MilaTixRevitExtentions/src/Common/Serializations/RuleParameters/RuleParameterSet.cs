@@ -76,7 +76,7 @@ namespace MilaTix.Revit.Extentions.Common.Serializations.RuleParameters
                 if (MyUnit.IsValidUnitType(p.UnitType) && double.TryParse(p.ValueString, NumberStyles.Float, CultureInfo.CurrentCulture, out var d))
                     p.ValueDouble = MyUnit.CovertToAPI(d, document, p.UnitType);
                 if (p.DataSource != null && !(value is DBNull))
-                    p.DataSource.SelectedDisplayName = value?.ToString();
+                    p.DataSource.SelectedDisplayName = p.DataSource.GetDisplayName(value);
             }
         }
 
