@@ -126,5 +126,29 @@ namespace MilaTix.Tests
                 Assert.Equal(2, Texts(doc, view).Count(t => t == "Mark"));
             }
         }
+    
+        [Fact]
+        public void TableDataFormat_Modeless_DrawsWhenTheHostRunsTheQueuedTask_InItsOwnTransaction()
+        {
+            var uiApp = Model();
+            var doc = uiApp.ActiveUIDocument.Document;
+            var queued = new System.Collections.Generic.List<System.Action>();
+            using (var host = new Form())
+            {
+                var grid = Grid(host, ("A", 1), ("B", 2));
+                var form = new TableDataFormatForm(grid, uiApp, "Table", queued.Add) { initTransaction4Modless = true };
+                form.Show(); Application.DoEvents();
+                Priv.Get<TextBox>(form, "TextBoxDraftingName").Text = "Later";
+                Priv.Call(form, "ButtonDraw_Click", form, System.EventArgs.Empty);
+                Assert.False(form.Visible);
+                Assert.Empty(doc.Elements.OfType<ViewDrafting>());
+                Assert.Single(queued);
+                queued[0]();   // the host's idle time: no transaction is open
+                var view = doc.Elements.OfType<ViewDrafting>().Single();
+                Assert.Equal("Later", view.Name);
+                Assert.Contains("B", Texts(doc, view));
+                Assert.False(doc.IsModifiable);
+            }
+        }
     }
 }
