@@ -93,7 +93,7 @@ namespace MilaTix.Tests
         }
 
         [Fact]
-        public void TableDataFormat_RowsPerSheetSplitTheTable_AndAnEmptyNameDrawsNothing()
+        public void TableDataFormat_RowsPerSheetSplitTheTable_AndEmptyOrInvalidNamesDrawNothing()
         {
             var uiApp = Model();
             var doc = uiApp.ActiveUIDocument.Document;
@@ -109,6 +109,14 @@ namespace MilaTix.Tests
                         Assert.NotEmpty(closer.Seen.Where(s => s.StartsWith("Revit")));
                     }
                     Assert.Empty(doc.Elements.OfType<ViewDrafting>());
+                    foreach (var bad in new[] { "Table [1]", "x:y" })
+                        using (var closer = DialogCloser.Start(f => f is TableDataFormatForm || f == host))
+                        {
+                            Priv.Get<TextBox>(form, "TextBoxDraftingName").Text = bad;
+                            Draw(uiApp, form);
+                            Assert.NotEmpty(closer.Seen.Where(s => s.StartsWith("Revit")));
+                        }
+                    Assert.Empty(doc.Elements.OfType<ViewDrafting>());
                     Priv.Get<TextBox>(form, "TextBoxDraftingName").Text = "Split";
                     Priv.Get<CheckBox>(form, "checkBoxMaximumNumberOfRows").Checked = true;
                     Priv.Get<TextBox>(form, "TextBoxMaximumNumberOfRows").Text = "2";
@@ -116,6 +124,30 @@ namespace MilaTix.Tests
                 }
                 var view = doc.Elements.OfType<ViewDrafting>().Single();
                 Assert.Equal(2, Texts(doc, view).Count(t => t == "Mark"));
+            }
+        }
+    
+        [Fact]
+        public void TableDataFormat_Modeless_DrawsWhenTheHostRunsTheQueuedTask_InItsOwnTransaction()
+        {
+            var uiApp = Model();
+            var doc = uiApp.ActiveUIDocument.Document;
+            var queued = new System.Collections.Generic.List<System.Action>();
+            using (var host = new Form())
+            {
+                var grid = Grid(host, ("A", 1), ("B", 2));
+                var form = new TableDataFormatForm(grid, uiApp, "Table", queued.Add) { initTransaction4Modless = true };
+                form.Show(); Application.DoEvents();
+                Priv.Get<TextBox>(form, "TextBoxDraftingName").Text = "Later";
+                Priv.Call(form, "ButtonDraw_Click", form, System.EventArgs.Empty);
+                Assert.False(form.Visible);
+                Assert.Empty(doc.Elements.OfType<ViewDrafting>());
+                Assert.Single(queued);
+                queued[0]();   // the host's idle time: no transaction is open
+                var view = doc.Elements.OfType<ViewDrafting>().Single();
+                Assert.Equal("Later", view.Name);
+                Assert.Contains("B", Texts(doc, view));
+                Assert.False(doc.IsModifiable);
             }
         }
     }

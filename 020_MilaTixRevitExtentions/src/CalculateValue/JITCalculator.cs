@@ -7,9 +7,9 @@ using System.Text;
 namespace MilaTix.Revit.Extentions.CalculateValue
 {
     /// <summary>
-    /// Evaluates one formula written in C# expression form, with the parameters' values already put in its place:
-    /// numbers ("2.5"), texts in quotes, + - * / % and parentheses, the functions Math.Abs, Sqrt, Pow, Round, Floor,
-    /// Ceiling, Min, Max, Sin, Cos, Tan, Log, Log10, Exp, and on texts .ToUpper(), .ToLower(), .Trim(), .Length,
+    /// Evaluates one formula, with the parameters' values already put in its place: numbers ("2.5"), texts in quotes,
+    /// + - * / % ^ and parentheses; the host's formula functions abs, sqrt, round, roundup, rounddown, sin, cos, tan,
+    /// asin, acos, atan (in degrees), exp, log (base 10), ln, pi(); and on texts .ToUpper(), .ToLower(), .Trim(),
     /// .Replace(a, b), .Substring(start[, length]). A number and a text added together give the text.
     /// </summary>
     public class JITCalculator
@@ -27,13 +27,21 @@ namespace MilaTix.Revit.Extentions.CalculateValue
             }
             catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is ArgumentException || ex is IndexOutOfRangeException)
             {
-                LastError = ex.Message;
+                var message = ex.Message;
+                errors = ConcatanateErrorMessages && !string.IsNullOrEmpty(errors) ? errors + Environment.NewLine + message : message;
+                if (ShowMessages)
+                    System.Windows.Forms.MessageBox.Show(message, Ac.Mui.Localization.GetString("messageCouldNotCalculateFormula"),
+                        System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
                 return false;
             }
         }
 
-        /// <summary>Why the last formula failed.</summary>
-        public string LastError { get; private set; }
+        /// <summary>Whether a formula that fails is reported in a message box.</summary>
+        public bool ShowMessages = true;
+        /// <summary>Whether errors keeps every failure (else only the last).</summary>
+        public bool ConcatanateErrorMessages;
+        /// <summary>Why formulas failed.</summary>
+        public string errors = string.Empty;
 
         private class Parser
         {
@@ -78,7 +86,8 @@ namespace MilaTix.Revit.Extentions.CalculateValue
             {
                 if (Eat('-')) return -Num(ParseUnary());
                 if (Eat('+')) return Num(ParseUnary());
-                return ParsePostfix(ParsePrimary());
+                var value = ParsePostfix(ParsePrimary());
+                return Eat('^') ? Math.Pow(Num(value), Num(ParseUnary())) : value;
             }
 
             private object ParsePrimary()
@@ -108,10 +117,8 @@ namespace MilaTix.Revit.Extentions.CalculateValue
                         case "ToUpper": value = text.ToUpper(); break;
                         case "ToLower": value = text.ToLower(); break;
                         case "Trim": value = text.Trim(); break;
-                        case "Length": value = (double)text.Length; break;
                         case "Replace": value = text.Replace(Text(args[0]), Text(args[1])); break;
                         case "Substring": value = args.Count > 1 ? text.Substring((int)Num(args[0]), (int)Num(args[1])) : text.Substring((int)Num(args[0])); break;
-                        case "ToString": value = text; break;
                         default: throw new FormatException("Unknown member: " + name);
                     }
                 }
@@ -138,29 +145,39 @@ namespace MilaTix.Revit.Extentions.CalculateValue
             private object ParseFunction()
             {
                 var name = Identifier();
-                if (name == "Math" && Eat('.')) name = Identifier();
-                if (name == "PI") return Math.PI;
-                if (name == "E") return Math.E;
-                Expect('(');
-                var a = Arguments().Select(Num).ToArray();
+                if (HostFunction(name, out var value)) return value;
+                throw new FormatException("Unknown function: " + name);
+            }
+
+            /// <summary>The host's formula functions (lower case; angles in degrees).</summary>
+            private bool HostFunction(string name, out object value)
+            {
+                const double deg = Math.PI / 180;
+                Func<double, double> f;
                 switch (name)
                 {
-                    case "Abs": return Math.Abs(a[0]);
-                    case "Sqrt": return Math.Sqrt(a[0]);
-                    case "Pow": return Math.Pow(a[0], a[1]);
-                    case "Round": return a.Length > 1 ? Math.Round(a[0], (int)a[1]) : Math.Round(a[0]);
-                    case "Floor": return Math.Floor(a[0]);
-                    case "Ceiling": return Math.Ceiling(a[0]);
-                    case "Min": return Math.Min(a[0], a[1]);
-                    case "Max": return Math.Max(a[0], a[1]);
-                    case "Sin": return Math.Sin(a[0]);
-                    case "Cos": return Math.Cos(a[0]);
-                    case "Tan": return Math.Tan(a[0]);
-                    case "Log": return a.Length > 1 ? Math.Log(a[0], a[1]) : Math.Log(a[0]);
-                    case "Log10": return Math.Log10(a[0]);
-                    case "Exp": return Math.Exp(a[0]);
-                    default: throw new FormatException("Unknown function: " + name);
+                    case "abs": f = Math.Abs; break;
+                    case "sqrt": f = Math.Sqrt; break;
+                    case "round": f = x => Math.Round(x, MidpointRounding.AwayFromZero); break;
+                    case "roundup": f = Math.Ceiling; break;
+                    case "rounddown": f = Math.Floor; break;
+                    case "sin": f = x => Math.Sin(x * deg); break;
+                    case "cos": f = x => Math.Cos(x * deg); break;
+                    case "tan": f = x => Math.Tan(x * deg); break;
+                    case "asin": f = x => Math.Asin(x) / deg; break;
+                    case "acos": f = x => Math.Acos(x) / deg; break;
+                    case "atan": f = x => Math.Atan(x) / deg; break;
+                    case "exp": f = Math.Exp; break;
+                    case "log": f = Math.Log10; break;
+                    case "ln": f = Math.Log; break;
+                    case "pi": Expect('('); Expect(')'); value = Math.PI; return true;
+                    default: value = null; return false;
                 }
+                Expect('(');
+                var args = Arguments();
+                if (args.Count != 1) throw new FormatException(name + " takes one value");
+                value = f(Num(args[0]));
+                return true;
             }
 
             private object ParseString()

@@ -1,3 +1,4 @@
+using MilaTix.ElementUtils;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
