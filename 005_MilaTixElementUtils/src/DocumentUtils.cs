@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 
 namespace MilaTix.ElementUtils
@@ -18,5 +20,14 @@ namespace MilaTix.ElementUtils
         /// <summary>True when both are the same document.</summary>
         public static bool IsActiveUIDocument(Document activeDocument, Document document) =>
             activeDocument != null && document != null && ReferenceEquals(activeDocument, document);
+
+        /// <summary>The document and the documents linked into it.</summary>
+        public static List<Document> GetAllDocuments(Document document)
+        {
+            var documents = new List<Document> { document };
+            documents.AddRange(new FilteredElementCollector(document).OfClass(typeof(RevitLinkInstance)).Cast<RevitLinkInstance>()
+                .Select(l => l.GetLinkDocument()).Where(d => d != null && !documents.Contains(d)));
+            return documents;
+        }
     }
 }

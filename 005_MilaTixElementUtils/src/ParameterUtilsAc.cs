@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using Autodesk.Revit.DB;
+using MilaTix.Revit.UnitUtilities;
 
 namespace MilaTix.ElementUtils
 {
@@ -66,9 +67,26 @@ namespace MilaTix.ElementUtils
             }
         }
 
+        /// <summary>A parameter's value as text: numbers in the document's display units, element ids as the element's name.</summary>
+        public static string GetParameterValueString(Parameter parameter, bool withUnits)
+        {
+            switch (parameter.StorageType)
+            {
+                case StorageType.String: return parameter.AsString() ?? "";
+                case StorageType.Integer: return parameter.AsInteger().ToString(CultureInfo.CurrentCulture);
+                case StorageType.ElementId:
+                    var id = parameter.AsElementId();
+                    return parameter.Element?.Document?.GetElement(id)?.Name ?? id.Value.ToString(CultureInfo.CurrentCulture);
+                case StorageType.Double:
+                    return withUnits ? parameter.AsValueString() : System.Math.Round(parameter.AsDouble().To_Parameter_Dut(parameter), 6).ToString(CultureInfo.CurrentCulture);
+                default: return "";
+            }
+        }
         /// <summary>The element's mark; empty when it has none.</summary>
-        public static string GetMark(Element element) =>
-            element?.get_Parameter(BuiltInParameter.ALL_MODEL_MARK)?.AsString() ?? "";
+        public static string GetMark(this Element element)
+        {
+            return element?.get_Parameter(BuiltInParameter.ALL_MODEL_MARK)?.AsString() ?? "";
+        }
 
         /// <summary>Sets a yes/no parameter; a missing or read-only parameter is left.</summary>
         public static void SetParameterValue(Parameter parameter, bool value)

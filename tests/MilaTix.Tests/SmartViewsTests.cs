@@ -1,3 +1,4 @@
+using MilaTix.ElementUtils;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -6,13 +6,7 @@ namespace MilaTix.Revit.UnitUtilities
     public static class UnitsToApiConversionExtensionMethods
     {
         /// <summary>A value of the parameter as the document shows it (lengths in mm in a metric document) in internal units.</summary>
-        public static double Parameter_DUT_ToApi(this double value, Parameter parameter)
-        {
-            Document document = parameter.Element != null ? parameter.Element.Document : null;
-            if (document != null && document.DisplayUnitSystem == DisplayUnit.METRIC && parameter.Definition.GetDataType() == SpecTypeId.Length)
-                return value / 304.8;
-            return value;
-        }
+        public static double Parameter_DUT_ToApi(this double value, Parameter parameter) => value * ParameterUnitExtensions.Scale(parameter);
 
         /// <summary>A length as the document shows it (mm in a metric document, feet in an imperial one) in internal units (feet).</summary>
         public static double Document_Length_DUT_ToApi(this double value, Document document) =>
