@@ -510,7 +510,7 @@ namespace MilaTix.Tests
                 Assert.IsType<DataGridViewCheckBoxCell>(grid.Rows[1].Cells["Value"]);
                 Assert.IsType<DataGridViewComboBoxCell>(grid.Rows[2].Cells["Value"]);
 
-                grid.Rows[2].Cells["Value"].Value = "Horizontal";
+                grid.Rows[2].Cells["Value"].Value = "H";   // the pick list keeps the key, shows "Horizontal"
                 Assert.True(Visible("ConnectionDirection"));
                 grid.Rows[0].Cells["Value"].Value = "900";
                 Call(control, "RefreshParameterSet");
