@@ -248,6 +248,25 @@ namespace MilaTix.Tests
         }
 
         [Fact]
+        public void Runs_AlongTheWallOfTheWindows_Once_AndAroundTheirRoom_EverySpacing()
+        {
+            var m = new Model();
+            FamilySymbol lamp = null;
+            m.Do(() => lamp = m.Symbol("Lamp", "L", BuiltInCategory.OST_GenericModel));
+            var alongWall = m.Insert(lamp, HostType.Wall, Related(m.Window1, m.Window2),
+                ("DistributionBy", "1"), ("DistributionOn", "1"), ("LayoutRule", "0"), ("LayoutRuleValue", "3"), ("Justification", "0"),
+                ("LayoutDirection", "0"), ("Elevation", "7"), ("SEExtension", "0.75"));
+            // the room's south line runs from x 0.25 to 9.75; 0.75 off each end, then every 3 ft
+            Assert.Equal(new[] { 1.0, 4.0, 7.0 }, alongWall.Items.Select(i => Math.Round(((LocationPoint)i.InsertedElement.Location).Point.X, 6)));
+            Assert.All(alongWall.Items, i => Assert.True(((LocationPoint)i.InsertedElement.Location).Point.IsAlmostEqualTo(new XYZ(((LocationPoint)i.InsertedElement.Location).Point.X, 0.25, 7))));
+
+            var aroundRoom = m.Insert(lamp, HostType.Room, Related(m.Window1, m.Window2),
+                ("DistributionBy", "2"), ("DistributionOn", "2"), ("LayoutRule", "0"), ("LayoutRuleValue", "3"), ("Justification", "0"),
+                ("LayoutDirection", "0"), ("Elevation", "7"), ("SEExtension", "0.75"));
+            Assert.Equal(3 + 3 + 3 + 3, aroundRoom.Items.Count);   // each line less 0.75 at both ends (8 or 6 ft) gets points 0, 3 and 6 ft along it
+        }
+
+        [Fact]
         public void AWindowWithoutARoom_GetsNothingBesideIt()
         {
             var m = new Model();

@@ -343,17 +343,18 @@ namespace MilaTix.Revit.Extentions.InsertElements.InsertElements
         /// <summary>
         /// Elements along each related wall (on the room side, at the elevation): the wall's room boundary line,
         /// shortened by the horizontal extension at both ends, gets points by the layout rule (a count or a spacing);
-        /// an instance is placed at each.
+        /// an instance is placed at each. A wall several related elements stand in gets its run once.
         /// </summary>
         protected void InsetElements2Wall(UIApplication uiApp, ref InsertedElementData elementSet, FamilySymbol symbol, double horizontalExtension, double elevation, double offset, Justification justification, HostType hostType, LayoutRule layoutRule, int numberOfPoints, double spacing, LayoutDirection layoutDirection)
         {
             var rows = GetRows();
             if (rows == null) return;
+            var done = new HashSet<ElementId>();
             foreach (var row in rows)
             {
                 var element = GetElement(uiApp, row, false);
                 Wall wall = element as Wall ?? (element as FamilyInstance)?.Host as Wall;
-                if (wall == null) continue;
+                if (wall == null || !done.Add(wall.Id)) continue;
                 var space = element is FamilyInstance insert ? ElementInfoCS.GetSpatialElement(insert, false) : null;
                 var line = space != null ? RoomWalls.GetBoundaryLineFull(space, wall) : LocationUtils.GetLocationCurveCurve(wall) as Line;
                 if (line == null) continue;
@@ -361,16 +362,17 @@ namespace MilaTix.Revit.Extentions.InsertElements.InsertElements
             }
         }
 
-        /// <summary>The same runs along every boundary line of the related elements' rooms.</summary>
+        /// <summary>The same runs along every boundary line of the related elements' rooms (each room once).</summary>
         protected void InsetElements2WallByRoomPerimeter(UIApplication uiApp, InsertedElementData elementSet, FamilySymbol symbol, double horizontalExtension, double elevation, double offset, Justification justification, HostType hostType, LayoutRule layoutRule, int numberOfPoints, double spacing, LayoutDirection layoutDirection)
         {
             var rows = GetRows();
             if (rows == null) return;
+            var rooms = new HashSet<ElementId>();
             foreach (var row in rows)
             {
                 var element = GetElement(uiApp, row, false);
                 var space = element as SpatialElement ?? (element is FamilyInstance fi ? ElementInfoCS.GetSpatialElement(fi, false) : null);
-                if (space == null) continue;
+                if (space == null || !rooms.Add(space.Id)) continue;
                 foreach (var line in RoomWalls.GetBoundaryCurves(space).OfType<Line>())
                     PlaceAlong(uiApp, elementSet, element, symbol, line, horizontalExtension, elevation, justification, layoutRule, numberOfPoints, spacing, space, null);
             }
