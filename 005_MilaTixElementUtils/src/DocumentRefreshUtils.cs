@@ -3,10 +3,17 @@ using Autodesk.Revit.UI;
 
 namespace MilaTix.ElementUtils
 {
-    /// <summary>Regenerating a model after changes and redrawing its active view.</summary>
     public static class DocumentRefreshUtils
     {
-        public static void RegenerateDocument(Document document) => document.Regenerate();
+        /// <summary>Regenerates the document; a failure is ignored.</summary>
+        public static void RegenerateDocument(Document document)
+        {
+            try { document?.Regenerate(); }
+            catch (System.Exception) { }
+        }
+
+        /// <summary>Regenerates the active document.</summary>
+        public static void RegenerateDocument(UIApplication uiApp) => RegenerateDocument(uiApp?.ActiveUIDocument?.Document);
 
         public static void RegenerateWithRefreshActiveView(UIDocument uiDocument)
         {

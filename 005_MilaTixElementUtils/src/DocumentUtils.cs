@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 
@@ -11,11 +12,28 @@ namespace MilaTix.ElementUtils
             if (element != null && element.IsValidObject)
                 document.Delete(element.Id);
         }
-    
+
+        /// <summary>True when the document is the one the user works in (not a linked one).</summary>
+        public static bool IsActiveUIDocument(Autodesk.Revit.UI.UIApplication uiApp, Document document) =>
+            IsActiveUIDocument(uiApp?.ActiveUIDocument?.Document, document);
+
+        /// <summary>True when both are the same document.</summary>
+        public static bool IsActiveUIDocument(Document activeDocument, Document document) =>
+            activeDocument != null && document != null && ReferenceEquals(activeDocument, document);
+
+        /// <summary>The document and the documents linked into it.</summary>
+        public static List<Document> GetAllDocuments(Document document)
+        {
+            var documents = new List<Document> { document };
+            documents.AddRange(new FilteredElementCollector(document).OfClass(typeof(RevitLinkInstance)).Cast<RevitLinkInstance>()
+                .Select(l => l.GetLinkDocument()).Where(d => d != null && !documents.Contains(d)));
+            return documents;
+        }
+
         /// <summary>Deletes the elements of the set that are still in the model.</summary>
         public static void DeleteElement(Document document, ElementSet elements)
         {
-            foreach (var element in elements.Cast<Element>().ToList())
+            foreach (var element in System.Linq.Enumerable.ToList(System.Linq.Enumerable.Cast<Element>(elements)))
                 DeleteElement(document, element);
         }
 

@@ -1,5 +1,7 @@
+using System.Linq;
 using System.Windows;
 using MilaTix.CommonControls.UI.TreeConfiguration.Classes;
+using MilaTix.ElementExtentions;
 
 namespace MilaTix.CommonControls.UI.TreeConfiguration
 {
@@ -18,11 +20,20 @@ namespace MilaTix.CommonControls.UI.TreeConfiguration
         /// The view model of the configuration shown.
         /// </summary>
         public TreeWindowVM Nodes { get; private set; }
+        public DocumentContainer DocHolder { get; set; }
+        public string HelpUrl { get; set; }
 
         public void BindCurrentConfig(TreeWindowVM treeWindowVm)
         {
             Nodes = treeWindowVm;
             DataContext = treeWindowVm;
+            tc.ItemsSource = treeWindowVm?.TreeNodes.SelectMany(n => n.Tabs).ToList();
+            if (tc.Items.Count > 0) tc.SelectedIndex = 0;
+        }
+
+        public void HideTreeView()
+        {
+            treeView.Visibility = Visibility.Collapsed;
         }
 
         private void ButtonOk_Click(object sender, RoutedEventArgs e)

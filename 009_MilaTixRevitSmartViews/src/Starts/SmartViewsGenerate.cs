@@ -1,7 +1,6 @@
 using Ac.AppApi;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
-using Autodesk.Revit.DB.Events;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
@@ -17,85 +16,43 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Media;
 using System.Xml.Serialization;
-using REV = Autodesk.Revit.DB.Visual;
 using Ac.Mui;
-using MilaTix.CollectionExtensions.DoubleCollections;
-using MilaTix.CollectionExtensions.ElementCollections;
+using Localization = Ac.Mui.Localization;
 using MilaTix.CommonControls.UI.GetValueViews;
-using MilaTix.CommonControls.UI.RevitCheckBoxTreeControl;
-using MilaTix.CommonControls.UI.RevitCheckBoxTreeControl.Models;
 using MilaTix.CommonControls.UI.DialogService;
 using MilaTix.ElementExtentions;
 using MilaTix.ElementUtils;
-using MilaTix.ElementUtils.GeometryUtils;
 using MilaTix.Geometry;
-using MilaTix.GeometryAnalyzer.Pocos.CurveEnterity;
-using MilaTix.GeometryAnalyzer.ValueObjects;
 using MilaTix.ProgressBar;
 using MilaTix.Repository;
 using MilaTix.Repository.Common;
 using MilaTix.Repository.Configuration;
-using MilaTix.Repository.Serializer;
-using MilaTix.Revit.Extentions.ElementExtentions;
 using MilaTix.Revit.FramingExtensions4D.Classes.Dimensions;
 using MilaTix.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
-using MilaTix.Revit.FramingExtensions4D.Classes.Profile;
-using MilaTix.Revit.FramingExtensions4D.Classes.ProfileTransition;
-using MilaTix.Revit.FramingExtensions4D.Classes.Selection;
-using MilaTix.Revit.FramingExtensions4D.Classes.Selection.FilterClasses;
 using MilaTix.Revit.FramingExtensions4D.Classes.Utils;
 using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop;
 using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
 using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.Managers;
 using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.SmartViews;
-using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.SmartViews.Bsl;
-using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.SmartViews.FltGenerationRules;
 using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.ViewManagement.Rotate;
 using MilaTix.Revit.SmartViews.Mark;
-using MilaTix.Revit.SmartViews.Service;
-using MilaTix.Revit.SmartViews.ViewModels;
-using MilaTix.Revit.SmartViews.Services;
-using MilaTix.Revit.ExternalData;
 using MilaTix.Utilities;
 using MilaTix.Utilities.Extensions;
-using MilaTix.Utilities.ExternalData;
-using MilaTix.Revit.FramingExtensions4D.Classes.Analysis.Frame;
-using MilaTix.Revit.FramingExtensions4D.Classes.Analysis.FramingDrawings;
 using MilaTix.Licensing;
 using MilaTix.Revit.FramingExtensions4D;
-using MilaTix.Revit.FramingExtensions4D.Classes.Views.ViewManagement;
-using MilaTix.Revit.FramingExtensions4D.Classes.Views.ViewManagement.ViewModels;
 using MilaTix.Revit.FramingExtensions4D.Classes.Views.SmartViews;
-using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.AssemblyPartialUpdate;
 using MilaTix.Revit.FramingExtensions4D.Frame.Layers;
-using MilaTix.Revit.FramingExtensions4D.Classes.DataClasses;
-using MilaTix.Utilities.Image;
-using MilaTix.Revit.SmartTags.StstMove;
+using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags;
 using Document = Autodesk.Revit.DB.Document;
 using MilaTix.Utilities.AppDomainUtils;
 using MilaTix.Common;
 using MilaTix.Revit.SmartViews.Properties;
-using MilaTix.Revit.FramingExtensions4D.FramingAutomation.ViewModels;
-using MilaTix.CommonControls.UI.MenuUI.ExportImportConfigurations;
-using MilaTix.Wpf.Extensions.Utils;
-using MilaTix.CommonControls.UI.RepositoriesUI.RepositoryManager.Commands;
 using MilaTix.CommonControls.UI.RepositoriesUI.RepositoryManager.Views;
-using MilaTix.Repository.Model;
-using MilaTix.Wpf.Controls.Controls;
 using System.Windows.Controls;
-using MilaTix.CommonControls.UI.RepositoriesUI.RepositoryManager.Services;
 using MilaTix.Revit.FramingDimensioning.DataAccess.Repositories;
 using MilaTix.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasurers.Providers;
 using MilaTix.Revit.FramingDimensioning.DataAccess.DimensionRepositories;
 using MilaTix.Revit.FramingDimensioning.BusinessLogic.Manager;
-using MilaTix.Wpf.Extensions.Utils.UserInterface;
-using MilaTix.CommonControls.UI.ToolFolderDirectoryChooser;
-using MilaTix.Licensing.Rfd.Services;
-using MilaTix.Revit.FramingExtensions4D.FramingAutomation.FrameElements.SecondLayer;
-using MilaTix.Revit.FramingExtensions4D.FramingAutomation.Account;
-using MilaTix.GeometryAnalyzer.FrameElements.Providers.Implementation;
-using MilaTix.Revit.FramingExtensions4D.FramingAutomation.WorkSets.Entities;
-using MilaTix.Revit.FramingExtensions4D.FramingAutomation.ContextMenu;
 
 namespace MilaTix.Revit.SmartViews.Starts
 {
@@ -361,8 +318,8 @@ namespace MilaTix.Revit.SmartViews.Starts
                 }
                 else
                 {
-                    transGrp.Assimilate();
                     tr.Commit();
+                    transGrp.Assimilate();
 
                 }
 

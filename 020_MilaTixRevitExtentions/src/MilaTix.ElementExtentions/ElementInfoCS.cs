@@ -5,9 +5,10 @@ namespace MilaTix.ElementExtentions
     /// <summary>What the screens show of an element: the element and its category, family, type and level names.</summary>
     public class ElementInfoCS
     {
-        public ElementInfoCS(Element element) : this(element, false) { }
+        public ElementInfoCS(Element element) : this(element, true) { }
 
-        public ElementInfoCS(Element element, bool readOnly) : this(element, null, readOnly, null, true) { }
+        /// <param name="initializeNames">Whether the family, type and level names are read now.</param>
+        public ElementInfoCS(Element element, bool initializeNames) : this(element, null, false, null, initializeNames) { }
 
         /// <param name="document">The document the element is read from (a linked one), or null for its own.</param>
         /// <param name="linkTransform">The placement of a linked document, or null.</param>
@@ -33,5 +34,28 @@ namespace MilaTix.ElementExtentions
         public string Family { get; } = "";
         public string Type { get; } = "";
         public string Level { get; } = "";
+
+        /// <summary>
+        /// The room an insert (door, window) opens into: looked for just beyond the wall on its facing side, then on
+        /// the other side; null when there is none.
+        /// </summary>
+        public static SpatialElement GetSpatialElement(FamilyInstance familyInstance, bool linked)
+        {
+            var point = (familyInstance?.Location as LocationPoint)?.Point;
+            if (point == null) return null;
+            double width = (familyInstance.Host as Wall)?.Width ?? 0;
+            var facing = familyInstance.FacingOrientation.Normalize();
+            foreach (var side in new[] { 1.0, -1.0 })
+            {
+                var probe = point + facing * (side * (width / 2 + 0.5)) + new XYZ(0, 0, 0.5);
+                var room = MilaTix.ElementUtils.SpatialElementUtils.GetSpatialElementAtPoint(familyInstance.Document, null, probe, false);
+                if (room != null) return room;
+            }
+            return null;
+        }
+
+        /// <summary>The room the element's insert opens into.</summary>
+        public static SpatialElement GetSpatialElement(ElementInfoCS elementInfo, bool linked) =>
+            GetSpatialElement(elementInfo?.Element as FamilyInstance, linked);
     }
 }

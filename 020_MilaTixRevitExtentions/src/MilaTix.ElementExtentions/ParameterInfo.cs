@@ -1,23 +1,21 @@
-using System.Collections.Generic;
 using System.Linq;
+using System.Collections.Generic;
 using System.Xml.Serialization;
 using Autodesk.Revit.DB;
 
 namespace MilaTix.ElementExtentions
 {
-    /// <summary>A parameter as the browsers list it: its name and storage; kept in the settings of chosen columns.</summary>
+    /// <summary>A parameter as the screens keep it (by name; saved with the selected parameters).</summary>
     public class ParameterInfo
     {
-        public ParameterInfo()
-        {
-        }
+        public ParameterInfo() { }
 
         public ParameterInfo(Parameter parameter)
         {
+            P = parameter;
             Name = parameter.Definition.Name;
             StorageType = parameter.StorageType;
             IsReadOnly = parameter.IsReadOnly;
-            P = parameter;
             ParameterId = parameter.Id.Value;
             IsShared = parameter.IsShared;
             Instance = !(parameter.Element is ElementType);
@@ -33,23 +31,29 @@ namespace MilaTix.ElementExtentions
         public string Name { get; set; }
         public StorageType StorageType { get; set; }
         public bool IsReadOnly { get; set; }
+        public string Value { get; set; }
+        public double ApiValueDouble { get; set; }
+        [XmlIgnore] public Parameter P { get; set; }
         /// <summary>The text key of the column's caption, for the columns the program names itself.</summary>
         public string mlCode { get; set; }
         public long ParameterId { get; set; }
         public bool IsShared { get; set; }
         public bool Instance { get; set; } = true;
         public BuiltInParameter BuiltinParam { get; set; } = BuiltInParameter.INVALID;
-        /// <summary>The parameter read from one element, and its value as shown.</summary>
-        [XmlIgnore] public Parameter P { get; set; }
-        /// <summary>The value as shown (display units).</summary>
-        public string Value { get; set; }
-        /// <summary>The value in the host's internal units.</summary>
-        public double ApiValueDouble { get; set; }
         [XmlIgnore] public ForgeTypeId ParameterType => P?.Definition.GetDataType();
 
-        /// <summary>The element's parameter of this name: the instance's, else its type's.</summary>
+        public static ParameterInfo GetMarkParameterInfo()
+        {
+            return new ParameterInfo { Name = "Mark", StorageType = StorageType.String };
+        }
+
         public static Parameter GetParameter(Element element, ParameterInfo info) =>
             info == null ? null : MilaTix.ElementUtils.ParameterUtilsAc.GetParameter_InstanceOrType(element, info.Name);
+
+        public override string ToString()
+        {
+            return Name;
+        }
 
         /// <summary>The element type's column ("Type").</summary>
         public static ParameterInfo GetTypeParameterInfo()
@@ -140,15 +144,5 @@ namespace MilaTix.ElementExtentions
                 foreach (Parameter p in t.Parameters) yield return p;
         }
 
-        /// <summary>The Mark parameter every model element has.</summary>
-        public static ParameterInfo GetMarkParameterInfo()
-        {
-            return new ParameterInfo { Name = "Mark", StorageType = StorageType.String };
-        }
-
-        public override string ToString()
-        {
-            return Name;
-        }
     }
 }

@@ -1,5 +1,6 @@
 // The add-in's progress window: one small window at a time, showing a caption, a status line and a bar that
-// either counts steps or runs as a marquee. It is not modal; each change lets the window repaint.
+// either counts steps or runs as a marquee, with a Cancel button when asked for. It is not modal; each change lets
+// the window repaint. Cancel (or closing the window) marks the run as terminated by the user.
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -10,35 +11,33 @@ namespace MilaTix.ProgressBar
         private static Form _form;
         private static Label _status;
         private static System.Windows.Forms.ProgressBar _bar;
+        private static Button _cancel;
+        private static bool _hiding;
 
         public static bool IsShown => _form != null && !_form.IsDisposed && _form.Visible;
 
-        /// <summary>Shows the window with a caption; showCounter gives a counting bar, else a marquee.</summary>
-        public static void Show(string caption, bool showCounter, bool showCancel)
+        /// <summary>True once the user pressed Cancel or closed the window; cleared by Hide(true).</summary>
+        public static bool WasTerminatedByUser { get; private set; }
+
+        public static void Show(string caption) => Show(caption, false, false);
+
+        public static void Show(bool showCounter, bool showCancel) => Show(string.Empty, showCounter, showCancel);
+
+        public static void Show(string caption, bool showCounter, bool showCancel = false)
         {
-            Hide();
-            _form = new Form
-            {
-                Text = caption, FormBorderStyle = FormBorderStyle.FixedToolWindow, ShowInTaskbar = false, TopMost = true,
-                StartPosition = FormStartPosition.CenterScreen, ClientSize = new Size(360, 60), ControlBox = false,
-            };
-            _status = new Label { Dock = DockStyle.Top, Height = 24 };
-            _bar = new System.Windows.Forms.ProgressBar { Dock = DockStyle.Bottom, Height = 22, Style = showCounter ? ProgressBarStyle.Continuous : ProgressBarStyle.Marquee };
-            _form.Controls.Add(_status);
-            _form.Controls.Add(_bar);
-            WasCancelled = false;
-            if (showCancel)
-            {
-                var cancel = new Button { Name = "buttonCancel", Text = Ac.Mui.Localization.GetString("buttonCancel"), Dock = DockStyle.Right, Width = 70 };
-                cancel.Click += (s, e) => WasCancelled = true;
-                _form.Controls.Add(cancel);
-            }
-            _form.Show();
+            if (!IsShown) Create();
+            _form.Text = caption;
+            _bar.Style = showCounter ? ProgressBarStyle.Continuous : ProgressBarStyle.Marquee;
+            _cancel.Visible = showCancel;
             Application.DoEvents();
         }
 
-        /// <summary>Shows the window with no caption.</summary>
-        public static void Show(bool showCounter, bool showCancel) => Show(string.Empty, showCounter, showCancel);
+        public static void ShowCancelButton()
+        {
+            if (!IsShown) return;
+            _cancel.Visible = true;
+            Application.DoEvents();
+        }
 
         public static void SetStatus(string text)
         {
@@ -47,7 +46,6 @@ namespace MilaTix.ProgressBar
             Application.DoEvents();
         }
 
-        /// <summary>Sets the number of steps of a counting bar and starts it at zero.</summary>
         internal static void SetMaximum(int steps)
         {
             if (!IsShown) return;
@@ -63,9 +61,6 @@ namespace MilaTix.ProgressBar
             Application.DoEvents();
         }
 
-        /// <summary>Whether the user clicked the window's Cancel since it was shown.</summary>
-        public static bool WasCancelled { get; private set; }
-
         /// <summary>Makes the bar run as a marquee (no step count).</summary>
         public static void ProgressMargue()
         {
@@ -74,14 +69,39 @@ namespace MilaTix.ProgressBar
 
         public static void SetComment(string text) => SetStatus(text);
 
-        public static void Hide()
+        public static void Hide(bool resetTermination = false)
         {
             if (_form != null && !_form.IsDisposed)
             {
+                _hiding = true;
                 _form.Close();
                 _form.Dispose();
+                _hiding = false;
             }
             _form = null;
+            if (resetTermination) WasTerminatedByUser = false;
+        }
+
+        private static void Create()
+        {
+            _form = new Form
+            {
+                FormBorderStyle = FormBorderStyle.FixedToolWindow, ShowInTaskbar = false, TopMost = true,
+                StartPosition = FormStartPosition.CenterScreen, ClientSize = new Size(360, 86), ControlBox = false,
+            };
+            _status = new Label { Dock = DockStyle.Top, Height = 24 };
+            _bar = new System.Windows.Forms.ProgressBar { Dock = DockStyle.Top, Height = 22 };
+            _cancel = new Button { Text = "Cancel", Dock = DockStyle.Bottom, Visible = false };
+            _cancel.Click += (s, e) => WasTerminatedByUser = true;
+            _form.FormClosing += (s, e) =>
+            {
+                if (_hiding) return;
+                WasTerminatedByUser = true;
+            };
+            _form.Controls.Add(_cancel);
+            _form.Controls.Add(_bar);
+            _form.Controls.Add(_status);
+            _form.Show();
         }
     }
 }

@@ -5,7 +5,7 @@ namespace MilaTix.Revit.UnitUtilities
     /// <summary>Values of a parameter between its display units and the host's internal ones.</summary>
     public static class ParameterUnitExtensions
     {
-        private static double Scale(Parameter parameter) =>
+        internal static double Scale(Parameter parameter) =>
             parameter == null ? 1 : MyUnit.CovertToAPI(1.0, parameter.Element?.Document, parameter.Definition.GetDataType());
 
         /// <summary>A value in internal units, in the parameter's display units.</summary>

@@ -39,7 +39,7 @@ namespace MilaTix.Revit.Extentions.Utilities
 
         public static void SetStatus(string text) => Progress.SetStatus(text);
 
-        public static bool WasTerminatedByUser() => Progress.WasCancelled;
+        public static bool WasTerminatedByUser() => Progress.WasTerminatedByUser;
 
         private static int _steps, _done;
         private static bool _showComment;

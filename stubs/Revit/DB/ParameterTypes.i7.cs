@@ -5,6 +5,8 @@ namespace Autodesk.Revit.DB
     public partial class Definition
     {
         /// <summary>Stand-in only: the kind of value; a plain number when not set.</summary>
-        public ForgeTypeId DataType { get => _dataType; set => _dataType = value; }
+        public ForgeTypeId DataType { get; set; }
+
+        public ForgeTypeId GetDataType() => DataType ?? SpecTypeId.Number;
     }
 }

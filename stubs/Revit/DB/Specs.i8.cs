@@ -14,13 +14,8 @@ namespace Autodesk.Revit.DB
 
     public partial class Definition
     {
-        private ForgeTypeId _dataType;
-
-        /// <summary>The parameter's spec; an empty id when it has none.</summary>
-        public ForgeTypeId GetDataType() => _dataType ?? new ForgeTypeId();
-
         /// <summary>Stand-in only: gives a parameter made by AddParameter its spec (Yes/No, length...).</summary>
-        public void SetDataType(ForgeTypeId dataType) { _dataType = dataType; }
+        public void SetDataType(ForgeTypeId dataType) { DataType = dataType; }
     }
 
     public partial class Categories
