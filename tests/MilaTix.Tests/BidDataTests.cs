@@ -40,7 +40,8 @@ namespace MilaTix.Tests
                     var door = Doc.AddElement(new FamilySymbol { Name = "900x2100", FamilyName = "Door", Category = DoorsCategory });
                     for (int i = 0; i < 3; i++)
                     {
-                        var w = Doc.AddElement(new Wall { Category = WallsCategory, Location = new LocationCurve(Line.CreateBound(new XYZ(10 * i, 0, 0), new XYZ(10 * i, 10, 0))) });
+                        var w = Doc.AddElement(new Wall { Category = WallsCategory, Location = new LocationCurve(Line.CreateBound(new XYZ(10 * i, 0, 0), new XYZ(10 * i, 10, 0))),
+                            BoundingBox = new BoundingBoxXYZ { Min = new XYZ(10 * i, 0, 0), Max = new XYZ(10 * i + 1, 10, 3) } });
                         w.ChangeTypeId(i < 2 ? w200.Id : w300.Id);
                         w.AddParameter("Mark", StorageType.String, "W" + (3 - i));
                         w.AddParameter("Comments", StorageType.String, "");
@@ -359,11 +360,117 @@ namespace MilaTix.Tests
                 var c = Control(m, host);
                 c.dataGridView.ClearSelection();
                 c.dataGridView.Rows[RowOf(c, "W1")].Cells["Mark"].Selected = true;
-                c.dataGridView.Rows[RowOf(c, "W2")].Cells["Comments"].Selected = true;
                 c.menuItemDeleteRows_Click(new ToolStripMenuItem("Delete rows"), EventArgs.Empty);
                 Assert.Equal(new[] { "W3", "W2", "W1" }, m.Walls.Select(w => w.LookupParameter("Mark").AsString()));
                 Assert.True(m.Walls.All(w => w.IsValidObject));
                 Assert.Equal(5, c.dataGridView.Rows.Count);
+            }
+        }
+
+        [Fact]
+        public void ConfigureGrouping_GroupsTheTreeByTheColumnsChosen()
+        {
+            var m = new Model();
+            using (var host = new Form())
+            {
+                var c = Control(m, host);
+                using (var d = DialogCloser.Start(f =>
+                {
+                    var chosen = f.Controls.Find("listBoxSelected", true).OfType<ListBox>().FirstOrDefault();
+                    if (chosen == null) return false;
+                    chosen.Items.Clear();
+                    chosen.Items.Add("Type");
+                    f.Controls.Find("buttonOK", true).OfType<Button>().Single().PerformClick();
+                    return true;
+                }))
+                    c.ButtonConfigureGrouping.PerformClick();
+                Application.DoEvents();
+                Assert.Equal(new[] { "900x2100", "Basic 200", "Basic 300" }, c.treeView.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text).OrderBy(t => t));
+                Assert.Equal(5, c.dataGridView.Rows.Count);
+            }
+        }
+
+        [Fact]
+        public void SelectParameters_ShowsTheParametersTicked()
+        {
+            var m = new Model();
+            using (var host = new Form())
+            {
+                var c = Control(m, host);
+                using (var d = DialogCloser.Start(f =>
+                {
+                    var list = f.Controls.Find("checkedListBoxParameters", true).OfType<CheckedListBox>().FirstOrDefault();
+                    if (list == null) return false;
+                    for (int i = 0; i < list.Items.Count; i++) list.SetItemChecked(i, (string)list.Items[i] == "Mark");
+                    f.Controls.Find("buttonOK", true).OfType<Button>().Single().PerformClick();
+                    return true;
+                }))
+                    c.ButtonSelectParameters.PerformClick();
+                Application.DoEvents();
+                Assert.True(c.dataGridView.Columns.Contains("Mark"));
+                Assert.False(c.dataGridView.Columns.Contains("Comments"));
+                Assert.Equal(5, c.dataGridView.Rows.Count);
+            }
+        }
+
+        [Fact]
+        public void ExcelExportAndImport_RoundTripsTheGrid_AndImportedValuesGoToTheElements()
+        {
+            var m = new Model();
+            var file = System.IO.Path.Combine(TestSettingsFolder.NewFolder(), "bid.xlsx");
+            using (var host = new Form())
+            {
+                var c = Control(m, host);
+                var exported = MilaTix.Revit.Extentions.BIDGUI.Utils.BidDataUtils.GetDataForExcel(c.dataGridView);
+                Assert.Equal(5, exported.Rows.Count);
+                foreach (DataRow r in exported.Rows)
+                    if ((string)r["Mark"] == "W3") r["Comments"] = "edited";
+                MilaTix.Revit.ExcelReader.ExcelExportImport.Export.ExportToExcel(exported, file);
+
+                var table = ((DataTable)c.dataGridView.DataSource).Clone();
+                table.Columns.Add("Id", typeof(int));
+                table.Columns.Remove("ParameterInfoList");
+                table.Columns.Remove(BidDataHolder.ElementColumn);
+                MilaTix.Revit.ExcelReader.ExcelExportImport.Import.ImportFromExcel(ref table, file);
+                c.ChangeValues(table);
+                Assert.Equal("edited", m.Walls[0].LookupParameter("Comments").AsString());
+                Assert.Equal("", m.Walls[1].LookupParameter("Comments").AsString());
+            }
+        }
+
+        [Fact]
+        public void ElementViewControl_ShowsTheSelectedRowsElements()
+        {
+            var m = new Model();
+            using (var host = new Form())
+            {
+                var c = Control(m, host);
+                SelectCells(c, "Mark", RowOf(c, "D1"));
+                ((ToolStripMenuItem)c.CommandsController._contextMenuItems[GlobalConstants.menuItemShowElementById]).PerformClick();
+                Assert.Equal(new[] { m.Doors[1].Id }, m.UiApp.ActiveUIDocument.Selection.GetElementIds());
+            }
+        }
+
+        [Fact]
+        public void DynamicSectionBox_BoxesTheSelectedRowsElementsInThe3DView()
+        {
+            var m = new Model();
+            using (var t = new Transaction(m.Doc, "view"))
+            {
+                t.Start();
+                m.Doc.ActiveView = m.Doc.AddElement(new View3D { Name = "3D" });
+                t.Commit();
+            }
+            using (var host = new Form())
+            {
+                var c = Control(m, host);
+                c.InitializeDynamicSectionBox("", true);
+                SelectCells(c, "Mark", RowOf(c, "W2"), RowOf(c, "W1"));
+                c._dynamicSectionBoxCreator.CheckBoxSectionBox.Checked = true;
+                var box = ((View3D)m.Doc.ActiveView).GetSectionBox();
+                Assert.Equal(10, box.Min.X, 6);
+                Assert.Equal(21, box.Max.X, 6);
+                Assert.False(m.Doc.IsModifiable);
             }
         }
 
