@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Autodesk.Revit.DB;
 using MilaTix.Revit.FramingDimensioning.BusinessLogic.Model.DTOs;
 using MilaTix.Revit.FramingDimensioning.DataAccess.DimensionRepositories;
 
@@ -20,9 +21,9 @@ namespace MilaTix.Revit.FramingDimensioning.BusinessLogic.Manager
             _repository = repository;
         }
 
-        public void SaveDimensions(IEnumerable<MeasuredDimension> dimensions)
+        public void SaveDimensions(IEnumerable<Dimension> dimensions)
         {
-            _repository.Save(dimensions.ToList());
+            _repository.Save(dimensions.Select(MeasuredDimension.Of).ToList());
         }
     }
 }

@@ -48,8 +48,15 @@ namespace MilaTix.Revit.FramingDimensioning.DataAccess.DimensionRepositories
             Write(map);
         }
 
+        /// <summary>Deletes the kept dimensions that are still in the document, and forgets them all.</summary>
         public void DeleteAll()
         {
+            var doc = _element.Provide().Document;
+            foreach (var d in GetAll())
+            {
+                var id = new ElementId(d.DimensionId);
+                if (doc.GetElement(id) is Dimension) doc.Delete(id);
+            }
             Write(new Dictionary<Guid, string>());
         }
     }

@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using MilaTix.Revit.FramingDimensioning.BusinessLogic.Manager;
 using MilaTix.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasurers.Providers;
 using MilaTix.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
 using MilaTix.Revit.FramingDimensioning.DataAccess.ConfigurationRepositories;
@@ -43,12 +44,12 @@ namespace MilaTix.Revit.FramingDimensioning.Plugin.Providers
             using (var t = new Transaction(uiDoc.Document, "Smart Dimensions"))
             {
                 t.Start();
-                var repository = new DimensionGroupEntityRepositoryProvider(_uiApp, view).Provide();
+                var persister = new DimensionPersister(Guid.Empty, "none", new DimensionGroupEntityRepositoryProvider(_uiApp, view).Provide());
                 var measurer = new ElementMeasurerProviderByBuiltInCategoryAndRules(new DocumentContainer(_uiApp, false, true), rule, view);
                 foreach (var element in elements)
                 {
-                    var dims = measurer.Provide(element).Measure(element);
-                    repository.Save(dims);
+                    var dims = measurer.Provide(element).Measure(element).ToList();
+                    persister.SaveDimensions(dims);
                     made += dims.Count;
                 }
                 t.Commit();

@@ -1,17 +1,16 @@
-using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Xml.Serialization;
 using Autodesk.Revit.UI;
 using MilaTix.Common.Excecutors.Implementations;
 using MilaTix.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
 using MilaTix.Revit.FramingDimensioning.DataAccess.ConfigurationRepositories;
+using MilaTix.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewModels.TreeViewModels;
 
 namespace MilaTix.Revit.FramingDimensioning.Plugin.Starts
 {
     /// <summary>
-    /// The dimensioning rules window over the rules folder: rules are made and removed there (one file each); with an
+    /// The dimensioning rules window over the rules folder: rules are made and removed there (one file each, named after the rule); with an
     /// apply action set, Apply runs it.
     /// </summary>
     public class OpenConfigurations
@@ -29,22 +28,18 @@ namespace MilaTix.Revit.FramingDimensioning.Plugin.Starts
             _actionExecutor = actionExecutor;
         }
 
-        /// <summary>Adds a new rule with the default settings to the folder.</summary>
+        /// <summary>Adds a new rule with the default settings to the folder, under the name or, when it is taken, a free one made from it.</summary>
         public ElementMeasureRule CreateRule(string name)
         {
-            var rule = new ElementMeasureRule { Name = name };
-            Directory.CreateDirectory(_rulesFolder);
-            using (var stream = File.Create(Path.Combine(_rulesFolder, rule.ID + ".xml")))
-            {
-                new XmlSerializer(typeof(ElementMeasureRule)).Serialize(stream, rule);
-            }
+            var repository = new ConfigurationFileRepository<ElementMeasureRule>(_rulesFolder);
+            var rule = new ElementMeasureRule { Name = TreeConfigurationSelectionViewModel.GetNonExestingName(name, repository.Get().Select(r => r.Name)) };
+            repository.Save(rule);
             return rule;
         }
 
         public void DeleteRule(ElementMeasureRule rule)
         {
-            var file = Path.Combine(_rulesFolder, rule.ID + ".xml");
-            if (File.Exists(file)) File.Delete(file);
+            new ConfigurationFileRepository<ElementMeasureRule>(_rulesFolder).Delete(rule.Name);
         }
 
         public Result Start(UIApplication uiApp)
@@ -53,7 +48,7 @@ namespace MilaTix.Revit.FramingDimensioning.Plugin.Starts
             var list = new ListBox { ItemsSource = repository.Get(), DisplayMemberPath = nameof(ElementMeasureRule.Name), MinHeight = 160 };
             var buttons = new StackPanel { Orientation = Orientation.Horizontal, Margin = new Thickness(0, 6, 0, 0) };
             var create = new Button { Content = "New", Width = 70 };
-            create.Click += (s, e) => { CreateRule("Rule " + (repository.Get().Count + 1)); list.ItemsSource = repository.Get(); };
+            create.Click += (s, e) => { CreateRule("Rule"); list.ItemsSource = repository.Get(); };
             var delete = new Button { Content = "Delete", Width = 70 };
             delete.Click += (s, e) => { if (list.SelectedItem is ElementMeasureRule r) { DeleteRule(r); list.ItemsSource = repository.Get(); } };
             buttons.Children.Add(create);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using MilaTix.Revit.FramingDimensioning.BusinessLogic.Manager;
 using MilaTix.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasurers.Providers;
 using MilaTix.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
 using MilaTix.Revit.FramingDimensioning.DataAccess.ConfigurationRepositories;
@@ -14,7 +15,7 @@ namespace MilaTix.Revit.FramingExtensions4D.Classes.Dimensions
 {
     /// <summary>
     /// Dimensions the elements in the views made for them, by each view's rule: its dimensioning configuration
-    /// ("-1": all the dimensioning rules of the folder), measured and kept in the view.
+    /// ("-1": all the dimensioning rules of the folder); the dimensions are placed in the view and kept in its storage.
     /// </summary>
     public class FramingAssemblyDimensionManager<T> where T : View
     {
@@ -43,12 +44,12 @@ namespace MilaTix.Revit.FramingExtensions4D.Classes.Dimensions
                 var item = _config?.GetViewConfigItem(view);
                 var chosen = item?.DimensioningTemplateUnitDependent?.DimensioningGUID?.GUID ?? "-1";
                 var viewRules = chosen == "-1" ? rules : rules.Where(r => r.ID.ToString() == chosen).ToList();
-                var repository = new DimensionGroupEntityRepositoryProvider(docH.UiApp, view).Provide();
+                var persister = new DimensionPersister(System.Guid.Empty, "none", new DimensionGroupEntityRepositoryProvider(docH.UiApp, view).Provide());
                 foreach (var element in _elements)
                 {
                     foreach (var rule in viewRules)
                     {
-                        repository.Save(new ElementMeasurerProviderByBuiltInCategoryAndRules(docH, rule, view).Provide(element).Measure(element));
+                        persister.SaveDimensions(new ElementMeasurerProviderByBuiltInCategoryAndRules(docH, rule, view).Provide(element).Measure(element));
                     }
                 }
             }

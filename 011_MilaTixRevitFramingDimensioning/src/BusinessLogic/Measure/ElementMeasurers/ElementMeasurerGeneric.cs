@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -9,7 +10,7 @@ namespace MilaTix.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasure
 {
     /// <summary>
     /// Measures an element in a view: a straight element (a line location) gets its length, any other
-    /// element its width and height in the view's plane. The view is the one given, else the provider's,
+    /// element its width and height in the view's plane (as far as the rule measures across and up the view). The view is the one given, else the provider's,
     /// else the active view.
     /// </summary>
     public class ElementMeasurerGeneric
@@ -62,11 +63,12 @@ namespace MilaTix.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasure
                 {
                     var min = box.Min;
                     var max = box.Max;
+                    // signed: a view whose right or up runs against the model's axes measures the box backwards
                     var width = (max - min).DotProduct(view.RightDirection);
                     var height = (max - min).DotProduct(view.UpDirection);
-                    if (width > Tolerance)
+                    if (Math.Abs(width) > Tolerance && rule.MeasureHorizontal)
                         result.Add(Dimensioner.DimensionBetween(view, element, min, min + view.RightDirection * width, view.RightDirection, -rule.Offset));
-                    if (height > Tolerance)
+                    if (Math.Abs(height) > Tolerance && rule.MeasureVertical)
                         result.Add(Dimensioner.DimensionBetween(view, element, min, min + view.UpDirection * height, view.UpDirection, rule.Offset));
                 }
                 transaction?.Commit();

@@ -1,10 +1,11 @@
 using Autodesk.Revit.DB;
 using MilaTix.ElementExtentions;
 using MilaTix.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
+using MilaTix.Revit.FramingDimensioning.DataAccess.Repositories;
 
 namespace MilaTix.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasurers.Providers
 {
-    /// <summary>The measurer for an element in a view, by the rule.</summary>
+    /// <summary>The measurer for an element in a view, by the rule: every category is measured by the generic measurer.</summary>
     public class ElementMeasurerProviderByBuiltInCategoryAndRules
     {
         private readonly DocumentContainer _docH;
@@ -18,9 +19,9 @@ namespace MilaTix.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasure
             _view = view;
         }
 
-        public RuleElementMeasurer Provide(Element element)
+        public IElementMeasurer<Element> Provide(Element element)
         {
-            return new RuleElementMeasurer(_rule, _view);
+            return new SingleElementMeasurerGeneric(_docH, _rule, new DimensionTypesRepository(_docH.Doc), _view);
         }
     }
 }

@@ -1,0 +1,177 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Button = System.Windows.Forms.Button;
+using FolderBrowserDialog = System.Windows.Forms.FolderBrowserDialog;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using MilaTix.Revit.FramingDimensioning.DataAccess.ConfigurationRepositories;
+using MilaTix.Revit.FramingDimensioning.DataAccess.DimensionRepositories;
+using MilaTix.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
+using MilaTix.Revit.FramingDimensioning.Plugin.Providers;
+using MilaTix.Revit.FramingDimensioning.Plugin.Starts;
+using MilaTix.Revit.FramingExtensions4D;
+using MilaTix.Revit.FramingExtensions4D.Classes.Dimensions;
+using MilaTix.Revit.FramingExtensions4D.Classes.Utils;
+using MilaTix.Revit.SmartViews.Commands;
+using MilaTix.Revit.SmartViews.Starts;
+using MilaTix.Tests.Support;
+using MilaTix.Utilities.AppDomainUtils;
+using Xunit;
+using RevitApplication = Autodesk.Revit.ApplicationServices.Application;
+
+namespace MilaTix.Tests
+{
+    /// <summary>
+    /// The smart-dimension jobs on the sample model. The movable menu and the rules window are WPF windows, which can't
+    /// load where WPF is absent (Mono); their tests run what the windows' buttons run.
+    /// </summary>
+    [Collection("SmartViews")]
+    public class SmartDimensionsTests : IDisposable
+    {
+        private readonly string _appData = Path.Combine(Path.GetTempPath(), "smartdims-" + Guid.NewGuid());
+        private readonly UIApplication _uiApp;
+        private Document Doc => _uiApp.ActiveUIDocument.Document;
+
+        public SmartDimensionsTests()
+        {
+            ConfigAppDomain.InitAppDomain("en-US", _appData, "SmartViews");
+            Reset();
+            var app = new RevitApplication();
+            _uiApp = new UIApplication(app) { ActiveUIDocument = new UIDocument(app.OpenDocumentFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "SmartViews", "model.xml"))) };
+            GLOBAL_SETTINGS.DocumentStatic = Doc;
+        }
+
+        // the session keys the commands set
+        private static void Reset()
+        {
+            ConfigAppDomain.SetValue("ApplicationData_ConfigsSmartViewsDimensioningRulePath", "");
+            ConfigAppDomain.SetValue("ApplicationData_ConfigsRootPath", null);
+        }
+
+        public void Dispose()
+        {
+            Reset();
+            if (Directory.Exists(_appData)) Directory.Delete(_appData, true);
+        }
+
+        /// <summary>Answers the folder chooser as the user would: picks the folder and clicks OK.</summary>
+        private static DialogCloser ChooseFolder(string folder) => DialogCloser.Start(f =>
+        {
+            var chooser = (FolderBrowserDialog)f.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+            chooser.SelectedPath = folder;
+            f.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+            return true;
+        });
+
+        private string NewFolder(string name) => Directory.CreateDirectory(Path.Combine(_appData, name)).FullName;
+
+        [Fact]
+        public void ConfigurePaths_StoresTheChosenRoot_ForThisAndLaterSessions()
+        {
+            var chosen = NewFolder("Company configs");
+            using (ChooseFolder(chosen))
+                Assert.Equal(Result.Succeeded, new cConfigurePaths().Start(_uiApp));
+
+            Assert.Equal(chosen, ConfigAppDomain.GetValue("ApplicationData_ConfigsRootPath", ""));
+            Assert.Equal(chosen, FramingConfigurationPathConfigUtils.GetPathSettings());
+
+            // cancelling the chooser keeps the choice
+            using (DialogCloser.Start())
+                new cConfigurePaths().Start(_uiApp);
+            Assert.Equal(chosen, FramingConfigurationPathConfigUtils.GetPathSettings());
+        }
+
+        [Fact]
+        public void DimensioningRuleConfigurePaths_StoresTheChosenRuleFolder_WhichTheRulesAreThenKeptIn()
+        {
+            var chosen = Path.Combine(_appData, "Shared rules");
+            // the command's steps (its Start also makes a WPF image, which can't load here): the chooser over the rule
+            // folder's settings, then smart dimensions set up again
+            using (ChooseFolder(chosen))
+                ConfigurationRepositoryPathUtils.ConfigurePath("Paths", "Dimensioning rules", ApplicationData.GetApplicationDataAndToolFolder(
+                    Path.Combine(ConfigAppDomain.GetComponentDisplayName() + " User Settings", "Dimensioning Rule Path Configurations")));
+            SmartDimensionsCompositeRoot.InitSmartDimensions(_uiApp, FramingConfigurationPathConfigUtils.GetPathSettings());
+
+            // the chosen folder is made; smart dimensions are set up over the configurations root
+            Assert.True(Directory.Exists(chosen));
+            Assert.Equal(FramingConfigurationPathConfigUtils.GetPathSettings(), SmartDimensionsCompositeRoot.ConfigurationsPath);
+            Assert.Equal(chosen, SmartViewsGenerate.GetSmartDimensionsAppSettingsPathNoUnits());
+            Assert.Equal(chosen, ConfigAppDomain.GetValue("ApplicationData_ConfigsSmartViewsDimensioningRulePath", ""));
+
+            var rule = new OpenConfigurations(SmartViewsGenerate.GetSmartDimensionsAppSettingsPathNoUnits()).CreateRule("Walls");
+            Assert.Equal(rule.ID, new ConfigurationFileRepository<ElementMeasureRule>(chosen).Get().Single().ID);
+        }
+
+        [Fact]
+        public void SmartDimensionsConfiguration_KeepsEachRuleInTheFolder_UnderAFreeName()
+        {
+            var folder = SmartViewsGenerate.GetSmartDimensionsAppSettingsPathNoUnits();
+            var configurations = new OpenConfigurations(folder);
+
+            var first = configurations.CreateRule("Rule");
+            var second = configurations.CreateRule("Rule");
+
+            Assert.Equal("Rule 2", second.Name);
+            var loaded = new ConfigurationFileRepository<ElementMeasureRule>(folder).Get().OrderBy(r => r.Name).ToList();
+            Assert.Equal(new[] { (first.ID, "Rule"), (second.ID, "Rule 2") }, loaded.Select(r => (r.ID, r.Name)));
+            Assert.Equal(first.Offset, loaded[0].Offset);
+
+            configurations.DeleteRule(first);
+            Assert.Equal("Rule 2", new ConfigurationFileRepository<ElementMeasureRule>(folder).Get().Single().Name);
+        }
+
+        private ElementMeasureRule ConfiguredRule(out DimensionType type)
+        {
+            using (var t = new Transaction(Doc, "types"))
+            {
+                t.Start();
+                Doc.AddElement(new DimensionType { Name = "Linear" });
+                type = Doc.AddElement(new DimensionType { Name = "Arrows 2.5mm" });
+                t.Commit();
+            }
+            var rule = new ElementMeasureRule { Name = "Walls", Offset = 3, DimensionType = new DimensionTypeInfo { IdValue = type.Id.Value } };
+            new ConfigurationFileRepository<ElementMeasureRule>(SmartViewsGenerate.GetSmartDimensionsAppSettingsPathNoUnits()).Save(rule);
+            return rule;
+        }
+
+        [Fact]
+        public void SmartDimension_MenuRule_DimensionsTheSelectedWalls_InTheActiveView()
+        {
+            ConfiguredRule(out var type);
+            var menu = new SmartDimensionsAsyncMainViewVM(SmartViewsGenerate.GetSmartDimensionsAppSettingsPathNoUnits(), _uiApp);
+            _uiApp.ActiveUIDocument.Selection.SetElementIds(new[] { new ElementId(2001L), new ElementId(2002L) });
+
+            Assert.Equal(2, menu.DimensionSelection(menu.Rules.Single(r => r.Name == "Walls")));
+
+            var plan = Doc.ActiveView;
+            var dims = Doc.Elements.OfType<Dimension>().ToList();
+            Assert.Equal(new double?[] { 40, 30 }, dims.Select(d => d.Value));
+            Assert.All(dims, d => Assert.Equal((plan.Id, type.Id), (d.View.Id, d.DimensionType.Id)));
+            // each line lies at the rule's offset beside its wall
+            Assert.Equal(3, ((Line)dims[0].Curve).GetEndPoint(0).DistanceTo(XYZ.Zero), 9);
+            var kept = new DimensionGroupEntityRepositoryProvider(_uiApp, plan).Provide();
+            Assert.Equal(dims.Select(d => d.Id.Value), kept.GetAll().Select(m => m.DimensionId));
+
+            // clearing a view's smart dimensions (as an update does) removes them from the model
+            using (var t = new Transaction(Doc, "update"))
+            {
+                t.Start();
+                FramingAssemblyDimensionManager<View>.DeleteDimensions(kept);
+                t.Commit();
+            }
+            Assert.Empty(Doc.Elements.OfType<Dimension>());
+            Assert.Empty(kept.GetAll());
+        }
+
+        [Fact]
+        public void SmartDimension_WithNothingSelected_MakesNoDimensions_AndAnEmptyFolderOffersADefaultRule()
+        {
+            var menu = new SmartDimensionsAsyncMainViewVM(SmartViewsGenerate.GetSmartDimensionsAppSettingsPathNoUnits(), _uiApp);
+
+            Assert.Equal(0, menu.DimensionSelection(Assert.Single(menu.Rules)));
+            Assert.Empty(Doc.Elements.OfType<Dimension>());
+        }
+    }
+}
