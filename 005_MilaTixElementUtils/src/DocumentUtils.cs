@@ -13,6 +13,14 @@ namespace MilaTix.ElementUtils
                 document.Delete(element.Id);
         }
 
+        /// <summary>True when the document is the one the user works in (not a linked one).</summary>
+        public static bool IsActiveUIDocument(Autodesk.Revit.UI.UIApplication uiApp, Document document) =>
+            IsActiveUIDocument(uiApp?.ActiveUIDocument?.Document, document);
+
+        /// <summary>True when both are the same document.</summary>
+        public static bool IsActiveUIDocument(Document activeDocument, Document document) =>
+            activeDocument != null && document != null && ReferenceEquals(activeDocument, document);
+
         /// <summary>The document and the documents linked into it.</summary>
         public static List<Document> GetAllDocuments(Document document)
         {

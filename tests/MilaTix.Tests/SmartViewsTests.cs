@@ -75,7 +75,7 @@ namespace MilaTix.Tests
                     SmartViewsGenerate.SetSmartViewElementMainVectors(host, Doc);
                     var views = new List<View>();
                     new SmartViewsCreate(_uiApp.ActiveUIDocument).CreateSmartViews(ref views, manager.SmartViewsConfig, new List<FramingHost> { host },
-                        new Dictionary<FrameLayerType, List<TotalFrame>>(), false, ParameterUtilsAc.GetMark(element), null, tr, selected);
+                        new Dictionary<FrameLayerType, List<TotalFrame>>(), false, element.GetMark(), null, tr, selected);
                     persistence.AddViewIdsSchemaToElement(element, views.Select(v => v.Id).ToList(), manager.ConfigurationName);
                     tr.Commit();
                     tr.Start();

@@ -1,8 +1,7 @@
-using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 
-namespace MilaTix.Utilities
+namespace MilaTix.ElementUtils
 {
     public static class FilteredElementCollectorUtils
     {
@@ -14,6 +13,13 @@ namespace MilaTix.Utilities
                 .Select(c => c.BuiltInCategory)
                 .ToList();
             return new ElementMulticategoryFilter(categories);
+        }
+
+        /// <summary>The document's elements (not types, when onlyInstances) whose boxes meet the box from min to max.</summary>
+        public static FilteredElementCollector GetFilteredElementCollectorByBoundingBoxXYZ(Document document, XYZ min, XYZ max, bool onlyInstances)
+        {
+            var collector = new FilteredElementCollector(document).WherePasses(new BoundingBoxIntersectsFilter(new Outline(min, max)));
+            return onlyInstances ? collector.WhereElementIsNotElementType() : collector;
         }
     }
 }
