@@ -6,6 +6,7 @@ using Button = System.Windows.Forms.Button;
 using FolderBrowserDialog = System.Windows.Forms.FolderBrowserDialog;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using MilaTix.Revit.FramingDimensioning.Common.Factories;
 using MilaTix.Revit.FramingDimensioning.DataAccess.ConfigurationRepositories;
 using MilaTix.Revit.FramingDimensioning.DataAccess.DimensionRepositories;
 using MilaTix.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
@@ -100,26 +101,22 @@ namespace MilaTix.Tests
             Assert.Equal(chosen, SmartViewsGenerate.GetSmartDimensionsAppSettingsPathNoUnits());
             Assert.Equal(chosen, ConfigAppDomain.GetValue("ApplicationData_ConfigsSmartViewsDimensioningRulePath", ""));
 
-            var rule = new OpenConfigurations(SmartViewsGenerate.GetSmartDimensionsAppSettingsPathNoUnits()).CreateRule("Walls");
-            Assert.Equal(rule.ID, new ConfigurationFileRepository<ElementMeasureRule>(chosen).Get().Single().ID);
+            var rule = OpenConfigurations.CreateRule(ItemsProviderFactory.Create(_uiApp, SmartViewsGenerate.GetSmartDimensionsAppSettingsPathNoUnits()), "Walls");
+            Assert.Equal(rule.ID, new ConfigurationFileRepository<ElementMeasureRule>(Path.Combine(chosen, "Metric")).Get().Single().ID);
         }
 
         [Fact]
-        public void SmartDimensionsConfiguration_KeepsEachRuleInTheFolder_UnderAFreeName()
+        public void SmartDimensionsConfiguration_KeepsNewRulesUnderFreeNames_WhereTheViewsDimensioningReadsThem()
         {
-            var folder = SmartViewsGenerate.GetSmartDimensionsAppSettingsPathNoUnits();
-            var configurations = new OpenConfigurations(folder);
+            // the command's window over the rules folder: its rules for the model's units
+            var rules = ItemsProviderFactory.Create(_uiApp, SmartViewsGenerate.GetSmartDimensionsAppSettingsPathNoUnits());
 
-            var first = configurations.CreateRule("Rule");
-            var second = configurations.CreateRule("Rule");
+            var first = OpenConfigurations.CreateRule(rules, "Rule");
+            var second = OpenConfigurations.CreateRule(rules, "Rule");
 
             Assert.Equal("Rule 2", second.Name);
-            var loaded = new ConfigurationFileRepository<ElementMeasureRule>(folder).Get().OrderBy(r => r.Name).ToList();
-            Assert.Equal(new[] { (first.ID, "Rule"), (second.ID, "Rule 2") }, loaded.Select(r => (r.ID, r.Name)));
-            Assert.Equal(first.Offset, loaded[0].Offset);
-
-            configurations.DeleteRule(first);
-            Assert.Equal("Rule 2", new ConfigurationFileRepository<ElementMeasureRule>(folder).Get().Single().Name);
+            var loaded = new ConfigurationFileRepository<ElementMeasureRule>(SmartViewsGenerate.GetSmartDimensionsAppSettingsPath()).Get().OrderBy(r => r.Name).ToList();
+            Assert.Equal(new[] { (first.ID, "Rule", 1.0), (second.ID, "Rule 2", 1.0) }, loaded.Select(r => (r.ID, r.Name, r.Offset)));
         }
 
         private ElementMeasureRule ConfiguredRule(out DimensionType type)
@@ -132,7 +129,7 @@ namespace MilaTix.Tests
                 t.Commit();
             }
             var rule = new ElementMeasureRule { Name = "Walls", Offset = 3, DimensionType = new DimensionTypeInfo { IdValue = type.Id.Value } };
-            new ConfigurationFileRepository<ElementMeasureRule>(SmartViewsGenerate.GetSmartDimensionsAppSettingsPathNoUnits()).Save(rule);
+            ItemsProviderFactory.Create(_uiApp, SmartViewsGenerate.GetSmartDimensionsAppSettingsPathNoUnits()).Save(rule);
             return rule;
         }
 

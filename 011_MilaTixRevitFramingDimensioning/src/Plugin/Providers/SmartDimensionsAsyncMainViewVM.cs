@@ -8,6 +8,7 @@ using Autodesk.Revit.UI;
 using MilaTix.Revit.FramingDimensioning.BusinessLogic.Manager;
 using MilaTix.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasurers.Providers;
 using MilaTix.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
+using MilaTix.Revit.FramingDimensioning.Common.Factories;
 using MilaTix.Revit.FramingDimensioning.DataAccess.ConfigurationRepositories;
 using MilaTix.Revit.FramingDimensioning.DataAccess.DimensionRepositories;
 using MilaTix.ElementExtentions;
@@ -15,7 +16,7 @@ using MilaTix.ElementExtentions;
 namespace MilaTix.Revit.FramingDimensioning.Plugin.Providers
 {
     /// <summary>
-    /// The movable smart-dimensions menu: the dimensioning rules of the folder; choosing one dimensions the selected
+    /// The movable smart-dimensions menu: the dimensioning rules of the folder (for the active document's units); choosing one dimensions the selected
     /// elements in the active view. Only one menu is open at a time.
     /// </summary>
     public class SmartDimensionsAsyncMainViewVM
@@ -25,7 +26,7 @@ namespace MilaTix.Revit.FramingDimensioning.Plugin.Providers
         public SmartDimensionsAsyncMainViewVM(string rulesFolder, UIApplication uiApp)
         {
             _uiApp = uiApp;
-            Rules = new ConfigurationFileRepository<ElementMeasureRule>(rulesFolder).Get();
+            Rules = ItemsProviderFactory.Create(uiApp, rulesFolder).Get();
             if (Rules.Count == 0) Rules.Add(new ElementMeasureRule());
         }
 

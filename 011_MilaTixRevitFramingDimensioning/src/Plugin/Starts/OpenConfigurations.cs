@@ -4,13 +4,14 @@ using System.Windows.Controls;
 using Autodesk.Revit.UI;
 using MilaTix.Common.Excecutors.Implementations;
 using MilaTix.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
+using MilaTix.Revit.FramingDimensioning.Common.Factories;
 using MilaTix.Revit.FramingDimensioning.DataAccess.ConfigurationRepositories;
 using MilaTix.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewModels.TreeViewModels;
 
 namespace MilaTix.Revit.FramingDimensioning.Plugin.Starts
 {
     /// <summary>
-    /// The dimensioning rules window over the rules folder: rules are made and removed there (one file each, named after the rule); with an
+    /// The dimensioning rules window over the rules folder (its part for the active document's units): rules are made and removed there (one file each, named after the rule); with an
     /// apply action set, Apply runs it.
     /// </summary>
     public class OpenConfigurations
@@ -28,29 +29,23 @@ namespace MilaTix.Revit.FramingDimensioning.Plugin.Starts
             _actionExecutor = actionExecutor;
         }
 
-        /// <summary>Adds a new rule with the default settings to the folder, under the name or, when it is taken, a free one made from it.</summary>
-        public ElementMeasureRule CreateRule(string name)
+        /// <summary>Adds a new rule with the default settings to the rules, under the name or, when it is taken, a free one made from it.</summary>
+        public static ElementMeasureRule CreateRule(ConfigurationFileRepository<ElementMeasureRule> rules, string name)
         {
-            var repository = new ConfigurationFileRepository<ElementMeasureRule>(_rulesFolder);
-            var rule = new ElementMeasureRule { Name = TreeConfigurationSelectionViewModel.GetNonExestingName(name, repository.Get().Select(r => r.Name)) };
-            repository.Save(rule);
+            var rule = new ElementMeasureRule { Name = TreeConfigurationSelectionViewModel.GetNonExestingName(name, rules.Get().Select(r => r.Name)) };
+            rules.Save(rule);
             return rule;
-        }
-
-        public void DeleteRule(ElementMeasureRule rule)
-        {
-            new ConfigurationFileRepository<ElementMeasureRule>(_rulesFolder).Delete(rule.Name);
         }
 
         public Result Start(UIApplication uiApp)
         {
-            var repository = new ConfigurationFileRepository<ElementMeasureRule>(_rulesFolder);
+            var repository = ItemsProviderFactory.Create(uiApp, _rulesFolder);
             var list = new ListBox { ItemsSource = repository.Get(), DisplayMemberPath = nameof(ElementMeasureRule.Name), MinHeight = 160 };
             var buttons = new StackPanel { Orientation = Orientation.Horizontal, Margin = new Thickness(0, 6, 0, 0) };
             var create = new Button { Content = "New", Width = 70 };
-            create.Click += (s, e) => { CreateRule("Rule"); list.ItemsSource = repository.Get(); };
+            create.Click += (s, e) => { CreateRule(repository, "Rule"); list.ItemsSource = repository.Get(); };
             var delete = new Button { Content = "Delete", Width = 70 };
-            delete.Click += (s, e) => { if (list.SelectedItem is ElementMeasureRule r) { DeleteRule(r); list.ItemsSource = repository.Get(); } };
+            delete.Click += (s, e) => { if (list.SelectedItem is ElementMeasureRule r) { repository.Delete(r.Name); list.ItemsSource = repository.Get(); } };
             buttons.Children.Add(create);
             buttons.Children.Add(delete);
             if (_actionExecutor != null)
