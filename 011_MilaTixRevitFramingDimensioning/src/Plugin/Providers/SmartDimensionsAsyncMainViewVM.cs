@@ -16,8 +16,8 @@ using MilaTix.ElementExtentions;
 namespace MilaTix.Revit.FramingDimensioning.Plugin.Providers
 {
     /// <summary>
-    /// The movable smart-dimensions menu: the dimensioning rules of the folder (for the active document's units); choosing one dimensions the selected
-    /// elements in the active view. Only one menu is open at a time.
+    /// The movable smart-dimensions menu: the dimensioning rules of the folder (for the active document's units); choosing
+    /// one dimensions the selected elements in the active view. Only one menu is open at a time.
     /// </summary>
     public class SmartDimensionsAsyncMainViewVM
     {

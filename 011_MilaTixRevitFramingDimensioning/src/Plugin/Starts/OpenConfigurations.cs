@@ -11,8 +11,8 @@ using MilaTix.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewModels.
 namespace MilaTix.Revit.FramingDimensioning.Plugin.Starts
 {
     /// <summary>
-    /// The dimensioning rules window over the rules folder (its part for the active document's units): rules are made and removed there (one file each, named after the rule); with an
-    /// apply action set, Apply runs it.
+    /// The dimensioning rules window over the rules folder (its part for the active document's units): rules are made
+    /// and removed there (one file each, named after the rule); with an apply action set, Apply runs it.
     /// </summary>
     public class OpenConfigurations
     {

@@ -10,8 +10,8 @@ namespace MilaTix.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasure
 {
     /// <summary>
     /// Measures an element in a view: a straight element (a line location) gets its length, any other
-    /// element its width and height in the view's plane (as far as the rule measures across and up the view). The view is the one given, else the provider's,
-    /// else the active view.
+    /// element its width and height in the view's plane (as far as the rule measures across and up the view). The view
+    /// is the one given, else the provider's, else the active view.
     /// </summary>
     public class ElementMeasurerGeneric
     {
