@@ -5,8 +5,10 @@ using System.Windows;
 using System.Windows.Controls;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using MilaTix.Revit.FramingDimensioning.BusinessLogic.Manager;
 using MilaTix.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasurers.Providers;
 using MilaTix.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
+using MilaTix.Revit.FramingDimensioning.Common.Factories;
 using MilaTix.Revit.FramingDimensioning.DataAccess.ConfigurationRepositories;
 using MilaTix.Revit.FramingDimensioning.DataAccess.DimensionRepositories;
 using MilaTix.ElementExtentions;
@@ -14,8 +16,8 @@ using MilaTix.ElementExtentions;
 namespace MilaTix.Revit.FramingDimensioning.Plugin.Providers
 {
     /// <summary>
-    /// The movable smart-dimensions menu: the dimensioning rules of the folder; choosing one dimensions the selected
-    /// elements in the active view. Only one menu is open at a time.
+    /// The movable smart-dimensions menu: the dimensioning rules of the folder (for the active document's units); choosing
+    /// one dimensions the selected elements in the active view. Only one menu is open at a time.
     /// </summary>
     public class SmartDimensionsAsyncMainViewVM
     {
@@ -24,7 +26,7 @@ namespace MilaTix.Revit.FramingDimensioning.Plugin.Providers
         public SmartDimensionsAsyncMainViewVM(string rulesFolder, UIApplication uiApp)
         {
             _uiApp = uiApp;
-            Rules = new ConfigurationFileRepository<ElementMeasureRule>(rulesFolder).Get();
+            Rules = ItemsProviderFactory.Create(uiApp, rulesFolder).Get();
             if (Rules.Count == 0) Rules.Add(new ElementMeasureRule());
         }
 
@@ -43,12 +45,12 @@ namespace MilaTix.Revit.FramingDimensioning.Plugin.Providers
             using (var t = new Transaction(uiDoc.Document, "Smart Dimensions"))
             {
                 t.Start();
-                var repository = new DimensionGroupEntityRepositoryProvider(_uiApp, view).Provide();
+                var persister = new DimensionPersister(Guid.Empty, "none", new DimensionGroupEntityRepositoryProvider(_uiApp, view).Provide());
                 var measurer = new ElementMeasurerProviderByBuiltInCategoryAndRules(new DocumentContainer(_uiApp, false, true), rule, view);
                 foreach (var element in elements)
                 {
-                    var dims = measurer.Provide(element).Measure(element);
-                    repository.Save(dims);
+                    var dims = measurer.Provide(element).Measure(element).ToList();
+                    persister.SaveDimensions(dims);
                     made += dims.Count;
                 }
                 t.Commit();
