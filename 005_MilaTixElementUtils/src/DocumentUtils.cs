@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 
 namespace MilaTix.ElementUtils
@@ -11,15 +13,31 @@ namespace MilaTix.ElementUtils
                 document.Delete(element.Id);
         }
 
-        /// <summary>Deletes the elements of the set (and what depends on them) inside the caller's transaction.</summary>
+        /// <summary>True when the document is the one the user works in (not a linked one).</summary>
+        public static bool IsActiveUIDocument(Autodesk.Revit.UI.UIApplication uiApp, Document document) =>
+            IsActiveUIDocument(uiApp?.ActiveUIDocument?.Document, document);
+
+        /// <summary>True when both are the same document.</summary>
+        public static bool IsActiveUIDocument(Document activeDocument, Document document) =>
+            activeDocument != null && document != null && ReferenceEquals(activeDocument, document);
+
+        /// <summary>The document and the documents linked into it.</summary>
+        public static List<Document> GetAllDocuments(Document document)
+        {
+            var documents = new List<Document> { document };
+            documents.AddRange(new FilteredElementCollector(document).OfClass(typeof(RevitLinkInstance)).Cast<RevitLinkInstance>()
+                .Select(l => l.GetLinkDocument()).Where(d => d != null && !documents.Contains(d)));
+            return documents;
+        }
+
+        /// <summary>Deletes the elements of the set that are still in the model.</summary>
         public static void DeleteElement(Document document, ElementSet elements)
         {
-            var ids = new System.Collections.Generic.List<ElementId>();
-            foreach (Element element in elements)
-                if (element != null && element.IsValidObject && !ids.Contains(element.Id))
-                    ids.Add(element.Id);
-            if (ids.Count > 0)
-                document.Delete(ids);
+            foreach (var element in System.Linq.Enumerable.ToList(System.Linq.Enumerable.Cast<Element>(elements)))
+                DeleteElement(document, element);
         }
+
+        /// <summary>Whether the element is not of this document (it comes from a linked model).</summary>
+        public static bool IsElementLinked(this Element e, Document document) => e != null && document != null && e.Document != document;
     }
 }

@@ -23,5 +23,15 @@ namespace MilaTix.ElementUtils
             if (findSpace)
                 space = MilaTix.ElementExtentions.ElementInfoCS.GetSpatialElement(element, false) as Autodesk.Revit.DB.Mechanical.Space;
         }
+        /// <summary>Gives the instance the type; the instance is passed on as it is after the change.</summary>
+        public static void ChangeTypeId(ref FamilyInstance familyInstance, ElementId typeId)
+        {
+            if (familyInstance != null && familyInstance.GetTypeId() != typeId)
+                familyInstance.ChangeTypeId(typeId);
+        }
+
+        /// <summary>The element's type (or the element itself when it is a type).</summary>
+        public static Element GetObjectTypeAsElement(Element element) =>
+            element is ElementType ? element : element?.Document?.GetElement(element.GetTypeId());
     }
 }

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Windows.Interop;
 using System.Xml.Serialization;
 using MilaTix.Common.UI.WindowRestore;
-using AppDomainUtils = MilaTix.Utilities.AppDomainUtils;
 using Point = System.Windows.Point;
 using Size = System.Windows.Size;
 using Window = System.Windows.Window;

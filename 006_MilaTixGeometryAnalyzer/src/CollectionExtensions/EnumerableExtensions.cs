@@ -15,5 +15,11 @@ namespace MilaTix.CollectionExtensions
             if (source == null) return;
             foreach (var item in source.ToList()) action(item);
         }
+        /// <summary>The items with distinct keys, the first of each key kept, in order.</summary>
+        public static IEnumerable<T> DistinctByExt<T, TKey>(this IEnumerable<T> items, Func<T, TKey> key)
+        {
+            var seen = new HashSet<TKey>();
+            return items.Where(x => seen.Add(key(x)));
+        }
     }
 }

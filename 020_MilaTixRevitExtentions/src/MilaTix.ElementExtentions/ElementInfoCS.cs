@@ -6,9 +6,10 @@ namespace MilaTix.ElementExtentions
     /// <summary>What the screens show of an element: the element and its category, family, type and level names.</summary>
     public class ElementInfoCS
     {
-        public ElementInfoCS(Element element) : this(element, false) { }
+        public ElementInfoCS(Element element) : this(element, true) { }
 
-        public ElementInfoCS(Element element, bool readOnly) : this(element, null, readOnly, null, true) { }
+        /// <param name="initializeNames">Whether the family, type and level names are read now.</param>
+        public ElementInfoCS(Element element, bool initializeNames) : this(element, null, false, null, initializeNames) { }
 
         /// <param name="document">The document the element is read from (a linked one), or null for its own.</param>
         /// <param name="linkTransform">The placement of a linked document, or null.</param>
@@ -39,23 +40,40 @@ namespace MilaTix.ElementExtentions
         public string HostID => (Element as FamilyInstance)?.Host?.Id.ToString();
 
         /// <summary>
-        /// The room or space the element stands in: the first one of its document whose box holds the element's
-        /// location point (a curve's middle); null when none does. With findInLinks set, linked documents are not
-        /// searched here either: the stand-in's links hold no spaces.
+        /// The room or space an element stands in: an insert's is the room it opens into; another element's is the
+        /// one at its location point (a curve's middle); null when there is none.
         /// </summary>
-        public static SpatialElement GetSpatialElement(Element element, bool findInLinks)
+        public static SpatialElement GetSpatialElement(Element element, bool linked)
         {
+            if (element is FamilyInstance familyInstance && familyInstance.Host != null)
+                return GetSpatialElement(familyInstance, linked);
             XYZ point = null;
-            if (element.Location is LocationPoint lp) point = lp.Point;
-            else if (element.Location is LocationCurve lc) point = lc.Curve.Evaluate(0.5, true);
-            if (point == null || element.Document == null) return null;
-            foreach (SpatialElement spatial in element.Document.Elements.OfType<SpatialElement>())
+            if (element?.Location is LocationPoint lp) point = lp.Point;
+            else if (element?.Location is LocationCurve lc) point = lc.Curve.Evaluate(0.5, true);
+            return point == null ? null : MilaTix.ElementUtils.SpatialElementUtils.GetSpatialElementAtPoint(element.Document, null, point, false);
+        }
+
+        /// <summary>
+        /// The room an insert (door, window) opens into: looked for just beyond the wall on its facing side, then on
+        /// the other side; null when there is none.
+        /// </summary>
+        public static SpatialElement GetSpatialElement(FamilyInstance familyInstance, bool linked)
+        {
+            var point = (familyInstance?.Location as LocationPoint)?.Point;
+            if (point == null) return null;
+            double width = (familyInstance.Host as Wall)?.Width ?? 0;
+            var facing = familyInstance.FacingOrientation.Normalize();
+            foreach (var side in new[] { 1.0, -1.0 })
             {
-                BoundingBoxXYZ box = spatial.get_BoundingBox(null);
-                if (box != null && point.X >= box.Min.X && point.X <= box.Max.X && point.Y >= box.Min.Y && point.Y <= box.Max.Y && point.Z >= box.Min.Z && point.Z <= box.Max.Z)
-                    return spatial;
+                var probe = point + facing * (side * (width / 2 + 0.5)) + new XYZ(0, 0, 0.5);
+                var room = MilaTix.ElementUtils.SpatialElementUtils.GetSpatialElementAtPoint(familyInstance.Document, null, probe, false);
+                if (room != null) return room;
             }
             return null;
         }
+
+        /// <summary>The room the element's insert opens into.</summary>
+        public static SpatialElement GetSpatialElement(ElementInfoCS elementInfo, bool linked) =>
+            GetSpatialElement(elementInfo?.Element as FamilyInstance, linked);
     }
 }

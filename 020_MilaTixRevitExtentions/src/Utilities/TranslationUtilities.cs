@@ -1,11 +1,8 @@
 namespace MilaTix.Revit.Extentions.Utilities
 {
+    /// <summary>The add-in's texts by key.</summary>
     public static class TranslationUtilities
     {
-        /// <summary>The localized text of a message key.</summary>
-        public static string GetMessageText(string key)
-        {
-            return Ac.Mui.Localization.GetString(key);
-        }
+        public static string GetMessageText(string key) => Ac.Mui.Localization.GetString(key);
     }
 }

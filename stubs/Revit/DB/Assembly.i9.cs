@@ -1,5 +1,5 @@
 // Stand-in for the host CAD program's API (Autodesk.Revit.DB): assemblies, failure handling options of a
-// transaction, and parameter labels. Plain in-memory objects; not the real API.
+// transaction. Plain in-memory objects; not the real API.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -85,28 +85,5 @@ namespace Autodesk.Revit.DB
         public void SetName(string name) => Name = name;
         public FailureHandlingOptions GetFailureHandlingOptions() => _failureHandlingOptions;
         public void SetFailureHandlingOptions(FailureHandlingOptions options) => _failureHandlingOptions = options ?? new FailureHandlingOptions();
-    }
-
-    /// <summary>The names the host shows for built-in parameters.</summary>
-    public static class LabelUtils
-    {
-        private static readonly Dictionary<BuiltInParameter, string> Labels = new Dictionary<BuiltInParameter, string>
-        {
-            { BuiltInParameter.ALL_MODEL_MARK, "Mark" },
-            { BuiltInParameter.ROOM_NUMBER, "Number" },
-            { BuiltInParameter.VIEW_DISCIPLINE, "Discipline" },
-            { BuiltInParameter.VIEW_NAME, "View Name" },
-            { BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS, "Comments" },
-            { BuiltInParameter.ALL_MODEL_TYPE_COMMENTS, "Type Comments" },
-            { BuiltInParameter.ELEM_FAMILY_AND_TYPE_PARAM, "Family and Type" },
-            { BuiltInParameter.HOST_ID_PARAM, "Host Id" },
-        };
-
-        public static string GetLabelFor(BuiltInParameter parameter)
-        {
-            if (!Labels.TryGetValue(parameter, out string label))
-                throw new Exceptions.ArgumentException("The parameter has no label.");
-            return label;
-        }
     }
 }

@@ -1,17 +1,17 @@
 namespace MilaTix.Revit.Extentions.Common.Controls
 {
-    /// <summary>What a grouping node of a browser tree stands for: a field, its value and the object behind it.</summary>
+    /// <summary>What a grouping node of a browser's tree stands for: the column it groups by and the value.</summary>
     public class BidBrowserTreeViewTag
     {
-        public string FieldName;
-        public object FieldValue;
-        public object Tag;
-
-        public BidBrowserTreeViewTag(string fieldName, object fieldValue, object tag)
+        public BidBrowserTreeViewTag(string fieldName, object fieldValue, object data = null)
         {
             FieldName = fieldName;
             FieldValue = fieldValue;
-            Tag = tag;
+            Data = data;
         }
+
+        public string FieldName { get; }
+        public object FieldValue { get; }
+        public object Data { get; }
     }
 }

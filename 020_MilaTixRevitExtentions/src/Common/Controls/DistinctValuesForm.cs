@@ -36,18 +36,17 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             Controls.Add(buttons);
         }
 
-        /// <summary>The same, with the columns headed by the texts given for their names.</summary>
-        public DistinctValuesForm(DataTable distinctValues, System.Collections.Generic.Dictionary<string, string> columnHeaders) : this(distinctValues)
+        /// <summary>The picked cells (empty cells, where a column has fewer values, are left out).</summary>
+        /// <summary>The values with the grid's column captions over them (by column name).</summary>
+        public DistinctValuesForm(DataTable distinctValues, System.Collections.Generic.Dictionary<string, string> headers) : this(distinctValues)
         {
             dataGridView.DataBindingComplete += (s, e) =>
             {
-                foreach (DataGridViewColumn column in dataGridView.Columns)
-                    if (columnHeaders != null && columnHeaders.TryGetValue(column.Name, out string header))
-                        column.HeaderText = header;
+                foreach (DataGridViewColumn c in dataGridView.Columns)
+                    if (headers.TryGetValue(c.Name, out var header)) c.HeaderText = header;
             };
         }
 
-        /// <summary>The picked cells (empty cells, where a column has fewer values, are left out).</summary>
         public DataGridViewCell[] SelectedCells
         {
             get

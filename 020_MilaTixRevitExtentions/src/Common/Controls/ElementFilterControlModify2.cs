@@ -55,15 +55,16 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             _filterSelected = filterSelected ?? new ElementFilterSelected();
             listFields.Items.Clear();
             listGroups.Items.Clear();
-            foreach (string field in _filterSelected.Fields.Where(f => filter.FieldGroups.ContainsKey(f)))
+            List<string> codes = filter.Fields.Select(f => f.mlCode).ToList();
+            foreach (string field in _filterSelected.Fields.Where(f => codes.Contains(f)))
             {
                 listFields.Items.Add(field, true);
             }
-            foreach (string field in filter.Fields.Where(f => !_filterSelected.Fields.Contains(f)))
+            foreach (string field in codes.Where(f => !_filterSelected.Fields.Contains(f)))
             {
                 listFields.Items.Add(field, false);
             }
-            foreach (string group in filter.FieldGroups.Values.Where(g => !string.IsNullOrEmpty(g)).Distinct())
+            foreach (string group in filter.Fields.Select(f => f.Group).Where(g => !string.IsNullOrEmpty(g)).Distinct())
             {
                 listGroups.Items.Add(group, _filterSelected.Groups.Contains(group));
             }

@@ -1,23 +1,27 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace MilaTix.Revit.Extentions.Common.Controls.DataSerializations
 {
     /// <summary>
-    /// The fields a filter dialog offers, each with the field group it is read in (empty when none), and the
-    /// settings file that keeps the user's choice of them.
+    /// The fields a filter dialog offers (each with its caption, the code it is known by, and the field group it is
+    /// read in), and the settings file that keeps the user's choice of them.
     /// </summary>
     public class ElementFilter
     {
+        public List<Field> Fields { get; set; } = new List<Field>();
         public string FileName;
-        public Dictionary<string, string> FieldGroups;
 
+        public ElementFilter()
+        {
+        }
+
+        /// <summary>fieldGroups: each field's name (its code and caption) with its group ("" for none).</summary>
         public ElementFilter(string fileName, Dictionary<string, string> fieldGroups)
         {
             FileName = fileName;
-            FieldGroups = fieldGroups ?? new Dictionary<string, string>();
+            Fields = (fieldGroups ?? new Dictionary<string, string>()).Select(p => new Field { Caption = p.Key, mlCode = p.Key, Group = p.Value }).ToList();
         }
-
-        public IEnumerable<string> Fields => FieldGroups.Keys;
 
         public ElementFilterSelected DeserializeSelected()
         {
@@ -28,5 +32,13 @@ namespace MilaTix.Revit.Extentions.Common.Controls.DataSerializations
         {
             selected.Serialize(FileName);
         }
+    }
+
+    public class Field
+    {
+        public string Caption { get; set; }
+        public string mlCode { get; set; }
+        /// <summary>The field group the field is read in; empty when none.</summary>
+        public string Group { get; set; }
     }
 }

@@ -8,6 +8,7 @@ using MilaTix.Revit.FramingDimensioning.BusinessLogic.Factories.Helpers;
 using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags.Enums;
 using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags.Tags;
 using MilaTix.Revit.SmartTags;
+using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.SmartViews;
 
 namespace MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags
 {
@@ -41,6 +42,22 @@ namespace MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags
                         .Select(e => new ElementOrLinkedElement(e)).ToList()
                 };
                 Tag(doc, batch);
+            }
+        }
+
+        /// <summary>
+        /// Tags each view by the tagging configuration its view rule chose in the views configuration; views whose
+        /// rule chose none stay untagged.
+        /// </summary>
+        public void FindElementsToTagAndTag(List<View> views, SmartViewConfig config, Transaction tr, UIDocument uiDoc)
+        {
+            TaggingRepository.SetTaggingConfigPath(uiDoc.Document);
+            var configurations = TaggingRepository.Create().Get();
+            foreach (var view in views.Where(v => v.ViewType != ViewType.ThreeD))
+            {
+                var chosen = config?.GetViewConfigItem(view)?.TaggingTemplate?.SelectedGUID?.GUID;
+                var taggingConfiguration = configurations.FirstOrDefault(c => c.ID.ToString() == chosen);
+                FindElementsToTagAndTag(new List<View> { view }, taggingConfiguration, tr, uiDoc);
             }
         }
 

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.VM;
 using Autodesk.Revit.DB;
 using MilaTix.Revit.FramingDimensioning.DataAccess.ConfigurationRepositories;
 
@@ -27,6 +30,13 @@ namespace MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags
             if (string.IsNullOrEmpty(root))
                 root = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
             RepositoryPath = Path.Combine(root, "Tags", doc?.DisplayUnitSystem == DisplayUnit.IMPERIAL ? "Imperial" : "Metric");
+        }
+
+        /// <summary>The configurations' ids and names, for the views configuration to choose from.</summary>
+        public static List<GuidAndName> GetConfigurationNames(Document doc)
+        {
+            SetTaggingConfigPath(doc);
+            return Create().Get().Select(c => new GuidAndName(c.ID.ToString(), c.Name)).ToList();
         }
 
         public static ConfigurationFileRepository<TaggingConfiguration> Create() =>
