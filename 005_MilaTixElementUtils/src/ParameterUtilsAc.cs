@@ -169,5 +169,37 @@ namespace MilaTix.ElementUtils
 
         /// <summary>The element's parameters.</summary>
         public static ParameterSet ParametersSet(Element element) => element.Parameters;
+
+        /// <summary>The parameter groups a new parameter may be put in; the empty id is the group "Other".</summary>
+        public static System.Collections.Generic.List<ForgeTypeId> GetListOfStandardGroupes() =>
+            new System.Collections.Generic.List<ForgeTypeId>
+            {
+                new ForgeTypeId(), GroupTypeId.IdentityData, GroupTypeId.Data, GroupTypeId.General, GroupTypeId.Text,
+                GroupTypeId.Constraints, GroupTypeId.Geometry
+            };
+
+        /// <summary>The group of the list whose label is groupName; defaultGroup when none is.</summary>
+        public static ForgeTypeId FindParameterBuiltInGroup(System.Collections.Generic.List<ForgeTypeId> groups, string groupName, ForgeTypeId defaultGroup)
+        {
+            foreach (ForgeTypeId group in groups)
+            {
+                if (LabelUtils.GetLabelForGroup(group) == groupName)
+                    return group;
+            }
+            return defaultGroup;
+        }
+
+        /// <summary>True when text can be stored in a parameter of the storage type (a Double as a number).</summary>
+        public static bool ValidateValue(Document document, bool isInstance, StorageType storageType, ForgeTypeId dataType, string text)
+        {
+            switch (storageType)
+            {
+                case StorageType.Double: return double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out _) ||
+                        double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out _);
+                case StorageType.Integer: return int.TryParse(text, out _);
+                case StorageType.ElementId: return long.TryParse(text, out _);
+                default: return true;
+            }
+        }
     }
 }
