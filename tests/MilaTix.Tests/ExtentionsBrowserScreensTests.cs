@@ -6,6 +6,8 @@ using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using MilaTix.Revit.Extentions.Forms.SharedParameterCreationManager;
+using MilaTix.Revit.Extentions.UniformatClasificationReader;
+using MilaTix.Revit.Extentions.UniformatClasificationReader.Forms;
 using MilaTix.Tests.Support;
 using Xunit;
 
@@ -46,6 +48,45 @@ namespace MilaTix.Tests
                 Assert.Equal(SpecTypeId.Length, created.ParameterType);
                 Assert.True(created.Instance);
                 Assert.Equal("", uiApp.Application.SharedParametersFilename);
+            }
+        }
+
+        [Fact]
+        public void UniformatClassification_ShowsTheEntriesOfTheSelectionsCategory_AndReturnsThePickedCode()
+        {
+            var uiApp = EmptyModel();
+            using (var form = new UniformatClassificationForm(uiApp, Path.GetDirectoryName(Shipped("UniformatClasificationReader/UniformatClassification.txt")), GlobalParameters.File_uniformatClassification)
+            { isFlat = false, LevelTitleString = "Level", SelectedElementCategoryName = "Doors" })
+            {
+                form.Show(); Application.DoEvents();
+                var browser = Priv.Get<MilaTix.Revit.Extentions.UniformatClasificationReader.BidBrowserController.Bidbrowser2Uniformat>(form, "bidBrowser");
+                var root = browser.treeView.Nodes[0];
+                Assert.Equal(new[] { "B - Shell", "C - Interiors" }, root.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                var grid = browser.dataGridView;
+                Assert.Equal(new[] { "B2030", "C1020" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[GlobalParameters.Column_Code].Value.ToString()).OrderBy(x => x));
+
+                Priv.Get<ComboBox>(form, "comboBoxCategoryFilter").SelectedItem = "Walls";
+                Assert.Contains("B - Shell", browser.treeView.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+                var walls = grid.Rows.Cast<DataGridViewRow>().Single(r => r.Cells[GlobalParameters.Column_Code].Value.ToString() == "B2010");
+                grid.ClearSelection();
+                walls.Cells[GlobalParameters.Column_Code].Selected = true;
+                Priv.Get<Button>(form, "buttonOK").PerformClick();
+                Assert.Equal("B2010", form.codeValue);
+                Assert.Equal("B2010 - Exterior Walls", form.SelectedRowCodes["Level 3"]);
+            }
+        }
+
+        [Fact]
+        public void UniformatClassification_WithTheFileMissing_WarnsAndCloses()
+        {
+            var uiApp = EmptyModel();
+            using (var d = DialogCloser.Start())
+            using (var form = new UniformatClassificationForm(uiApp, TestSettingsFolder.NewFolder(), GlobalParameters.File_uniformatClassification))
+            {
+                form.Show(); Application.DoEvents();
+                Assert.False(form.Visible);
+                Assert.Null(form.codeValue);
+                Assert.NotEmpty(d.Seen);
             }
         }
     }

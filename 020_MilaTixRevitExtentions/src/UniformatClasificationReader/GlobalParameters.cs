@@ -4,5 +4,17 @@ namespace MilaTix.Revit.Extentions.UniformatClasificationReader
     {
         /// <summary>The column of a classification table with the entry's code.</summary>
         public const string Column_Code = "Code";
+        /// <summary>The column with "code - title" when the classification is shown flat.</summary>
+        public const string Column_Title = "Title";
+        /// <summary>The column with the name of the entry's category.</summary>
+        public const string Column_Category = "Category";
+        /// <summary>The category-filter choice that shows every entry.</summary>
+        public const string All_CategoryName = "All";
+        /// <summary>The Uniformat classification file in the library folder (code, title, level, category id per line, tab-separated).</summary>
+        public const string File_uniformatClassification = "UniformatClassification.txt";
+
+        /// <summary>The column title of a level of a hierarchical classification, e.g. "Level 2".</summary>
+        public static string GetLevelNameTitle(string levelTitle, int level) =>
+            (string.IsNullOrEmpty(levelTitle) ? "Level" : levelTitle) + " " + level;
     }
 }

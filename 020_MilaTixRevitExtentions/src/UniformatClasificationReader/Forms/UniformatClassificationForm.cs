@@ -399,7 +399,9 @@ namespace MilaTix.Revit.Extentions.UniformatClasificationReader.Forms
                         UniformatEntry mask = new UniformatEntry(array[0], array[1], lvl1, array[3], lines[j], null);
                         uniformatEntries.Add(mask);
                         DataRow row = _dt.NewRow();
-                        row[GlobalParameters.Column_Category] = array[3];
+                        int rootCategoryId;
+                        Category rootCategory = int.TryParse(array[3], out rootCategoryId) ? _categories.get_Item((BuiltInCategory)rootCategoryId) : null;
+                        row[GlobalParameters.Column_Category] = rootCategory != null ? rootCategory.Name : "";
                         row[Column_Code] = array[0];
                         if (isFlat)
                         {
