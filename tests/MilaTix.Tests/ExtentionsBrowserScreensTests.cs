@@ -89,5 +89,45 @@ namespace MilaTix.Tests
                 Assert.NotEmpty(d.Seen);
             }
         }
+
+        private static FormCCSSpaceFunctionClassification CcsForm() =>
+            new FormCCSSpaceFunctionClassification(EmptyModel(), Path.GetDirectoryName(Shipped("UniformatClasificationReader/" + GlobalParameters.File_CCSSpaceFunctionClassification)),
+                GlobalParameters.File_CCSSpaceFunctionClassification);
+
+        [Fact]
+        public void CcsSpaceFunction_ReadsTheLibraryFile_SearchNarrowsTheTree_AndReturnsThePickedRow()
+        {
+            using (var form = CcsForm())
+            {
+                form.Show(); Application.DoEvents();
+                var browser = Priv.Get<MilaTix.Revit.Extentions.UniformatClasificationReader.BidBrowserController.Bidbrowser2CCSS>(form, "bidBrowser");
+                Assert.Equal(8, browser.dataGridView.Rows.Count);
+                Priv.Get<TextBox>(Priv.Get<TreeSearchText>(form, "treeSearch"), "textBoxSearch").Text = "workroom";
+                var root = browser.treeView.Nodes[0];
+                Assert.Equal("B - Work", root.Nodes.Cast<TreeNode>().Single().Text);
+                Assert.Equal("BA - Office", root.Nodes[0].Nodes.Cast<TreeNode>().Single().Text);
+                var row = browser.dataGridView.Rows.Cast<DataGridViewRow>().Single();
+                browser.dataGridView.ClearSelection();
+                row.Cells[GlobalParameters.column_CCSSpaceClassCode].Selected = true;
+                Priv.Get<Button>(form, "buttonOK").PerformClick();
+                Assert.Equal(DialogResult.OK, form.DialogResult);
+                Assert.Equal("BA - Workroom", form.selectedRow.Cells[GlobalParameters.column_CCSSubClassCodeAndDescription].Value);
+            }
+        }
+
+        [Fact]
+        public void CcsSpaceFunction_OkWithNoRowChosen_AsksAndCancels()
+        {
+            using (var d = DialogCloser.Start())
+            using (var form = CcsForm())
+            {
+                form.Show(); Application.DoEvents();
+                Priv.Get<MilaTix.Revit.Extentions.UniformatClasificationReader.BidBrowserController.Bidbrowser2CCSS>(form, "bidBrowser").dataGridView.ClearSelection();
+                Priv.Get<Button>(form, "buttonOK").PerformClick();
+                Assert.NotEmpty(d.Seen);
+                Assert.Null(form.selectedRow);
+                Assert.Equal(DialogResult.Cancel, form.DialogResult);
+            }
+        }
     }
 }

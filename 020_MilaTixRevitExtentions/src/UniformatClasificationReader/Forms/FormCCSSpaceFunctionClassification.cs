@@ -185,6 +185,7 @@ namespace MilaTix.Revit.Extentions.UniformatClasificationReader.Forms
                 catch
                 {
                     filePath = filePathTemp;
+                    streamReader.Save(filePath);
                 }
 
                 classification = new CunecoClassification();
