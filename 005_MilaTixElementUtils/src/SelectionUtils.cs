@@ -18,6 +18,11 @@ namespace MilaTix.ElementUtils
         {
             uiDocument.Selection.SetElementIds(elements.Where(e => e != null && e.Document == uiDocument.Document).Select(e => e.Id).ToList());
         }
+        /// <summary>Selects the elements of the UI document's own document (with showElements, also shows them).</summary>
+        public static void SelectElementsInDocument<T>(UIDocument uiDocument, List<T> elements, bool showElements) where T : Element
+        {
+            SelectElements(uiDocument, elements.Cast<Element>().ToList(), showElements);
+        }
         /// <summary>The selected elements that the filter allows.</summary>
         public static List<Element> GetElementsFromSelection(this UIDocument uiDoc, ISelectionFilter filter)
         {

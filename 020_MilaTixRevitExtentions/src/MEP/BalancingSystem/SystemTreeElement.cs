@@ -42,5 +42,9 @@ namespace MilaTix.Revit.Extentions.MEP.BalancingSystem
         public PipeFixtureInformation PipeFixtureInformation { get; set; }
         public bool DesignPoint { get; set; }
         public SystemTreeElementAdditionalInfo SystemTreeElementAdditionalInfo { get; set; }
+        /// <summary>The element sits on the same connector of its parent pipe as its siblings so marked (older walker).</summary>
+        public bool directConnectionToPipe { get; set; }
+        /// <summary>Order of the element along its parent among the directly connected siblings (older walker).</summary>
+        public int orderNumber { get; set; }
     }
 }

@@ -12,6 +12,7 @@ using MilaTix.ElementExtentions;
 using MilaTix.Utilities;
 using MilaTix.Utilities.Extensions;
 using MilaTix.Revit.UnitUtilities;
+using MilaTix.Revit.Extentions.MEP.BalancingSystem;
 
 namespace MilaTix.Revit.Extentions.MEP.SystemElementsWalker
 {
@@ -1331,7 +1332,7 @@ namespace MilaTix.Revit.Extentions.MEP.SystemElementsWalker
         /// <summary>
         /// словарь, где ключ - id трубы, а значение - это структура, содержащая информацию об оповещателях и их количество.
         /// </summary>
-        private System.Collections.Generic.Dictionary<long, MilaTix.Revit.Extentions.MEP.SystemElementsWalker.PipeFixtureInformation> pipeFixtureInformationDictionary = new System.Collections.Generic.Dictionary<long, MilaTix.Revit.Extentions.MEP.SystemElementsWalker.PipeFixtureInformation>();
+        private System.Collections.Generic.Dictionary<long, PipeFixtureInformation> pipeFixtureInformationDictionary = new System.Collections.Generic.Dictionary<long, PipeFixtureInformation>();
 
         public bool DesignPointMode;
 
