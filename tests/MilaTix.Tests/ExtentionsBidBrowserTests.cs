@@ -234,5 +234,64 @@ namespace MilaTix.Tests
                 }
             }
         }
+
+        [Fact]
+        public void ModifyController_OffersParametersInTheirGroups_AndKeepsTheChoiceWithItsConfigurationName()
+        {
+            _ = TestSettingsFolder.Root;
+            var name = "rules" + System.Guid.NewGuid().ToString("N");
+            var controller = new ElementInfoControlerModify2("grouping_sp_" + name + ".xml", "sp_" + name + ".xml")
+            {
+                FormDefaultParameters = new List<ParameterInfo> { new ParameterInfo { Name = "Cost" } },
+                AvailableParameters = new List<ParameterInfo> { new ParameterInfo { Name = "Mark" }, new ParameterInfo { Name = "Cost" } },
+                FormDefaultGrouping = new Dictionary<string, List<string>> { { "Costs", new List<string> { "Cost" } } },
+            };
+            controller.GetFilter(out ElementFilter filter, out ElementFilterSelected selected);
+            Assert.Equal(new[] { "Cost", "Mark" }, filter.Fields.Select(f => f.mlCode));
+            Assert.Equal(new[] { "Costs", ElementInfoControlerModify2.CommonGroup }, filter.Fields.Select(f => f.Group));
+            Assert.Empty(selected.Fields);
+
+            selected.Fields.Add("Mark");
+            filter.SerializeSelected(selected);
+            string file = MilaTix.Utilities.AppDomainUtils.ApplicationData.GetFileName(filter.FileName);
+            ElementFilterSelected.SetConfigurationName(file, "Walls by mark");
+            controller.GetFilter(out filter, out selected);
+            Assert.Equal(new[] { "Mark" }, selected.Fields);
+            Assert.Equal("Walls by mark", selected.ConfigurationName);
+
+            // A settings file that is not readable counts as no choice.
+            File.WriteAllText(file, "not a grouping");
+            controller.GetFilter(out filter, out selected);
+            Assert.Empty(selected.Fields);
+        }
+
+        [Fact]
+        public void BidBrowserModify2_InterferenceTree_ShowsEachCheckedElementWithWhatItClashesWith()
+        {
+            var uiApp = Model();
+            var doc = uiApp.ActiveUIDocument.Document;
+            var elements = Elements(uiApp);
+            var table = Table(elements, out var parameters);
+            table.Columns.Add("UNIQUE_ID", typeof(string));
+            foreach (DataRow row in table.Rows) row["UNIQUE_ID"] = ((ElementInfoCS)row[ElementsToDataTable.ElementColumnName]).Element.UniqueId;
+            var walls = elements.Where(e => e.Category == "Walls").Select(e => e.Element).ToList();
+            var doors = elements.Where(e => e.Category == "Doors").Select(e => e.Element).ToList();
+            var clashes = new Dictionary<Element, List<Element>> { { walls[0], new List<Element> { doors[0], doors[1] } }, { walls[1], new List<Element>() } };
+            using (var form = new Form())
+            {
+                var browser = new BidBrowserModify2 { Dock = DockStyle.Fill };
+                form.Controls.Add(browser);
+                form.Show();
+                browser.InitIntersection(uiApp, table, null, Controller("ic" + System.Guid.NewGuid().ToString("N"), parameters), doc, null, clashes, null, null);
+                Application.DoEvents();
+                var root = browser.treeView.Nodes[0];
+                Assert.Equal(2, root.Nodes.Count);
+                Assert.Equal(2, root.Nodes[0].Nodes.Count);
+                browser.treeView.SelectedNode = root.Nodes[0];
+                Assert.Equal(3, browser.dataGridView.Rows.Count);
+                browser.treeView.SelectedNode = root.Nodes[1];
+                Assert.Equal(new[] { walls[1].UniqueId }, browser.dataGridView.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["UNIQUE_ID"].Value));
+            }
+        }
     }
 }
