@@ -293,5 +293,53 @@ namespace MilaTix.Tests
                 Assert.Equal(new[] { walls[1].UniqueId }, browser.dataGridView.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["UNIQUE_ID"].Value));
             }
         }
+
+        [Fact]
+        public void BidBrowserModify2_CreateAssembly_GroupsTheRowsByHost_NamedByTheHostParameterChosen()
+        {
+            var doc = new Document();
+            var walls = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Walls);
+            var doors = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Doors);
+            var wallA = doc.AddElement(new Wall { Category = walls });
+            var wallB = doc.AddElement(new Wall { Category = walls });
+            wallA.AddParameter("Mark", StorageType.String, "WA");
+            wallB.AddParameter("Mark", StorageType.String, "WB");
+            var symbol = doc.AddElement(new FamilySymbol { Category = doors, Name = "Single 900", FamilyName = "Door" });
+            using (var t = new Transaction(doc, "Doors"))
+            {
+                t.Start();
+                foreach (var host in new[] { wallA, wallA, wallB })
+                    doc.Create.NewFamilyInstance(XYZ.Zero, symbol, host, null, Autodesk.Revit.DB.Structure.StructuralType.NonStructural).AddParameter("Mark", StorageType.String, "D");
+                t.Commit();
+            }
+            var uiApp = new UIApplication(new Autodesk.Revit.ApplicationServices.Application()) { ActiveUIDocument = new UIDocument(doc) };
+            var elements = new FilteredElementCollector(doc).OfCategory(BuiltInCategory.OST_Doors).WhereElementIsNotElementType().Select(e => new ElementInfoCS(e, false)).ToList();
+            var table = Table(elements, out var parameters);
+            using (var form = new Form())
+            {
+                var browser = new BidBrowserModify2 { Dock = DockStyle.Fill };
+                form.Controls.Add(browser);
+                form.Show();
+                browser.Init(uiApp, table, null, Controller("as" + System.Guid.NewGuid().ToString("N"), parameters), elements, new List<Document> { doc });
+                Application.DoEvents();
+                browser.dataGridView.ClearSelection();
+                browser.dataGridView.Rows[0].Cells["Mark"].Selected = true;
+                using (var closer = DialogCloser.Start(f =>
+                {
+                    if (!(f is MilaTix.Revit.Extentions.CalculateValue.SelectParameterListForm2)) return !f.Modal;
+                    var list = (ListBox)f.Controls.OfType<ListBox>().Single();
+                    list.SelectedItem = "Mark";
+                    f.Controls.OfType<Button>().Single().PerformClick();
+                    return true;
+                }))
+                {
+                    browser.menuItemCreateAssembly_Click(null, System.EventArgs.Empty);
+                    Assert.Contains(closer.Seen, t => t.StartsWith("messageBoxCaptionMessage"));   // the count of assemblies created
+                }
+                var assemblies = new FilteredElementCollector(doc).OfClass(typeof(AssemblyInstance)).Cast<AssemblyInstance>().ToList();
+                Assert.Equal(new[] { "WA", "WB" }, assemblies.Select(a => a.AssemblyTypeName).OrderBy(n => n));
+                Assert.Equal(3, assemblies.Single(a => a.AssemblyTypeName == "WA").GetMemberIds().Count);
+            }
+        }
     }
 }
