@@ -106,6 +106,24 @@ namespace MilaTix.Tests
         }
 
         [Fact]
+        public void OldWalker_ElementsOnOneConnector_GetTheParentsCountLessTheEarlierSiblings()
+        {
+            var (uiApp, e, root) = PipeSystem(true);
+            var f0 = root.Childs[0];
+            f0.Childs[0].directConnectionToPipe = true;              // F1 with S1..S4, first on the connector
+            f0.Childs[1].directConnectionToPipe = true;              // S5, after it
+            f0.Childs[1].orderNumber = 1;
+            using (var t = new Transaction(uiApp.ActiveUIDocument.Document, "walk"))
+            using (var form = new OldWalkerForm(uiApp, true, "Walker"))
+            {
+                t.Start();
+                form.CalculateFixtureElements(root);
+                Assert.Equal(new[] { 5, 5, 1 }, new[] { f0, f0.Childs[0], f0.Childs[1] }.Select(n => n.PipeFixtureInformation.SK));
+                t.Commit();
+            }
+        }
+
+        [Fact]
         public void OldWalker_AFittingWithoutTheDesignPointParameter_IsReportedOnce()
         {
             var (uiApp, e, root) = PipeSystem(false);
