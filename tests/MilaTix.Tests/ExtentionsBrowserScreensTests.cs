@@ -37,6 +37,7 @@ namespace MilaTix.Tests
                 form.Show(); Application.DoEvents();
                 var grid = form.BidBrowser.DataGridView;
                 Assert.Equal(3, grid.Rows.Count);
+                Assert.True(Priv.Get<ToolStripMenuItem>(form, "menuItemAdd").Enabled);
                 var row = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[SharedCreationManagerConstants.column_ParameterName].Value == "Ceiling Height");
                 row.Cells[SharedCreationManagerConstants.column_Selected].Value = true;
                 row.Cells[SharedCreationManagerConstants.column_IsInstance].Value = true;

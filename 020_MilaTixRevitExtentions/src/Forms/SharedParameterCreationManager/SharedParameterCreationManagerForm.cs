@@ -657,6 +657,8 @@ namespace MilaTix.Revit.Extentions.Forms.SharedParameterCreationManager
             }
             commonParameters = new Dictionary<string, ParameterInfo>();
             bidBrowser.GenericButton.Visible = true;
+            // A table is open now, so further files can be added to it.
+            menuItemAdd.Enabled = true;
         }
 
         /// <summary>
