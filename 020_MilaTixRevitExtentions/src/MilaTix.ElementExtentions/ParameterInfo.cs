@@ -28,6 +28,14 @@ namespace MilaTix.ElementExtentions
             StorageType = storageType;
         }
 
+        /// <summary>A grid column offered in a column chooser (groupName: the chooser's group, one for all columns).</summary>
+        public ParameterInfo(string name, bool isReadOnly, string groupName, string mlCode)
+        {
+            Name = name;
+            IsReadOnly = isReadOnly;
+            this.mlCode = mlCode;
+        }
+
         public string Name { get; set; }
         public StorageType StorageType { get; set; }
         public bool IsReadOnly { get; set; }
