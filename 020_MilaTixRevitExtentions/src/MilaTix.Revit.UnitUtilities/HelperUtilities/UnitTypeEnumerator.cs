@@ -1,4 +1,7 @@
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
+using MilaTix.ElementUtils;
 
 namespace MilaTix.Revit.UnitUtilities.HelperUtilities
 {
@@ -14,5 +17,9 @@ namespace MilaTix.Revit.UnitUtilities.HelperUtilities
                 return null;
             return new ForgeTypeId("autodesk.parameter.group:" + name.Substring(3));
         }
+
+        /// <summary>The standard parameter groups by their labels (key and value both the label the grids show and store).</summary>
+        public static Dictionary<string, string> StandartGroupeNames() =>
+            ParameterUtilsAc.GetListOfStandardGroupes().Select(LabelUtils.GetLabelForGroup).Distinct().ToDictionary(x => x, x => x);
     }
 }
