@@ -1,0 +1,138 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using MilaTix.ElementExtentions;
+using MilaTix.Revit.Extentions.BIDGUI.BidDataFormMultiConfiguration;
+using MilaTix.Utilities.AppDomainUtils;
+
+namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
+{
+    /// <summary>
+    /// The saved configurations of the "Modify elements" browser. A configuration is the browser's settings file pair
+    /// (sp_&lt;Category&gt;.xml, grouping_sp_&lt;Category&gt;.xml) copied into ConfigurationFolder under its name
+    /// (&lt;name&gt;.xml and grouping_&lt;name&gt;.xml): save, save as, rename and delete work on those copies, open
+    /// copies one back over the browser's pair. It also holds the configuration's formulas and its sort.
+    /// </summary>
+    public class MultiConfigurationController2
+    {
+        /// <summary>When set, the formulas saved with the settings file are opened with it and may be recalculated.</summary>
+        public static bool includeFormulasForCalculatingValue;
+
+        public string ConfigurationFolder;
+        public ElementBrowserModify2 _elementBrowser;
+        public FormulasController _formulasController = new FormulasController();
+        public CheckBox _checkBoxUpdateParametersByFormulas = new CheckBox();
+        public bool ForceDisableCalculateFormulasRefreshCheckBox;
+        public bool IsLoaded;
+        /// <summary>The elements (and those selected) a caller lays out in place of those the form collects; null: none.</summary>
+        public List<ElementInfoCS> AllElements;
+        public HashSet<ElementInfoCS> SelectedElements;
+        /// <summary>The configuration's sort (grid fields in order); null or empty: none.</summary>
+        public List<string> SortFilterController;
+        protected string _selectedParametersFileName;
+        protected string _groupingFileName;
+
+        public MultiConfigurationController2(string ConfigurationFolder)
+        {
+            this.ConfigurationFolder = ConfigurationFolder;
+        }
+
+        public void InitController(ref ElementBrowserModify2 elementBrowser, bool full)
+        {
+            _elementBrowser = elementBrowser;
+            if (elementBrowser.controler is ElementInfoControlerModify2 controler)
+            {
+                _selectedParametersFileName = controler.SelectedParametersFile;
+                _groupingFileName = controler.GroupingFile;
+            }
+            _checkBoxUpdateParametersByFormulas.Enabled = !ForceDisableCalculateFormulasRefreshCheckBox;
+            IsLoaded = true;
+        }
+
+        private string FormulasFile => "formulas_" + _selectedParametersFileName;
+
+        public void OpenFormulasByCurrentSelectedParametersFile()
+        {
+            _formulasController.AvailableFormulasForParameters =
+                ApplicationData.DeserializeXml(typeof(AvailableFormulas), FormulasFile) as AvailableFormulas ?? new AvailableFormulas();
+            _checkBoxUpdateParametersByFormulas.Checked = _formulasController.AvailableFormulasForParameters.automaticRecalculateOnLoad;
+        }
+
+        /// <summary>Sorts the grid by the configuration's sort.</summary>
+        public void SetSortFilter()
+        {
+            if (SortFilterController != null && SortFilterController.Count > 0 && _elementBrowser != null)
+                _elementBrowser.bidBrowser.SortDataGridView(SortFilterController.ToList());
+        }
+
+        /// <summary>The names of the saved configurations.</summary>
+        public List<string> GetConfigurationNames()
+        {
+            if (!Directory.Exists(ConfigurationFolder))
+                return new List<string>();
+            return Directory.GetFiles(ConfigurationFolder, "*.xml").Select(Path.GetFileNameWithoutExtension)
+                .Where(n => !n.StartsWith("grouping_")).OrderBy(n => n).ToList();
+        }
+
+        protected void GetFiles(string configurationName, out string elementFiltersFileName, out string sortFilterGroupingFileName)
+        {
+            elementFiltersFileName = Path.Combine(ConfigurationFolder, configurationName + ".xml");
+            sortFilterGroupingFileName = Path.Combine(ConfigurationFolder, "grouping_" + configurationName + ".xml");
+        }
+
+        /// <summary>Saves the browser's settings over the configuration of that name.</summary>
+        public void SaveFile(string configurationName)
+        {
+            GetFiles(configurationName, out string filters, out string grouping);
+            Directory.CreateDirectory(ConfigurationFolder);
+            CopyIfExists(ApplicationData.GetFileName(_selectedParametersFileName), filters);
+            CopyIfExists(ApplicationData.GetFileName(_groupingFileName), grouping);
+        }
+
+        /// <summary>Saves the browser's settings as a new configuration; false when the name is taken.</summary>
+        public bool SaveFileAs(string configurationName)
+        {
+            GetFiles(configurationName, out string filters, out _);
+            if (File.Exists(filters))
+                return false;
+            SaveFile(configurationName);
+            return true;
+        }
+
+        /// <summary>Puts the configuration's settings in place of the browser's and shows them again.</summary>
+        public void OpenConfiguration(string configurationName)
+        {
+            GetFiles(configurationName, out string filters, out string grouping);
+            CopyIfExists(filters, ApplicationData.GetFileName(_selectedParametersFileName));
+            CopyIfExists(grouping, ApplicationData.GetFileName(_groupingFileName));
+            _elementBrowser?.RefreshConfiguration();
+        }
+
+        /// <summary>False when the new name is taken or the configuration does not exist.</summary>
+        public bool Rename(string configurationName, string newName)
+        {
+            GetFiles(configurationName, out string filters, out string grouping);
+            GetFiles(newName, out string newFilters, out string newGrouping);
+            if (!File.Exists(filters) || File.Exists(newFilters))
+                return false;
+            File.Move(filters, newFilters);
+            if (File.Exists(grouping))
+                File.Move(grouping, newGrouping);
+            return true;
+        }
+
+        public void Delete(string configurationName)
+        {
+            GetFiles(configurationName, out string filters, out string grouping);
+            if (File.Exists(filters)) File.Delete(filters);
+            if (File.Exists(grouping)) File.Delete(grouping);
+        }
+
+        private static void CopyIfExists(string from, string to)
+        {
+            if (File.Exists(from))
+                File.Copy(from, to, true);
+        }
+    }
+}
