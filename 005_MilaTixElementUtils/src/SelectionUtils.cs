@@ -8,6 +8,10 @@ namespace MilaTix.ElementUtils
 {
     public static class SelectionUtils
     {
+        /// <summary>The elements selected in the document.</summary>
+        public static List<Element> GetSelectionElements(UIDocument uiDocument) =>
+            uiDocument.Selection.GetElementIds().Select(id => uiDocument.Document.GetElement(id)).Where(e => e != null).ToList();
+
         public static void ClearSelection(this UIDocument uiDocument)
         {
             uiDocument.Selection.SetElementIds(new List<ElementId>());

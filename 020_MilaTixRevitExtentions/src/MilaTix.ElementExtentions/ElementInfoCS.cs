@@ -37,6 +37,16 @@ namespace MilaTix.ElementExtentions
         public string Level { get; } = "";
 
         /// <summary>The id of the element's host (as text), or null when it has none.</summary>
+        /// <summary>
+        /// Reads the element's fields of the given groups. The element's parameters are read when it is laid out in a
+        /// table (all at once), so nothing more is read here; an element of a document not among allDocuments is read-only.
+        /// </summary>
+        public void InitalizeFieldsByGroups(Element element, System.Collections.Generic.List<Document> allDocuments, bool onlyNames, MilaTix.Global.ElementFieldGroups groups)
+        {
+            if (allDocuments != null && element?.Document != null && !allDocuments.Contains(element.Document))
+                ReadOnly = true;
+        }
+
         public string HostID => (Element as FamilyInstance)?.Host?.Id.ToString();
 
         /// <summary>

@@ -29,6 +29,8 @@ namespace MilaTix.Revit.Extentions.Utilities
 
         public static void Hide() => Progress.Hide();
 
+        public static bool IsShown() => Progress.IsShown;
+
         /// <summary>Hides the window (the flag only says it is hidden even when a caller showed it).</summary>
         public static void Hide(bool force) => Progress.Hide();
 

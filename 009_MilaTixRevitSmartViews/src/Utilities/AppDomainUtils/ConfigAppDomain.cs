@@ -47,6 +47,13 @@ namespace MilaTix.Utilities.AppDomainUtils
 
         public static string GetComponentName() => GetValue(ComponentNameKey, "MilaTix");
 
+        /// <summary>Whether the running component is the wood framing, CLT or smart documentation one (by its name).</summary>
+        public static bool IsWoodFramingCltOrSmartDocumentation()
+        {
+            string name = GetComponentName();
+            return name.Contains("WoodFraming") || name.Contains("Clt") || name.Contains("CLT") || name.Contains("SmartDocumentation");
+        }
+
         public static string GetComponentDisplayName() => GetValue(ComponentDisplayNameKey, GetComponentName());
 
         /// <summary>Opens the component's help page, when one is set for the session.</summary>

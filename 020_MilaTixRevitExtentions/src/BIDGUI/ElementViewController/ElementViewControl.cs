@@ -95,6 +95,8 @@ namespace MilaTix.Revit.Extentions.BIDGUI.ElementViewController
         /// between DisableSelection and EnableSelectionAndSelect. _execute is false only in that
         /// second window, so the mouse handlers then leave _isLoaded alone.
         /// </summary>
+        /// <summary>The "dynamic section box" check box of the browser that shows the elements; null when it has none.</summary>
+        public System.Windows.Forms.CheckBox CheckBoxDynamicSectionBox;
         public bool _isLoaded = false;
         public bool _execute = true;
 

@@ -7,7 +7,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using MilaTix.ElementExtentions;
 using MilaTix.Revit.Extentions.BIDGUI.ElementViewController;
-using MilaTix.Revit.Extentions.Common.Controls.Modify2;
 using MilaTix.Utilities.AppDomainUtils;
 
 namespace MilaTix.Revit.Extentions.Common.Controls
@@ -32,7 +31,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         public List<ElementInfoCS> _allElements;
         public HashSet<ElementInfoCS> selectedElements;
         public List<Category> SelectedCategories = new List<Category>();
-        public object _schedulableFields;
+        public IList<Autodesk.Revit.DB.SchedulableField> _schedulableFields;
         public string BidLibraryLocation;
         /// <summary>Off while the form recalculates values, so the grid's edits are not written back meanwhile.</summary>
         public bool ExecuteUpdater = true;
@@ -106,6 +105,28 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             bidBrowser.elementSpaceDictionary = elementSpaceDictionary;
             bidBrowser.InterferenceRunManager = interferenceRunManager;
             return Init(uiApp, allDocuments, elements, selectedElements, categoryIds, includeTypes, ref selectedCategoriesName, false);
+        }
+
+        public bool Init(UIApplication uiApp, Dictionary<Element, List<Element>> elementsDictionary, List<Document> allDocuments, List<ElementInfoCS> elements,
+            HashSet<ElementInfoCS> selectedElements, HashSet<long> categoryIds, bool includeTypes, ref string selectedCategoriesName,
+            Dictionary<long, long> elementSpaceDictionary, MilaTix.Revit.Extentions.Common.InterferenceCheck.WithTable.IInterferenceRun interferenceRunManager,
+            DataTable elementRelations, DataTable aditionalInfo)
+        {
+            bidBrowser.ElementsDictionary = elementsDictionary;
+            bidBrowser.elementSpaceDictionary = elementSpaceDictionary;
+            bidBrowser.InterferenceRunManagerTable = interferenceRunManager;
+            return Init(uiApp, allDocuments, elements, selectedElements, categoryIds, includeTypes, ref selectedCategoriesName, false);
+        }
+
+        /// <summary>Shows the element types of the categories (those of all documents) in place of elements.</summary>
+        public void InitTypes(UIApplication uiApp, List<Document> allDocuments, List<ElementInfoCS> elements, HashSet<long> categories)
+        {
+            foreach (Document doc in allDocuments)
+                foreach (Element type in new FilteredElementCollector(doc).WhereElementIsElementType())
+                    if (type.Category != null && categories.Contains(type.Category.Id.Value))
+                        elements.Add(new ElementInfoCS(type, true));
+            string name = null;
+            Init(uiApp, allDocuments, elements, new HashSet<ElementInfoCS>(), null, true, ref name, false);
         }
 
         /// <summary>The browser's elements.</summary>

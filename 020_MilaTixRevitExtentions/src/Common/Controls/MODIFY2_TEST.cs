@@ -9,9 +9,7 @@
  * window layout in static fields and may recalculate formulas, and the buttons report back through
  * DialogResult or ExitCode.
  */
-using MilaTix.Common.Exceptions;
 using MilaTix.Revit.Extentions.Common.Controls.DataSerializations;
-using MilaTix.Revit.Extentions.Common.Controls.Interfaces;
 using MilaTix.Revit.Extentions.Common.Interfaces;
 using MilaTix.Revit.Extentions.Utilities;
 using MilaTix.Utilities.Extensions;

@@ -3,7 +3,7 @@ using System.Linq;
 using MilaTix.ElementExtentions;
 using MilaTix.Revit.Extentions.Common.Controls.DataSerializations;
 
-namespace MilaTix.Revit.Extentions.Common.Controls.Modify2
+namespace MilaTix.Revit.Extentions.Common.Controls
 {
     /// <summary>
     /// The controller of the "Modify elements" browser for one settings file pair: the grouping file
@@ -22,6 +22,34 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2
         public Dictionary<string, List<string>> FormDefaultGrouping = new Dictionary<string, List<string>>();
         /// <summary>The parameters of the elements the browser shows; set by the browser.</summary>
         public List<ParameterInfo> AvailableParameters = new List<ParameterInfo>();
+
+        /// <summary>The saved configurations of the browser this controller serves; null when it has none.</summary>
+        public MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers.MultiConfigurationController2 DefaultConfiguration;
+
+        /// <summary>
+        /// The settings file for the categories: "sp_&lt;Category&gt;.xml" for one (categoriesName gets its name),
+        /// "sp_Default.xml" for several; null (message: why) when one is not among allowedCategoryIds (null: any).
+        /// </summary>
+        public virtual string GetCategorySelectedParameterXmlFile(HashSet<Autodesk.Revit.DB.ElementId> categories, List<Autodesk.Revit.DB.Element> selectedElements,
+            ref string categoriesName, ref string message, Autodesk.Revit.UI.UIApplication uiApp, HashSet<long> allowedCategoryIds)
+        {
+            if (allowedCategoryIds != null && allowedCategoryIds.Count > 0 && categories.Any(c => !allowedCategoryIds.Contains(c.Value)))
+            {
+                message = Ac.Mui.Localization.GetString("messageCategoriesNotSupported");
+                return null;
+            }
+            if (categories.Count == 1)
+            {
+                Autodesk.Revit.DB.Element element = selectedElements.FirstOrDefault(e => e?.Category != null);
+                if (element != null)
+                {
+                    categoriesName = element.Category.Name;
+                    return "sp_" + element.Category.Name + ".xml";
+                }
+            }
+            categoriesName = "";
+            return "sp_Default.xml";
+        }
 
         public ElementInfoControlerModify2(string groupingFile, string selectedParametersFile)
         {

@@ -33,6 +33,14 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
         protected string _selectedParametersFileName;
         protected string _groupingFileName;
 
+        /// <summary>The categories of the elements shown (set before the settings are chosen).</summary>
+        public HashSet<Autodesk.Revit.DB.ElementId> Categories;
+
+        public void SetCategoryData(HashSet<Autodesk.Revit.DB.ElementId> categories)
+        {
+            Categories = categories;
+        }
+
         public MultiConfigurationController2(string ConfigurationFolder)
         {
             this.ConfigurationFolder = ConfigurationFolder;

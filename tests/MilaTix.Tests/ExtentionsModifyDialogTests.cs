@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using MilaTix.Revit.Extentions.Common.Controls;
+using MilaTix.Tests.Support;
+using Xunit;
+
+namespace MilaTix.Tests
+{
+    /// <summary>Part 020, Common/Controls: the "Modify elements" dialog (MODIFY2_TEST hosting ElementBrowserModify2).</summary>
+    [Collection("020 settings folder")]
+    public class ExtentionsModifyDialogTests
+    {
+        [Fact]
+        public void Dialog_from_three_selected_walls_lists_them_grouped_by_the_walls_grouping_file()
+        {
+            var uiApp = ExtentionsBidBrowserTests.Model();
+            var doc = uiApp.ActiveUIDocument.Document;
+            var walls = new FilteredElementCollector(doc).OfCategory(BuiltInCategory.OST_Walls).WhereElementIsNotElementType().ToList();
+            uiApp.ActiveUIDocument.Selection.SetElementIds(walls.Select(w => w.Id).ToList());
+            ExtentionsBidBrowserTests.Table(ExtentionsBidBrowserTests.Elements(uiApp), out var parameters);
+            ExtentionsBidBrowserTests.Controller("Walls", parameters, "Type Name");
+
+            string title = null;
+            int rows = 0;
+            List<string> groups = null;
+            DialogResult result;
+            using (var form = new MODIFY2_TEST())
+            using (DialogCloser.Start(f =>
+            {
+                if (f is MODIFY2_TEST m)
+                {
+                    title = m.Text;
+                    rows = m.elementBrowser._dataTable.Rows.Count;
+                    groups = m.elementBrowser.bidBrowser.treeView.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text).ToList();
+                }
+                return false;
+            }))
+            {
+                result = form.ShowDialog(uiApp);
+            }
+
+            Assert.Equal(DialogResult.Cancel, result);
+            Assert.EndsWith(" - Walls", title);
+            Assert.Equal(3, rows);
+            Assert.Equal(new[] { "Generic 200", "Generic 300" }, groups.OrderBy(g => g));
+        }
+    }
+}
