@@ -46,5 +46,27 @@ namespace MilaTix.Tests
             Assert.Equal(3, rows);
             Assert.Equal(new[] { "Generic 200", "Generic 300" }, groups.OrderBy(g => g));
         }
+
+        [Fact]
+        public void Dialog_refuses_a_selection_with_a_category_outside_CategoryIds_and_is_not_shown()
+        {
+            var uiApp = ExtentionsBidBrowserTests.Model();
+            var doc = uiApp.ActiveUIDocument.Document;
+            uiApp.ActiveUIDocument.Selection.SetElementIds(new FilteredElementCollector(doc).WhereElementIsNotElementType()
+                .Where(e => e.Category != null).Select(e => e.Id).ToList());
+            long walls = (long)BuiltInCategory.OST_Walls;
+
+            DialogResult result;
+            bool shown = false;
+            using (var form = new MODIFY2_TEST { CategoryIds = new HashSet<long> { walls } })
+            using (var closer = DialogCloser.Start(f => { shown |= f is MODIFY2_TEST; return false; }))
+            {
+                result = form.ShowDialog(uiApp);
+                Assert.Single(closer.Seen);
+            }
+
+            Assert.Equal(DialogResult.Cancel, result);
+            Assert.False(shown);
+        }
     }
 }
