@@ -20,14 +20,6 @@ namespace MilaTix.Revit.UnitUtilities
             return Math.Round(result, digits >= 0 ? digits : 6);
         }
 
-        /// <summary>A value of the parameter in internal units as the document shows it (lengths in mm in a metric document).</summary>
-        public static double Parameter_DUT_FromApi(this double value, Parameter parameter)
-        {
-            Document document = parameter.Element != null ? parameter.Element.Document : null;
-            if (document != null && document.DisplayUnitSystem == DisplayUnit.METRIC && parameter.Definition.GetDataType() == SpecTypeId.Length)
-                return value * FeetToMillimetres;
-            return value;
-        }
 
         public static double Document_Pressure_DUT_FromApi(this double value, Document document)
         {

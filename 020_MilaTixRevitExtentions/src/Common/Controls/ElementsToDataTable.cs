@@ -127,7 +127,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             switch (parameter.StorageType)
             {
                 case StorageType.Double:
-                    return columnType == typeof(double) ? (object)parameter.AsDouble().Parameter_DUT_FromApi(parameter) : parameter.AsValueString();
+                    return columnType == typeof(double) ? (object)parameter.AsDouble().To_Parameter_Dut(parameter) : parameter.AsValueString();
                 case StorageType.Integer:
                     if (columnType == typeof(bool))
                         return parameter.AsInteger() != 0;

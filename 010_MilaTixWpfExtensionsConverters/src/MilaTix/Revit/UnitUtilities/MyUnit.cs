@@ -57,7 +57,7 @@ namespace MilaTix.Revit.UnitUtilities
         /// <summary>A number parameter's value in the document's display units, rounded to 3 decimals (to whole units with roundToInteger).</summary>
         public static double CovertFromApiWithRounding(Parameter parameter, bool roundToInteger)
         {
-            double value = parameter.AsDouble().Parameter_DUT_FromApi(parameter);
+            double value = parameter.AsDouble().To_Parameter_Dut(parameter);
             return Math.Round(value, roundToInteger ? 0 : 3);
         }
 
