@@ -19,6 +19,10 @@ namespace MilaTix.ElementUtils
             /// <summary>An instance of the symbol (activated first) at the point, on the level.</summary>
             public static FamilyInstance NewFamilyInstance(Document document, XYZ point, FamilySymbol symbol, Level level, StructuralType structuralType) =>
                 NewFamilyInstance(document, point, symbol, null, level, structuralType);
+
+            /// <summary>An instance of the symbol (activated first) at the point, placed with the host element (on its level).</summary>
+            public static FamilyInstance NewFamilyInstance(Document document, XYZ point, FamilySymbol symbol, Element host, StructuralType structuralType) =>
+                NewFamilyInstance(document, point, symbol, host, null, structuralType);
         }
     }
 }

@@ -21,6 +21,15 @@ namespace MilaTix.ElementUtils
         public static bool IsActiveUIDocument(Document activeDocument, Document document) =>
             activeDocument != null && document != null && ReferenceEquals(activeDocument, document);
 
+        /// <summary>The link instances placed in the document.</summary>
+        public static List<Element> GetLinkedDocumentsInstances(Document document) =>
+            new FilteredElementCollector(document).OfClass(typeof(RevitLinkInstance)).ToElements().ToList();
+
+        /// <summary>The link instances among the elements whose linked model is loaded (other than the document itself).</summary>
+        public static List<RevitLinkInstance> GetLinkedDocumentsFromLinkElements(List<Element> linkElements, Document document) =>
+            (linkElements ?? new List<Element>()).OfType<RevitLinkInstance>()
+                .Where(l => l.GetLinkDocument() != null && !ReferenceEquals(l.GetLinkDocument(), document)).ToList();
+
         /// <summary>The document and the documents linked into it.</summary>
         public static List<Document> GetAllDocuments(Document document)
         {

@@ -11,6 +11,14 @@ namespace MilaTix.ElementUtils
         public static Parameter GetParameter_InstanceOrType(Element element, string name) =>
             element.LookupParameter(name) ?? element.Document?.GetElement(element.GetTypeId())?.LookupParameter(name);
 
+        /// <summary>As GetParameter_InstanceOrType; isType tells whether the parameter found is the type's.</summary>
+        public static Parameter GetParameter_InstanceOrType(Element element, string name, ref bool isType)
+        {
+            Parameter parameter = element.LookupParameter(name);
+            isType = parameter == null && (parameter = element.Document?.GetElement(element.GetTypeId())?.LookupParameter(name)) != null;
+            return parameter;
+        }
+
         /// <summary>The instance's parameter of that name, else its type's; null without one.</summary>
         public static Parameter GetParameter(Element element, string name) =>
             element == null ? null : GetParameter_InstanceOrType(element, name);

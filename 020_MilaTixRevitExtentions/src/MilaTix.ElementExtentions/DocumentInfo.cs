@@ -15,7 +15,6 @@ namespace MilaTix.ElementExtentions
 
         public Document Document { get; }
         public Transform Transform { get; }
-
         /// <summary>The models linked into the document (each placed link once).</summary>
         public static List<DocumentInfo> GetLinkedDocumentsInformation(Document document) =>
             new FilteredElementCollector(document).OfClass(typeof(RevitLinkInstance)).Cast<RevitLinkInstance>()
@@ -30,5 +29,17 @@ namespace MilaTix.ElementExtentions
             var info = documentsInfo?.FirstOrDefault(d => ReferenceEquals(d.Document, familyInstance.Document));
             return info == null ? point : info.Transform.OfPoint(point);
         }
+
+        /// <summary>The link instance that places the linked model in the active one; null for the active model.</summary>
+        public RevitLinkInstance LinkDocInst { get; private set; }
+
+        /// <summary>The models the link instances place in the document, each with its link instance.</summary>
+        public static List<DocumentInfo> GetLinkedDocumentsInformation(Document document, List<RevitLinkInstance> linkInstances) =>
+            linkInstances.Where(l => l.GetLinkDocument() != null && !ReferenceEquals(l.GetLinkDocument(), document))
+                .Select(l => new DocumentInfo(l.GetLinkDocument(), l.GetTotalTransform()) { LinkDocInst = l }).ToList();
+
+        /// <summary>The links (of documentInfos) through which the element's model is placed in the active one; empty for an element of the active model.</summary>
+        public static List<DocumentInfo> GetLinkedDocumentEPP(List<DocumentInfo> documentInfos, Element element) =>
+            documentInfos.Where(d => d.LinkDocInst != null && ReferenceEquals(d.Document, element?.Document)).ToList();
     }
 }

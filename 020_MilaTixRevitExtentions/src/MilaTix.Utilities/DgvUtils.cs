@@ -32,6 +32,10 @@ namespace MilaTix.Utilities
 
         public static List<string> GetSelectedColumnsNames(DataGridView grid) => GetSelectedColumns(grid).Select(c => c.Name).ToList();
 
+        /// <summary>True when there are selected cells and all of them are in one column.</summary>
+        public static bool IsSelectedCellsOnSameColumn(DataGridViewSelectedCellCollection cells) =>
+            cells.Count > 0 && cells.Cast<DataGridViewCell>().Select(c => c.ColumnIndex).Distinct().Count() == 1;
+
         /// <summary>Sizes the visible columns (except the named ones) to their content, no narrower than minWidth.</summary>
         public static void SetAutoColumnWidths(DataGridView grid, List<string> skip = null, int minWidth = 25, bool fill = false)
         {

@@ -48,6 +48,19 @@ namespace MilaTix.Utilities
             if (item != null) item.Enabled = enabled;
         }
 
+        /// <summary>The index of the first separator among the items, or -1.</summary>
+        public static int GetFirstMenuSeparatorIndex(ToolStripItemCollection items)
+        {
+            for (int i = 0; i < items.Count; i++)
+            {
+                if (items[i] is ToolStripSeparator)
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
+
         /// <summary>The index of the last separator among the items, or -1.</summary>
         public static int GetLastMenuSeparatorIndex(ToolStripItemCollection items)
         {

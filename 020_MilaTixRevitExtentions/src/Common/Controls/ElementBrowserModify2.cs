@@ -36,9 +36,16 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         /// <summary>Off while the form recalculates values, so the grid's edits are not written back meanwhile.</summary>
         public bool ExecuteUpdater = true;
         public UIApplication uiApp;
+        /// <summary>The grid menu's "Copy value" and "Calculate value" items; null while the browser has none.</summary>
+        public ToolStripMenuItem menuItemCopyValue;
+        public ToolStripMenuItem miCalculateValue;
 
         private string _settingsFile;
         private HashSet<long> _categoryIds;
+        /// <summary>The table's columns that the grid holds but does not show (the rows' elements).</summary>
+        private HashSet<string> _hiddenColumns = new HashSet<string>();
+        /// <summary>Parameters added to the shown columns by the grid's commands (beside those of the settings file).</summary>
+        private readonly List<string> _addedSelectedParameters = new List<string>();
 
         /// <summary>Raised with the new category caption (a string) as sender.</summary>
         public event EventHandler SelectedCategoriesChanged;
@@ -54,6 +61,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             bidBrowser.Dock = DockStyle.Fill;
             bidBrowser.Name = "bidBrowser";
             Controls.Add(bidBrowser);
+            bidBrowser.dataGridView.CellValueChanged += DataGridView_CellValueChanged;
+            // The rows' element columns are in the grid (the commands read a row's element there) but not shown.
+            bidBrowser.dataGridView.ColumnAdded += (s, e) => e.Column.Visible = !_hiddenColumns.Contains(e.Column.Name);
         }
 
         /// <summary>Sets the settings file (sp_&lt;Category&gt;.xml) the columns are read from.</summary>
@@ -135,6 +145,95 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             return (_allElements ?? new List<ElementInfoCS>()).Select(e => e.Element).ToList();
         }
 
+        /// <summary>The browser's elements of the category.</summary>
+        public List<Element> GetAllElementsAsElementsForCategory(long categoryId)
+        {
+            return GetAllElementsAsElements().Where(e => e.Category != null && e.Category.Id.Value == categoryId).ToList();
+        }
+
+        /// <summary>The elements of the grid rows that have a selected cell.</summary>
+        public List<Element> GetSelectedElements()
+        {
+            return MilaTix.Revit.Extentions.BIDGUI.Utils.BidDataUtils.GetSelectedElements(bidBrowser.dataGridView);
+        }
+
+        /// <summary>The selected rows' elements of the category.</summary>
+        public List<Element> GetSelectedElementsCategory(long categoryId)
+        {
+            return MilaTix.Revit.Extentions.BIDGUI.Utils.BidDataUtils.GetSelectedElementsOfCategory(bidBrowser.dataGridView, categoryId);
+        }
+
+        public List<DataGridViewColumn> GetSelectedColumns()
+        {
+            return bidBrowser.GetSelectedColumns();
+        }
+
+        /// <summary>Adds the parameter to the browser's known parameters when one of the elements has it.</summary>
+        public void AddToAllParametersIfNeeded(string parameterName, List<Element> elements)
+        {
+            if (bidBrowser._allParameters == null)
+                bidBrowser._allParameters = new List<ParameterInfo>();
+            if (bidBrowser._allParameters.Any(p => p.Name == parameterName))
+                return;
+            Parameter parameter = (elements ?? new List<Element>()).Select(e => MilaTix.ElementUtils.ParameterUtilsAc.GetParameter(e, parameterName)).FirstOrDefault(p => p != null);
+            if (parameter != null)
+                bidBrowser._allParameters.Add(new ParameterInfo(parameter));
+        }
+
+        /// <summary>Shows the parameter as a column from the next refresh on.</summary>
+        public void AddToSelectedParameters(string parameterName)
+        {
+            if (!string.IsNullOrEmpty(parameterName) && !_addedSelectedParameters.Contains(parameterName))
+                _addedSelectedParameters.Add(parameterName);
+        }
+
+        /// <summary>
+        /// Shows the values the commands wrote to the named parameters (parameterName, or parameterNames): the elements
+        /// are read again, so new parameters get their columns.
+        /// </summary>
+        public void RefreshDataLIGHT(string parameterName, List<string> parameterNames, bool keepSelection, bool updateTree, bool refreshAll)
+        {
+            RefreshDataHEAVY(keepSelection, updateTree);
+        }
+
+        /// <summary>Writes an edited cell into its row's element's parameter (the column's name); not while ExecuteUpdater is off.</summary>
+        public void DataGridView_CellValueChanged(object sender, DataGridViewCellEventArgs e)
+        {
+            WriteCell(e, false);
+        }
+
+        /// <summary>Writes an edited cell into the type of its row's element (the column names the type's parameter).</summary>
+        public void DataGridView_CellValueChangedTypeParam(object sender, DataGridViewCellEventArgs e)
+        {
+            WriteCell(e, true);
+        }
+
+        private void WriteCell(DataGridViewCellEventArgs e, bool typeParameter)
+        {
+            if (!ExecuteUpdater || e.RowIndex < 0 || e.ColumnIndex < 0)
+                return;
+            DataGridView grid = bidBrowser.dataGridView;
+            ElementInfoCS info = grid.Columns.Contains(ElementsToDataTable.ElementColumnName) ? grid.Rows[e.RowIndex].Cells[ElementsToDataTable.ElementColumnName].Value as ElementInfoCS : null;
+            if (info == null || info.ReadOnly || !info.Element.IsValidObject)
+                return;
+            Element target = typeParameter ? MilaTix.ElementUtils.ElementInfoUtils.GetObjectTypeAsElement(info.Element) : info.Element;
+            Parameter parameter = target?.LookupParameter(grid.Columns[e.ColumnIndex].Name);
+            if (parameter == null || parameter.IsReadOnly)
+                return;
+            object value = grid.Rows[e.RowIndex].Cells[e.ColumnIndex].Value;
+            if (parameter.StorageType == StorageType.Double && value is double number)
+                value = MilaTix.Revit.UnitUtilities.MyUnit.CovertToAPI(number, target.Document, parameter.Definition.GetDataType());
+            MilaTix.ElementUtils.ParameterUtilsAc.SetParameterValueNonApi(target.Document, parameter, value);
+        }
+
+        /// <summary>
+        /// "Set zone" of the grid menu. The item is shown only for MEP spaces (Modify2CommonCommandsCntroller.4's
+        /// SetMenuItemSetZone); giving spaces a zone needs zones in the host stand-in, not there yet, so it does nothing.
+        /// </summary>
+        public void menuItemSetZone_Click(object sender, EventArgs e)
+        {
+        }
+
         /// <summary>Reads the elements' values again into a new table and shows it (grouping kept).</summary>
         public void RefreshDataHEAVY(bool keepSelection, bool updateTree)
         {
@@ -177,6 +276,10 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             List<string> visible = SelectedParameterNames().Where(n => _dataTable.Columns.Contains(n)).ToList();
             if (visible.Count == 0)
                 visible = _dataTable.Columns.Cast<DataColumn>().Select(c => c.ColumnName).Where(n => !hidden.Contains(n)).ToList();
+            else
+                visible.AddRange(_addedSelectedParameters.Where(n => _dataTable.Columns.Contains(n) && !visible.Contains(n)));
+            _hiddenColumns = hidden;
+            visible.AddRange(hidden.Where(n => !visible.Contains(n)));
             bidBrowser.Init(uiApp, _dataTable, visible, controler, _allElements, _allDocuments);
         }
 

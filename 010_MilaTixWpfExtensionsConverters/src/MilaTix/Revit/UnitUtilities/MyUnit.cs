@@ -43,6 +43,10 @@ namespace MilaTix.Revit.UnitUtilities
         public static bool IsValidUnitType(ForgeTypeId unitType) =>
             unitType != null && (unitType == SpecTypeId.Length || unitType == SpecTypeId.Area || unitType == SpecTypeId.Volume || unitType == SpecTypeId.Angle);
 
+        /// <summary>True for the data type of a family-type parameter (a family category's id).</summary>
+        public static bool IsFamilyTypeForgeId(ForgeTypeId dataType) =>
+            dataType != null && dataType.TypeId.StartsWith("autodesk.revit.category.family");
+
         /// <summary>A value typed in the document's display units (mm, m², m³ for a metric document; degrees) in internal units.</summary>
         public static double CovertToAPI(double value, Document doc, ForgeTypeId unitType)
         {

@@ -56,6 +56,11 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             Init(groupingFile, selectedParametersFile);
         }
 
+        /// <summary>A controller whose files are given later, by Init (the dialog does it for the settings file it chooses).</summary>
+        public ElementInfoControlerModify2()
+        {
+        }
+
         public void Init(string groupingFile, string selectedParametersFile)
         {
             _groupingFile = groupingFile;

@@ -14,7 +14,6 @@ using MilaTix.Revit.Extentions.Common.Controls.Modify2MenuCommands;
 using MilaTix.Revit.Extentions.Common.Interfaces;
 using MilaTix.Revit.Extentions.UniformatClasificationReader;
 using MilaTix.Revit.Extentions.UniformatClasificationReader.Forms;
-using MilaTix.Revit.Extentions.Utilities.SharedParameters;
 using MilaTix.Utilities;
 using MilaTix.Utilities.AppDomainUtils;
 using MilaTix.Utilities.Extensions;
@@ -23,7 +22,7 @@ using MilaTix.Revit.Extentions.Common.Controls.SortMarkClasses;
 
 namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
 {
-    public partial class Modify2CommonCommandsCntroller : MilaTix.Revit.Extentions.Common.Controls.Modify2.ElementInfoControlerModify2, IModifyElementsController2
+    public partial class Modify2CommonCommandsCntroller : ElementInfoControlerModify2, IModifyElementsController2
     {
         /// <summary>
         /// Creates one shared text parameter per classification column of the table behind the

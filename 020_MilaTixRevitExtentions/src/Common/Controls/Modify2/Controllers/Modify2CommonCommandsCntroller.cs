@@ -14,8 +14,8 @@ using MilaTix.Revit.Extentions.Common.Interfaces;
 using Autodesk.Revit.UI.Events;
 using System.Windows.Interop;
 using Media = System.Windows.Media;
-using MilaTix.Revit.Extentions.Common.ExportToExcel.Controllers;
 using MilaTix.Utilities;
+using MilaTix.Utilities.Extensions;
 using MilaTix.ElementUtils;
 using MilaTix.Revit.Extentions.UniformatClasificationReader.Forms;
 

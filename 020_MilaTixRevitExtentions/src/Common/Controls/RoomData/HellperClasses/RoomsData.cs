@@ -28,6 +28,11 @@ namespace MilaTix.Revit.Extentions.Common.Controls.RoomData.HellperClasses
         {
         }
 
+        /// <summary>The room data lists are offered for rooms of the active model only.</summary>
+        public static bool SetShowRoomDataMenu(List<Autodesk.Revit.DB.Element> elements, Autodesk.Revit.UI.UIApplication uiApp) =>
+            elements != null && elements.Count > 0 && elements.TrueForAll(e => e is Autodesk.Revit.DB.Architecture.Room
+                && MilaTix.ElementUtils.DocumentUtils.IsActiveUIDocument(uiApp, e.Document));
+
         public void AddRoom(string key, string mlCode, bool isChecked)
         {
             Rooms.Add(new RoomDataItem { Key = key, mlCode = mlCode, Checked = isChecked });

@@ -1,0 +1,176 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Architecture;
+using Autodesk.Revit.UI;
+using MilaTix.Revit.Extentions.Common.Controls;
+using MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers;
+using MilaTix.Revit.Extentions.UniformatClasificationReader.Forms;
+using MilaTix.Tests.Support;
+using Xunit;
+
+namespace MilaTix.Tests
+{
+    /// <summary>
+    /// Part 020, Common/Controls/Modify2: the grid commands of the "Modify elements" dialog (Modify2CommonCommandsCntroller,
+    /// files .cs to .3) as the dialog hosts them, shown modeless over a model of two walls and two rooms.
+    /// </summary>
+    [Collection("020 settings folder")]
+    public class Modify2CommandsATests
+    {
+        private static readonly string Library = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Modify2Commands");
+
+        /// <summary>
+        /// Opens the dialog (modal, inside the calling command's transaction) over the elements of the category, runs the
+        /// commands in it, then closes it; answer handles the dialogs the commands open. The message boxes' texts.
+        /// </summary>
+        private static List<string> InDialog(UIApplication uiApp, BuiltInCategory category, Action<MODIFY2_TEST> commands, Func<Form, bool> answer)
+        {
+            _ = TestSettingsFolder.Root;
+            var doc = uiApp.ActiveUIDocument.Document;
+            uiApp.ActiveUIDocument.Selection.SetElementIds(new FilteredElementCollector(doc).OfCategory(category).WhereElementIsNotElementType().Select(e => e.Id).ToList());
+            var boxes = new MessageBoxTexts();
+            Exception failure = null;
+            using (var t = new Transaction(doc, "command"))
+            {
+                t.Start();
+                using (var form = new MODIFY2_TEST { FormController = new Modify2CommonCommandsCntroller(), BidLibraryLocation = Library })
+                using (DialogCloser.Start(f =>
+                {
+                    boxes.Handler(f);
+                    if (!(f is MODIFY2_TEST m)) return answer(f);
+                    try { commands(m); } catch (Exception e) { failure = e; }
+                    return false;
+                }))
+                    form.ShowDialog(uiApp, "sp_m2a" + Guid.NewGuid().ToString("N") + ".xml");
+                t.Commit();
+            }
+            if (failure != null) throw failure;
+            return boxes.Texts;
+        }
+
+        private static UIApplication Model()
+        {
+            var app = new Autodesk.Revit.ApplicationServices.Application();
+            var doc = new Document(app);
+            using (var t = new Transaction(doc, "model"))
+            {
+                t.Start();
+                foreach (var mark in new[] { "W1", "W2" })
+                    doc.AddElement(new Wall { Category = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Walls) }).AddParameter("Comments", StorageType.String, mark);
+                foreach (var name in new[] { "Office 1", "Office 2" })
+                    doc.AddElement(new Room { Category = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Rooms), Name = name }).AddParameter("Comments", StorageType.String, name);
+                t.Commit();
+            }
+            return new UIApplication(app) { ActiveUIDocument = new UIDocument(doc) };
+        }
+
+        /// <summary>Selects the cells of the column in the rows (all rows when none are named).</summary>
+        private static void SelectCells(MODIFY2_TEST form, string column, params int[] rows)
+        {
+            var grid = form.elementBrowser.bidBrowser.dataGridView;
+            grid.ClearSelection();
+            foreach (DataGridViewRow row in grid.Rows)
+                if (rows.Length == 0 || rows.Contains(row.Index))
+                    row.Cells[column].Selected = true;
+        }
+
+        private static void Click(MODIFY2_TEST form, string item) =>
+            form.elementBrowser.bidBrowser.GridContextMenu.Items[item].PerformClick();
+
+        /// <summary>Picks the row (by the value in the column) in a classification picker and confirms it.</summary>
+        private static bool Pick(Form picker, string column, string value)
+        {
+            var grid = Priv.Get<Control>(picker, "bidBrowser").Controls.Find("dataGridView", true).OfType<DataGridView>().First();
+            grid.ClearSelection();
+            grid.Rows.Cast<DataGridViewRow>().First(r => (r.Cells[column].Value ?? "").ToString() == value).Cells[column].Selected = true;
+            Priv.Get<Button>(picker, "buttonOK").PerformClick();
+            return true;
+        }
+
+        private static bool Answer(Form box, string button)
+        {
+            var b = box.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(c.Controls.Cast<Control>())).OfType<Button>()
+                .FirstOrDefault(x => x.Text.Replace("&", "") == button);
+            if (b == null) return false;
+            b.PerformClick();
+            return true;
+        }
+
+        [Fact]
+        public void Flat_Uniformat_code_picked_for_two_selected_rows_is_written_into_both_walls()
+        {
+            var uiApp = Model();
+            List<string> items = null;
+            var boxes = InDialog(uiApp, BuiltInCategory.OST_Walls, form =>
+            {
+                items = form.elementBrowser.bidBrowser.GridContextMenu.Items.Cast<ToolStripItem>().Select(i => i.Name).ToList();
+                SelectCells(form, "Comments", 0, 1);
+                Click(form, "menuItemUniformatClassificationFlat");
+            }, f => f is UniformatClassificationForm && Pick(f, "Code", "B10"));
+
+            Assert.Empty(boxes);
+            Assert.Contains("menuItemCCSSpaceFunctionClassification", items);
+            Assert.Contains("menuItemCopyHostElementMark", items);
+            var walls = new FilteredElementCollector(uiApp.ActiveUIDocument.Document).OfCategory(BuiltInCategory.OST_Walls).WhereElementIsNotElementType().ToList();
+            Assert.Equal(new[] { "B10", "B10" }, walls.Select(w => w.LookupParameter("Comments").AsString()));
+        }
+
+        [Fact]
+        public void CCS_class_picked_for_the_selected_rooms_creates_its_shared_parameters_and_fills_them()
+        {
+            var uiApp = Model();
+            var doc = uiApp.ActiveUIDocument.Document;
+            List<string> columns = null;
+            var boxes = InDialog(uiApp, BuiltInCategory.OST_Rooms, form =>
+            {
+                SelectCells(form, "Comments");
+                Click(form, "menuItemCCSSpaceFunctionClassification");
+                columns = form.elementBrowser._dataTable.Columns.Cast<System.Data.DataColumn>().Select(c => c.ColumnName).ToList();
+            }, f => f is FormCCSSpaceFunctionClassification ? Pick(f, "SpaceClassDescription", "Office") : Answer(f, "OK"));
+
+            Assert.Equal(new[] { "messageSharedParametersCreatedNew" }, boxes);
+            var rooms = new FilteredElementCollector(doc).OfCategory(BuiltInCategory.OST_Rooms).WhereElementIsNotElementType().ToList();
+            Assert.All(rooms, r =>
+            {
+                Assert.Equal("BA", r.LookupParameter("SpaceClassCode").AsString());
+                Assert.Equal("Office", r.LookupParameter("SpaceClassDescription").AsString());
+            });
+            Assert.Contains("SpaceClassCode", columns);
+            Assert.Null(new FilteredElementCollector(doc).OfCategory(BuiltInCategory.OST_Walls).FirstElement().LookupParameter("SpaceClassCode"));
+        }
+
+        [Fact]
+        public void CCS_creation_cancelled_at_the_confirmation_leaves_the_rooms_without_the_parameters()
+        {
+            var uiApp = Model();
+            var boxes = InDialog(uiApp, BuiltInCategory.OST_Rooms, form =>
+            {
+                SelectCells(form, "Comments");
+                Click(form, "menuItemCCSSpaceFunctionClassification");
+            }, f => f is FormCCSSpaceFunctionClassification && Pick(f, "SpaceClassDescription", "Office"));
+
+            Assert.Equal(new[] { "messageSharedParametersCreatedNew" }, boxes);
+            var room = new FilteredElementCollector(uiApp.ActiveUIDocument.Document).OfCategory(BuiltInCategory.OST_Rooms).FirstElement();
+            Assert.Null(room.LookupParameter("SpaceClassCode"));
+        }
+
+        [Fact]
+        public void CCS_command_without_selected_rows_says_so_and_creates_nothing()
+        {
+            var uiApp = Model();
+            var boxes = InDialog(uiApp, BuiltInCategory.OST_Rooms, form =>
+            {
+                form.elementBrowser.bidBrowser.dataGridView.ClearSelection();
+                Click(form, "menuItemCCSSpaceFunctionClassification");
+            }, f => f is FormCCSSpaceFunctionClassification && Pick(f, "SpaceClassDescription", "Office"));
+
+            Assert.Equal(new[] { "messageNoSelectedElementsInTable" }, boxes);
+            var room = new FilteredElementCollector(uiApp.ActiveUIDocument.Document).OfCategory(BuiltInCategory.OST_Rooms).FirstElement();
+            Assert.Null(room.LookupParameter("SpaceClassCode"));
+        }
+    }
+}
