@@ -20,10 +20,10 @@ using Autodesk.Revit.UI;
 using MilaTix.ElementExtentions;
 using MilaTix.Revit.Extentions.Common;
 using MilaTix.Revit.Extentions.Common.Controls;
-using MilaTix.Revit.Extentions.Common.Controls.BidBrowser;
 using MilaTix.Revit.Extentions.Common.Forms;
 using MilaTix.Revit.Extentions.UValue.Utils;
 using MilaTix.Revit.Extentions.Utilities;
+using Color = System.Drawing.Color;
 
 
 namespace MilaTix.Revit.Extentions.UValue

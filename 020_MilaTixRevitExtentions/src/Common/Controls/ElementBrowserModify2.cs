@@ -36,6 +36,11 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         /// <summary>Off while the form recalculates values, so the grid's edits are not written back meanwhile.</summary>
         public bool ExecuteUpdater = true;
         public UIApplication uiApp;
+        /// <summary>Whether the grid menu offers the calculate value, copy, paste and copy value commands.</summary>
+        public bool IncludeCalculateValue = true;
+        public bool IncludeCopy = true;
+        public bool IncludePaste = true;
+        public bool IncludeCopyValue = true;
 
         private string _settingsFile;
         private HashSet<long> _categoryIds;
@@ -133,6 +138,24 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         public List<Element> GetAllElementsAsElements()
         {
             return (_allElements ?? new List<ElementInfoCS>()).Select(e => e.Element).ToList();
+        }
+
+        /// <summary>The browser's elements.</summary>
+        public List<ElementInfoCS> GetAllElements()
+        {
+            return _allElements;
+        }
+
+        /// <summary>The elements of the grid's rows (those the chosen tree node shows).</summary>
+        public List<Element> GetGridViewElements()
+        {
+            List<Element> elements = new List<Element>();
+            if (!bidBrowser.dataGridView.Columns.Contains(ElementsToDataTable.ElementColumnName))
+                return elements;
+            foreach (DataGridViewRow row in bidBrowser.dataGridView.Rows)
+                if (row.Cells[ElementsToDataTable.ElementColumnName].Value is ElementInfoCS info)
+                    elements.Add(info.Element);
+            return elements;
         }
 
         /// <summary>Reads the elements' values again into a new table and shows it (grouping kept).</summary>

@@ -6,7 +6,7 @@ using MilaTix.ElementExtentions;
 
 namespace MilaTix.Revit.Extentions.Common.Controls
 {
-    public class ElementInfoControler
+    public abstract class ElementInfoControler : BidBrowserControler
     {
         /// <summary>
         /// Enables deleting rows only when whole rows are selected and each of their elements may be deleted: it is

@@ -25,7 +25,6 @@ using MilaTix.Utilities.AppDomainUtils;
 using MilaTix.Utilities.Extensions;
 using MilaTix.Revit.Extentions.Common.Interfaces;
 using MilaTix.ProgressBar;
-using MilaTix.Utilities.Exceptions;
 using MilaTix.Revit.Extentions.Utilities;
 using ElementFilter = MilaTix.Revit.Extentions.Common.Controls.DataSerializations.ElementFilter;
 using ParameterInfo = MilaTix.ElementExtentions.ParameterInfo;

@@ -11,7 +11,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
     /// file (sp_&lt;Category&gt;.xml). The fields offered for grouping are the parameters the browser lays out plus
     /// the form's default parameters, each in the field group FormDefaultGrouping puts it in ("Common" otherwise).
     /// </summary>
-    public class ElementInfoControlerModify2 : BidBrowserControler
+    public class ElementInfoControlerModify2 : ElementInfoControler
     {
         public const string CommonGroup = "Common";
 
@@ -54,6 +54,13 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         public ElementInfoControlerModify2(string groupingFile, string selectedParametersFile)
         {
             Init(groupingFile, selectedParametersFile);
+        }
+
+        public ElementInfoControlerModify2(string groupingFile, string selectedParametersFile, List<ParameterInfo> formDefaultParameters)
+            : this(groupingFile, selectedParametersFile)
+        {
+            if (formDefaultParameters != null)
+                FormDefaultParameters = formDefaultParameters;
         }
 
         public void Init(string groupingFile, string selectedParametersFile)

@@ -30,6 +30,8 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
         public HashSet<ElementInfoCS> SelectedElements;
         /// <summary>The configuration's sort (grid fields in order); null or empty: none.</summary>
         public List<string> SortFilterController;
+        /// <summary>Puts the form's own controls (check boxes) on the browser's button row; set by the form.</summary>
+        public System.Action<Control> _refreshControls;
         protected string _selectedParametersFileName;
         protected string _groupingFileName;
 
@@ -65,6 +67,20 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
             _formulasController.AvailableFormulasForParameters =
                 ApplicationData.DeserializeXml(typeof(AvailableFormulas), FormulasFile) as AvailableFormulas ?? new AvailableFormulas();
             _checkBoxUpdateParametersByFormulas.Checked = _formulasController.AvailableFormulasForParameters.automaticRecalculateOnLoad;
+        }
+
+        /// <summary>Lets the form put its own controls on the browser's button row.</summary>
+        public void RefreshCustomControls()
+        {
+            if (_refreshControls != null && _elementBrowser != null)
+                _refreshControls(_elementBrowser.bidBrowser.tableLayoutPanelButtons);
+        }
+
+        /// <summary>Takes those of AllElements the browser's grid shows as the selected elements.</summary>
+        public void InitSelectedElements()
+        {
+            HashSet<Autodesk.Revit.DB.Element> shown = new HashSet<Autodesk.Revit.DB.Element>(_elementBrowser?.GetGridViewElements() ?? new List<Autodesk.Revit.DB.Element>());
+            SelectedElements = new HashSet<ElementInfoCS>((AllElements ?? new List<ElementInfoCS>()).Where(e => shown.Contains(e.Element)));
         }
 
         /// <summary>Sorts the grid by the configuration's sort.</summary>

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 
-namespace MilaTix.Revit.Extentions.BIDGUI
+namespace MilaTix.Revit.Extentions
 {
     /// <summary>
     /// The bid data control's "schedulable fields" check box: while it is checked the grid marks the columns a schedule
@@ -27,16 +27,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI
         /// <summary>Puts the check box on the panel (once) and reads the schedulable fields of the categories' first one.</summary>
         public void RefreshControlsBidData(Control panel, Document document, List<Category> categories)
         {
-            if (CheckBoxSchedulableFields == null)
-            {
-                CheckBoxSchedulableFields = new CheckBox { Name = "checkBoxSchedulableFields", AutoSize = true, Text = Ac.Mui.Localization.GetString("checkBoxSchedulableFields"), Checked = _isChecked };
-                CheckBoxSchedulableFields.CheckedChanged += (s, e) =>
-                {
-                    _isChecked = CheckBoxSchedulableFields.Checked;
-                    _onCheckedChanged?.Invoke(_isChecked);
-                };
-                panel.Controls.Add(CheckBoxSchedulableFields);
-            }
+            RefreshControls(panel);
             SchedulableFields = null;
             var category = categories?.FirstOrDefault();
             if (document == null || category == null) return;
@@ -45,6 +36,31 @@ namespace MilaTix.Revit.Extentions.BIDGUI
                 var schedule = ViewSchedule.CreateSchedule(document, category.Id);
                 SchedulableFields = schedule.Definition.GetSchedulableFields().ToList();
             }
+        }
+
+        /// <summary>Puts the check box on the panel (once).</summary>
+        public void RefreshControls(Control panel)
+        {
+            if (CheckBoxSchedulableFields == null)
+            {
+                CheckBoxSchedulableFields = new CheckBox { Name = "checkBoxSchedulableFields", AutoSize = true, Text = Ac.Mui.Localization.GetString("checkBoxSchedulableFields"), Checked = _isChecked };
+                CheckBoxSchedulableFields.CheckedChanged += OnCheckChanged;
+                panel.Controls.Add(CheckBoxSchedulableFields);
+            }
+        }
+
+        /// <summary>Takes the check box's state (the kept one when there is no check box) and passes it on.</summary>
+        public void OnCheckChanged(object sender, EventArgs e)
+        {
+            if (CheckBoxSchedulableFields != null)
+                _isChecked = CheckBoxSchedulableFields.Checked;
+            _onCheckedChanged?.Invoke(_isChecked);
+        }
+
+        /// <summary>The room the check box takes in its row; 0 without one.</summary>
+        public int GetWidth()
+        {
+            return CheckBoxSchedulableFields == null ? 0 : CheckBoxSchedulableFields.PreferredSize.Width + CheckBoxSchedulableFields.Margin.Horizontal;
         }
 
         /// <summary>A throw-away change of the model: everything done in it is rolled back.</summary>

@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using MilaTix.ElementExtentions;
+using MilaTix.Revit.Extentions.Common.Controls;
+using MilaTix.Wpf.Controls;
+using MilaTix.Wpf.Styles;
+
+namespace MilaTix.Revit.Extentions.BID.AnalyzeQuantities
+{
+    /// <summary>
+    /// The element browser of the quantity analysis: the elements of the chosen categories, and (while the
+    /// schedulable fields check box is on) the columns a schedule of them can't show marked.
+    /// </summary>
+    public class ElementBrowserAQ1 : ElementBrowserModify2
+    {
+        /// <summary>Shows the elements; their categories become the browser's categories (the caption's).</summary>
+        public bool Init(UIApplication uiApp, List<Document> allDocuments, List<ElementInfoCS> elements, HashSet<ElementInfoCS> selectedElements)
+        {
+            if (elements == null || elements.Count == 0)
+                return false;
+            SetSelectedCategories(allDocuments, new HashSet<ElementId>(elements.Where(e => e.Element.Category != null).Select(e => e.Element.Category.Id)));
+            string selectedCategoriesName = null;
+            return Init(uiApp, allDocuments, elements, selectedElements, null, true, ref selectedCategoriesName, false);
+        }
+
+        /// <summary>Marks a cell whose column is a parameter none of the schedulable fields is.</summary>
+        public void DataGridView_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
+        {
+            if (_schedulableFields == null || e.ColumnIndex < 0 || e.RowIndex < 0)
+                return;
+            string column = bidBrowser.dataGridView.Columns[e.ColumnIndex].Name;
+            ParameterInfo parameter = (controler as ElementInfoControlerModify2)?.AvailableParameters.FirstOrDefault(p => p.Name == column);
+            if (parameter != null && !_schedulableFields.Any(f => f.ParameterId != ElementId.InvalidElementId && f.ParameterId.Value == parameter.ParameterId))
+                e.CellStyle.BackColor = SharedResourcesExtensions.GetColor(ThemeResourceKey.Theme15_ControlBrushKey);
+        }
+    }
+}
