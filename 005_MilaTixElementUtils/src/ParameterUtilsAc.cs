@@ -16,9 +16,11 @@ namespace MilaTix.ElementUtils
             element == null ? null : GetParameter_InstanceOrType(element, name);
 
         /// <summary>The parameter's value (double, int, text or element id); null when the element has no such parameter or no value.</summary>
-        public static object GetParameterValue(Element element, BuiltInParameter parameter)
+        public static object GetParameterValue(Element element, BuiltInParameter parameter) => GetParameterValue(element?.get_Parameter(parameter));
+
+        /// <summary>The parameter's value (double, int, text or element id); null when there is no parameter or no value.</summary>
+        public static object GetParameterValue(Parameter p)
         {
-            var p = element?.get_Parameter(parameter);
             if (p == null || !p.HasValue) return null;
             switch (p.StorageType)
             {

@@ -15,6 +15,8 @@ namespace MilaTix.ElementExtentions
 
         public Document Document { get; }
         public Transform Transform { get; }
+        /// <summary>The linked model's title.</summary>
+        public string DocTitle => Document.Title;
 
         /// <summary>The models linked into the document (each placed link once).</summary>
         public static List<DocumentInfo> GetLinkedDocumentsInformation(Document document) =>

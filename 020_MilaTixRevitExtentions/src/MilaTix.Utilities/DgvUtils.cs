@@ -42,5 +42,10 @@ namespace MilaTix.Utilities
                 c.MinimumWidth = minWidth;
             }
         }
+
+        /// <summary>The width each visible column needs to show its header and all its cells, by column name.</summary>
+        public static Dictionary<string, double> GetColumnWidthsForDataGridView(DataGridView grid) =>
+            grid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible)
+                .ToDictionary(c => c.Name, c => (double)c.GetPreferredWidth(DataGridViewAutoSizeColumnMode.AllCells, true));
     }
 }

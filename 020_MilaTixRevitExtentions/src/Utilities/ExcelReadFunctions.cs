@@ -45,7 +45,7 @@ namespace MilaTix.Revit.Extentions.Utilities
                 row[DataReaderGlobalParameters.columnName_Guid] = Guid.NewGuid().ToString();
 
             filterSettingsList = table.Columns.Cast<DataColumn>().Select(c => c.ColumnName).Where(n => n != DataReaderGlobalParameters.columnName_Guid).ToList();
-            dataReaderParameterInfo = filterSettingsList.ToDictionary(n => n, n => new DataReaderParameterInfo { Name = n, ToolTip = string.Empty });
+            dataReaderParameterInfo = filterSettingsList.ToDictionary(n => n, n => new DataReaderParameterInfo { Name = n, ToolTip = string.Empty, parameterType = Autodesk.Revit.DB.SpecTypeId.String.Text });
             return table;
         }
     }

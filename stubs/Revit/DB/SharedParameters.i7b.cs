@@ -75,7 +75,7 @@ namespace Autodesk.Revit.DB
     {
         internal readonly List<Definition> _definitions = new List<Definition>();
         public string Name { get; internal set; }
-        public IEnumerable<Definition> Definitions => _definitions;
+        public Definitions Definitions => new Definitions(this);
     }
 
     public partial class DefinitionGroups : IEnumerable<DefinitionGroup>
@@ -104,6 +104,7 @@ namespace Autodesk.Revit.DB
         internal static DefinitionFile Read(string path)
         {
             var file = new DefinitionFile { Filename = path };
+            file.Groups.File = file;
             var groupsById = new Dictionary<string, DefinitionGroup>();
             bool meta = false;
             foreach (string line in File.ReadAllLines(path))
@@ -114,7 +115,7 @@ namespace Autodesk.Revit.DB
                     case "META": meta = true; break;
                     case "GROUP":
                         if (f.Length < 3) return null;
-                        var g = new DefinitionGroup { Name = f[2] };
+                        var g = new DefinitionGroup { Name = f[2], File = file };
                         groupsById[f[1]] = g;
                         file.Groups._groups.Add(g);
                         break;

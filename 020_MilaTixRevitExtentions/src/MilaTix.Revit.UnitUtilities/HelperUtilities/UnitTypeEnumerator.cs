@@ -18,6 +18,16 @@ namespace MilaTix.Revit.UnitUtilities.HelperUtilities
             return new ForgeTypeId("autodesk.parameter.group:" + name.Substring(3));
         }
 
+        /// <summary>The built-in category a file-name segment names (e.g. "OST_Walls"), as its value; null when it names none.</summary>
+        public static object GetCategoryId(string name)
+        {
+            BuiltInCategory category;
+            if (string.IsNullOrEmpty(name) || !name.StartsWith("OST_", System.StringComparison.OrdinalIgnoreCase)
+                || !System.Enum.TryParse(name, true, out category) || category == BuiltInCategory.INVALID)
+                return null;
+            return category;
+        }
+
         /// <summary>The standard parameter groups by their labels (key and value both the label the grids show and store).</summary>
         public static Dictionary<string, string> StandartGroupeNames() =>
             ParameterUtilsAc.GetListOfStandardGroupes().Select(LabelUtils.GetLabelForGroup).Distinct().ToDictionary(x => x, x => x);

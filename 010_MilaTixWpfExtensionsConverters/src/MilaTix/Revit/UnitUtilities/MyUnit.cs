@@ -54,6 +54,19 @@ namespace MilaTix.Revit.UnitUtilities
             return value / 0.028316846592;
         }
 
+        /// <summary>A value in a display unit (millimetres, centimetres, metres, square or cubic metres, degrees) in internal units; other units leave it as it is.</summary>
+        public static double CovertToAPI(double value, ForgeTypeId displayUnit)
+        {
+            string id = displayUnit?.TypeId ?? "";
+            if (id.Contains("squareMeters")) return value / 0.09290304;
+            if (id.Contains("cubicMeters")) return value / 0.028316846592;
+            if (id.Contains("millimeters")) return value / 304.8;
+            if (id.Contains("centimeters")) return value / 30.48;
+            if (id.Contains("meters")) return value / 0.3048;
+            if (id.Contains("degrees")) return value * Math.PI / 180.0;
+            return value;
+        }
+
         /// <summary>A number parameter's value in the document's display units, rounded to 3 decimals (to whole units with roundToInteger).</summary>
         public static double CovertFromApiWithRounding(Parameter parameter, bool roundToInteger)
         {

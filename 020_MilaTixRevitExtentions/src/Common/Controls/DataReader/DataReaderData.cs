@@ -74,7 +74,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.DataReader
             {
                 string tip;
                 ColumnsToolTipsDictionary.TryGetValue(header, out tip);
-                DataReaderParameterInfo[header] = new DataReaderParameterInfo { Name = header, ToolTip = tip ?? string.Empty };
+                DataReaderParameterInfo[header] = new DataReaderParameterInfo { Name = header, ToolTip = tip ?? string.Empty, parameterType = SpecTypeId.String.Text };
             }
             GoodFormat = true;
         }

@@ -29,7 +29,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.DataReader
         private void InitializeComponent()
         {
             this.tableLayoutPanelSuper = new System.Windows.Forms.TableLayoutPanel();
-            this.dataReader = new MilaTix.Revit.Extentions.Common.Controls.DataReader.DataReaderControl();
+            this.dataReader = new MilaTix.Revit.Extentions.Common.Controls.DataReaderControl();
             this.buttonOK = new System.Windows.Forms.Button();
             this.buttonCancel = new System.Windows.Forms.Button();
             this.tableLayoutPanel2 = new System.Windows.Forms.TableLayoutPanel();

@@ -402,7 +402,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.DataReader
                     // which is the part just before the extension. For example,
                     // "C:\Data\Walls.OST_Walls.xlsx" splits into "C:\Data\Walls", "OST_Walls" and
                     // "xlsx", so "OST_Walls" is looked up.
-                    object builtInCategoryObj = HelperUtilities.UnitTypeEnumerator.GetCategoryId(fileArr[fileArr.Length - 2]);
+                    object builtInCategoryObj = UnitUtilities.HelperUtilities.UnitTypeEnumerator.GetCategoryId(fileArr[fileArr.Length - 2]);
 
                     if (builtInCategoryObj != null)
                     {

@@ -29,7 +29,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.DataReader
         /// </summary>
         private void InitializeComponent()
         {
-            this.dataReader = new MilaTix.Revit.Extentions.Common.Controls.DataReader.DataReaderControl();
+            this.dataReader = new MilaTix.Revit.Extentions.Common.Controls.DataReaderControl();
             this.buttonOK = new System.Windows.Forms.Button();
             this.buttonCancel = new System.Windows.Forms.Button();
             this.tableLayoutPanelOKCancel = new System.Windows.Forms.TableLayoutPanel();

@@ -20,6 +20,7 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using Color = System.Drawing.Color;
 
 namespace MilaTix.Revit.Extentions.Common.Controls.DataReader
 {
@@ -442,7 +443,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.DataReader
                                     this.Close();
                                     return;
                                 }
-                                Dictionary<string, Utilities.SharedParameters.Definition> existingParameters = MilaTix.Revit.Extentions.Utilities.SharedParameters.ExistingParametersList;
+                                List<string> existingParameters = MilaTix.Revit.Extentions.Utilities.SharedParameters.ExistingParametersList;
 
                                 List<string> ListGroupss = MilaTix.Revit.Extentions.Utilities.SharedParameters.NotCreatedParameters;
 

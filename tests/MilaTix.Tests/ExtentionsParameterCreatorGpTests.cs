@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using MilaTix.Revit.Extentions.Common.Controls.DataReader;
+using MilaTix.Revit.Extentions.Utilities;
+using MilaTix.Tests.Support;
+using MilaTix.Utilities.AppDomainUtils;
+using Xunit;
+using Color = System.Drawing.Color;
+using KnownColor = System.Drawing.KnownColor;
+
+namespace MilaTix.Tests
+{
+    /// <summary>Part 020, Common/Controls: parameters created from data rows, the grouping dialog, the text parameters getter.</summary>
+    [Collection("020 settings folder")]
+    public class ExtentionsParameterCreatorGpTests
+    {
+        private static string DataFile(string name)
+        {
+            _ = TestSettingsFolder.Root;
+            var dir = Path.Combine(Path.GetTempPath(), "MilaTixTests", "parametercreator" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            var path = Path.Combine(dir, name);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "ParameterCreator", name), path);
+            return path;
+        }
+
+        private static UIApplication Walls(int count, out List<Element> walls, out Element door)
+        {
+            var app = new Autodesk.Revit.ApplicationServices.Application();
+            var doc = app.NewProjectDocument("");
+            var category = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Walls);
+            walls = new List<Element>();
+            for (int i = 0; i < count; i++)
+            {
+                var wall = doc.AddElement(new Wall { Category = category });
+                wall.AddParameter("Mark", StorageType.String, "W" + (i + 1));
+                walls.Add(wall);
+            }
+            door = doc.AddElement(new FamilyInstance { Category = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Doors) });
+            return new UIApplication(app) { ActiveUIDocument = new UIDocument(doc) };
+        }
+
+        // The texts of the message boxes shown (the creator form itself is left open).
+        private static List<string> Messages(DialogCloser dialogs, MessageBoxTexts texts)
+        {
+            Application.DoEvents();
+            System.Threading.Thread.Sleep(500);
+            Application.DoEvents();
+            lock (texts.Texts) return texts.Texts.ToList();
+        }
+
+        private static void ClickCreate(GeneralParameterCreatorForm form) =>
+            typeof(GeneralParameterCreatorForm).GetMethod("buttonCreateProjectParameters_Click", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(form, new object[] { null, EventArgs.Empty });
+
+        [Fact]
+        public void RowOfATextFileCreatesItsColumnsAsSharedParametersAndWritesItsValuesToTheSelectedElements()
+        {
+            var uiApp = Walls(3, out var walls, out _);
+            var doc = uiApp.ActiveUIDocument.Document;
+            var texts = new MessageBoxTexts();
+            using (var form = new GeneralParameterCreatorForm(uiApp, "Create parameters", walls.Take(2).ToList()))
+            using (var dialogs = DialogCloser.Start(f => f is GeneralParameterCreatorForm || texts.Handler(f)))
+            {
+                form.Show();
+                form.dataReader.OpenFileFromString(DataFile("Walls.OST_Walls.txt"));
+                Application.DoEvents();
+                var grid = form.dataReader.bidBrowser.DataGridView;
+                Assert.Equal(Color.DarkGray, grid.Columns["Fire Class"].HeaderCell.Style.BackColor);
+
+                grid.ClearSelection();
+                grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Supplier"].Value == "Stonecraft").Selected = true;
+                using (var t = new Transaction(doc, "values"))
+                {
+                    t.Start();
+                    ClickCreate(form);
+                    t.Commit();
+                }
+
+                // The one message tells what was created (the keys stand for the texts: no translations here).
+                Assert.Equal(new[] { "messageSharedParametersExist\nmessageSharedParametersCreatedNew" }, Messages(dialogs, texts));
+                Assert.True(form.CreateProjectParametersRun);
+                foreach (var wall in walls.Take(2))
+                {
+                    Assert.Equal("EI 90", wall.LookupParameter("Fire Class").AsString());
+                    Assert.Equal("Stonecraft", wall.LookupParameter("Supplier").AsString());
+                    Assert.True(wall.LookupParameter("Fire Class").IsShared);
+                }
+                // The third wall is of the bound category: it has the parameter, but no value was written to it.
+                Assert.Null(walls[2].LookupParameter("Fire Class").AsString());
+                var file = File.ReadAllLines(ApplicationData.GetFileName(SharedParameters.tools4RevitSharedFile));
+                Assert.Contains(file, l => l.StartsWith("GROUP\t") && l.EndsWith("\tGeneral Parameters"));
+                Assert.Contains(file, l => l.StartsWith("PARAM\t") && l.Contains("\tFire Class\tTEXT\t"));
+                Assert.Equal(Color.FromKnownColor(KnownColor.Control), grid.Columns["Fire Class"].HeaderCell.Style.BackColor);
+            }
+        }
+
+        [Fact]
+        public void AnElementOfAnotherCategoryStopsTheCreationWithAMessage()
+        {
+            var uiApp = Walls(1, out var walls, out var door);
+            var texts = new MessageBoxTexts();
+            using (var form = new GeneralParameterCreatorForm(uiApp, "Create parameters", new List<Element> { walls[0], door }))
+            using (var dialogs = DialogCloser.Start(f => f is GeneralParameterCreatorForm || texts.Handler(f)))
+            {
+                form.Show();
+                form.dataReader.OpenFileFromString(DataFile("Walls.OST_Walls.txt"));
+                Application.DoEvents();
+                form.dataReader.bidBrowser.DataGridView.Rows[0].Selected = true;
+                ClickCreate(form);
+
+                Assert.Equal(new[] { "messageWrogFileCategory" }, Messages(dialogs, texts));
+                Assert.Null(walls[0].LookupParameter("Fire Class"));
+                Assert.Equal(0, uiApp.ActiveUIDocument.Document.ParameterBindings.Size);
+                Assert.False(form.CreateProjectParametersRun);
+            }
+        }
+    }
+}
