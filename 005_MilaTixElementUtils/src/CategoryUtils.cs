@@ -31,6 +31,22 @@ namespace MilaTix.ElementUtils
             return result;
         }
 
+        /// <summary>
+        /// The model categories with these ids (by name) that have instances in the document or its links; with no ids,
+        /// every such category.
+        /// </summary>
+        public static Dictionary<string, Category> ChooseCategory(UIApplication uiApp, HashSet<long> categoryIds)
+        {
+            var doc = uiApp.ActiveUIDocument.Document;
+            var result = new Dictionary<string, Category>();
+            foreach (var d in DocumentUtils.GetAllDocuments(doc))
+                foreach (var e in new FilteredElementCollector(d).WhereElementIsNotElementType())
+                    if (e.Category != null && e.Category.CategoryType == CategoryType.Model && !e.ViewSpecific && !result.ContainsKey(e.Category.Name)
+                        && (categoryIds == null || categoryIds.Count == 0 || categoryIds.Contains(e.Category.Id.Value)))
+                        result[e.Category.Name] = doc.Settings.Categories.Cast<Category>().FirstOrDefault(c => c.Id == e.Category.Id) ?? e.Category;
+            return result;
+        }
+
         /// <summary>The categories of the elements, each once, in the elements' order.</summary>
         public static List<Category> ExtractAvailableCategoriesFromElements(List<Element> elements) =>
             elements.Where(e => e?.Category != null).Select(e => e.Category).GroupBy(c => c.Id).Select(g => g.First()).ToList();

@@ -42,6 +42,27 @@ namespace MilaTix.ElementUtils
             if (showElements && ids.Count > 0) uiDocument.ShowElements(ids);
         }
 
+        /// <summary>Whether every one of the ids (of the active document) is a skylight: a window hosted by a roof. False for none.</summary>
+        public static bool isAllSelectedSkylights(List<long> ids, UIApplication uiApp)
+        {
+            var windows = Windows(ids, uiApp);
+            return ids.Count > 0 && windows.Count == ids.Count && windows.All(IsSkylight);
+        }
+
+        /// <summary>Whether the ids (of the active document) hold at least one skylight and one other window.</summary>
+        public static bool isAtLeastOneSkylightAndOneWindow(List<long> ids, UIApplication uiApp)
+        {
+            var windows = Windows(ids, uiApp);
+            return windows.Any(IsSkylight) && windows.Any(w => !IsSkylight(w));
+        }
+
+        private static List<FamilyInstance> Windows(List<long> ids, UIApplication uiApp) =>
+            ids.Select(id => uiApp.ActiveUIDocument.Document.GetElement(new ElementId(id))).OfType<FamilyInstance>()
+                .Where(e => e.Category != null && e.Category.Id.Value == (long)BuiltInCategory.OST_Windows).ToList();
+
+        private static bool IsSkylight(FamilyInstance window) =>
+            window.Host?.Category != null && window.Host.Category.Id.Value == (long)BuiltInCategory.OST_Roofs;
+
         /// <summary>The selected elements of the categories (by id).</summary>
         public static List<Element> GetElementsFromSelection(UIDocument uiDocument, List<long> categoryIds) =>
             uiDocument.Selection.GetElementIds().Select(uiDocument.Document.GetElement)

@@ -30,6 +30,8 @@ namespace MilaTix.ElementExtentions
         public Element Element { get; }
         public Document Document { get; }
         public long Id => Element.Id.Value;
+        /// <summary>The element's id together with its document's path and title: one element among several documents.</summary>
+        public string FullId => Element.Document?.PathName + "|" + Element.Document?.Title + "|" + Id;
         public bool ReadOnly { get; set; }
         public string Category { get; }
         public string Family { get; } = "";

@@ -173,6 +173,7 @@ namespace Autodesk.Revit.DB
         public TransactionStatus Commit()
         {
             if (_status != TransactionStatus.Started) throw new Exceptions.InvalidOperationException("The transaction has not been started.");
+            if (!(this is SubTransaction)) UpdaterRegistry.RunUpdaters(_doc, _snapshot);
             _doc._openTransactions--;
             return _status = TransactionStatus.Committed;
         }

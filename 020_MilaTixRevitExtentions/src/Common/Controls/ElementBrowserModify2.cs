@@ -37,7 +37,8 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         public bool ExecuteUpdater = true;
         public UIApplication uiApp;
 
-        private string _settingsFile;
+        /// <summary>The settings file (sp_&lt;Category&gt;.xml) the columns are read from.</summary>
+        public string _specifiedParametersFileName;
         private HashSet<long> _categoryIds;
 
         /// <summary>Raised with the new category caption (a string) as sender.</summary>
@@ -59,7 +60,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         /// <summary>Sets the settings file (sp_&lt;Category&gt;.xml) the columns are read from.</summary>
         public void Init(string categorySelectedParametersXmlFile)
         {
-            _settingsFile = categorySelectedParametersXmlFile;
+            _specifiedParametersFileName = categorySelectedParametersXmlFile;
         }
 
         public void SetSelectedCategories(List<Document> allDocuments, HashSet<ElementId> categories)
@@ -165,12 +166,175 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         {
         }
 
+        /// <summary>The columns the browser keeps hidden, every parameter met and those all its elements have (set when it lays them out).</summary>
+        public HashSet<string> hiddenColumns = new HashSet<string>();
+        public Dictionary<string, ParameterInfo> allParameters = new Dictionary<string, ParameterInfo>();
+        public Dictionary<string, ParameterInfo> commonParameters = new Dictionary<string, ParameterInfo>();
+        /// <summary>The parameters the rows can be grouped by.</summary>
+        public Dictionary<string, ParameterInfo> groupingParameters = new Dictionary<string, ParameterInfo>();
+
+        /// <summary>The elements of the grid's rows that have a selected cell.</summary>
+        public List<Element> GetSelectedElements()
+        {
+            return MilaTix.Revit.Extentions.BIDGUI.Utils.BidDataUtils.GetSelectedElements(bidBrowser.DataGridView);
+        }
+
+        /// <summary>Replaces the browser's elements (shown at the next refresh).</summary>
+        public void SetAllElememts(List<ElementInfoCS> elements)
+        {
+            _allElements = elements;
+        }
+
+        /// <summary>The elements of the category among those selected when the browser opened.</summary>
+        public List<Element> GetSelectedElementsCategory(long categoryId)
+        {
+            return (selectedElements ?? new HashSet<ElementInfoCS>()).Select(e => e.Element)
+                .Where(e => e.IsValidObject && e.Category != null && e.Category.Id.Value == categoryId).ToList();
+        }
+
+        /// <summary>The browser's elements of the category.</summary>
+        public List<Element> GetAllElementsAsElementsForCategory(long categoryId)
+        {
+            return GetAllElementsAsElements().Where(e => e.IsValidObject && e.Category != null && e.Category.Id.Value == categoryId).ToList();
+        }
+
+        /// <summary>The categories of the browser's elements, by id.</summary>
+        public Dictionary<long, Category> GetAllElementsCategories()
+        {
+            Dictionary<long, Category> categories = new Dictionary<long, Category>();
+            foreach (Element element in GetAllElementsAsElements())
+                if (element.Category != null && !categories.ContainsKey(element.Category.Id.Value))
+                    categories.Add(element.Category.Id.Value, element.Category);
+            return categories;
+        }
+
+        /// <summary>Adds the parameter (as the first of the elements that has it holds it) to the parameters the browser knows.</summary>
+        public void AddToAllParametersIfNeeded(string parameterName, List<Element> elements)
+        {
+            if (string.IsNullOrEmpty(parameterName) || allParameters.ContainsKey(parameterName))
+                return;
+            Parameter parameter = (elements ?? new List<Element>()).Select(e => e.LookupParameter(parameterName)).FirstOrDefault(p => p != null);
+            if (parameter != null)
+                allParameters[parameterName] = new ParameterInfo(parameter);
+        }
+
+        /// <summary>Shows the parameter's column in the grid.</summary>
+        public void AddToSelectedParameters(string parameterName)
+        {
+            if (bidBrowser._visibleColumns == null)
+                bidBrowser._visibleColumns = new List<string>();
+            if (!string.IsNullOrEmpty(parameterName) && !bidBrowser._visibleColumns.Contains(parameterName))
+                bidBrowser._visibleColumns.Add(parameterName);
+        }
+
+        /// <summary>Reads the one parameter again for every row (its column is added when the table lacks it) and shows the grid again.</summary>
+        public void RefreshDataLIGHT(string parameterName)
+        {
+            if (_dataTable == null || string.IsNullOrEmpty(parameterName))
+                return;
+            foreach (DataRow row in _dataTable.Rows)
+                if (row.RowState != DataRowState.Deleted && row[ElementsToDataTable.ElementColumnName] is ElementInfoCS info)
+                    ReadRow(row, info.Element, parameterName);
+            bidBrowser.Refresh();
+        }
+
+        /// <summary>Whether an element added to the model belongs in the browser: an instance of one of its categories not listed yet.</summary>
+        public bool Check(Element element)
+        {
+            return element != null && !(element is ElementType) && IsElementInSelectedCategories(element)
+                && !(_allElements ?? new List<ElementInfoCS>()).Any(e => e.Element.Id == element.Id && e.Element.Document == element.Document);
+        }
+
+        public bool IsElementInSelectedCategories(Element element)
+        {
+            return element?.Category != null && SelectedCategories != null && SelectedCategories.Any(c => c.Id == element.Category.Id);
+        }
+
+        /// <summary>Takes the elements of rows added to the table into the browser's elements and shows the grid again.</summary>
+        public void AddNewDataRowsToGrid(DataTable dataTable)
+        {
+            if (dataTable == null || dataTable.Rows.Count == 0)
+                return;
+            if (_allElements == null)
+                _allElements = new List<ElementInfoCS>();
+            foreach (DataRow row in dataTable.Rows)
+                if (row[ElementsToDataTable.ElementColumnName] is ElementInfoCS info && !_allElements.Contains(info))
+                    _allElements.Add(info);
+            bidBrowser.Refresh();
+        }
+
+        /// <summary>Drops the elements of these ids (removed from the model) from the browser: its elements, selection, rows and grid.</summary>
+        public void RemoveDataRowsFromGrid(HashSet<long> ids)
+        {
+            if (ids == null || ids.Count == 0)
+                return;
+            _allElements?.RemoveAll(e => ids.Contains(e.Id));
+            selectedElements?.RemoveWhere(e => ids.Contains(e.Id));
+            if (_dataTable != null)
+            {
+                foreach (DataRow row in _dataTable.Rows.Cast<DataRow>().ToList())
+                    if (row.RowState != DataRowState.Deleted && row[ElementsToDataTable.ElementColumnName] is ElementInfoCS info && ids.Contains(info.Id))
+                        _dataTable.Rows.Remove(row);
+            }
+            bidBrowser.Refresh();
+        }
+
+        /// <summary>Reads the element's row again from the model (every column the element has a parameter for) and shows the grid again.</summary>
+        public void UpdateData(Element element)
+        {
+            if (_dataTable == null || element == null)
+                return;
+            foreach (DataRow row in _dataTable.Rows)
+            {
+                if (row.RowState == DataRowState.Deleted || !(row[ElementsToDataTable.ElementColumnName] is ElementInfoCS info)
+                    || info.Element.Id != element.Id || info.Element.Document != element.Document)
+                    continue;
+                foreach (DataColumn column in _dataTable.Columns)
+                    if (column.ColumnName != ElementsToDataTable.ElementColumnName && column.ColumnName != ElementsToDataTable.EditableParametersColumnName)
+                        ReadRow(row, element, column.ColumnName);
+            }
+            bidBrowser.Refresh();
+        }
+
+        /// <summary>After the tree's selection: the grid's rows of the browser's selected elements are selected.</summary>
+        public void bidBrowser_TreeAfterSelect(object sender, EventArgs e)
+        {
+            HashSet<ElementInfoCS> selected = selectedElements ?? new HashSet<ElementInfoCS>();
+            bidBrowser.DataGridView.ClearSelection();
+            foreach (DataGridViewRow row in bidBrowser.DataGridView.Rows)
+                if (bidBrowser.DataGridView.Columns.Contains(ElementsToDataTable.ElementColumnName)
+                    && row.Cells[ElementsToDataTable.ElementColumnName].Value is ElementInfoCS info && selected.Contains(info))
+                    row.Selected = true;
+        }
+
+        /// <summary>Puts the element's parameter value into the row's column of that name (the column is added when missing).</summary>
+        private void ReadRow(DataRow row, Element element, string parameterName)
+        {
+            Parameter parameter = element.LookupParameter(parameterName);
+            if (parameter == null)
+                return;
+            ElementsToDataTable convertor = new ElementsToDataTable(false);
+            HashSet<string> hidden = new HashSet<string>();
+            Dictionary<string, ParameterInfo> all = new Dictionary<string, ParameterInfo>();
+            Dictionary<string, ParameterInfo> common = new Dictionary<string, ParameterInfo>();
+            DataTable fresh = convertor.BuildTable(new List<ElementInfoCS> { new ElementInfoCS(element, false) }, hidden, ref all, ref common, null);
+            if (!fresh.Columns.Contains(parameterName))
+                return;
+            if (!_dataTable.Columns.Contains(parameterName))
+                _dataTable.Columns.Add(parameterName, fresh.Columns[parameterName].DataType);
+            DataColumn column = _dataTable.Columns[parameterName];
+            bool readOnly = column.ReadOnly;
+            column.ReadOnly = false;
+            row[parameterName] = fresh.Rows[0][parameterName];
+            column.ReadOnly = readOnly;
+        }
+
         private void FillBrowser()
         {
             ElementsToDataTable convertor = new ElementsToDataTable(false);
-            HashSet<string> hidden = new HashSet<string>();
-            Dictionary<string, ParameterInfo> allParameters = new Dictionary<string, ParameterInfo>();
-            Dictionary<string, ParameterInfo> commonParameters = new Dictionary<string, ParameterInfo>();
+            HashSet<string> hidden = hiddenColumns = new HashSet<string>();
+            allParameters = new Dictionary<string, ParameterInfo>();
+            commonParameters = new Dictionary<string, ParameterInfo>();
             _dataTable = convertor.BuildTable(_allElements, hidden, ref allParameters, ref commonParameters, _allDocuments);
             if (controler is ElementInfoControlerModify2 modify2)
                 modify2.AvailableParameters = allParameters.Values.ToList();
@@ -182,12 +346,12 @@ namespace MilaTix.Revit.Extentions.Common.Controls
 
         private List<string> SelectedParameterNames()
         {
-            if (string.IsNullOrEmpty(_settingsFile))
+            if (string.IsNullOrEmpty(_specifiedParametersFileName))
                 return new List<string>();
             List<ParameterInfo> selected = null;
             try
             {
-                selected = ApplicationData.DeserializeXml(typeof(List<ParameterInfo>), _settingsFile) as List<ParameterInfo>;
+                selected = ApplicationData.DeserializeXml(typeof(List<ParameterInfo>), _specifiedParametersFileName) as List<ParameterInfo>;
             }
             catch { }
             return (selected ?? new List<ParameterInfo>()).Where(p => p != null && !string.IsNullOrEmpty(p.Name)).Select(p => p.Name).ToList();

@@ -71,6 +71,29 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         }
 
         /// <summary>
+        /// The same; with readOnly every row is read-only, and with collectGroupingParameters groupingParameters also gets
+        /// every parameter met that it lacks.
+        /// </summary>
+        public DataTable BuildTable(List<ElementInfoCS> elements, HashSet<string> hiddenColumns, ref Dictionary<string, ParameterInfo> allParameters,
+            ref Dictionary<string, ParameterInfo> commonParameters, List<Document> documents, bool readOnly, bool collectGroupingParameters,
+            ref Dictionary<string, ParameterInfo> groupingParameters)
+        {
+            if (readOnly)
+                foreach (ElementInfoCS elementInfo in elements)
+                    elementInfo.ReadOnly = true;
+            Dictionary<string, ParameterInfo> met = new Dictionary<string, ParameterInfo>();
+            DataTable table = BuildTable(elements, hiddenColumns, ref met, ref commonParameters, documents);
+            foreach (KeyValuePair<string, ParameterInfo> parameter in met)
+            {
+                if (!allParameters.ContainsKey(parameter.Key))
+                    allParameters[parameter.Key] = parameter.Value;
+                if (collectGroupingParameters && !groupingParameters.ContainsKey(parameter.Key))
+                    groupingParameters[parameter.Key] = parameter.Value;
+            }
+            return table;
+        }
+
+        /// <summary>
         /// Adds to an existing table the columns the elements have and it lacks, filled row by row (rows are matched
         /// by their element); the table's own columns and values are kept. With no table a new one is built. The
         /// stand-in reads every parameter of an element at once, so the field groups ask for nothing more.

@@ -51,6 +51,11 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             return "sp_Default.xml";
         }
 
+        /// <summary>A controller the form hands its settings files to later (Init), as the Modify grid commands are.</summary>
+        public ElementInfoControlerModify2()
+        {
+        }
+
         public ElementInfoControlerModify2(string groupingFile, string selectedParametersFile)
         {
             Init(groupingFile, selectedParametersFile);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
-using MilaTix.Revit.Extentions.MaskedTextBox.Dialogs;
 
 using MilaTix.Common.Excecutors.AppDomainBasedStatic;
 using MilaTix.ElementUtils;
@@ -205,9 +204,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
             // SetAllElememts replaces the whole list with walls only, so rows of other categories
             // leave the browser after this command.
             _elementBrowser.SetAllElememts(listNew);
-            // useDocumentFromElementInfo is true because the list mixes documents. Each row must
-            // be read from the document its own ElementInfoCS carries.
-            _elementBrowser.RefreshDataHEAVY(useDocumentFromElementInfo: true, isLeftTabPage: false);
+            // The list mixes documents: each row is read from the element its own ElementInfoCS
+            // carries.
+            _elementBrowser.RefreshDataHEAVY(true, false);
         }
         #endregion
 

@@ -247,7 +247,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers.ModifyMod
                                     modifyFormModless.elementBrowser
                                     ._specifiedParametersFileName;
 
-                            Global.ElementFieldGroups groupNames =
+                            MilaTix.Global.ElementFieldGroups groupNames =
                                     modifyFormModless.GetAgregattedGroups(
                                         specifiedParametersFileName, false);
 
