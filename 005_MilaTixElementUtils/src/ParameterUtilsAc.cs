@@ -11,6 +11,20 @@ namespace MilaTix.ElementUtils
         public static Parameter GetParameter_InstanceOrType(Element element, string name) =>
             element.LookupParameter(name) ?? element.Document?.GetElement(element.GetTypeId())?.LookupParameter(name);
 
+        /// <summary>The element's parameter of that name, else its type's (isType then true).</summary>
+        public static Parameter GetParameter_InstanceOrType(Element element, string name, ref bool isType)
+        {
+            Parameter parameter = element.LookupParameter(name);
+            isType = false;
+            if (parameter != null) return parameter;
+            parameter = element.Document?.GetElement(element.GetTypeId())?.LookupParameter(name);
+            isType = parameter != null;
+            return parameter;
+        }
+
+        /// <summary>Writes a value typed as text as the parameter stores it (see SetParameterValue).</summary>
+        public static bool SetParameterValueString(Parameter parameter, string value) => SetParameterValue(parameter, (object)value);
+
         /// <summary>The instance's parameter of that name, else its type's; null without one.</summary>
         public static Parameter GetParameter(Element element, string name) =>
             element == null ? null : GetParameter_InstanceOrType(element, name);

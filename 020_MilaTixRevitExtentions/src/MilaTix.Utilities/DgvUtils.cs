@@ -32,6 +32,14 @@ namespace MilaTix.Utilities
 
         public static List<string> GetSelectedColumnsNames(DataGridView grid) => GetSelectedColumns(grid).Select(c => c.Name).ToList();
 
+        /// <summary>True when the selected cells are all on one row (none selected: true).</summary>
+        public static bool IsSelectedCellsOnSameRow(DataGridViewSelectedCellCollection cells) =>
+            cells.Cast<DataGridViewCell>().Select(c => c.RowIndex).Distinct().Count() <= 1;
+
+        /// <summary>True when the selected cells are all in one column (none selected: true).</summary>
+        public static bool IsSelectedCellsOnSameColumn(DataGridViewSelectedCellCollection cells) =>
+            cells.Cast<DataGridViewCell>().Select(c => c.ColumnIndex).Distinct().Count() <= 1;
+
         /// <summary>Sizes the visible columns (except the named ones) to their content, no narrower than minWidth.</summary>
         public static void SetAutoColumnWidths(DataGridView grid, List<string> skip = null, int minWidth = 25, bool fill = false)
         {

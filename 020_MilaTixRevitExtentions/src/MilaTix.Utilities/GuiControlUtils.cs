@@ -43,6 +43,11 @@ namespace MilaTix.Utilities
             if (item != null) item.Visible = visible;
         }
 
+        public static void SetMenuItemVisible(ref ToolStripMenuItem item, bool visible)
+        {
+            if (item != null) item.Visible = visible;
+        }
+
         public static void SetMenuItemEnabled(this ToolStripItem item, bool enabled)
         {
             if (item != null) item.Enabled = enabled;

@@ -12,6 +12,8 @@ namespace MilaTix.Revit.Extentions.Utilities
             return transaction;
         }
 
+        public static TransactionStatus GetStatus(Transaction transaction) => transaction.GetStatus();
+
         public static void Commit(Transaction transaction)
         {
             if (transaction != null && transaction.GetStatus() == TransactionStatus.Started)

@@ -13,7 +13,7 @@ namespace MilaTix.Common.Excecutors.AppDomainBasedStatic
         private static IExecutor<Action> GetExecutor(string uniqueCode) =>
             string.IsNullOrWhiteSpace(uniqueCode) ? null : AppDomain.CurrentDomain.GetData(uniqueCode) as IExecutor<Action>;
 
-        public static void ExecuteTaskModalOrModless(Action externalAction, string uniqueCode)
+        public static void ExecuteTaskModalOrModless(Action externalAction, string uniqueCode = "")
         {
             var executor = GetExecutor(uniqueCode);
             if (executor != null) executor.Execute(externalAction);

@@ -38,6 +38,8 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         public UIApplication uiApp;
 
         private string _settingsFile;
+        /// <summary>Columns commands wrote to, shown besides those of the settings file.</summary>
+        private List<string> _addedParameters = new List<string>();
         private HashSet<long> _categoryIds;
 
         /// <summary>Raised with the new category caption (a string) as sender.</summary>
@@ -136,7 +138,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         }
 
         /// <summary>Reads the elements' values again into a new table and shows it (grouping kept).</summary>
-        public void RefreshDataHEAVY(bool keepSelection, bool updateTree)
+        public void RefreshDataHEAVY(bool updateFilter, bool reSetColumns)
         {
             if (_allElements == null)
                 return;
@@ -165,6 +167,68 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         {
         }
 
+        /// <summary>The grid rows that are selected or hold a selected cell, in grid order.</summary>
+        public List<DataGridViewRow> GetSelectedRows()
+        {
+            DataGridView grid = bidBrowser.dataGridView;
+            return grid.SelectedRows.Cast<DataGridViewRow>().Concat(grid.SelectedCells.Cast<DataGridViewCell>().Select(c => c.OwningRow))
+                .Distinct().OrderBy(r => r.Index).ToList();
+        }
+
+        /// <summary>The elements of the selected rows (GetSelectedRows).</summary>
+        public List<Element> GetSelectedElements()
+        {
+            return GetSelectedRows().Select(r => (r.Cells[ElementsToDataTable.ElementColumnName].Value as ElementInfoCS)?.Element)
+                .Where(e => e != null).ToList();
+        }
+
+        public List<DataGridViewColumn> GetSelectedColumns()
+        {
+            return bidBrowser.GetSelectedColumns();
+        }
+
+        public List<string> GetSelectedColumnsNames()
+        {
+            return GetSelectedColumns().Select(c => c.Name).ToList();
+        }
+
+        /// <summary>The browser's elements of the category.</summary>
+        public List<Element> GetAllElementsAsElementsForCategory(long categoryId)
+        {
+            return GetAllElementsAsElements().Where(e => e.Category != null && e.Category.Id.Value == categoryId).ToList();
+        }
+
+        /// <summary>A parameter the elements got (a command wrote it) becomes a column of the table when it is not one yet.</summary>
+        public void AddToAllParametersIfNeeded(string parameterName, List<Element> elements)
+        {
+            if (_dataTable == null || _dataTable.Columns.Contains(parameterName))
+                return;
+            HashSet<string> hidden = new HashSet<string>();
+            Dictionary<string, ParameterInfo> allParameters = new Dictionary<string, ParameterInfo>();
+            Dictionary<string, ParameterInfo> commonParameters = new Dictionary<string, ParameterInfo>();
+            _dataTable = new ElementsToDataTable(false).RefillDataTable(_allElements, hidden, ref allParameters, ref commonParameters, _allDocuments, true, _dataTable, default(MilaTix.Global.ElementFieldGroups), _allDocuments);
+            if (controler is ElementInfoControlerModify2 modify2)
+                modify2.AvailableParameters = allParameters.Values.ToList();
+        }
+
+        /// <summary>The parameter's column is shown from now on (with those of the settings file).</summary>
+        public void AddToSelectedParameters(string parameterName)
+        {
+            if (!string.IsNullOrEmpty(parameterName) && !_addedParameters.Contains(parameterName))
+                _addedParameters.Add(parameterName);
+        }
+
+        /// <summary>
+        /// Reads the elements' values again after a command changed them (parameterName and parameterNames name the
+        /// columns changed, all when empty) and shows them, the grouping kept.
+        /// </summary>
+        public void RefreshDataLIGHT(string parameterName, List<string> parameterNames = null, bool refreshEditorBox = false, bool updateTree = true, bool keepSelection = false)
+        {
+            if (_allElements == null)
+                return;
+            FillBrowser();
+        }
+
         private void FillBrowser()
         {
             ElementsToDataTable convertor = new ElementsToDataTable(false);
@@ -177,6 +241,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             List<string> visible = SelectedParameterNames().Where(n => _dataTable.Columns.Contains(n)).ToList();
             if (visible.Count == 0)
                 visible = _dataTable.Columns.Cast<DataColumn>().Select(c => c.ColumnName).Where(n => !hidden.Contains(n)).ToList();
+            visible.AddRange(_addedParameters.Where(n => _dataTable.Columns.Contains(n) && !visible.Contains(n)));
             bidBrowser.Init(uiApp, _dataTable, visible, controler, _allElements, _allDocuments);
         }
 

@@ -18,6 +18,8 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         private string _groupingFile;
         private string _selectedParametersFile;
 
+        /// <summary>The library folder (numbering schemas...) the grid commands use.</summary>
+        public string LibraryLocation;
         public List<ParameterInfo> FormDefaultParameters = new List<ParameterInfo>();
         public Dictionary<string, List<string>> FormDefaultGrouping = new Dictionary<string, List<string>>();
         /// <summary>The parameters of the elements the browser shows; set by the browser.</summary>

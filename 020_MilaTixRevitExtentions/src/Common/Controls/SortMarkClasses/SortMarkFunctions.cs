@@ -29,6 +29,18 @@ namespace MilaTix.Revit.Extentions.Common.Controls.SortMarkClasses
             return elementsOut.Count > 0 ? FormExitCodes.Succes : FormExitCodes.Cancel;
         }
 
+        /// <summary>
+        /// The Modify elements dialog's call: elements null numbers every element of the category in the document;
+        /// OK when any was numbered. The further arguments set up the numbering dialog, which this numbering by place
+        /// does without.
+        /// </summary>
+        public static FormExitCodes Sort(UIApplication uiApp, Category category, ref string parameterName, ref List<Element> elements, out List<Element> elementsOut,
+            string libraryLocation, string configurationName, bool option1, bool option2, bool option3, string option4)
+        {
+            List<Element> toSort = elements ?? new FilteredElementCollector(uiApp.ActiveUIDocument.Document).OfCategoryId(category.Id).WhereElementIsNotElementType().ToElements().ToList();
+            return Sort(uiApp, category, ref parameterName, ref toSort, out elementsOut, libraryLocation) == FormExitCodes.Succes ? FormExitCodes.OK : FormExitCodes.Cancel;
+        }
+
         private static XYZ Place(Element e)
         {
             if (e.Location is LocationPoint lp) return lp.Point;

@@ -5,26 +5,19 @@ using System.Linq;
 using System.Windows.Forms;
 
 using Ac.Mui;
-using MilaTix.Common.Interfaces;
 using MilaTix.Revit.Extentions.Common.Interfaces;
 using MilaTix.Common.Excecutors.AppDomainBasedStatic;
-using MilaTix.CommonControls.ProgressBar;
-using MilaTix.Revit.Extentions.Common.Controls.RoomData.ClassesAndHellpers;
 using MilaTix.Revit.Extentions.Common.Controls.SortMarkClasses;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
-using static MilaTix.Revit.Extentions.Common.Controls.StampService;
 using MilaTix.Revit.Extentions.BID.ModifyElementsMenuItems;
 using MilaTix.Utilities.Extensions;
 using MilaTix.ElementExtentions;
 using MilaTix.Revit.Extentions.BID;
-using AC.Revit.Standarts.Common.BidBrowser4SolrivikParmaeters.Controls.ElementParametersTuner;
 
 
-using static MilaTix.Revit.Extentions.Common.Controls.SetElementProperties;
-using static MilaTix.Revit.Extentions.Common.Controls.SetFramingLocationMark;
 
 
 namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers

@@ -14,17 +14,11 @@ using MilaTix.Revit.Extentions.Common.Controls.SwingDirection;
 using MilaTix.Revit.Extentions.Common.Forms;
 using MilaTix.Revit.Extentions.Common.Interfaces;
 using MilaTix.Revit.Extentions.Forms;
-using MilaTix.Revit.Extentions.SortMarkClasses;
-using MilaTix.Revit.Extentions.Utilities.Reflections;
-using MilaTix.Wpf.Styles.Icons;
 
-using Ac.Mui.Icons.WinForms;
 
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using MilaTix.Utilities.Extensions;
-using MilaTix.Revit.Extentions.Wrappers;
-using MilaTix.Revit.Extentions.Common.Common.Messages;
 using MilaTix.Utilities;
 using MilaTix.Revit.Extentions.Utilities;
 using MilaTix.ProgressBar;

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
 using MilaTix.ElementUtils;
 
 namespace MilaTix.Revit.Extentions.Common.Controls.RoomData.HellperClasses
@@ -13,6 +15,90 @@ namespace MilaTix.Revit.Extentions.Common.Controls.RoomData.HellperClasses
         {
             width = ParameterUtilsAc.GetParameter(familyInstance, "Width")?.AsDouble() ?? 0;
             height = ParameterUtilsAc.GetParameter(familyInstance, "Height")?.AsDouble() ?? 0;
+        }
+
+        /// <summary>
+        /// Lists the walls around the rooms: dataSet gets a "RoomCurves" table, a row for each boundary piece of each
+        /// room that a wall makes: the room's id, number, name, department and level, the wall's id and material, the
+        /// piece's length ("Perimeter") and height ("RoomUnboundedHeight"), its area brutto and, less the doors and
+        /// windows of that wall within the piece, netto (lengths in m, areas in m2). The rooms are those in the selection table's
+        /// "ElementObject" column (useRoomsSelection), else rooms (null: all rooms of the document). The height of a
+        /// piece is the room's height, or with LessWall the wall's own height where it is lower. False (and with
+        /// showLog a message) when there is no room.
+        /// </summary>
+        public static bool GetRoomsWalls(UIApplication uiApp, ref DataSet dataSet, ref DataTable selectionIds, WallCalculationMetod wallCalculationMetod,
+            bool showLog, bool useRoomsSelection, List<Element> rooms, bool showRoomsData)
+        {
+            Document document = uiApp.ActiveUIDocument.Document;
+            IEnumerable<Element> candidates = useRoomsSelection && selectionIds != null
+                ? selectionIds.Rows.Cast<DataRow>().Select(r => r["ElementObject"] as Element)
+                : rooms ?? new FilteredElementCollector(document).OfCategory(BuiltInCategory.OST_Rooms).WhereElementIsNotElementType().ToElements();
+            List<SpatialElement> spatialElements = candidates.OfType<SpatialElement>()
+                .Where(r => r.Category != null && r.Category.Id.Value == (long)BuiltInCategory.OST_Rooms).ToList();
+            if (spatialElements.Count == 0)
+            {
+                if (showLog)
+                {
+                    MilaTix.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage("messageNoRoomsSelected", System.Windows.Forms.MessageBoxIcon.Warning);
+                }
+                return false;
+            }
+
+            DataTable table = new DataTable("RoomCurves");
+            table.Columns.Add("RoomId", typeof(long));
+            table.Columns.Add("RoomNumber", typeof(string));
+            table.Columns.Add("RoomName", typeof(string));
+            table.Columns.Add("RoomDepartment", typeof(string));
+            table.Columns.Add("RoomLevel", typeof(string));
+            table.Columns.Add("WallId", typeof(long));
+            table.Columns.Add("Material", typeof(string));
+            table.Columns.Add("Perimeter", typeof(double));
+            table.Columns.Add("RoomUnboundedHeight", typeof(double));
+            table.Columns.Add("AreaBrutto", typeof(double));
+            table.Columns.Add("AreaNetto", typeof(double));
+            const double foot = 0.3048;
+            foreach (SpatialElement room in spatialElements)
+            {
+                double roomBase = room.Location is LocationPoint lp ? lp.Point.Z : 0;
+                foreach (BoundarySegment segment in room.GetBoundarySegments(new SpatialElementBoundaryOptions()).SelectMany(l => l))
+                {
+                    if (!(document.GetElement(segment.ElementId) is Wall wall))
+                    {
+                        continue;
+                    }
+                    Curve curve = segment.GetCurve();
+                    double height = room.UnboundedHeight;
+                    BoundingBoxXYZ box = wall.get_BoundingBox(null);
+                    if (wallCalculationMetod == WallCalculationMetod.LessWall && box != null && box.Max.Z - roomBase < height)
+                    {
+                        height = System.Math.Max(0, box.Max.Z - roomBase);
+                    }
+                    double brutto = curve.Length * height;
+                    double openings = 0;
+                    foreach (FamilyInstance insert in new FilteredElementCollector(document).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
+                        .Where(f => f.Host != null && f.Host.Id == wall.Id && f.Location is LocationPoint))
+                    {
+                        XYZ point = ((LocationPoint)insert.Location).Point;
+                        if (curve.Project(new XYZ(point.X, point.Y, curve.GetEndPoint(0).Z)) is IntersectionResult result && result.Distance <= wall.Width / 2 + 1e-6)
+                        {
+                            double width = 0, insertHeight = 0;
+                            GetWidthAndHeight(insert, ref width, ref insertHeight);
+                            openings += width * insertHeight;
+                        }
+                    }
+                    Element level = document.GetElement(room.LevelId);
+                    Element material = wall.WallType?.GetCompoundStructure()?.GetLayers().Select(l => document.GetElement(l.MaterialId)).FirstOrDefault(m => m != null);
+                    table.Rows.Add(room.Id.Value, room.Number, room.Name, ParameterUtilsAc.GetParameter(room, "Department")?.AsString() ?? "", level?.Name ?? "",
+                        wall.Id.Value, material?.Name ?? "", curve.Length * foot, height * foot,
+                        brutto * foot * foot, System.Math.Max(0, brutto - openings) * foot * foot);
+                }
+            }
+            if (dataSet.Tables.Contains(table.TableName))
+            {
+                dataSet.Tables.Remove(table.TableName);
+            }
+            dataSet.Tables.Add(table);
+            return true;
         }
 
         /// <summary>Every curve of the room's boundary loops.</summary>

@@ -1,0 +1,75 @@
+// Placeholders (helper m2b) for the members of the other partial files of Modify2CommonCommandsCntroller that
+// .4.cs and .5.cs use, while those files are not built yet: the fields, constructor, InitController and
+// transaction helpers of Modify2CommonCommandsCntroller.cs, CheckForTypeParameters of .3.cs and the framing
+// location mark click handlers of .6.cs. They do nothing; this file goes when those files are brought in.
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using MilaTix.Revit.Extentions.Common.Interfaces;
+
+namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
+{
+    public partial class Modify2CommonCommandsCntroller : ElementInfoControlerModify2, IModifyElementsController2
+    {
+        // Fields of Modify2CommonCommandsCntroller.cs.
+        public ElementBrowserModify2 _elementBrowser;
+        UIApplication _uiApp;
+        Document _document;
+        protected ToolStripMenuItem menuItemSetFramingLocationMark;
+        protected ToolStripMenuItem menuItemSetFramingLocationMarkStart;
+        protected ToolStripMenuItem menuItemSetFramingLocationMarkLocation;
+        protected ToolStripMenuItem menuItemSetFramingLocationMarkEnd;
+        protected ToolStripMenuItem menuItemWriteHandFlipOrientation;
+        protected ContextMenuStrip GridContextMenu;
+        protected bool isModlessForm = false;
+        public Func<List<Element>, string, UIApplication, bool> ChangeValueCustomSubRoutine;
+        public Func<List<Element>, string, bool> ChangeValueCustomSubRoutineCheckAvailability;
+
+        public Modify2CommonCommandsCntroller(string groupingFile, string selectedParametersFile) : base(groupingFile, selectedParametersFile)
+        {
+        }
+
+        /// <summary>Modify2CommonCommandsCntroller.cs holds the real one.</summary>
+        public virtual void InitController(ref ElementBrowserModify2 elementBrowser)
+        {
+        }
+
+        /// <summary>Modify2CommonCommandsCntroller.cs holds the real one.</summary>
+        public void CommitModelessTransaction(bool rollBack = false)
+        {
+        }
+
+        /// <summary>Modify2CommonCommandsCntroller.cs holds the real one.</summary>
+        public void StartTransactionForModeless(string transactionName)
+        {
+        }
+
+        /// <summary>Modify2CommonCommandsCntroller.cs holds the real one.</summary>
+        public void menuItemChangeTypeParameterValue_Click(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>Modify2CommonCommandsCntroller.3.cs holds the real one.</summary>
+        private bool CheckForTypeParameters(UIApplication uiApp)
+        {
+            return false;
+        }
+
+        /// <summary>Modify2CommonCommandsCntroller.6.cs holds the real one.</summary>
+        private void menuItemSetFramingLocationMarkStart_Click(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>Modify2CommonCommandsCntroller.6.cs holds the real one.</summary>
+        private void menuItemSetFramingLocationMark_Click(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>Modify2CommonCommandsCntroller.6.cs holds the real one.</summary>
+        private void menuItemSetFramingLocationMarkEnd_Click(object sender, EventArgs e)
+        {
+        }
+    }
+}
