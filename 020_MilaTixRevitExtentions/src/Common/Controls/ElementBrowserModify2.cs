@@ -44,6 +44,8 @@ namespace MilaTix.Revit.Extentions.Common.Controls
 
         /// <summary>The settings file (sp_&lt;Category&gt;.xml) the columns are read from.</summary>
         public string _specifiedParametersFileName;
+        /// <summary>Columns commands wrote to, shown besides those of the settings file.</summary>
+        private List<string> _addedParameters = new List<string>();
         private HashSet<long> _categoryIds;
 
         /// <summary>Raised with the new category caption (a string) as sender.</summary>
@@ -160,7 +162,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         }
 
         /// <summary>Reads the elements' values again into a new table and shows it (grouping kept).</summary>
-        public void RefreshDataHEAVY(bool keepSelection, bool updateTree)
+        public void RefreshDataHEAVY(bool updateFilter, bool reSetColumns)
         {
             if (_allElements == null)
                 return;
@@ -196,11 +198,32 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         /// <summary>The parameters the rows can be grouped by.</summary>
         public Dictionary<string, ParameterInfo> groupingParameters = new Dictionary<string, ParameterInfo>();
 
-        /// <summary>The elements of the grid's rows that have a selected cell.</summary>
+        /// <summary>The grid rows that are selected or hold a selected cell, in grid order.</summary>
+        public List<DataGridViewRow> GetSelectedRows()
+        {
+            DataGridView grid = bidBrowser.dataGridView;
+            return grid.SelectedRows.Cast<DataGridViewRow>().Concat(grid.SelectedCells.Cast<DataGridViewCell>().Select(c => c.OwningRow))
+                .Distinct().OrderBy(r => r.Index).ToList();
+        }
+
+        /// <summary>The elements of the selected rows (GetSelectedRows).</summary>
         public List<Element> GetSelectedElements()
         {
-            return MilaTix.Revit.Extentions.BIDGUI.Utils.BidDataUtils.GetSelectedElements(bidBrowser.DataGridView);
+            return GetSelectedRows().Select(r => (r.Cells[ElementsToDataTable.ElementColumnName].Value as ElementInfoCS)?.Element)
+                .Where(e => e != null).ToList();
         }
+
+        public List<DataGridViewColumn> GetSelectedColumns()
+        {
+            return bidBrowser.GetSelectedColumns();
+        }
+
+        public List<string> GetSelectedColumnsNames()
+        {
+            return GetSelectedColumns().Select(c => c.Name).ToList();
+
+        }
+
 
         /// <summary>Replaces the browser's elements (shown at the next refresh).</summary>
         public void SetAllElememts(List<ElementInfoCS> elements)
@@ -241,23 +264,35 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                 allParameters[parameterName] = new ParameterInfo(parameter);
         }
 
-        /// <summary>Shows the parameter's column in the grid.</summary>
+        /// <summary>Shows the parameter's column in the grid, now and after the browser is filled again.</summary>
         public void AddToSelectedParameters(string parameterName)
         {
             if (bidBrowser._visibleColumns == null)
                 bidBrowser._visibleColumns = new List<string>();
             if (!string.IsNullOrEmpty(parameterName) && !bidBrowser._visibleColumns.Contains(parameterName))
                 bidBrowser._visibleColumns.Add(parameterName);
+            if (!string.IsNullOrEmpty(parameterName) && !_addedParameters.Contains(parameterName))
+                _addedParameters.Add(parameterName);
         }
 
-        /// <summary>Reads the one parameter again for every row (its column is added when the table lacks it) and shows the grid again.</summary>
-        public void RefreshDataLIGHT(string parameterName)
+        /// <summary>
+        /// Reads the columns a command changed (parameterName and parameterNames; all when both are empty) again for every
+        /// row (a column is added when the table lacks it) and shows the grid again.
+        /// </summary>
+        public void RefreshDataLIGHT(string parameterName, List<string> parameterNames = null, bool refreshEditorBox = false, bool updateTree = true, bool keepSelection = false)
         {
-            if (_dataTable == null || string.IsNullOrEmpty(parameterName))
+            if (_dataTable == null)
                 return;
+            List<string> names = new List<string>(parameterNames ?? new List<string>());
+            if (!string.IsNullOrEmpty(parameterName))
+                names.Add(parameterName);
+            if (names.Count == 0)
+                names = _dataTable.Columns.Cast<DataColumn>().Select(c => c.ColumnName)
+                    .Where(n => n != ElementsToDataTable.ElementColumnName && n != ElementsToDataTable.EditableParametersColumnName).ToList();
             foreach (DataRow row in _dataTable.Rows)
                 if (row.RowState != DataRowState.Deleted && row[ElementsToDataTable.ElementColumnName] is ElementInfoCS info)
-                    ReadRow(row, info.Element, parameterName);
+                    foreach (string name in names)
+                        ReadRow(row, info.Element, name);
             bidBrowser.Refresh();
         }
 
@@ -364,6 +399,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             List<string> visible = SelectedParameterNames().Where(n => _dataTable.Columns.Contains(n)).ToList();
             if (visible.Count == 0)
                 visible = _dataTable.Columns.Cast<DataColumn>().Select(c => c.ColumnName).Where(n => !hidden.Contains(n)).ToList();
+            visible.AddRange(_addedParameters.Where(n => _dataTable.Columns.Contains(n) && !visible.Contains(n)));
             bidBrowser.Init(uiApp, _dataTable, visible, controler, _allElements, _allDocuments);
         }
 
