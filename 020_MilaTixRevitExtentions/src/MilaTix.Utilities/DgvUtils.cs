@@ -32,9 +32,13 @@ namespace MilaTix.Utilities
 
         public static List<string> GetSelectedColumnsNames(DataGridView grid) => GetSelectedColumns(grid).Select(c => c.Name).ToList();
 
-        /// <summary>True when there are selected cells and all of them are in one column.</summary>
+        /// <summary>True when the selected cells are all on one row (none selected: true).</summary>
+        public static bool IsSelectedCellsOnSameRow(DataGridViewSelectedCellCollection cells) =>
+            cells.Cast<DataGridViewCell>().Select(c => c.RowIndex).Distinct().Count() <= 1;
+
+        /// <summary>True when the selected cells are all in one column (none selected: true).</summary>
         public static bool IsSelectedCellsOnSameColumn(DataGridViewSelectedCellCollection cells) =>
-            cells.Count > 0 && cells.Cast<DataGridViewCell>().Select(c => c.ColumnIndex).Distinct().Count() == 1;
+            cells.Cast<DataGridViewCell>().Select(c => c.ColumnIndex).Distinct().Count() <= 1;
 
         /// <summary>Sizes the visible columns (except the named ones) to their content, no narrower than minWidth.</summary>
         public static void SetAutoColumnWidths(DataGridView grid, List<string> skip = null, int minWidth = 25, bool fill = false)
@@ -46,5 +50,10 @@ namespace MilaTix.Utilities
                 c.MinimumWidth = minWidth;
             }
         }
+
+        /// <summary>The width each visible column needs to show its header and all its cells, by column name.</summary>
+        public static Dictionary<string, double> GetColumnWidthsForDataGridView(DataGridView grid) =>
+            grid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible)
+                .ToDictionary(c => c.Name, c => (double)c.GetPreferredWidth(DataGridViewAutoSizeColumnMode.AllCells, true));
     }
 }

@@ -111,7 +111,7 @@ namespace Autodesk.Revit.DB
             lines.Add("*PARAM\tGUID\tNAME\tDATATYPE\tDATACATEGORY\tGROUP\tVISIBLE\tDESCRIPTION");
             for (int i = 0; i < groups.Count; i++)
                 foreach (ExternalDefinition d in groups[i]._definitions.OfType<ExternalDefinition>())
-                    lines.Add(string.Join("\t", d.GUID.ToString(), d.Name, DataTypeName(d.GetDataType()), "", (i + 1).ToString(),
+                    lines.Add(string.Join("\t", "PARAM", d.GUID.ToString(), d.Name, DataTypeName(d.GetDataType()), "", (i + 1).ToString(),
                         d.Visible ? "1" : "0", d.Description ?? ""));
             System.IO.File.WriteAllLines(Filename, lines);
         }

@@ -36,16 +36,20 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         /// <summary>Off while the form recalculates values, so the grid's edits are not written back meanwhile.</summary>
         public bool ExecuteUpdater = true;
         public UIApplication uiApp;
+        /// <summary>Whether the grid menu offers the calculate value, copy, paste and copy value commands.</summary>
+        public bool IncludeCalculateValue = true;
+        public bool IncludeCopy = true;
+        public bool IncludePaste = true;
+        public bool IncludeCopyValue = true;
         /// <summary>The grid menu's "Copy value" and "Calculate value" items; null while the browser has none.</summary>
         public ToolStripMenuItem menuItemCopyValue;
         public ToolStripMenuItem miCalculateValue;
 
-        private string _settingsFile;
+        /// <summary>The settings file (sp_&lt;Category&gt;.xml) the columns are read from.</summary>
+        public string _specifiedParametersFileName;
+        /// <summary>Columns commands wrote to, shown besides those of the settings file.</summary>
+        private List<string> _addedParameters = new List<string>();
         private HashSet<long> _categoryIds;
-        /// <summary>The table's columns that the grid holds but does not show (the rows' elements).</summary>
-        private HashSet<string> _hiddenColumns = new HashSet<string>();
-        /// <summary>Parameters added to the shown columns by the grid's commands (beside those of the settings file).</summary>
-        private readonly List<string> _addedSelectedParameters = new List<string>();
 
         /// <summary>Raised with the new category caption (a string) as sender.</summary>
         public event EventHandler SelectedCategoriesChanged;
@@ -63,13 +67,13 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             Controls.Add(bidBrowser);
             bidBrowser.dataGridView.CellValueChanged += DataGridView_CellValueChanged;
             // The rows' element columns are in the grid (the commands read a row's element there) but not shown.
-            bidBrowser.dataGridView.ColumnAdded += (s, e) => e.Column.Visible = !_hiddenColumns.Contains(e.Column.Name);
+            bidBrowser.dataGridView.ColumnAdded += (s, e) => e.Column.Visible = !hiddenColumns.Contains(e.Column.Name);
         }
 
         /// <summary>Sets the settings file (sp_&lt;Category&gt;.xml) the columns are read from.</summary>
         public void Init(string categorySelectedParametersXmlFile)
         {
-            _settingsFile = categorySelectedParametersXmlFile;
+            _specifiedParametersFileName = categorySelectedParametersXmlFile;
         }
 
         public void SetSelectedCategories(List<Document> allDocuments, HashSet<ElementId> categories)
@@ -145,55 +149,52 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             return (_allElements ?? new List<ElementInfoCS>()).Select(e => e.Element).ToList();
         }
 
-        /// <summary>The browser's elements of the category.</summary>
-        public List<Element> GetAllElementsAsElementsForCategory(long categoryId)
+        /// <summary>The browser's elements.</summary>
+        public List<ElementInfoCS> GetAllElements()
         {
-            return GetAllElementsAsElements().Where(e => e.Category != null && e.Category.Id.Value == categoryId).ToList();
+            return _allElements;
         }
 
-        /// <summary>The elements of the grid rows that have a selected cell.</summary>
-        public List<Element> GetSelectedElements()
+        /// <summary>The elements of the grid's rows (those the chosen tree node shows).</summary>
+        public List<Element> GetGridViewElements()
         {
-            return MilaTix.Revit.Extentions.BIDGUI.Utils.BidDataUtils.GetSelectedElements(bidBrowser.dataGridView);
+            List<Element> elements = new List<Element>();
+            if (!bidBrowser.dataGridView.Columns.Contains(ElementsToDataTable.ElementColumnName))
+                return elements;
+            foreach (DataGridViewRow row in bidBrowser.dataGridView.Rows)
+                if (row.Cells[ElementsToDataTable.ElementColumnName].Value is ElementInfoCS info)
+                    elements.Add(info.Element);
+            return elements;
         }
 
-        /// <summary>The selected rows' elements of the category.</summary>
-        public List<Element> GetSelectedElementsCategory(long categoryId)
+        /// <summary>Reads the elements' values again into a new table and shows it (grouping kept).</summary>
+        public void RefreshDataHEAVY(bool updateFilter, bool reSetColumns)
         {
-            return MilaTix.Revit.Extentions.BIDGUI.Utils.BidDataUtils.GetSelectedElementsOfCategory(bidBrowser.dataGridView, categoryId);
-        }
-
-        public List<DataGridViewColumn> GetSelectedColumns()
-        {
-            return bidBrowser.GetSelectedColumns();
-        }
-
-        /// <summary>Adds the parameter to the browser's known parameters when one of the elements has it.</summary>
-        public void AddToAllParametersIfNeeded(string parameterName, List<Element> elements)
-        {
-            if (bidBrowser._allParameters == null)
-                bidBrowser._allParameters = new List<ParameterInfo>();
-            if (bidBrowser._allParameters.Any(p => p.Name == parameterName))
+            if (_allElements == null)
                 return;
-            Parameter parameter = (elements ?? new List<Element>()).Select(e => MilaTix.ElementUtils.ParameterUtilsAc.GetParameter(e, parameterName)).FirstOrDefault(p => p != null);
-            if (parameter != null)
-                bidBrowser._allParameters.Add(new ParameterInfo(parameter));
+            FillBrowser();
         }
 
-        /// <summary>Shows the parameter as a column from the next refresh on.</summary>
-        public void AddToSelectedParameters(string parameterName)
+        /// <summary>Reads the grouping and the columns from the settings files again.</summary>
+        public void RefreshConfiguration()
         {
-            if (!string.IsNullOrEmpty(parameterName) && !_addedSelectedParameters.Contains(parameterName))
-                _addedSelectedParameters.Add(parameterName);
+            RefreshDataHEAVY(false, true);
         }
 
-        /// <summary>
-        /// Shows the values the commands wrote to the named parameters (parameterName, or parameterNames): the elements
-        /// are read again, so new parameters get their columns.
-        /// </summary>
-        public void RefreshDataLIGHT(string parameterName, List<string> parameterNames, bool keepSelection, bool updateTree, bool refreshAll)
+        /// <summary>Puts back the grid's column widths and sort as the browser last had them.</summary>
+        public void RestoreFormState()
         {
-            RefreshDataHEAVY(keepSelection, updateTree);
+            bidBrowser.SetUiData();
+        }
+
+        /// <summary>Cancel: the grid's pending edits are dropped.</summary>
+        public void ButtonCancelClicked()
+        {
+            _dataTable?.RejectChanges();
+        }
+
+        public void DataGridView_CellFormattingSchedule(object sender, DataGridViewCellFormattingEventArgs e)
+        {
         }
 
         /// <summary>Writes an edited cell into its row's element's parameter (the column's name); not while ExecuteUpdater is off.</summary>
@@ -234,63 +235,227 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         {
         }
 
-        /// <summary>Reads the elements' values again into a new table and shows it (grouping kept).</summary>
-        public void RefreshDataHEAVY(bool keepSelection, bool updateTree)
+        /// <summary>The columns the browser keeps hidden, every parameter met and those all its elements have (set when it lays them out).</summary>
+        public HashSet<string> hiddenColumns = new HashSet<string>();
+        public Dictionary<string, ParameterInfo> allParameters = new Dictionary<string, ParameterInfo>();
+        public Dictionary<string, ParameterInfo> commonParameters = new Dictionary<string, ParameterInfo>();
+        /// <summary>The parameters the rows can be grouped by.</summary>
+        public Dictionary<string, ParameterInfo> groupingParameters = new Dictionary<string, ParameterInfo>();
+
+        /// <summary>The grid rows that are selected or hold a selected cell, in grid order.</summary>
+        public List<DataGridViewRow> GetSelectedRows()
         {
-            if (_allElements == null)
+            DataGridView grid = bidBrowser.dataGridView;
+            return grid.SelectedRows.Cast<DataGridViewRow>().Concat(grid.SelectedCells.Cast<DataGridViewCell>().Select(c => c.OwningRow))
+                .Distinct().OrderBy(r => r.Index).ToList();
+        }
+
+        /// <summary>The elements of the selected rows (GetSelectedRows).</summary>
+        public List<Element> GetSelectedElements()
+        {
+            return GetSelectedRows().Select(r => (r.Cells[ElementsToDataTable.ElementColumnName].Value as ElementInfoCS)?.Element)
+                .Where(e => e != null).ToList();
+        }
+
+        public List<DataGridViewColumn> GetSelectedColumns()
+        {
+            return bidBrowser.GetSelectedColumns();
+        }
+
+        public List<string> GetSelectedColumnsNames()
+        {
+            return GetSelectedColumns().Select(c => c.Name).ToList();
+
+        }
+
+
+        /// <summary>Replaces the browser's elements (shown at the next refresh).</summary>
+        public void SetAllElememts(List<ElementInfoCS> elements)
+        {
+            _allElements = elements;
+        }
+
+        /// <summary>The elements of the category among those selected when the browser opened.</summary>
+        public List<Element> GetSelectedElementsCategory(long categoryId)
+        {
+            return (selectedElements ?? new HashSet<ElementInfoCS>()).Select(e => e.Element)
+                .Where(e => e.IsValidObject && e.Category != null && e.Category.Id.Value == categoryId).ToList();
+        }
+
+        /// <summary>The browser's elements of the category.</summary>
+        public List<Element> GetAllElementsAsElementsForCategory(long categoryId)
+        {
+            return GetAllElementsAsElements().Where(e => e.IsValidObject && e.Category != null && e.Category.Id.Value == categoryId).ToList();
+        }
+
+        /// <summary>The categories of the browser's elements, by id.</summary>
+        public Dictionary<long, Category> GetAllElementsCategories()
+        {
+            Dictionary<long, Category> categories = new Dictionary<long, Category>();
+            foreach (Element element in GetAllElementsAsElements())
+                if (element.Category != null && !categories.ContainsKey(element.Category.Id.Value))
+                    categories.Add(element.Category.Id.Value, element.Category);
+            return categories;
+        }
+
+        /// <summary>Adds the parameter (as the first of the elements that has it holds it) to the parameters the browser knows.</summary>
+        public void AddToAllParametersIfNeeded(string parameterName, List<Element> elements)
+        {
+            if (string.IsNullOrEmpty(parameterName) || allParameters.ContainsKey(parameterName))
                 return;
-            FillBrowser();
+            Parameter parameter = (elements ?? new List<Element>()).Select(e => e.LookupParameter(parameterName)).FirstOrDefault(p => p != null);
+            if (parameter != null)
+                allParameters[parameterName] = new ParameterInfo(parameter);
         }
 
-        /// <summary>Reads the grouping and the columns from the settings files again.</summary>
-        public void RefreshConfiguration()
+        /// <summary>Shows the parameter's column in the grid, now and after the browser is filled again.</summary>
+        public void AddToSelectedParameters(string parameterName)
         {
-            RefreshDataHEAVY(false, true);
+            if (bidBrowser._visibleColumns == null)
+                bidBrowser._visibleColumns = new List<string>();
+            if (!string.IsNullOrEmpty(parameterName) && !bidBrowser._visibleColumns.Contains(parameterName))
+                bidBrowser._visibleColumns.Add(parameterName);
+            if (!string.IsNullOrEmpty(parameterName) && !_addedParameters.Contains(parameterName))
+                _addedParameters.Add(parameterName);
         }
 
-        /// <summary>Puts back the grid's column widths and sort as the browser last had them.</summary>
-        public void RestoreFormState()
+        /// <summary>
+        /// Reads the columns a command changed (parameterName and parameterNames; all when both are empty) again for every
+        /// row (a column is added when the table lacks it) and shows the grid again.
+        /// </summary>
+        public void RefreshDataLIGHT(string parameterName, List<string> parameterNames = null, bool refreshEditorBox = false, bool updateTree = true, bool keepSelection = false)
         {
-            bidBrowser.SetUiData();
+            if (_dataTable == null)
+                return;
+            List<string> names = new List<string>(parameterNames ?? new List<string>());
+            if (!string.IsNullOrEmpty(parameterName))
+                names.Add(parameterName);
+            if (names.Count == 0)
+                names = _dataTable.Columns.Cast<DataColumn>().Select(c => c.ColumnName)
+                    .Where(n => n != ElementsToDataTable.ElementColumnName && n != ElementsToDataTable.EditableParametersColumnName).ToList();
+            foreach (DataRow row in _dataTable.Rows)
+                if (row.RowState != DataRowState.Deleted && row[ElementsToDataTable.ElementColumnName] is ElementInfoCS info)
+                    foreach (string name in names)
+                        ReadRow(row, info.Element, name);
+            bidBrowser.Refresh();
         }
 
-        /// <summary>Cancel: the grid's pending edits are dropped.</summary>
-        public void ButtonCancelClicked()
+        /// <summary>Whether an element added to the model belongs in the browser: an instance of one of its categories not listed yet.</summary>
+        public bool Check(Element element)
         {
-            _dataTable?.RejectChanges();
+            return element != null && !(element is ElementType) && IsElementInSelectedCategories(element)
+                && !(_allElements ?? new List<ElementInfoCS>()).Any(e => e.Element.Id == element.Id && e.Element.Document == element.Document);
         }
 
-        public void DataGridView_CellFormattingSchedule(object sender, DataGridViewCellFormattingEventArgs e)
+        public bool IsElementInSelectedCategories(Element element)
         {
+            return element?.Category != null && SelectedCategories != null && SelectedCategories.Any(c => c.Id == element.Category.Id);
+        }
+
+        /// <summary>Takes the elements of rows added to the table into the browser's elements and shows the grid again.</summary>
+        public void AddNewDataRowsToGrid(DataTable dataTable)
+        {
+            if (dataTable == null || dataTable.Rows.Count == 0)
+                return;
+            if (_allElements == null)
+                _allElements = new List<ElementInfoCS>();
+            foreach (DataRow row in dataTable.Rows)
+                if (row[ElementsToDataTable.ElementColumnName] is ElementInfoCS info && !_allElements.Contains(info))
+                    _allElements.Add(info);
+            bidBrowser.Refresh();
+        }
+
+        /// <summary>Drops the elements of these ids (removed from the model) from the browser: its elements, selection, rows and grid.</summary>
+        public void RemoveDataRowsFromGrid(HashSet<long> ids)
+        {
+            if (ids == null || ids.Count == 0)
+                return;
+            _allElements?.RemoveAll(e => ids.Contains(e.Id));
+            selectedElements?.RemoveWhere(e => ids.Contains(e.Id));
+            if (_dataTable != null)
+            {
+                foreach (DataRow row in _dataTable.Rows.Cast<DataRow>().ToList())
+                    if (row.RowState != DataRowState.Deleted && row[ElementsToDataTable.ElementColumnName] is ElementInfoCS info && ids.Contains(info.Id))
+                        _dataTable.Rows.Remove(row);
+            }
+            bidBrowser.Refresh();
+        }
+
+        /// <summary>Reads the element's row again from the model (every column the element has a parameter for) and shows the grid again.</summary>
+        public void UpdateData(Element element)
+        {
+            if (_dataTable == null || element == null)
+                return;
+            foreach (DataRow row in _dataTable.Rows)
+            {
+                if (row.RowState == DataRowState.Deleted || !(row[ElementsToDataTable.ElementColumnName] is ElementInfoCS info)
+                    || info.Element.Id != element.Id || info.Element.Document != element.Document)
+                    continue;
+                foreach (DataColumn column in _dataTable.Columns)
+                    if (column.ColumnName != ElementsToDataTable.ElementColumnName && column.ColumnName != ElementsToDataTable.EditableParametersColumnName)
+                        ReadRow(row, element, column.ColumnName);
+            }
+            bidBrowser.Refresh();
+        }
+
+        /// <summary>After the tree's selection: the grid's rows of the browser's selected elements are selected.</summary>
+        public void bidBrowser_TreeAfterSelect(object sender, EventArgs e)
+        {
+            HashSet<ElementInfoCS> selected = selectedElements ?? new HashSet<ElementInfoCS>();
+            bidBrowser.DataGridView.ClearSelection();
+            foreach (DataGridViewRow row in bidBrowser.DataGridView.Rows)
+                if (bidBrowser.DataGridView.Columns.Contains(ElementsToDataTable.ElementColumnName)
+                    && row.Cells[ElementsToDataTable.ElementColumnName].Value is ElementInfoCS info && selected.Contains(info))
+                    row.Selected = true;
+        }
+
+        /// <summary>Puts the element's parameter value into the row's column of that name (the column is added when missing).</summary>
+        private void ReadRow(DataRow row, Element element, string parameterName)
+        {
+            Parameter parameter = element.LookupParameter(parameterName);
+            if (parameter == null)
+                return;
+            ElementsToDataTable convertor = new ElementsToDataTable(false);
+            HashSet<string> hidden = new HashSet<string>();
+            Dictionary<string, ParameterInfo> all = new Dictionary<string, ParameterInfo>();
+            Dictionary<string, ParameterInfo> common = new Dictionary<string, ParameterInfo>();
+            DataTable fresh = convertor.BuildTable(new List<ElementInfoCS> { new ElementInfoCS(element, false) }, hidden, ref all, ref common, null);
+            if (!fresh.Columns.Contains(parameterName))
+                return;
+            if (!_dataTable.Columns.Contains(parameterName))
+                _dataTable.Columns.Add(parameterName, fresh.Columns[parameterName].DataType);
+            DataColumn column = _dataTable.Columns[parameterName];
+            bool readOnly = column.ReadOnly;
+            column.ReadOnly = false;
+            row[parameterName] = fresh.Rows[0][parameterName];
+            column.ReadOnly = readOnly;
         }
 
         private void FillBrowser()
         {
             ElementsToDataTable convertor = new ElementsToDataTable(false);
-            HashSet<string> hidden = new HashSet<string>();
-            Dictionary<string, ParameterInfo> allParameters = new Dictionary<string, ParameterInfo>();
-            Dictionary<string, ParameterInfo> commonParameters = new Dictionary<string, ParameterInfo>();
+            HashSet<string> hidden = hiddenColumns = new HashSet<string>();
+            allParameters = new Dictionary<string, ParameterInfo>();
+            commonParameters = new Dictionary<string, ParameterInfo>();
             _dataTable = convertor.BuildTable(_allElements, hidden, ref allParameters, ref commonParameters, _allDocuments);
             if (controler is ElementInfoControlerModify2 modify2)
                 modify2.AvailableParameters = allParameters.Values.ToList();
             List<string> visible = SelectedParameterNames().Where(n => _dataTable.Columns.Contains(n)).ToList();
             if (visible.Count == 0)
                 visible = _dataTable.Columns.Cast<DataColumn>().Select(c => c.ColumnName).Where(n => !hidden.Contains(n)).ToList();
-            else
-                visible.AddRange(_addedSelectedParameters.Where(n => _dataTable.Columns.Contains(n) && !visible.Contains(n)));
-            _hiddenColumns = hidden;
+            visible.AddRange(_addedParameters.Where(n => _dataTable.Columns.Contains(n) && !visible.Contains(n)));
             visible.AddRange(hidden.Where(n => !visible.Contains(n)));
             bidBrowser.Init(uiApp, _dataTable, visible, controler, _allElements, _allDocuments);
         }
 
         private List<string> SelectedParameterNames()
         {
-            if (string.IsNullOrEmpty(_settingsFile))
+            if (string.IsNullOrEmpty(_specifiedParametersFileName))
                 return new List<string>();
             List<ParameterInfo> selected = null;
             try
             {
-                selected = ApplicationData.DeserializeXml(typeof(List<ParameterInfo>), _settingsFile) as List<ParameterInfo>;
+                selected = ApplicationData.DeserializeXml(typeof(List<ParameterInfo>), _specifiedParametersFileName) as List<ParameterInfo>;
             }
             catch { }
             return (selected ?? new List<ParameterInfo>()).Where(p => p != null && !string.IsNullOrEmpty(p.Name)).Select(p => p.Name).ToList();

@@ -11,13 +11,15 @@ namespace MilaTix.Revit.Extentions.Common.Controls
     /// file (sp_&lt;Category&gt;.xml). The fields offered for grouping are the parameters the browser lays out plus
     /// the form's default parameters, each in the field group FormDefaultGrouping puts it in ("Common" otherwise).
     /// </summary>
-    public class ElementInfoControlerModify2 : BidBrowserControler
+    public class ElementInfoControlerModify2 : ElementInfoControler
     {
         public const string CommonGroup = "Common";
 
         private string _groupingFile;
         private string _selectedParametersFile;
 
+        /// <summary>The library folder (numbering schemas...) the grid commands use.</summary>
+        public string LibraryLocation;
         public List<ParameterInfo> FormDefaultParameters = new List<ParameterInfo>();
         public Dictionary<string, List<string>> FormDefaultGrouping = new Dictionary<string, List<string>>();
         /// <summary>The parameters of the elements the browser shows; set by the browser.</summary>
@@ -51,14 +53,21 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             return "sp_Default.xml";
         }
 
+        /// <summary>A controller the form hands its settings files to later (Init), as the Modify grid commands are.</summary>
+        public ElementInfoControlerModify2()
+        {
+        }
+
         public ElementInfoControlerModify2(string groupingFile, string selectedParametersFile)
         {
             Init(groupingFile, selectedParametersFile);
         }
 
-        /// <summary>A controller whose files are given later, by Init (the dialog does it for the settings file it chooses).</summary>
-        public ElementInfoControlerModify2()
+        public ElementInfoControlerModify2(string groupingFile, string selectedParametersFile, List<ParameterInfo> formDefaultParameters)
+            : this(groupingFile, selectedParametersFile)
         {
+            if (formDefaultParameters != null)
+                FormDefaultParameters = formDefaultParameters;
         }
 
         public void Init(string groupingFile, string selectedParametersFile)

@@ -19,7 +19,6 @@ using MessageBox = System.Windows.Forms.MessageBox;
 using Ac.Mui;
 using Localization = Ac.Mui.Localization;
 using static MilaTix.Utilities.GuiControlUtils;
-using MilaTix.Revit.Extentions.Common.Controls.Forms;
 using MilaTix.Common;
 using MilaTix.Common.Excecutors;
 using MilaTix.Utilities.Extensions;
