@@ -120,6 +120,22 @@ namespace MilaTix.Tests
         }
 
         [Fact]
+        public void Menu_offers_the_CCS_classification_when_every_selected_row_is_a_room()
+        {
+            var uiApp = Model();
+            var offered = new List<bool>();
+            void Opening(MODIFY2_TEST form)
+            {
+                ((Modify2CommonCommandsCntroller)form.elementBrowser.controler).cmGrid_Opening(null, EventArgs.Empty);
+                offered.Add(form.elementBrowser.bidBrowser.GridContextMenu.Items["menuItemCCSSpaceFunctionClassification"].Available);
+            }
+            InDialog(uiApp, BuiltInCategory.OST_Rooms, form => { SelectCells(form, "Comments"); Opening(form); }, f => false);
+            InDialog(uiApp, BuiltInCategory.OST_Walls, form => { SelectCells(form, "Comments"); Opening(form); }, f => false);
+
+            Assert.Equal(new[] { true, false }, offered);
+        }
+
+        [Fact]
         public void CCS_class_picked_for_the_selected_rooms_creates_its_shared_parameters_and_fills_them()
         {
             var uiApp = Model();
