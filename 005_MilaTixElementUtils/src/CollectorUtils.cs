@@ -40,6 +40,13 @@ namespace MilaTix.ElementUtils
         public static List<Element> GetElementsOfCategory(Document doc, Category category) =>
             new FilteredElementCollector(doc).WhereElementIsNotElementType().Where(e => e.Category != null && e.Category.Id == category.Id).ToList();
 
+        public static List<Element> GetElementsOfCategory(Document doc, BuiltInCategory category) =>
+            new FilteredElementCollector(doc).WhereElementIsNotElementType().Where(e => e.Category != null && e.Category.Id.Value == (long)category).ToList();
+
+        /// <summary>The document's HVAC zones.</summary>
+        public static List<Autodesk.Revit.DB.Mechanical.Zone> GetZones(Document doc) =>
+            new FilteredElementCollector(doc).OfClass(typeof(Autodesk.Revit.DB.Mechanical.Zone)).Cast<Autodesk.Revit.DB.Mechanical.Zone>().ToList();
+
         /// <summary>Drops the elements no longer in the model from the list.</summary>
         public static void CheckElementListForDestroyesElements(ref List<Element> elements)
         {

@@ -15,6 +15,9 @@ namespace MilaTix.ElementUtils
         /// <summary>Regenerates the active document.</summary>
         public static void RegenerateDocument(UIApplication uiApp) => RegenerateDocument(uiApp?.ActiveUIDocument?.Document);
 
+        /// <summary>Regenerates the document (the views refresh when the host next draws).</summary>
+        public static void RegenerateWithRefreshActiveView(Document document) => document.Regenerate();
+
         public static void RegenerateWithRefreshActiveView(UIDocument uiDocument)
         {
             uiDocument.Document.Regenerate();

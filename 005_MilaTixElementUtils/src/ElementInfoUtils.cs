@@ -33,5 +33,43 @@ namespace MilaTix.ElementUtils
         /// <summary>The element's type (or the element itself when it is a type).</summary>
         public static Element GetObjectTypeAsElement(Element element) =>
             element is ElementType ? element : element?.Document?.GetElement(element.GetTypeId());
+    
+        /// <summary>The element's type id; InvalidElementId for an element without a type.</summary>
+        public static ElementId GetElementTypeId(Element element) => element?.GetTypeId() ?? ElementId.InvalidElementId;
+
+        /// <summary>The element's type, or null.</summary>
+        public static ElementType GetElementType(Element element) => element?.Document?.GetElement(element.GetTypeId()) as ElementType;
+
+        /// <summary>The family name of a type (empty for none).</summary>
+        public static string GetFamilyName(ElementType elementType) => elementType?.FamilyName ?? "";
+
+        /// <summary>The elements' type can be changed: all are family instances of one category (each with a type).</summary>
+        public static bool CheckIfChangeTypeIsAvailable(List<Element> elements)
+        {
+            var invalid = new List<Element>();
+            var valid = CheckIfChangeTypeIsAvailable(elements, ref invalid);
+            return invalid.Count == 0 && valid.Count > 0 && valid.Select(e => e.Category?.Id.Value).Distinct().Count() == 1;
+        }
+
+        /// <summary>The family instances with a type among the elements; the others go to invalidElements.</summary>
+        public static List<Element> CheckIfChangeTypeIsAvailable(List<Element> elements, ref List<Element> invalidElements)
+        {
+            var valid = new List<Element>();
+            foreach (var e in elements)
+            {
+                if (e is FamilyInstance fi && fi.Symbol != null) valid.Add(e);
+                else invalidElements.Add(e);
+            }
+            return valid;
+        }
+
+        /// <summary>All the elements are family instances of one family (given back in family).</summary>
+        public static bool CheckIfChangeTypeIsAvailable(List<Element> elements, ref Family family)
+        {
+            var families = elements.Select(e => (e as FamilyInstance)?.Symbol?.Family).ToList();
+            if (families.Count == 0 || families.Any(f => f == null) || families.Select(f => f.Id).Distinct().Count() != 1) return false;
+            family = families[0];
+            return true;
+        }
     }
 }

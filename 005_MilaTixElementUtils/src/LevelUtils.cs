@@ -5,7 +5,7 @@ namespace MilaTix.ElementUtils
     public static class LevelUtils
     {
         /// <summary>The level the element stands on (a plan view's own level), or null.</summary>
-        public static Level Level(Element element)
+        public static Level Level(this Element element)
         {
             if (element == null || element.Document == null)
                 return null;

@@ -22,6 +22,12 @@ namespace MilaTix.ElementExtentions
             BuiltinParam = (parameter.Definition as InternalDefinition)?.BuiltInParameter ?? BuiltInParameter.INVALID;
         }
 
+        /// <summary>isInstance: the parameter is the element's own (not its type's).</summary>
+        public ParameterInfo(Parameter parameter, bool isInstance) : this(parameter)
+        {
+            Instance = isInstance;
+        }
+
         public ParameterInfo(string name, StorageType storageType)
         {
             Name = name;

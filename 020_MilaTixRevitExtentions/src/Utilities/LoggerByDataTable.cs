@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace MilaTix.Revit.Extentions.Utilities
@@ -15,11 +16,17 @@ namespace MilaTix.Revit.Extentions.Utilities
 
         public static void WriteLine(string line) => _lines.Add(line);
 
+        /// <summary>Writes each element's message, as a line.</summary>
+        public static void WriteLines(List<MilaTix.ElementExtentions.ExtentionClasses.ElementAndMessage> lines) => _lines.AddRange(lines.Select(l => l.Message));
+
         /// <summary>Shows the lines written (modally with modal), if any.</summary>
-        public static void Show(bool modal)
+        public static void Show(bool modal) => Show(MilaTix.Utilities.AppDomainUtils.ConfigAppDomain.GetComponentDisplayName(), modal);
+
+        /// <summary>The same, under that caption.</summary>
+        public static void Show(string caption, bool modal)
         {
             if (_lines.Count == 0) return;
-            var form = new Form { Text = MilaTix.Utilities.AppDomainUtils.ConfigAppDomain.GetComponentDisplayName(), Width = 600, Height = 300 };
+            var form = new Form { Text = caption, Width = 600, Height = 300 };
             form.Controls.Add(new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill, Text = string.Join("\r\n", _lines) });
             if (modal) form.ShowDialog(); else form.Show();
         }

@@ -8,6 +8,7 @@ using System.Windows;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using MilaTix.CommonControls;
 using MilaTix.ElementExtentions;
 using MilaTix.ElementExtentions.ExtentionClasses;

@@ -45,6 +45,11 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             _spec = spec;
         }
 
+        /// <summary>Asks for a value of the type, with the caption as its label.</summary>
+        public FormGetValue(string caption, Type type) : this(caption, type, caption)
+        {
+        }
+
         public FormGetValue(string caption, Type type, string label)
         {
             _valueType = type ?? typeof(string);

@@ -20,6 +20,10 @@ namespace MilaTix.ElementExtentions.StorageClasses
         public ParameterInfo GetParameterFromList(string name, StorageType storageType) =>
             ParameterInfoList?.FirstOrDefault(p => p.Name == name && (storageType == StorageType.None || p.StorageType == storageType));
 
+        /// <summary>The first row's parameter of that name and storage; null when no row has one.</summary>
+        public static ParameterInfo GetParameterFromList(List<ElementAndParameterInfoList> list, string name, StorageType storageType) =>
+            list?.Select(e => e.GetParameterFromList(name, storageType)).FirstOrDefault(p => p != null);
+
         public static ParameterInfo GetParameterFromList(List<ParameterInfo> list, string name) => list?.FirstOrDefault(p => p.Name == name);
 
         public static bool CheckIfListContainsElementIdParameterStorageType(List<ElementAndParameterInfoList> list, string name) =>
