@@ -6,7 +6,8 @@ namespace MilaTix.ElementUtils
 {
     public static class GeneralUtils
     {
-        /// <summary>The elements' ids (nulls left out).</summary>
-        public static List<ElementId> GetElementIds(List<Element> elements) => elements.Where(e => e != null).Select(e => e.Id).ToList();
+        /// <summary>The elements' ids (as numbers), in the elements' order.</summary>
+        public static List<long> GetElementIds(List<Element> elements) =>
+            elements.Where(e => e != null).Select(e => e.Id.Value).ToList();
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
@@ -9,95 +10,134 @@ using Autodesk.Revit.UI;
 namespace MilaTix.Revit.Extentions.Forms
 {
     /// <summary>
-    /// Replaces the elements of the browser's ids by the family type picked in the category browser: doors, windows
-    /// and skylights get that type; a curtain wall gives way to a window of that type placed in its middle, in the wall
-    /// it stands in. With "keep old dimensions" the new element keeps the old one's width and height.
+    /// The replacing behind the family type browser (CategoryBrowserForm): the elements given by id get the type picked
+    /// (windows, skylights, doors), or curtain walls are replaced by a window of the type. With "keep old dimensions"
+    /// an element keeps its width and height: where the type picked has others, a copy of it with the old ones is used
+    /// (named as the type-name configuration says, else "&lt;type&gt; &lt;width&gt; x &lt;height&gt;").
     /// </summary>
     public class CategoryBrowserController
     {
         private UIApplication _uiApp;
-        private List<ElementId> _ids;
-        private Form _dialogHost;
+        private ElementId _categoryId;
+        private List<long> _ids = new List<long>();
+        private Form _owner;
+        private bool _keepOldDimensions;
 
-        public bool KeepOldDimensions { get; private set; }
+        /// <summary>The naming of new types the type-name configuration chose; null: the default naming.</summary>
+        public NewTypeNaming TypeNaming;
 
-        public void Initialize(UIApplication uiApp, ElementId categoryId, List<ElementId> ids, Form dialogHost)
+        public void Initialize(UIApplication uiApp, ElementId categoryId, List<long> ids, Form owner)
         {
             _uiApp = uiApp;
-            _ids = ids;
-            _dialogHost = dialogHost;
+            _categoryId = categoryId;
+            _ids = ids ?? new List<long>();
+            _owner = owner;
         }
 
-        public void cbKeepOldDimensionsCheckedChanged(object sender, EventArgs e) => KeepOldDimensions = ((CheckBox)sender).Checked;
-
-        public bool replaceWithDoorCall(ElementId symbolId) => ChangeTypes(symbolId);
-
-        public bool replaceWithWindowCall(ElementId symbolId) => ChangeTypes(symbolId);
-
-        public bool replaceWithSkylightCall(ElementId symbolId) => ChangeTypes(symbolId);
-
-        /// <summary>Each curtain wall is deleted and a window of the type takes its place (as wide and high when kept).</summary>
-        public bool replaceCurtainWallWithWindowCall(ElementId symbolId) => InTransaction(doc =>
+        public void cbKeepOldDimensionsCheckedChanged(object sender, EventArgs e)
         {
-            var symbol = doc.GetElement(symbolId) as FamilySymbol;
-            if (symbol == null) return false;
-            var done = false;
-            foreach (var wall in _ids.Select(doc.GetElement).OfType<Wall>().Where(w => w.Location is LocationCurve).ToList())
-            {
-                var curve = ((LocationCurve)wall.Location).Curve;
-                var middle = curve.Evaluate(0.5, true);
-                var host = doc.Elements.OfType<Wall>().FirstOrDefault(w => w.Id != wall.Id && w.WallType?.Kind != WallKind.Curtain
-                    && w.Location is LocationCurve lc && lc.Curve.Project(middle).Distance < 1e-6);
-                var box = wall.get_BoundingBox(null);
-                var window = doc.Create.NewFamilyInstance(middle, symbol, host, doc.GetElement(wall.LevelId) as Level, StructuralType.NonStructural);
-                if (KeepOldDimensions)
-                {
-                    SetLength(window, "Width", curve.Length);
-                    if (box != null) SetLength(window, "Height", box.Max.Z - box.Min.Z);
-                }
-                doc.Delete(wall.Id);
-                done = true;
-            }
-            return done;
-        });
-
-        private bool ChangeTypes(ElementId symbolId) => InTransaction(doc =>
-        {
-            var done = false;
-            foreach (var instance in _ids.Select(doc.GetElement).OfType<FamilyInstance>().Where(fi => fi.GetTypeId() != symbolId && fi.IsValidType(symbolId)))
-            {
-                var width = ElementUtils.ParameterUtilsAc.GetParameter_InstanceOrType(instance, "Width")?.AsDouble();
-                var height = ElementUtils.ParameterUtilsAc.GetParameter_InstanceOrType(instance, "Height")?.AsDouble();
-                instance.ChangeTypeId(symbolId);
-                if (KeepOldDimensions)
-                {
-                    if (width.HasValue) SetLength(instance, "Width", width.Value);
-                    if (height.HasValue) SetLength(instance, "Height", height.Value);
-                }
-                done = true;
-            }
-            return done;
-        });
-
-        /// <summary>Sets the instance's own length parameter (a type's stays as the type has it).</summary>
-        private static void SetLength(FamilyInstance instance, string name, double value)
-        {
-            var p = instance.LookupParameter(name);
-            if (p != null && !p.IsReadOnly && p.StorageType == StorageType.Double) p.Set(value);
+            _keepOldDimensions = (sender as CheckBox)?.Checked ?? !_keepOldDimensions;
         }
 
-        /// <summary>Runs the change in the host's open transaction, else in one of its own (rolled back when nothing changed).</summary>
-        private bool InTransaction(Func<Document, bool> change)
+        public bool replaceWithWindowCall(FamilySymbol symbol) => ChangeTypes(symbol);
+
+        public bool replaceWithSkylightCall(FamilySymbol symbol) => ChangeTypes(symbol);
+
+        public bool replaceWithDoorCall(FamilySymbol symbol) => ChangeTypes(symbol);
+
+        /// <summary>
+        /// Each curtain wall is replaced by a window of the type at the middle of its base line, in the wall it lies in
+        /// (if any) and on its level; with "keep old dimensions" the window takes the curtain wall's length and height.
+        /// </summary>
+        public bool replaceCurtainWallWithWindowCall(FamilySymbol symbol)
         {
-            var doc = _uiApp.ActiveUIDocument.Document;
-            if (doc.IsModifiable) return change(doc);
-            using (var t = new Transaction(doc, _dialogHost?.Text ?? "Replace"))
-            {
-                t.Start();
-                if (change(doc)) { t.Commit(); return true; }
-                t.RollBack();
+            Document doc = _uiApp.ActiveUIDocument.Document;
+            List<Wall> curtainWalls = Elements(doc).OfType<Wall>().Where(w => w.WallType != null && w.WallType.Kind == WallKind.Curtain).ToList();
+            if (symbol == null || curtainWalls.Count == 0)
                 return false;
+            return InTransaction(doc, () =>
+            {
+                foreach (Wall curtainWall in curtainWalls)
+                {
+                    Curve curve = (curtainWall.Location as LocationCurve)?.Curve;
+                    if (curve == null)
+                        continue;
+                    XYZ middle = curve.Evaluate(0.5, true);
+                    Element host = new FilteredElementCollector(doc).OfClass(typeof(Wall)).Cast<Wall>()
+                        .FirstOrDefault(w => w.Id != curtainWall.Id && w.WallType?.Kind != WallKind.Curtain
+                            && (w.Location as LocationCurve)?.Curve is Curve c && c.Distance(middle) < 1e-6);
+                    Level level = doc.GetElement(curtainWall.LevelId) as Level;
+                    FamilySymbol type = symbol;
+                    if (_keepOldDimensions)
+                        type = TypeOfSize(symbol, curve.Length, curtainWall.LookupParameter("Unconnected Height")?.AsDouble());
+                    doc.Create.NewFamilyInstance(middle, type, host, level, StructuralType.NonStructural);
+                    doc.Delete(curtainWall.Id);
+                }
+            });
+        }
+
+        private List<Element> Elements(Document doc) =>
+            _ids.Select(id => doc.GetElement(new ElementId(id))).Where(e => e != null).ToList();
+
+        private bool ChangeTypes(FamilySymbol symbol)
+        {
+            Document doc = _uiApp.ActiveUIDocument.Document;
+            List<FamilyInstance> instances = Elements(doc).OfType<FamilyInstance>().ToList();
+            if (symbol == null || instances.Count == 0)
+                return false;
+            return InTransaction(doc, () =>
+            {
+                foreach (FamilyInstance instance in instances)
+                {
+                    FamilySymbol type = symbol;
+                    if (_keepOldDimensions && instance.Symbol != null)
+                        type = TypeOfSize(symbol, instance.Symbol.LookupParameter("Width")?.AsDouble(), instance.Symbol.LookupParameter("Height")?.AsDouble());
+                    instance.ChangeTypeId(type.Id);
+                }
+            });
+        }
+
+        /// <summary>The type, or a type of its family with the width and height given (made as a copy of it when none has them).</summary>
+        private FamilySymbol TypeOfSize(FamilySymbol symbol, double? width, double? height)
+        {
+            if (width == null || height == null || (Same(symbol, "Width", width.Value) && Same(symbol, "Height", height.Value)))
+                return symbol;
+            Document doc = symbol.Document;
+            FamilySymbol existing = new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
+                .FirstOrDefault(s => s.FamilyName == symbol.FamilyName && Same(s, "Width", width.Value) && Same(s, "Height", height.Value));
+            if (existing != null)
+                return existing;
+            string size = Millimetres(width.Value) + " x " + Millimetres(height.Value);
+            string name = TypeNaming != null ? TypeNaming.Name + TypeNaming.Separator + TypeNaming.Suffix : symbol.Name + " " + size;
+            FamilySymbol copy = (FamilySymbol)symbol.Duplicate(name);
+            copy.LookupParameter("Width")?.Set(width.Value);
+            copy.LookupParameter("Height")?.Set(height.Value);
+            return copy;
+        }
+
+        private static bool Same(FamilySymbol symbol, string parameterName, double value)
+        {
+            Parameter parameter = symbol.LookupParameter(parameterName);
+            return parameter != null && Math.Abs(parameter.AsDouble() - value) < 1e-6;
+        }
+
+        private static string Millimetres(double feet) => Math.Round(feet * 304.8).ToString(CultureInfo.InvariantCulture);
+
+        /// <summary>Runs the change in the caller's open transaction, or in one of its own when none is open.</summary>
+        private static bool InTransaction(Document doc, Action change)
+        {
+            if (doc.IsModifiable)
+            {
+                change();
+                return true;
             }
+            using (Transaction transaction = new Transaction(doc, Ac.Mui.Localization.GetString("menuItemReplaceElement")))
+            {
+                transaction.Start();
+                change();
+                transaction.Commit();
+            }
+            return true;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
@@ -8,132 +9,160 @@ using Autodesk.Revit.UI;
 namespace MilaTix.Revit.Extentions.Forms
 {
     /// <summary>
-    /// Lists the family types of a category ("Family : Type") to pick one: for a replacement (OK runs the given
-    /// callback with the type and closes when it succeeded) or for a type change (OK gives the type in SelectedElementId).
+    /// The family type browser: the types of a category's families (those the family filters keep), one picked by the
+    /// user. OK hands the type picked to the OK callback (the replacing of a CategoryBrowserController); the dialog
+    /// closes with OK when it succeeds. The type-name configuration button sets how the types the replacing makes are
+    /// named.
     /// </summary>
     public class CategoryBrowserForm : Form
     {
-        private readonly List<FamilySymbol> _symbols = new List<FamilySymbol>();
-        private Func<ElementId, bool> _okCallBack;
-        private ElementId _categoryId;
-        internal ListBox listBoxTypes;
-        internal CheckBox cbKeepOldDimensions;
-        internal Button buttonOK;
-        internal Button buttonClose;
-        internal Button buttonEditFamilySet;
-        internal Button buttonTypeNameConfiguration;
+        private readonly ListBox listBoxTypes = new ListBox();
+        private readonly CheckBox checkBoxKeepOldDimensions = new CheckBox();
+        private readonly Button buttonOk = new Button();
+        private readonly Button buttonCancel = new Button();
+        private readonly Button buttonTypeNameConfiguration = new Button();
 
-        /// <summary>The type picked, after OK.</summary>
+        private UIApplication _uiApp;
+        private ElementId _categoryId;
+        private CategoryBrowserController _controller;
+        private Func<FamilySymbol, bool> _okCallBack;
+        private readonly List<Func<Family, bool>> _familyFilters = new List<Func<Family, bool>>();
+
+        public CategoryBrowserForm(Form owner)
+        {
+            Owner = owner;
+            StartPosition = FormStartPosition.CenterScreen;
+            Size = new Size(420, 480);
+            listBoxTypes.Name = "listBoxTypes";
+            listBoxTypes.SetBounds(10, 10, 385, 340);
+            listBoxTypes.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            listBoxTypes.DisplayMember = "Text";
+            checkBoxKeepOldDimensions.Name = "checkBoxKeepOldDimensions";
+            checkBoxKeepOldDimensions.Text = Ac.Mui.Localization.GetString("checkBoxKeepOldDimensions");
+            checkBoxKeepOldDimensions.SetBounds(10, 360, 385, 22);
+            checkBoxKeepOldDimensions.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
+            checkBoxKeepOldDimensions.Visible = false;
+            buttonTypeNameConfiguration.Name = "buttonTypeNameConfiguration";
+            buttonTypeNameConfiguration.Text = Ac.Mui.Localization.GetString("buttonTypeNameConfiguration");
+            buttonTypeNameConfiguration.SetBounds(10, 400, 150, 25);
+            buttonTypeNameConfiguration.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
+            buttonTypeNameConfiguration.Visible = false;
+            buttonTypeNameConfiguration.Click += buttonTypeNameConfiguration_Click;
+            buttonOk.Name = "buttonOk";
+            buttonOk.Text = Ac.Mui.Localization.GetString("globalCaptionOK");
+            buttonOk.SetBounds(235, 400, 75, 25);
+            buttonOk.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+            buttonOk.Click += buttonOk_Click;
+            buttonCancel.Name = "buttonCancel";
+            buttonCancel.Text = Ac.Mui.Localization.GetString("globalCaptionCancel");
+            buttonCancel.SetBounds(320, 400, 75, 25);
+            buttonCancel.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+            buttonCancel.DialogResult = DialogResult.Cancel;
+            CancelButton = buttonCancel;
+            Controls.AddRange(new Control[] { listBoxTypes, checkBoxKeepOldDimensions, buttonTypeNameConfiguration, buttonOk, buttonCancel });
+        }
+
+        /// <summary>The type picked when the dialog closed with OK.</summary>
         public ElementId SelectedElementId { get; private set; }
 
-        public CategoryBrowserForm(IWin32Window owner)
+        public void buttonOkCallBack(Func<FamilySymbol, bool> callBack)
         {
-            Width = 420;
-            Height = 500;
-            StartPosition = FormStartPosition.CenterParent;
-            listBoxTypes = new ListBox { Name = "listBoxTypes", Dock = DockStyle.Fill };
-            cbKeepOldDimensions = new CheckBox { Name = "cbKeepOldDimensions", Text = Ac.Mui.Localization.GetString("cbKeepOldDimensions", "Keep old dimensions"), Dock = DockStyle.Bottom, Visible = false };
-            buttonOK = new Button { Name = "buttonOK", Text = "OK", Dock = DockStyle.Right };
-            buttonClose = new Button { Name = "buttonClose", Text = Ac.Mui.Localization.GetString("buttonClose", "Close"), Dock = DockStyle.Right, DialogResult = DialogResult.Cancel };
-            buttonEditFamilySet = new Button { Name = "buttonEditFamilySet", Text = Ac.Mui.Localization.GetString("buttonEditFamilySet", "Edit family set"), Dock = DockStyle.Left, Visible = false };
-            buttonTypeNameConfiguration = new Button { Name = "buttonTypeNameConfiguration", Text = Ac.Mui.Localization.GetString("buttonTypeNameConfiguration", "Type naming"), Dock = DockStyle.Left, Visible = false };
-            var bottom = new Panel { Dock = DockStyle.Bottom, Height = 30 };
-            bottom.Controls.AddRange(new Control[] { buttonOK, buttonClose, buttonEditFamilySet, buttonTypeNameConfiguration });
-            Controls.Add(listBoxTypes);
-            Controls.Add(cbKeepOldDimensions);
-            Controls.Add(bottom);
-            CancelButton = buttonClose;
-            buttonOK.Click += buttonOK_Click;
-            buttonTypeNameConfiguration.Click += buttonTypeNameConfiguration_Click;
+            _okCallBack = callBack;
         }
 
-        public void buttonOkCallBack(Func<ElementId, bool> callBack) => _okCallBack = callBack;
-
-        public void cbKeepOldDimensionsCallBack(EventHandler checkedChanged) => cbKeepOldDimensions.CheckedChanged += checkedChanged;
-
-        /// <summary>Lists the category's types for replacing the elements of the ids.</summary>
-        public void Initialize(UIApplication uiApp, ElementId categoryId, List<ElementId> ids, Form dialogHost, CategoryBrowserController controller) =>
-            FillTypes(uiApp.ActiveUIDocument.Document, categoryId);
-
-        /// <summary>Lists the category's types for changing the elements' type.</summary>
-        public void InitializeForTypeChange(UIApplication uiApp, ElementId categoryId, List<Element> elements) =>
-            FillTypes(uiApp.ActiveUIDocument.Document, categoryId);
-
-        private void FillTypes(Document document, ElementId categoryId)
+        public void cbKeepOldDimensionsCallBack(EventHandler checkedChanged)
         {
+            checkBoxKeepOldDimensions.CheckedChanged += checkedChanged;
+        }
+
+        /// <summary>Lists the category's types (of the active document).</summary>
+        public void Initialize(UIApplication uiApp, ElementId categoryId, List<long> ids, Form owner, CategoryBrowserController controller)
+        {
+            _uiApp = uiApp;
             _categoryId = categoryId;
-            _symbols.Clear();
-            _symbols.AddRange(new FilteredElementCollector(document).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
-                .Where(s => s.Category != null && s.Category.Id == categoryId).OrderBy(s => s.FamilyName).ThenBy(s => s.Name));
-            ShowTypes();
+            _controller = controller;
+            FillTypes();
         }
 
-        private void ShowTypes()
-        {
-            listBoxTypes.Items.Clear();
-            foreach (var s in _symbols) listBoxTypes.Items.Add(new TypeItem(s));
-        }
-
-        /// <summary>Leaves out the types (or families) whose built-in parameter holds the value.</summary>
-        public void ExcludeCategoryFamilyHavingBuiltinParameter(ElementId categoryId, BuiltInParameter parameter, StorageType storageType, int value)
-        {
-            _symbols.RemoveAll(s => s.Category.Id == categoryId && Holds(s, parameter, storageType, value));
-            ShowTypes();
-        }
-
-        /// <summary>Keeps only the types (or families) whose built-in parameter holds the value.</summary>
+        /// <summary>Only the families of the category whose parameter holds the value are listed.</summary>
         public void IncludeOnlyCategoryFamilyHavingBuiltinParameter(ElementId categoryId, BuiltInParameter parameter, StorageType storageType, int value)
         {
-            _symbols.RemoveAll(s => s.Category.Id == categoryId && !Holds(s, parameter, storageType, value));
-            ShowTypes();
+            _familyFilters.Add(f => HasValue(f, parameter, storageType, value));
+            FillTypes();
         }
 
-        private static bool Holds(FamilySymbol symbol, BuiltInParameter parameter, StorageType storageType, int value)
+        /// <summary>The families of the category whose parameter holds the value are not listed.</summary>
+        public void ExcludeCategoryFamilyHavingBuiltinParameter(ElementId categoryId, BuiltInParameter parameter, StorageType storageType, int value)
         {
-            var p = symbol.get_Parameter(parameter) ?? symbol.Family?.get_Parameter(parameter);
+            _familyFilters.Add(f => !HasValue(f, parameter, storageType, value));
+            FillTypes();
+        }
+
+        public void buttonTypeNameConfigurationVisible(bool visible)
+        {
+            buttonTypeNameConfiguration.Visible = visible;
+        }
+
+        public void ShowKeepOldDimensionsCheckBox(bool visible)
+        {
+            checkBoxKeepOldDimensions.Visible = visible;
+        }
+
+        public void SetFormCaption(string caption)
+        {
+            Text = caption;
+        }
+
+        private static bool HasValue(Family family, BuiltInParameter parameter, StorageType storageType, int value)
+        {
+            Parameter p = family?.get_Parameter(parameter);
             return p != null && p.StorageType == storageType && p.AsInteger() == value;
         }
 
-        public void ShowKeepOldDimensionsCheckBox(bool visible) => cbKeepOldDimensions.Visible = visible;
-
-        public void buttonTypeNameConfigurationVisible(bool visible) => buttonTypeNameConfiguration.Visible = visible;
-
-        public void buttonEditFamilySetVisible(bool visible) => buttonEditFamilySet.Visible = visible;
-
-        public void buttonCloseVisible(bool visible) => buttonClose.Visible = visible;
-
-        public void buttonOkVisible(bool visible) => buttonOK.Visible = visible;
-
-        public void SetFormCaption(string caption) => Text = caption;
-
-        private FamilySymbol Picked => (listBoxTypes.SelectedItem as TypeItem)?.Symbol;
-
-        private sealed class TypeItem
+        private class TypeItem
         {
-            public TypeItem(FamilySymbol symbol) { Symbol = symbol; }
-            public FamilySymbol Symbol { get; }
-            public override string ToString() => Symbol.FamilyName + " : " + Symbol.Name;
+            public FamilySymbol Symbol;
+            public string Text => Symbol.FamilyName + " : " + Symbol.Name;
         }
 
-        private void buttonOK_Click(object sender, EventArgs e)
+        private void FillTypes()
         {
-            var symbol = Picked;
-            if (symbol == null) return;
+            if (_uiApp == null || _categoryId == null)
+                return;
+            listBoxTypes.Items.Clear();
+            foreach (FamilySymbol symbol in new FilteredElementCollector(_uiApp.ActiveUIDocument.Document).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
+                .Where(s => s.Category != null && s.Category.Id == _categoryId && _familyFilters.All(f => f(s.Family)))
+                .OrderBy(s => s.FamilyName).ThenBy(s => s.Name))
+                listBoxTypes.Items.Add(new TypeItem { Symbol = symbol });
+            if (listBoxTypes.Items.Count > 0)
+                listBoxTypes.SelectedIndex = 0;
+        }
+
+        private FamilySymbol SelectedSymbol => (listBoxTypes.SelectedItem as TypeItem)?.Symbol;
+
+        private void buttonOk_Click(object sender, EventArgs e)
+        {
+            FamilySymbol symbol = SelectedSymbol;
+            if (symbol == null)
+                return;
+            if (_okCallBack != null && !_okCallBack(symbol))
+                return;
             SelectedElementId = symbol.Id;
-            if (_okCallBack != null && !_okCallBack(symbol.Id)) return;
             DialogResult = DialogResult.OK;
             Close();
         }
 
-        /// <summary>Opens the naming of new types of the picked type's family.</summary>
+        /// <summary>Opens the type-name configuration for the family of the type picked; its naming goes to the controller.</summary>
         private void buttonTypeNameConfiguration_Click(object sender, EventArgs e)
         {
-            var symbol = Picked;
-            if (symbol == null) return;
-            using (var f = new NamingConfigurationForm())
+            FamilySymbol symbol = SelectedSymbol;
+            if (symbol == null || _controller == null)
+                return;
+            using (NamingConfigurationForm naming = new NamingConfigurationForm())
             {
-                f.Initialize("", symbol, _categoryId.Value);
-                f.ShowDialog(this);
+                naming.Initialize("", symbol, _categoryId.Value);
+                if (naming.ShowDialog(this) == DialogResult.OK && naming.ntnReturn != null)
+                    _controller.TypeNaming = naming.ntnReturn;
             }
         }
     }
