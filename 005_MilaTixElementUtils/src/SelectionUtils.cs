@@ -67,16 +67,5 @@ namespace MilaTix.ElementUtils
         public static List<Element> GetElementsFromSelection(UIDocument uiDocument, List<long> categoryIds) =>
             uiDocument.Selection.GetElementIds().Select(uiDocument.Document.GetElement)
                 .Where(e => e != null && e.Category != null && categoryIds.Contains(e.Category.Id.Value)).ToList();
-    
-        /// <summary>
-        /// Every id is a window whose type (or family) is marked a skylight: an INDL_SYSTEM value of 4, as the replace
-        /// window command lists skylight families. False for no ids.
-        /// </summary>
-        public static bool isAllSelectedSkylights(List<ElementId> ids, UIApplication uiApp)
-        {
-            var doc = uiApp.ActiveUIDocument.Document;
-            return ids.Count > 0 && ids.All(id => doc.GetElement(id) is FamilyInstance fi && fi.Category != null && fi.Category.Id.Value == (long)BuiltInCategory.OST_Windows
-                && (fi.Symbol?.get_Parameter(BuiltInParameter.INDL_SYSTEM) ?? fi.Symbol?.Family?.get_Parameter(BuiltInParameter.INDL_SYSTEM))?.AsInteger() == 4);
-        }
     }
 }

@@ -84,6 +84,29 @@ namespace MilaTix.Revit.Extentions.Forms
             FillTypes();
         }
 
+        /// <summary>Lists the category's types for changing the elements' type (OK gives the type picked, without a callback).</summary>
+        public void InitializeForTypeChange(UIApplication uiApp, ElementId categoryId, List<Element> elements)
+        {
+            _uiApp = uiApp;
+            _categoryId = categoryId;
+            FillTypes();
+        }
+
+        /// <summary>The browser edits no family sets: there is no such button to show or hide.</summary>
+        public void buttonEditFamilySetVisible(bool visible)
+        {
+        }
+
+        public void buttonCloseVisible(bool visible)
+        {
+            buttonCancel.Visible = visible;
+        }
+
+        public void buttonOkVisible(bool visible)
+        {
+            buttonOk.Visible = visible;
+        }
+
         /// <summary>Only the families of the category whose parameter holds the value are listed.</summary>
         public void IncludeOnlyCategoryFamilyHavingBuiltinParameter(ElementId categoryId, BuiltInParameter parameter, StorageType storageType, int value)
         {

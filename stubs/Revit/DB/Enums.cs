@@ -74,7 +74,7 @@ namespace Autodesk.Revit.DB
         HOST_ID_PARAM = -1002411,
         RBS_SYSTEM_NAME_PARAM = -1140325,
         TEXT_SIZE = -1005001,
-        INDL_SYSTEM = -1013416,
+        INDL_SYSTEM = -1012843,
         VIEW_NAME = -1005110,
         VIEWER_CROP_REGION_VISIBLE = -1005164,
         SHEET_NUMBER = -1007400,
