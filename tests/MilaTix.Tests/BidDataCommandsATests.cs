@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
@@ -49,14 +50,17 @@ namespace MilaTix.Tests
                         wt.AddParameter("Fire Rating", StorageType.String, "EI60");
                         WallTypes.Add(wt);
                     }
+                    var level = Doc.AddElement(new Level { Name = "Level 1" });
+                    level.Elevation = 1.0;
                     Door900 = Doc.AddElement(new FamilySymbol { Name = "900x2100", FamilyName = "Door", Category = DoorsCategory });
                     Door1000 = Doc.AddElement(new FamilySymbol { Name = "1000x2100", FamilyName = "Door", Category = DoorsCategory });
                     Doc.AddElement(new Family { Name = "Door", Category = DoorsCategory });
                     for (int i = 0; i < 3; i++)
                     {
                         var w = Doc.AddElement(new Wall { Category = WallsCategory, Location = new LocationCurve(Line.CreateBound(new XYZ(10 * i, 0, 0), new XYZ(10 * i, 10, 0))),
-                            BoundingBox = new BoundingBoxXYZ { Min = new XYZ(10 * i, 0, 0), Max = new XYZ(10 * i + 1, 10, 3) } });
+                            BoundingBox = new BoundingBoxXYZ { Min = new XYZ(10 * i, 0, 0), Max = new XYZ(10 * i + 1, 10, 3 + i) }, LevelId = level.Id });
                         w.ChangeTypeId(WallTypes[i < 2 ? 0 : 1].Id);
+                        w.AddParameter("Top", StorageType.Double, 0.0).Definition.DataType = SpecTypeId.Length;
                         w.AddParameter("Mark", StorageType.String, "W" + (3 - i), BuiltInParameter.ALL_MODEL_MARK);
                         Text(w, "Coordinates");
                         Walls.Add(w);
@@ -95,7 +99,7 @@ namespace MilaTix.Tests
         }
 
         private static UcBidData Control(Model m, Form host) =>
-            Control(m.Doc, m.UiApp, host, new List<Category> { m.WallsCategory, m.DoorsCategory }, "Mark", "Coordinates", "Host Mark", "Finish");
+            Control(m.Doc, m.UiApp, host, new List<Category> { m.WallsCategory, m.DoorsCategory }, "Mark", "Coordinates", "Host Mark", "Finish", "Top");
 
         private static int RowOf(UcBidData c, string column, string value) =>
             c.dataGridView.Rows.Cast<DataGridViewRow>().Single(r => (r.Cells[column].Value ?? "").ToString() == value).Index;
@@ -174,6 +178,20 @@ namespace MilaTix.Tests
                 Assert.Equal("X=-3.048; Y=-6.096; Z=0.000", m.Walls[0].LookupParameter("Coordinates").AsString());
                 Assert.Equal("X=0.000; Y=-6.096; Z=0.000", m.Walls[1].LookupParameter("Coordinates").AsString());
                 Assert.Equal("", m.Walls[2].LookupParameter("Coordinates").AsString());
+            }
+        }
+
+        [Fact]
+        public void CalculateElevationsLevelTop_FromOneRow_WritesTheTopAboveTheLevelOfEveryElementOfItsCategory()
+        {
+            var m = new Model();
+            using (var host = new Form())
+            {
+                var c = Control(m, host);
+                SelectCells(c, "Top", "W2");
+                c.menuItemCalculateElevationsLevelTop_Click(Sender, EventArgs.Empty);
+                // tops at 3, 4 and 5, the level at 1
+                Assert.Equal(new[] { 2.0, 3.0, 4.0 }, m.Walls.Select(w => w.LookupParameter("Top").AsDouble()));
             }
         }
 
@@ -269,6 +287,56 @@ namespace MilaTix.Tests
                 }
                 Assert.Equal(new[] { m.WallTypes[0].Id, m.WallTypes[0].Id, m.WallTypes[1].Id }, m.Walls.Select(w => w.GetTypeId()));
                 Assert.False(m.Doc.IsModifiable);
+            }
+        }
+            [Fact]
+        public void ShowRoomsDataLessWall_ListsEachWallSegment_LessTheOpeningsOfItsInserts()
+        {
+            var doc = new Document();
+            var roomsCategory = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Rooms);
+            var wallsCategory = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Walls);
+            var corners = new[] { new XYZ(0, 0, 0), new XYZ(20, 0, 0), new XYZ(20, 10, 0), new XYZ(0, 10, 0) };
+            Room room;
+            using (var t = new Transaction(doc, "model"))
+            {
+                t.Start();
+                var segments = new List<BoundarySegment>();
+                var walls = new List<Wall>();
+                for (int i = 0; i < 4; i++)
+                {
+                    var line = Line.CreateBound(corners[i], corners[(i + 1) % 4]);
+                    var w = doc.AddElement(new Wall { Category = wallsCategory, Location = new LocationCurve(line),
+                        BoundingBox = new BoundingBoxXYZ { Min = new XYZ(0, 0, 0), Max = new XYZ(20, 10, 12) } });
+                    walls.Add(w);
+                    segments.Add(new BoundarySegment(line, w.Id));
+                }
+                room = doc.AddElement(new Room { Category = roomsCategory, Name = "Office" });
+                room.AddParameter("Mark", StorageType.String, "R1");
+                room.AddBoundaryLoop(segments);
+                var doorType = doc.AddElement(new FamilySymbol { Name = "900x2100", FamilyName = "Door", Category = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Doors) });
+                var door = doc.Create.NewFamilyInstance(new XYZ(5, 0, 0), doorType, walls[0], null, StructuralType.NonStructural);
+                door.AddParameter("Width", StorageType.Double, 3.0);
+                door.AddParameter("Height", StorageType.Double, 7.0);
+                t.Commit();
+            }
+            var uiApp = new UIApplication(new Autodesk.Revit.ApplicationServices.Application()) { ActiveUIDocument = new UIDocument(doc) };
+            using (var host = new Form())
+            {
+                var c = Control(doc, uiApp, host, new List<Category> { roomsCategory }, "Mark");
+                SelectCells(c, "Mark", "R1");
+                var areas = new List<double>();
+                using (DialogCloser.Start(f =>
+                {
+                    if (f == host) return true;
+                    var grid = f.Controls.Find("dataGrid", true).OfType<DataGridView>().FirstOrDefault();
+                    if (grid == null) return false;
+                    areas.AddRange(((System.Data.DataTable)grid.DataSource).Rows.Cast<System.Data.DataRow>().Select(r => (double)r["Area"]));
+                    f.Close();
+                    return true;
+                }))
+                    c.menuItemShowRoomDataLessWall_Click(Sender, EventArgs.Empty);
+                // 20 x 10 (the room's height, lower than the walls') less the 3 x 7 door; the sides 10 x 10
+                Assert.Equal(new[] { 179.0, 100.0, 200.0, 100.0 }, areas.Select(a => Math.Round(a, 6)));
             }
         }
     }
