@@ -330,13 +330,13 @@ namespace MilaTix.Tests
                     if (f == host) return true;
                     var grid = f.Controls.Find("dataGrid", true).OfType<DataGridView>().FirstOrDefault();
                     if (grid == null) return false;
-                    areas.AddRange(((System.Data.DataTable)grid.DataSource).Rows.Cast<System.Data.DataRow>().Select(r => (double)r["Area"]));
+                    areas.AddRange(((System.Data.DataTable)grid.DataSource).Rows.Cast<System.Data.DataRow>().Select(r => (double)r["AreaNetto"]));
                     f.Close();
                     return true;
                 }))
                     c.menuItemShowRoomDataLessWall_Click(Sender, EventArgs.Empty);
-                // 20 x 10 (the room's height, lower than the walls') less the 3 x 7 door; the sides 10 x 10
-                Assert.Equal(new[] { 179.0, 100.0, 200.0, 100.0 }, areas.Select(a => Math.Round(a, 6)));
+                // 20 x 10 ft (the room's height, lower than the walls') less the 3 x 7 ft door; the sides 10 x 10 ft; in m2
+                Assert.Equal(new[] { 179.0, 100.0, 200.0, 100.0 }.Select(a => Math.Round(a * 0.09290304, 6)), areas.Select(a => Math.Round(a, 6)));
             }
         }
     }

@@ -1,8 +1,8 @@
-using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
 using MilaTix.ElementUtils;
 
 namespace MilaTix.Revit.Extentions.Common.Controls.RoomData.HellperClasses
@@ -15,6 +15,90 @@ namespace MilaTix.Revit.Extentions.Common.Controls.RoomData.HellperClasses
         {
             width = ParameterUtilsAc.GetParameter(familyInstance, "Width")?.AsDouble() ?? 0;
             height = ParameterUtilsAc.GetParameter(familyInstance, "Height")?.AsDouble() ?? 0;
+        }
+
+        /// <summary>
+        /// Lists the walls around the rooms: dataSet gets a "RoomCurves" table, a row for each boundary piece of each
+        /// room that a wall makes: the room's id, number, name, department and level, the wall's id and material, the
+        /// piece's length ("Perimeter") and height ("RoomUnboundedHeight"), its area brutto and, less the doors and
+        /// windows of that wall within the piece, netto (lengths in m, areas in m2). The rooms are those in the selection table's
+        /// "ElementObject" column (useRoomsSelection), else rooms (null: all rooms of the document). The height of a
+        /// piece is the room's height, or with LessWall the wall's own height where it is lower. False (and with
+        /// showLog a message) when there is no room.
+        /// </summary>
+        public static bool GetRoomsWalls(UIApplication uiApp, ref DataSet dataSet, ref DataTable selectionIds, WallCalculationMetod wallCalculationMetod,
+            bool showLog, bool useRoomsSelection, List<Element> rooms, bool showRoomsData)
+        {
+            Document document = uiApp.ActiveUIDocument.Document;
+            IEnumerable<Element> candidates = useRoomsSelection && selectionIds != null
+                ? selectionIds.Rows.Cast<DataRow>().Select(r => r["ElementObject"] as Element)
+                : rooms ?? new FilteredElementCollector(document).OfCategory(BuiltInCategory.OST_Rooms).WhereElementIsNotElementType().ToElements();
+            List<SpatialElement> spatialElements = candidates.OfType<SpatialElement>()
+                .Where(r => r.Category != null && r.Category.Id.Value == (long)BuiltInCategory.OST_Rooms).ToList();
+            if (spatialElements.Count == 0)
+            {
+                if (showLog)
+                {
+                    MilaTix.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage("messageNoRoomsSelected", System.Windows.Forms.MessageBoxIcon.Warning);
+                }
+                return false;
+            }
+
+            DataTable table = new DataTable("RoomCurves");
+            table.Columns.Add("RoomId", typeof(long));
+            table.Columns.Add("RoomNumber", typeof(string));
+            table.Columns.Add("RoomName", typeof(string));
+            table.Columns.Add("RoomDepartment", typeof(string));
+            table.Columns.Add("RoomLevel", typeof(string));
+            table.Columns.Add("WallId", typeof(long));
+            table.Columns.Add("Material", typeof(string));
+            table.Columns.Add("Perimeter", typeof(double));
+            table.Columns.Add("RoomUnboundedHeight", typeof(double));
+            table.Columns.Add("AreaBrutto", typeof(double));
+            table.Columns.Add("AreaNetto", typeof(double));
+            const double foot = 0.3048;
+            foreach (SpatialElement room in spatialElements)
+            {
+                double roomBase = room.Location is LocationPoint lp ? lp.Point.Z : 0;
+                foreach (BoundarySegment segment in room.GetBoundarySegments(new SpatialElementBoundaryOptions()).SelectMany(l => l))
+                {
+                    if (!(document.GetElement(segment.ElementId) is Wall wall))
+                    {
+                        continue;
+                    }
+                    Curve curve = segment.GetCurve();
+                    double height = room.UnboundedHeight;
+                    BoundingBoxXYZ box = wall.get_BoundingBox(null);
+                    if (wallCalculationMetod == WallCalculationMetod.LessWall && box != null && box.Max.Z - roomBase < height)
+                    {
+                        height = System.Math.Max(0, box.Max.Z - roomBase);
+                    }
+                    double brutto = curve.Length * height;
+                    double openings = 0;
+                    foreach (FamilyInstance insert in new FilteredElementCollector(document).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
+                        .Where(f => f.Host != null && f.Host.Id == wall.Id && f.Location is LocationPoint))
+                    {
+                        XYZ point = ((LocationPoint)insert.Location).Point;
+                        if (curve.Project(new XYZ(point.X, point.Y, curve.GetEndPoint(0).Z)) is IntersectionResult result && result.Distance <= wall.Width / 2 + 1e-6)
+                        {
+                            double width = 0, insertHeight = 0;
+                            GetWidthAndHeight(insert, ref width, ref insertHeight);
+                            openings += width * insertHeight;
+                        }
+                    }
+                    Element level = document.GetElement(room.LevelId);
+                    Element material = wall.WallType?.GetCompoundStructure()?.GetLayers().Select(l => document.GetElement(l.MaterialId)).FirstOrDefault(m => m != null);
+                    table.Rows.Add(room.Id.Value, room.Number, room.Name, ParameterUtilsAc.GetParameter(room, "Department")?.AsString() ?? "", level?.Name ?? "",
+                        wall.Id.Value, material?.Name ?? "", curve.Length * foot, height * foot,
+                        brutto * foot * foot, System.Math.Max(0, brutto - openings) * foot * foot);
+                }
+            }
+            if (dataSet.Tables.Contains(table.TableName))
+            {
+                dataSet.Tables.Remove(table.TableName);
+            }
+            dataSet.Tables.Add(table);
+            return true;
         }
 
         /// <summary>Every curve of the room's boundary loops.</summary>
@@ -41,65 +125,17 @@ namespace MilaTix.Revit.Extentions.Common.Controls.RoomData.HellperClasses
             var end = points.OrderBy(p => (p - origin).DotProduct(direction)).Last();
             return Line.CreateBound(start, end);
         }
-            /// <summary>
-        /// Fills the data set's "RoomCurves" table with the wall segments of the selected rooms (or spaces): one row per
-        /// boundary piece that a wall makes, with its length, height and area as the method measures them (internal
-        /// units). False when none of the ids is a room.
-        /// </summary>
-        /// <param name="showLog">Tells the user when no room was found.</param>
-        /// <param name="useRoomsSelection">The rooms are those of the ids; otherwise the rooms given.</param>
-        /// <param name="showRoomsData">The rooms without wall segments get a row too (without a wall).</param>
-        public static bool GetRoomsWalls(Autodesk.Revit.UI.UIApplication uiApp, ref DataSet dataSet, ref Dictionary<string, List<ElementId>> selectionIds,
-            WallCalculationMetod wallCalculationMetod, bool showLog, bool useRoomsSelection, List<SpatialElement> rooms, bool showRoomsData)
-        {
-            var doc = uiApp.ActiveUIDocument.Document;
-            if (useRoomsSelection)
-                rooms = (selectionIds?.Values.SelectMany(v => v) ?? Enumerable.Empty<ElementId>()).Distinct().Select(id => doc.GetElement(id)).OfType<SpatialElement>().ToList();
-            if (rooms == null || rooms.Count == 0)
-            {
-                if (showLog) MilaTix.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage1(Ac.Mui.Localization.GetString("messageNoRoomsSelected", "No rooms are selected."), System.Windows.Forms.MessageBoxIcon.Information, true);
-                return false;
-            }
 
-            var table = new DataTable("RoomCurves");
-            table.Columns.Add("RoomId", typeof(long));
-            table.Columns.Add("RoomNumber", typeof(string));
-            table.Columns.Add("RoomName", typeof(string));
-            table.Columns.Add("WallId", typeof(long));
-            table.Columns.Add("WallType", typeof(string));
-            table.Columns.Add("Length", typeof(double));
-            table.Columns.Add("Height", typeof(double));
-            table.Columns.Add("Area", typeof(double));
-            foreach (var room in rooms)
-            {
-                var segments = room.GetBoundarySegments(new SpatialElementBoundaryOptions()).SelectMany(l => l).ToList();
-                var written = false;
-                foreach (var segment in segments)
-                {
-                    if (!(doc.GetElement(segment.ElementId) is Wall wall)) continue;
-                    var curve = segment.GetCurve();
-                    var height = room.UnboundedHeight;
-                    double openings = 0;
-                    if (wallCalculationMetod == WallCalculationMetod.LessWall)
-                    {
-                        if (wall.get_BoundingBox(null) is BoundingBoxXYZ box) height = Math.Min(height, box.Max.Z - box.Min.Z);
-                        foreach (var insert in doc.Elements.OfType<FamilyInstance>().Where(i => i.Host?.Id == wall.Id && i.Location is LocationPoint lp
-                            && curve.Project(new XYZ(lp.Point.X, lp.Point.Y, curve.GetEndPoint(0).Z)).Distance <= wall.Width / 2 + 1e-6))
-                        {
-                            double width = 0, insertHeight = 0;
-                            GetWidthAndHeight(insert, ref width, ref insertHeight);
-                            openings += width * insertHeight;
-                        }
-                    }
-                    table.Rows.Add(room.Id.Value, room.Number, room.Name, wall.Id.Value, wall.WallType?.Name ?? "", curve.Length, height, curve.Length * height - openings);
-                    written = true;
-                }
-                if (!written && showRoomsData)
-                    table.Rows.Add(room.Id.Value, room.Number, room.Name, DBNull.Value, "", 0.0, room.UnboundedHeight, 0.0);
-            }
-            if (dataSet.Tables.Contains(table.TableName)) dataSet.Tables.Remove(table.TableName);
-            dataSet.Tables.Add(table);
-            return true;
+        /// <summary>The same for a selection given as element ids by column (the bid data grid's).</summary>
+        public static bool GetRoomsWalls(UIApplication uiApp, ref DataSet dataSet, ref Dictionary<string, List<ElementId>> selectionIds, WallCalculationMetod wallCalculationMetod,
+            bool showLog, bool useRoomsSelection, List<Element> rooms, bool showRoomsData)
+        {
+            var document = uiApp.ActiveUIDocument.Document;
+            var table = new DataTable();
+            table.Columns.Add("ElementObject", typeof(object));
+            foreach (var id in (selectionIds?.Values.SelectMany(v => v) ?? Enumerable.Empty<ElementId>()).Distinct())
+                table.Rows.Add(document.GetElement(id));
+            return GetRoomsWalls(uiApp, ref dataSet, ref table, wallCalculationMetod, showLog, useRoomsSelection, rooms, showRoomsData);
         }
     }
 }

@@ -1,8 +1,8 @@
 namespace MilaTix.Revit.Extentions.Common.Controls.RoomData.HellperClasses
 {
     /// <summary>
-    /// How a room's wall segment is measured: LessWall up to the lower of the room's and the wall's heights, less the
-    /// openings of the wall's inserts; CeilingHeight the whole segment up to the room's height.
+    /// The height a wall segment of a room is measured with: LessWall, the lower of the wall's own height and the
+    /// room's height; CeilingHeight, the room's height (up to its ceiling) whatever the wall's.
     /// </summary>
     public enum WallCalculationMetod
     {

@@ -1,7 +1,10 @@
-// Placeholders (helper m2c) for the members of Modify2CommonCommandsCntroller.cs that .6.cs and .7.cs use, while that
-// file is not built yet: its fields, InitController and the modeless transaction helpers. InitController only takes
-// the browser, application, document and grid menu as the real one does first (no menu is built); the transaction
-// helpers do nothing. This file goes when Modify2CommonCommandsCntroller.cs is brought in.
+// Placeholders (helpers m2b, m2c) for the members of the other partial files of Modify2CommonCommandsCntroller that
+// .4.cs to .7.cs use, while those files are not built yet: the fields, constructor, InitController and transaction
+// helpers of Modify2CommonCommandsCntroller.cs and CheckForTypeParameters of .3.cs. InitController only takes the
+// browser, application, document and grid menu (no menu is built); the others do nothing. This file goes when those
+// files are brought in.
+using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -15,6 +18,11 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
         public ElementBrowserModify2 _elementBrowser;
         UIApplication _uiApp;
         Document _document;
+        protected ToolStripMenuItem menuItemSetFramingLocationMark;
+        protected ToolStripMenuItem menuItemSetFramingLocationMarkStart;
+        protected ToolStripMenuItem menuItemSetFramingLocationMarkLocation;
+        protected ToolStripMenuItem menuItemSetFramingLocationMarkEnd;
+        protected ToolStripMenuItem menuItemWriteHandFlipOrientation;
         protected ToolStripMenuItem menuItemCalculateCoordinates;
         protected ToolStripMenuItem menuItemCalculateCoordinatesSharedByStartPoint;
         protected ToolStripMenuItem menuItemCalculateCoordinatesSharedByMiddlePoint;
@@ -31,8 +39,14 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
         protected ToolStripMenuItem menuItemCalculateElevationsLevelBottom;
         protected ContextMenuStrip GridContextMenu;
         protected bool isModlessForm = false;
+        public Func<List<Element>, string, UIApplication, bool> ChangeValueCustomSubRoutine;
+        public Func<List<Element>, string, bool> ChangeValueCustomSubRoutineCheckAvailability;
 
-        /// <summary>Modify2CommonCommandsCntroller.cs holds the real one (which also builds the grid menu).</summary>
+        public Modify2CommonCommandsCntroller(string groupingFile, string selectedParametersFile) : base(groupingFile, selectedParametersFile)
+        {
+        }
+
+        /// <summary>Modify2CommonCommandsCntroller.cs holds the real one.</summary>
         public virtual void InitController(ref ElementBrowserModify2 elementBrowser)
         {
             _elementBrowser = elementBrowser;
@@ -51,5 +65,19 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
         public void StartTransactionForModeless(string transactionName)
         {
         }
+
+        /// <summary>Modify2CommonCommandsCntroller.cs holds the real one.</summary>
+        public void menuItemChangeTypeParameterValue_Click(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>Modify2CommonCommandsCntroller.3.cs holds the real one.</summary>
+        private bool CheckForTypeParameters(UIApplication uiApp)
+        {
+            return false;
+        }
+
+
+
     }
 }

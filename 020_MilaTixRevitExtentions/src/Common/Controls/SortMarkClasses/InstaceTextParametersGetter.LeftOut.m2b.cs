@@ -1,0 +1,33 @@
+// Placeholder (helpers m2b, u10a) for the members of InstaceTextParametersGetter.cs (left out, helper gp brings it in)
+// that Modify2CommonCommandsCntroller.4.cs and .5.cs and UcBidData.6-.8 call. They pick no parameter (null), so a
+// command that needs the user to pick one does nothing, and the formula dialog is offered no other parameters; this
+// file goes when InstaceTextParametersGetter.cs is built.
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
+
+namespace MilaTix.Revit.Extentions.Common.Controls.SortMarkClasses
+{
+    public class InstaceTextParametersGetter
+    {
+        public static string tools4RevitSharedFile = "T4R_SharedParameters.txt";
+
+        /// <summary>InstaceTextParametersGetter.cs holds the real one.</summary>
+        public static string GetTextParameter(Document doc, Category category, string sharedParameterGroup = "SortMark")
+        {
+            return null;
+        }
+
+        /// <summary>InstaceTextParametersGetter.cs holds the real one.</summary>
+        public static string GetParameter(Document doc, Category category, string sharedParameterGroup = "", ForgeTypeId parameterType = null)
+        {
+            return null;
+        }
+    
+        /// <summary>InstaceTextParametersGetter.cs holds the real one.</summary>
+        public static Dictionary<string, MilaTix.ElementExtentions.ParameterInfo> GetAllVisibleParametersInfoForCalculateValue(Document doc, Category category,
+            StorageType storageType, bool includeSearchForTypeParameters = false)
+        {
+            return new Dictionary<string, MilaTix.ElementExtentions.ParameterInfo>();
+        }
+    }
+}
