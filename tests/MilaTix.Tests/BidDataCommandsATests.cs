@@ -70,6 +70,7 @@ namespace MilaTix.Tests
                         var d = Doc.Create.NewFamilyInstance(new XYZ(0, 2 + 4 * i, 0), Door900, Walls[0], null, StructuralType.NonStructural);
                         d.AddParameter("Mark", StorageType.String, "D" + i, BuiltInParameter.ALL_MODEL_MARK);
                         Text(d, "Host Mark");
+                        Text(d, "Swing");
                         d.AddParameter("Finish", StorageType.ElementId, Concrete.Id).Definition.DataType = SpecTypeId.Reference.Material;
                         Doors.Add(d);
                     }
@@ -99,7 +100,7 @@ namespace MilaTix.Tests
         }
 
         private static UcBidData Control(Model m, Form host) =>
-            Control(m.Doc, m.UiApp, host, new List<Category> { m.WallsCategory, m.DoorsCategory }, "Mark", "Coordinates", "Host Mark", "Finish", "Top");
+            Control(m.Doc, m.UiApp, host, new List<Category> { m.WallsCategory, m.DoorsCategory }, "Mark", "Coordinates", "Host Mark", "Finish", "Top", "Swing");
 
         private static int RowOf(UcBidData c, string column, string value) =>
             c.dataGridView.Rows.Cast<DataGridViewRow>().Single(r => (r.Cells[column].Value ?? "").ToString() == value).Index;
@@ -205,6 +206,45 @@ namespace MilaTix.Tests
                 SelectCells(c, "Host Mark", "D0", "D1");
                 c.menuItemCopyHostElementMark_Click(Sender, EventArgs.Empty);
                 Assert.All(m.Doors, d => Assert.Equal("W3", d.LookupParameter("Host Mark").AsString()));
+            }
+        }
+
+        [Fact]
+        public void SetSwingDirection_WritesRightForADoorAsItsTypeIsAndLeftForAMirroredOne()
+        {
+            var m = new Model();
+            m.Doors[1].flipHand();
+            using (var host = new Form())
+            {
+                var c = Control(m, host);
+                SelectCells(c, "Swing", "D0", "D1");
+                using (DialogCloser.Start(f =>
+                {
+                    if (f == host) return true;
+                    var ok = f.Controls.Find("buttonOK", true).OfType<Button>().FirstOrDefault();
+                    if (ok == null || f.Controls.Find("TextBoxMarkLeft", true).Length == 0) return false;
+                    ok.PerformClick();
+                    return true;
+                }))
+                    c.menuItemSetSwingDirection_Click(Sender, EventArgs.Empty);
+                Assert.Equal(new[] { "R", "L" }, m.Doors.Select(d => d.LookupParameter("Swing").AsString()));
+            }
+        }
+
+        [Fact]
+        public void CreateSchedule_WithoutASavedConfiguration_WarnsAndMakesNoSchedule()
+        {
+            var m = new Model();
+            using (var host = new Form())
+            {
+                var c = Control(doc: m.Doc, uiApp: m.UiApp, host: host, categories: new List<Category> { m.WallsCategory }, columns: new[] { "Mark" });
+                SelectCells(c, "Mark", "W1", "W2");
+                using (var d = DialogCloser.Start(f => f == host))
+                {
+                    c.menuItemCreateSchedule_Click(Sender, EventArgs.Empty);
+                    Assert.Single(d.Seen, s => s.StartsWith(MilaTix.Utilities.AppDomainUtils.ConfigAppDomain.GetComponentDisplayName() + " |"));
+                }
+                Assert.Empty(m.Doc.Elements.OfType<ViewSchedule>());
             }
         }
 
