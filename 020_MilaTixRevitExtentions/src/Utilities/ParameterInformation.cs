@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using MilaTix.ElementUtils;
 
@@ -30,6 +31,33 @@ namespace MilaTix.Revit.Extentions.Utilities
         public static bool IsValidParameterForCopying(Parameter parameter)
         {
             return parameter != null && !parameter.IsReadOnly && parameter.StorageType != StorageType.None && parameter.HasValue;
+        }
+
+        /// <summary>The values of the named parameters (the instance's or its type's) that can be copied.</summary>
+        public static List<ParameterInformation> SaveParameters(FamilyInstance familyInstance, List<string> neededParameters)
+        {
+            var parameters = new List<ParameterInformation>();
+            foreach (var name in neededParameters)
+            {
+                var parameter = ParameterUtilsAc.GetParameter_InstanceOrType(familyInstance, name);
+                if (IsValidParameterForCopying(parameter)) parameters.Add(new ParameterInformation(parameter));
+            }
+            return parameters;
+        }
+
+        /// <summary>Writes each value back by name; one missing or refused on the new type is skipped.</summary>
+        public static void RestoreParameterByName(FamilyInstance familyInstance, List<ParameterInformation> parameters)
+        {
+            foreach (var parameter in parameters)
+            {
+                try
+                {
+                    parameter.RestoreParameterByName(familyInstance);
+                }
+                catch
+                {
+                }
+            }
         }
 
         /// <summary>Writes the kept value to the instance's parameter of the same name and storage; throws when it has none.</summary>
