@@ -61,6 +61,7 @@ namespace MilaTix.Tests
                             BoundingBox = new BoundingBoxXYZ { Min = new XYZ(10 * i, 0, 0), Max = new XYZ(10 * i + 1, 10, 3 + i) }, LevelId = level.Id });
                         w.ChangeTypeId(WallTypes[i < 2 ? 0 : 1].Id);
                         w.AddParameter("Top", StorageType.Double, 0.0).Definition.DataType = SpecTypeId.Length;
+                        w.AddParameter("Face Area", StorageType.Double, 0.0).Definition.DataType = SpecTypeId.Area;
                         w.AddParameter("Mark", StorageType.String, "W" + (3 - i), BuiltInParameter.ALL_MODEL_MARK);
                         Text(w, "Coordinates");
                         Walls.Add(w);
@@ -100,7 +101,7 @@ namespace MilaTix.Tests
         }
 
         private static UcBidData Control(Model m, Form host) =>
-            Control(m.Doc, m.UiApp, host, new List<Category> { m.WallsCategory, m.DoorsCategory }, "Mark", "Coordinates", "Host Mark", "Finish", "Top", "Swing");
+            Control(m.Doc, m.UiApp, host, new List<Category> { m.WallsCategory, m.DoorsCategory }, "Mark", "Coordinates", "Host Mark", "Finish", "Top", "Swing", "Face Area");
 
         private static int RowOf(UcBidData c, string column, string value) =>
             c.dataGridView.Rows.Cast<DataGridViewRow>().Single(r => (r.Cells[column].Value ?? "").ToString() == value).Index;
@@ -193,6 +194,21 @@ namespace MilaTix.Tests
                 c.menuItemCalculateElevationsLevelTop_Click(Sender, EventArgs.Empty);
                 // tops at 3, 4 and 5, the level at 1
                 Assert.Equal(new[] { 2.0, 3.0, 4.0 }, m.Walls.Select(w => w.LookupParameter("Top").AsDouble()));
+            }
+        }
+
+        [Fact]
+        public void CalculateAreas_WritesEachSelectedWallsFaceArea_AndEndsItsTransaction()
+        {
+            var m = new Model();
+            using (var host = new Form())
+            {
+                var c = Control(m, host);
+                SelectCells(c, "Face Area", "W3", "W2");
+                c.menuItemCalculateAreas_Click(Sender, EventArgs.Empty);
+                // 10 long, 3 and 4 high
+                Assert.Equal(new[] { 30.0, 40.0, 0.0 }, m.Walls.Select(w => w.LookupParameter("Face Area").AsDouble()));
+                Assert.False(m.Doc.IsModifiable);
             }
         }
 

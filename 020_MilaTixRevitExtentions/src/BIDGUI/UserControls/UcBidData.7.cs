@@ -619,7 +619,6 @@ public partial class UcBidData:UserControl
                                         DocumentHolder
                                             .UiApp);
 
-                                new SubTransaction(DocumentHolder.CurrentProjectDocument).Start();
                                 // The areas are calculated inside a sub-transaction, and that
                                 // sub-transaction ends before any area parameter is written.
                                 StartSubTransaction();
