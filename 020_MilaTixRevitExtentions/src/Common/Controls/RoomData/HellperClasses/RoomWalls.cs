@@ -125,5 +125,17 @@ namespace MilaTix.Revit.Extentions.Common.Controls.RoomData.HellperClasses
             var end = points.OrderBy(p => (p - origin).DotProduct(direction)).Last();
             return Line.CreateBound(start, end);
         }
+
+        /// <summary>The same for a selection given as element ids by column (the bid data grid's).</summary>
+        public static bool GetRoomsWalls(UIApplication uiApp, ref DataSet dataSet, ref Dictionary<string, List<ElementId>> selectionIds, WallCalculationMetod wallCalculationMetod,
+            bool showLog, bool useRoomsSelection, List<Element> rooms, bool showRoomsData)
+        {
+            var document = uiApp.ActiveUIDocument.Document;
+            var table = new DataTable();
+            table.Columns.Add("ElementObject", typeof(object));
+            foreach (var id in (selectionIds?.Values.SelectMany(v => v) ?? Enumerable.Empty<ElementId>()).Distinct())
+                table.Rows.Add(document.GetElement(id));
+            return GetRoomsWalls(uiApp, ref dataSet, ref table, wallCalculationMetod, showLog, useRoomsSelection, rooms, showRoomsData);
+        }
     }
 }
