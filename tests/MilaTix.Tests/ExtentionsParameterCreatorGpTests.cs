@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using MilaTix.Revit.Extentions.Common.Controls.DataReader;
+using MilaTix.Revit.Extentions.Common.Controls.SortMarkClasses;
 using MilaTix.Revit.Extentions.Utilities;
 using MilaTix.Tests.Support;
 using MilaTix.Utilities.AppDomainUtils;
@@ -120,6 +121,50 @@ namespace MilaTix.Tests
                 Assert.Equal(0, uiApp.ActiveUIDocument.Document.ParameterBindings.Size);
                 Assert.False(form.CreateProjectParametersRun);
             }
+        }
+    
+        [Fact]
+        public void TextParametersGetterListsTheEditableVisibleInstanceTextParametersOfTheCategory()
+        {
+            var uiApp = Walls(2, out var walls, out var door);
+            var doc = uiApp.ActiveUIDocument.Document;
+            using (var t = new Transaction(doc, "parameters"))
+            {
+                t.Start();
+                foreach (var wall in walls)
+                {
+                    wall.LookupParameter("Mark").Definition.SetDataType(SpecTypeId.String.Text);
+                    var id = wall.AddParameter("Wall Id", StorageType.String, "x");
+                    id.Definition.SetDataType(SpecTypeId.String.Text);
+                    id.IsReadOnly = true;
+                    wall.AddParameter("Height", StorageType.Double, 3.0).Definition.SetDataType(SpecTypeId.Length);
+                }
+                walls[1].AddParameter("Finish", StorageType.String, "").Definition.SetDataType(SpecTypeId.String.Text);
+                door.AddParameter("Door Code", StorageType.String, "").Definition.SetDataType(SpecTypeId.String.Text);
+                t.Commit();
+            }
+
+            var found = InstaceTextParametersGetter.GetAllVisibleInstanceParameters(doc, walls[0].Category, SpecTypeId.String.Text);
+
+            Assert.Equal(new[] { "Finish", "Mark" }, found.Keys.OrderBy(k => k));
+            Assert.True(found["Mark"].Instance);
+        }
+
+        [Fact]
+        public void TextParameterPickedFromNoneWhenTheListIsCancelled()
+        {
+            var uiApp = Walls(1, out var walls, out _);
+            using (var t = new Transaction(uiApp.ActiveUIDocument.Document, "parameters"))
+            {
+                t.Start();
+                walls[0].LookupParameter("Mark").Definition.SetDataType(SpecTypeId.String.Text);
+                t.Commit();
+            }
+            string name;
+            using (var dialogs = DialogCloser.Start())
+                name = InstaceTextParametersGetter.GetTextParameter(uiApp.ActiveUIDocument.Document, walls[0].Category);
+
+            Assert.Equal("", name);
         }
     }
 }

@@ -16,9 +16,12 @@ namespace MilaTix.CommonControls.UI.GetValueViews
             _caption = caption;
         }
 
-        public T Show()
+        public T Show() => Show(320);
+
+        /// <summary>width: the window's width (no narrower than 320).</summary>
+        public T Show(double width)
         {
-            using (var form = new Form { Text = _caption, Width = 320, Height = 400, StartPosition = FormStartPosition.CenterParent, ShowInTaskbar = false })
+            using (var form = new Form { Text = _caption, Width = System.Math.Max(320, (int)width), Height = 400, StartPosition = FormStartPosition.CenterParent, ShowInTaskbar = false })
             {
                 var list = new ListBox { Name = "listBoxItems", Dock = DockStyle.Fill };
                 list.Items.AddRange(_viewModel.Items.Cast<object>().ToArray());

@@ -22,6 +22,12 @@ namespace MilaTix.ElementExtentions
             BuiltinParam = (parameter.Definition as InternalDefinition)?.BuiltInParameter ?? BuiltInParameter.INVALID;
         }
 
+        /// <summary>instance: false for a parameter of the element's type.</summary>
+        public ParameterInfo(Parameter parameter, bool instance) : this(parameter)
+        {
+            Instance = instance;
+        }
+
         public ParameterInfo(string name, StorageType storageType)
         {
             Name = name;
@@ -48,6 +54,10 @@ namespace MilaTix.ElementExtentions
         public bool IsShared { get; set; }
         public bool Instance { get; set; } = true;
         public BuiltInParameter BuiltinParam { get; set; } = BuiltInParameter.INVALID;
+        /// <summary>A key of its own (a shared parameter's GUID, or a list entry's id); empty for a parameter known by name.</summary>
+        public string Uid { get; set; } = string.Empty;
+        /// <summary>True for an entry that stands for no parameter of the model (a command in a list of parameters).</summary>
+        public bool Virtual { get; set; }
         [XmlIgnore] public ForgeTypeId ParameterType => P?.Definition.GetDataType();
 
         public static ParameterInfo GetMarkParameterInfo()
@@ -64,6 +74,32 @@ namespace MilaTix.ElementExtentions
         }
 
         /// <summary>The element type's column ("Type").</summary>
+        /// <summary>
+        /// The shared parameters the document binds to the category (by its id) with the data type, whether or not
+        /// an element of the category exists; instanceBindingsOnly leaves out those bound to types.
+        /// </summary>
+        public static List<ParameterInfo> GetSharedParametersAsParameterInfo(Document document, long categoryId, ForgeTypeId parameterType, bool instanceBindingsOnly)
+        {
+            var result = new List<ParameterInfo>();
+            DefinitionBindingMapIterator it = document.ParameterBindings.ForwardIterator();
+            while (it.MoveNext())
+            {
+                var binding = it.Current as ElementBinding;
+                var definition = it.Key as ExternalDefinition;
+                if (definition == null || binding == null || (instanceBindingsOnly && !(binding is InstanceBinding))
+                    || definition.GetDataType() != parameterType || !binding.Categories.Cast<Category>().Any(c => c.Id.Value == categoryId))
+                    continue;
+                result.Add(new ParameterInfo(definition.Name, parameterType == SpecTypeId.String.Text ? StorageType.String
+                    : parameterType == SpecTypeId.Boolean.YesNo ? StorageType.Integer : parameterType == SpecTypeId.Reference.Material ? StorageType.ElementId : StorageType.Double)
+                {
+                    IsShared = true,
+                    Uid = definition.GUID.ToString(),
+                    Instance = binding is InstanceBinding
+                });
+            }
+            return result;
+        }
+
         public static ParameterInfo GetTypeParameterInfo()
         {
             return new ParameterInfo("Type", StorageType.ElementId) { mlCode = "globalCaptionType", BuiltinParam = BuiltInParameter.ELEM_TYPE_PARAM, ParameterId = (long)BuiltInParameter.ELEM_TYPE_PARAM };

@@ -38,6 +38,23 @@ namespace Autodesk.Revit.DB
         public string Description { get; set; } = "";
     }
 
+    public partial class ForgeTypeId
+    {
+        public bool Empty() => TypeId.Length == 0;
+    }
+
+    public partial class Definition
+    {
+        internal ForgeTypeId _groupTypeId;
+        /// <summary>The group the parameter shows in (the one given when it was bound); empty: Other.</summary>
+        public ForgeTypeId GetGroupTypeId() => _groupTypeId ?? new ForgeTypeId();
+    }
+
+    public partial class InternalDefinition
+    {
+        public bool Visible { get; internal set; } = true;
+    }
+
     public partial class ExternalDefinition
     {
         /// <summary>False: the parameters bound from it are read-only to the user (not kept in the file).</summary>
@@ -159,7 +176,7 @@ namespace Autodesk.Revit.DB
             if (key == null || item == null || Contains(key)) return false;
             _doc.EnsureModifiable();
             _items.Add(new KeyValuePair<Definition, ElementBinding>(key, item));
-            Apply(key, item);
+            Apply(key, item, groupTypeId);
             return true;
         }
 
@@ -172,7 +189,7 @@ namespace Autodesk.Revit.DB
             _doc.EnsureModifiable();
             int i = _items.FindIndex(kv => SameDefinition(kv.Key, key));
             _items[i] = new KeyValuePair<Definition, ElementBinding>(_items[i].Key, item);
-            Apply(_items[i].Key, item);
+            Apply(_items[i].Key, item, groupTypeId);
             return true;
         }
 
@@ -183,7 +200,7 @@ namespace Autodesk.Revit.DB
             a is ExternalDefinition ea && b is ExternalDefinition eb ? ea.GUID == eb.GUID : a?.Name == b?.Name;
 
         // The elements (or types) of the binding's categories get the parameter (empty) when they lack it.
-        private void Apply(Definition definition, ElementBinding binding)
+        private void Apply(Definition definition, ElementBinding binding, ForgeTypeId groupTypeId)
         {
             var categories = binding.Categories;
             if (categories == null) return;
@@ -195,7 +212,12 @@ namespace Autodesk.Revit.DB
                 if (e.LookupParameter(definition.Name) != null) continue;
                 var p = e.AddParameter(definition.Name, StorageTypeOf(definition.GetDataType()));
                 p.Definition.DataType = definition.GetDataType();
-                if (definition is ExternalDefinition ed) { p.IsShared = true; p.GUID = ed.GUID; p.IsReadOnly = !ed.UserModifiable; }
+                p.Definition._groupTypeId = groupTypeId;
+                if (definition is ExternalDefinition ed)
+                {
+                    p.IsShared = true; p.GUID = ed.GUID; p.IsReadOnly = !ed.UserModifiable;
+                    ((InternalDefinition)p.Definition).Visible = ed.Visible;
+                }
             }
         }
 

@@ -12,6 +12,17 @@ namespace MilaTix.CommonControls.UI.GetValueViews
 
         public List<DisplayModel<TItem>> Items { get; set; }
         public string ComboboxLabel { get; set; }
+        public string TextValueLabel { get; set; }
+        /// <summary>The hint shown in the empty text box.</summary>
+        public string TextValueWatermark { get; set; }
+        /// <summary>The rule the view checks the typed text with (OK stays off while it fails); null: any text.</summary>
+        public System.Windows.Controls.ValidationRule TextValueValidationRule { get; private set; }
+
+        public GetValueComboboxWithTextViewModel<TText, TItem> SetTextValueValidation(System.Windows.Controls.ValidationRule rule)
+        {
+            TextValueValidationRule = rule;
+            return this;
+        }
 
         public DisplayModel<TItem> SelectedItem
         {

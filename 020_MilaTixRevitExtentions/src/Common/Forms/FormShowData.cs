@@ -12,6 +12,8 @@ namespace MilaTix.Revit.Extentions.Common.Forms
     {
         public DataGridView dataGrid;
         protected Label labelSelectionExplanation;
+        /// <summary>A message to the user above the grid (callers set or hide it).</summary>
+        public Label _msg;
         protected Button buttonOK;
         protected Button buttonCancel;
 
@@ -26,6 +28,7 @@ namespace MilaTix.Revit.Extentions.Common.Forms
                 RowHeadersVisible = false, SelectionMode = DataGridViewSelectionMode.FullRowSelect,
             };
             labelSelectionExplanation = new Label { Dock = DockStyle.Top, AutoSize = true, Text = Ac.Mui.Localization.GetString("labelSelectionExplanation") };
+            _msg = new Label { Name = "_msg", Dock = DockStyle.Top, AutoSize = true };
             buttonOK = new Button { Text = "OK", AutoSize = true };
             buttonCancel = new Button { Text = "Cancel", AutoSize = true, DialogResult = DialogResult.Cancel };
             buttonOK.Click += btOK_Click;
@@ -34,6 +37,7 @@ namespace MilaTix.Revit.Extentions.Common.Forms
             buttons.Controls.Add(buttonOK);
             Controls.Add(dataGrid);
             Controls.Add(labelSelectionExplanation);
+            Controls.Add(_msg);
             Controls.Add(buttons);
             CancelButton = buttonCancel;
         }

@@ -22,6 +22,7 @@ using MilaTix.Wpf.Extensions.ValidationRules;
 using static MilaTix.Utilities.AppDomainUtils.ConfigAppDomain;
 using static MilaTix.Revit.Extentions.Common.Controls.SortMarkClasses.HellperClasses.AdditionalCalculatedParamInfoUtils;
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 
 namespace MilaTix.Revit.Extentions.Common.Controls.SortMarkClasses
 {
