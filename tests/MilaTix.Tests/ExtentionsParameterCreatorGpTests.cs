@@ -6,7 +6,10 @@ using System.Reflection;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using MilaTix.ElementExtentions;
+using MilaTix.Revit.Extentions.Common.Controls;
 using MilaTix.Revit.Extentions.Common.Controls.DataReader;
+using MilaTix.Revit.Extentions.Common.Controls.DataSerializations;
 using MilaTix.Revit.Extentions.Common.Controls.SortMarkClasses;
 using MilaTix.Revit.Extentions.Utilities;
 using MilaTix.Tests.Support;
@@ -165,6 +168,71 @@ namespace MilaTix.Tests
                 name = InstaceTextParametersGetter.GetTextParameter(uiApp.ActiveUIDocument.Document, walls[0].Category);
 
             Assert.Equal("", name);
+        }
+    
+        private static ElementInfoControler4SelectedParameters GroupingController(string groupBy)
+        {
+            _ = TestSettingsFolder.Root;
+            var name = "grouping" + Guid.NewGuid().ToString("N");
+            var selected = new ElementFilterSelected();
+            selected.Fields.Add(groupBy);
+            selected.Serialize("grouping_sp_" + name + ".xml");
+            return new ElementInfoControler4SelectedParameters("grouping_sp_" + name + ".xml", "sp_" + name + ".xml");
+        }
+
+        [Fact]
+        public void GroupingDialogGroupsTheWallsByTheParameterOfItsGroupingFile()
+        {
+            var uiApp = Walls(3, out var walls, out _);
+            var doc = uiApp.ActiveUIDocument.Document;
+            using (var t = new Transaction(doc, "ratings"))
+            {
+                t.Start();
+                walls[0].AddParameter("Fire Rating", StorageType.String, "EI 60");
+                walls[1].AddParameter("Fire Rating", StorageType.String, "EI 90");
+                walls[2].AddParameter("Fire Rating", StorageType.String, "EI 60");
+                t.Commit();
+            }
+            var elements = walls.Select(w => new ElementInfoCS(w, false)).ToList();
+            List<string> groups = null;
+            DialogResult result;
+            using (var form = new FormModifyElementsGroupingByParameters(uiApp, "Group walls", GroupingController("Fire Rating")))
+            using (DialogCloser.Start(f =>
+            {
+                if (!(f is FormModifyElementsGroupingByParameters shown)) return false;
+                var tree = shown.elementBrowser.bidBrowser.TreeView;
+                groups = new List<string>();
+                foreach (TreeNode node in tree.Nodes[0].Nodes)
+                {
+                    tree.SelectedNode = node;
+                    groups.Add(node.Text + ":" + shown.elementBrowser.bidBrowser.DataGridView.Rows.Count);
+                }
+                ((Button)shown.Controls.Find("buttonOK", true)[0]).PerformClick();
+                return true;
+            }))
+            {
+                result = form.ShowDialog(new List<Document> { doc }, elements, new HashSet<ElementInfoCS> { elements[0] });
+                Assert.True(form.IsLoaded);
+                Assert.Equal(3, form.GetElementBrowser().GetDataTable().Rows.Count);
+            }
+
+            Assert.Equal(DialogResult.OK, result);
+            Assert.Equal(new[] { "EI 60:2", "EI 90:1" }, groups.OrderBy(g => g));
+        }
+
+        [Fact]
+        public void GroupingDialogIsNotShownWithoutElements()
+        {
+            var uiApp = Walls(1, out _, out _);
+            using (var form = new FormModifyElementsGroupingByParameters(uiApp, "Group walls", GroupingController("Mark")))
+            using (var dialogs = DialogCloser.Start())
+            {
+                var result = form.ShowDialog(new List<Document> { uiApp.ActiveUIDocument.Document }, new List<ElementInfoCS>(), new HashSet<ElementInfoCS>());
+
+                Assert.Equal(DialogResult.Cancel, result);
+                Assert.False(form.IsLoaded);
+                Assert.Empty(dialogs.Seen);
+            }
         }
     }
 }
