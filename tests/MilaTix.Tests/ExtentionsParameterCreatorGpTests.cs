@@ -80,12 +80,8 @@ namespace MilaTix.Tests
 
                 grid.ClearSelection();
                 grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Supplier"].Value == "Stonecraft").Selected = true;
-                using (var t = new Transaction(doc, "values"))
-                {
-                    t.Start();
-                    ClickCreate(form);
-                    t.Commit();
-                }
+                // No transaction is open, as when a grid command shows the dialog.
+                ClickCreate(form);
 
                 // The one message tells what was created (the keys stand for the texts: no translations here).
                 Assert.Equal(new[] { "messageSharedParametersExist\nmessageSharedParametersCreatedNew" }, Messages(dialogs, texts));

@@ -835,6 +835,18 @@ namespace MilaTix.Revit.Extentions.Common.Controls.DataReader
         /// </summary>
         private void SetParameterFromDataGridView(Parameter param, string p, object value)
         {
+            // The callers (the data grids' commands) hold no transaction open while the dialog is shown: the value is
+            // written in one of its own then.
+            if (!param.Element.Document.IsModifiable)
+            {
+                using (Transaction transaction = new Transaction(param.Element.Document, Text))
+                {
+                    transaction.Start();
+                    SetParameterFromDataGridView(param, p, value);
+                    transaction.Commit();
+                }
+                return;
+            }
             if (param.IsReadOnly == false && param.StorageType == StorageType.Double)
             {
                 if (dataReader.bidBrowser.DataTable.Columns[p].DataType.Equals(typeof(double)))
