@@ -21,12 +21,18 @@ namespace MilaTix.Revit.Extentions.Forms
         private readonly Button buttonOk = new Button();
         private readonly Button buttonCancel = new Button();
         private readonly Button buttonTypeNameConfiguration = new Button();
+        private readonly Button buttonEditFamily = new Button();
 
         private UIApplication _uiApp;
         private ElementId _categoryId;
         private CategoryBrowserController _controller;
         private Func<FamilySymbol, bool> _okCallBack;
         private readonly List<Func<Family, bool>> _familyFilters = new List<Func<Family, bool>>();
+        private readonly List<Func<FamilySymbol, bool>> _typeFilters = new List<Func<FamilySymbol, bool>>();
+
+        public CategoryBrowserForm() : this(null)
+        {
+        }
 
         public CategoryBrowserForm(Form owner)
         {
@@ -48,6 +54,11 @@ namespace MilaTix.Revit.Extentions.Forms
             buttonTypeNameConfiguration.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             buttonTypeNameConfiguration.Visible = false;
             buttonTypeNameConfiguration.Click += buttonTypeNameConfiguration_Click;
+            buttonEditFamily.Name = "buttonEditFamily";
+            buttonEditFamily.Text = Ac.Mui.Localization.GetString("buttonEditFamily");
+            buttonEditFamily.SetBounds(10, 430, 150, 25);
+            buttonEditFamily.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
+            buttonEditFamily.Visible = false;
             buttonOk.Name = "buttonOk";
             buttonOk.Text = Ac.Mui.Localization.GetString("globalCaptionOK");
             buttonOk.SetBounds(235, 400, 75, 25);
@@ -59,7 +70,7 @@ namespace MilaTix.Revit.Extentions.Forms
             buttonCancel.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
             buttonCancel.DialogResult = DialogResult.Cancel;
             CancelButton = buttonCancel;
-            Controls.AddRange(new Control[] { listBoxTypes, checkBoxKeepOldDimensions, buttonTypeNameConfiguration, buttonOk, buttonCancel });
+            Controls.AddRange(new Control[] { listBoxTypes, checkBoxKeepOldDimensions, buttonTypeNameConfiguration, buttonEditFamily, buttonOk, buttonCancel });
         }
 
         /// <summary>The type picked when the dialog closed with OK.</summary>
@@ -108,6 +119,30 @@ namespace MilaTix.Revit.Extentions.Forms
             checkBoxKeepOldDimensions.Visible = visible;
         }
 
+        public void buttonEditFamilySetVisible(bool visible)
+        {
+            buttonEditFamily.Visible = visible;
+        }
+
+        public void buttonCloseVisible(bool visible)
+        {
+            buttonCancel.Visible = visible;
+        }
+
+        public void buttonOkVisible(bool visible)
+        {
+            buttonOk.Visible = visible;
+        }
+
+        /// <summary>Lists the category's types that every one of the elements can take.</summary>
+        public void InitializeForTypeChange(UIApplication uiApp, ElementId categoryId, List<Element> elements)
+        {
+            _uiApp = uiApp;
+            _categoryId = categoryId;
+            _typeFilters.Add(s => elements.All(e => e.IsValidType(s.Id)));
+            FillTypes();
+        }
+
         public void SetFormCaption(string caption)
         {
             Text = caption;
@@ -131,7 +166,7 @@ namespace MilaTix.Revit.Extentions.Forms
                 return;
             listBoxTypes.Items.Clear();
             foreach (FamilySymbol symbol in new FilteredElementCollector(_uiApp.ActiveUIDocument.Document).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
-                .Where(s => s.Category != null && s.Category.Id == _categoryId && _familyFilters.All(f => f(s.Family)))
+                .Where(s => s.Category != null && s.Category.Id == _categoryId && _familyFilters.All(f => f(s.Family)) && _typeFilters.All(f => f(s)))
                 .OrderBy(s => s.FamilyName).ThenBy(s => s.Name))
                 listBoxTypes.Items.Add(new TypeItem { Symbol = symbol });
             if (listBoxTypes.Items.Count > 0)
