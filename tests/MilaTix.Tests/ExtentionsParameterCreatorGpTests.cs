@@ -6,7 +6,11 @@ using System.Reflection;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using MilaTix.ElementExtentions;
+using MilaTix.Revit.Extentions.Common.Controls;
 using MilaTix.Revit.Extentions.Common.Controls.DataReader;
+using MilaTix.Revit.Extentions.Common.Controls.DataSerializations;
+using MilaTix.Revit.Extentions.Common.Controls.SortMarkClasses;
 using MilaTix.Revit.Extentions.Utilities;
 using MilaTix.Tests.Support;
 using MilaTix.Utilities.AppDomainUtils;
@@ -76,12 +80,8 @@ namespace MilaTix.Tests
 
                 grid.ClearSelection();
                 grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Supplier"].Value == "Stonecraft").Selected = true;
-                using (var t = new Transaction(doc, "values"))
-                {
-                    t.Start();
-                    ClickCreate(form);
-                    t.Commit();
-                }
+                // No transaction is open, as when a grid command shows the dialog.
+                ClickCreate(form);
 
                 // The one message tells what was created (the keys stand for the texts: no translations here).
                 Assert.Equal(new[] { "messageSharedParametersExist\nmessageSharedParametersCreatedNew" }, Messages(dialogs, texts));
@@ -119,6 +119,115 @@ namespace MilaTix.Tests
                 Assert.Null(walls[0].LookupParameter("Fire Class"));
                 Assert.Equal(0, uiApp.ActiveUIDocument.Document.ParameterBindings.Size);
                 Assert.False(form.CreateProjectParametersRun);
+            }
+        }
+    
+        [Fact]
+        public void TextParametersGetterListsTheEditableVisibleInstanceTextParametersOfTheCategory()
+        {
+            var uiApp = Walls(2, out var walls, out var door);
+            var doc = uiApp.ActiveUIDocument.Document;
+            using (var t = new Transaction(doc, "parameters"))
+            {
+                t.Start();
+                foreach (var wall in walls)
+                {
+                    wall.LookupParameter("Mark").Definition.SetDataType(SpecTypeId.String.Text);
+                    var id = wall.AddParameter("Wall Id", StorageType.String, "x");
+                    id.Definition.SetDataType(SpecTypeId.String.Text);
+                    id.IsReadOnly = true;
+                    wall.AddParameter("Height", StorageType.Double, 3.0).Definition.SetDataType(SpecTypeId.Length);
+                }
+                walls[1].AddParameter("Finish", StorageType.String, "").Definition.SetDataType(SpecTypeId.String.Text);
+                door.AddParameter("Door Code", StorageType.String, "").Definition.SetDataType(SpecTypeId.String.Text);
+                t.Commit();
+            }
+
+            var found = InstaceTextParametersGetter.GetAllVisibleInstanceParameters(doc, walls[0].Category, SpecTypeId.String.Text);
+
+            Assert.Equal(new[] { "Finish", "Mark" }, found.Keys.OrderBy(k => k));
+            Assert.True(found["Mark"].Instance);
+        }
+
+        [Fact]
+        public void TextParameterPickedFromNoneWhenTheListIsCancelled()
+        {
+            var uiApp = Walls(1, out var walls, out _);
+            using (var t = new Transaction(uiApp.ActiveUIDocument.Document, "parameters"))
+            {
+                t.Start();
+                walls[0].LookupParameter("Mark").Definition.SetDataType(SpecTypeId.String.Text);
+                t.Commit();
+            }
+            string name;
+            using (var dialogs = DialogCloser.Start())
+                name = InstaceTextParametersGetter.GetTextParameter(uiApp.ActiveUIDocument.Document, walls[0].Category);
+
+            Assert.Equal("", name);
+        }
+    
+        private static ElementInfoControler4SelectedParameters GroupingController(string groupBy)
+        {
+            _ = TestSettingsFolder.Root;
+            var name = "grouping" + Guid.NewGuid().ToString("N");
+            var selected = new ElementFilterSelected();
+            selected.Fields.Add(groupBy);
+            selected.Serialize("grouping_sp_" + name + ".xml");
+            return new ElementInfoControler4SelectedParameters("grouping_sp_" + name + ".xml", "sp_" + name + ".xml");
+        }
+
+        [Fact]
+        public void GroupingDialogGroupsTheWallsByTheParameterOfItsGroupingFile()
+        {
+            var uiApp = Walls(3, out var walls, out _);
+            var doc = uiApp.ActiveUIDocument.Document;
+            using (var t = new Transaction(doc, "ratings"))
+            {
+                t.Start();
+                walls[0].AddParameter("Fire Rating", StorageType.String, "EI 60");
+                walls[1].AddParameter("Fire Rating", StorageType.String, "EI 90");
+                walls[2].AddParameter("Fire Rating", StorageType.String, "EI 60");
+                t.Commit();
+            }
+            var elements = walls.Select(w => new ElementInfoCS(w, false)).ToList();
+            List<string> groups = null;
+            DialogResult result;
+            using (var form = new FormModifyElementsGroupingByParameters(uiApp, "Group walls", GroupingController("Fire Rating")))
+            using (DialogCloser.Start(f =>
+            {
+                if (!(f is FormModifyElementsGroupingByParameters shown)) return false;
+                var tree = shown.elementBrowser.bidBrowser.TreeView;
+                groups = new List<string>();
+                foreach (TreeNode node in tree.Nodes[0].Nodes)
+                {
+                    tree.SelectedNode = node;
+                    groups.Add(node.Text + ":" + shown.elementBrowser.bidBrowser.DataGridView.Rows.Count);
+                }
+                ((Button)shown.Controls.Find("buttonOK", true)[0]).PerformClick();
+                return true;
+            }))
+            {
+                result = form.ShowDialog(new List<Document> { doc }, elements, new HashSet<ElementInfoCS> { elements[0] });
+                Assert.True(form.IsLoaded);
+                Assert.Equal(3, form.GetElementBrowser().GetDataTable().Rows.Count);
+            }
+
+            Assert.Equal(DialogResult.OK, result);
+            Assert.Equal(new[] { "EI 60:2", "EI 90:1" }, groups.OrderBy(g => g));
+        }
+
+        [Fact]
+        public void GroupingDialogIsNotShownWithoutElements()
+        {
+            var uiApp = Walls(1, out _, out _);
+            using (var form = new FormModifyElementsGroupingByParameters(uiApp, "Group walls", GroupingController("Mark")))
+            using (var dialogs = DialogCloser.Start())
+            {
+                var result = form.ShowDialog(new List<Document> { uiApp.ActiveUIDocument.Document }, new List<ElementInfoCS>(), new HashSet<ElementInfoCS>());
+
+                Assert.Equal(DialogResult.Cancel, result);
+                Assert.False(form.IsLoaded);
+                Assert.Empty(dialogs.Seen);
             }
         }
     }

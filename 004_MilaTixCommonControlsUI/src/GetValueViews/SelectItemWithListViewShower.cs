@@ -18,10 +18,10 @@ namespace MilaTix.CommonControls.UI.GetValueViews
 
         public T Show() => Show(320);
 
-        /// <summary>The same, in a window at least that wide.</summary>
-        public T Show(int width)
+        /// <summary>width: the window's width (no narrower than 320).</summary>
+        public T Show(double width)
         {
-            using (var form = new Form { Text = _caption, Width = System.Math.Max(320, width), Height = 400, StartPosition = FormStartPosition.CenterParent, ShowInTaskbar = false })
+            using (var form = new Form { Text = _caption, Width = System.Math.Max(320, (int)width), Height = 400, StartPosition = FormStartPosition.CenterParent, ShowInTaskbar = false })
             {
                 var list = new ListBox { Name = "listBoxItems", Dock = DockStyle.Fill };
                 list.Items.AddRange(_viewModel.Items.Cast<object>().ToArray());
