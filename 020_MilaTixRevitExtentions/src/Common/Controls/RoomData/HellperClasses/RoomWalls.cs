@@ -68,10 +68,11 @@ namespace MilaTix.Revit.Extentions.Common.Controls.RoomData.HellperClasses
                     }
                     Curve curve = segment.GetCurve();
                     double height = room.UnboundedHeight;
-                    BoundingBoxXYZ box = wall.get_BoundingBox(null);
-                    if (wallCalculationMetod == WallCalculationMetod.LessWall && box != null && box.Max.Z - roomBase < height)
+                    Parameter wallHeight = wall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM);
+                    if (wallCalculationMetod == WallCalculationMetod.LessWall && wallHeight != null && wall.Location is LocationCurve wallLine)
                     {
-                        height = System.Math.Max(0, box.Max.Z - roomBase);
+                        double wallTop = wallLine.Curve.GetEndPoint(0).Z + (wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET)?.AsDouble() ?? 0) + wallHeight.AsDouble();
+                        height = System.Math.Max(0, System.Math.Min(height, wallTop - roomBase));
                     }
                     double brutto = curve.Length * height;
                     double openings = 0;
