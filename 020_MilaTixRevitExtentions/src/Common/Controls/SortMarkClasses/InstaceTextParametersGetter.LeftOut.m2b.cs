@@ -1,5 +1,5 @@
-// Placeholder (helper m2b) for the two members of InstaceTextParametersGetter.cs (left out, helper gp brings it in)
-// that Modify2CommonCommandsCntroller.4.cs and .5.cs call. They pick no parameter (null), so a command that needs the
+// Placeholder (helpers m2b, m2c) for the two members of InstaceTextParametersGetter.cs (left out, helper gp brings it in)
+// that Modify2CommonCommandsCntroller.4.cs to .7.cs use. They pick no parameter (null), so a command that needs the
 // user to pick one does nothing; this file goes when InstaceTextParametersGetter.cs is built.
 using Autodesk.Revit.DB;
 
@@ -7,6 +7,8 @@ namespace MilaTix.Revit.Extentions.Common.Controls.SortMarkClasses
 {
     public class InstaceTextParametersGetter
     {
+        public static string tools4RevitSharedFile = "T4R_SharedParameters.txt";
+
         /// <summary>InstaceTextParametersGetter.cs holds the real one.</summary>
         public static string GetTextParameter(Document doc, Category category, string sharedParameterGroup = "SortMark")
         {
