@@ -27,8 +27,6 @@ namespace MilaTix.Tests
     public class Modify2CommandsBTests
     {
         private const double Foot = 0.3048;
-        // TEMP until main has Modify2CommonCommandsCntroller.cs (helper m2a): its InitController builds the grid menu.
-        private const string NeedsMenu = "the grid menu is built by Modify2CommonCommandsCntroller.cs, not merged yet";
 
         private class Model
         {
@@ -130,8 +128,8 @@ namespace MilaTix.Tests
                 }))
                 {
                     t.Start();
-                    form.FormController = new Modify2CommonCommandsCntroller("grouping_sp_m2b.xml", "sp_m2b.xml");
-                    form.ShowDialog(UiApp);
+                    form.FormController = new Modify2CommonCommandsCntroller();
+                    form.ShowDialog(UiApp, "sp_m2b" + Guid.NewGuid().ToString("N") + ".xml");
                     t.Commit();
                     if (failure != null) throw new Exception("in the dialog", failure);
                     return closer.Seen;
@@ -155,7 +153,7 @@ namespace MilaTix.Tests
             return shown;
         }
 
-        [Fact(Skip = NeedsMenu)]
+        [Fact]
         public void Room_data_lists_the_walls_around_the_selected_room_with_their_areas_less_the_windows()
         {
             var model = new Model();
@@ -170,7 +168,7 @@ namespace MilaTix.Tests
             Assert.Equal((9.5 * 10 - 2 * 2 * 4) * Foot * Foot, (double)south["AreaNetto"], 6);
         }
 
-        [Fact(Skip = NeedsMenu)]
+        [Fact]
         public void Room_data_by_ceiling_height_measures_the_walls_to_the_room_height_not_the_lower_wall_top()
         {
             var model = new Model();
@@ -182,7 +180,7 @@ namespace MilaTix.Tests
             Assert.All(ceiling.Rows.Cast<DataRow>(), r => Assert.Equal(12 * Foot, (double)r["RoomUnboundedHeight"], 6));
         }
 
-        [Fact(Skip = NeedsMenu)]
+        [Fact]
         public void Room_data_on_walls_without_a_room_shows_nothing()
         {
             var model = new Model();
@@ -193,7 +191,7 @@ namespace MilaTix.Tests
             Assert.DoesNotContain(dialogs, f => f is FormShowRoomsData);
         }
 
-        [Fact(Skip = NeedsMenu)]
+        [Fact]
         public void Framing_location_marks_name_the_grids_crossing_nearest_each_beams_start()
         {
             var model = new Model();
@@ -203,7 +201,7 @@ namespace MilaTix.Tests
             Assert.Equal(new[] { "A-1", "A-2" }, model.Beams.Select(b => b.LookupParameter("Mark").AsString()));
         }
 
-        [Fact(Skip = NeedsMenu)]
+        [Fact]
         public void Sort_mark_numbers_the_selected_doors_marks_by_their_place()
         {
             var model = new Model();
@@ -213,7 +211,7 @@ namespace MilaTix.Tests
             Assert.Equal(new[] { "1", "2" }, model.Doors.Select(d => d.LookupParameter("Mark").AsString()));
         }
 
-        [Fact(Skip = NeedsMenu)]
+        [Fact]
         public void Replace_type_gives_the_selected_doors_the_type_picked_keeping_their_marks()
         {
             var model = new Model();

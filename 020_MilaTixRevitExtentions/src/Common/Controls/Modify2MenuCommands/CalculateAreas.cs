@@ -72,5 +72,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2MenuCommands
             }
             return sum / 2;
         }
+
+        /// <summary>The command is offered for rooms, spaces, areas and walls (what Calculate measures) of the active model only.</summary>
+        public static bool SetCalculateAreasMenu(List<Element> elements, UIApplication uiApp) =>
+            elements != null && elements.Count > 0 && elements.All(e => (e is SpatialElement || e is Wall) && MilaTix.ElementUtils.DocumentUtils.IsActiveUIDocument(uiApp, e.Document));
     }
 }

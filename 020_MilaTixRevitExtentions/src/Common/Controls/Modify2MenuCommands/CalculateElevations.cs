@@ -51,5 +51,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2MenuCommands
                     return element.Document.ActiveProjectLocation.GetTotalTransform().Inverse.OfPoint(point).Z;
             }
         }
+
+        /// <summary>The elevation commands are offered when every element is of the active model and has a bounding box.</summary>
+        public static bool SetCalculateElevationsMenu(List<Element> elements, UIApplication uiApp) =>
+            elements != null && elements.Count > 0 && elements.TrueForAll(e => MilaTix.ElementUtils.DocumentUtils.IsActiveUIDocument(uiApp, e.Document) && e.get_BoundingBox(null) != null);
     }
 }

@@ -26,5 +26,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2MenuCommands
             var degrees = (360 - angle * 180 / Math.PI) % 360;
             return p.Set(configuration.GetDirectionName(degrees));
         }
+
+        /// <summary>The orientation command is offered for family instances and walls (what has a facing side) of the active model only.</summary>
+        public static bool SetWriteOrientationMenu(System.Collections.Generic.List<Element> elements, Autodesk.Revit.UI.UIApplication uiApp) =>
+            elements != null && elements.Count > 0 && elements.TrueForAll(e => (e is FamilyInstance || e is Wall) && MilaTix.ElementUtils.DocumentUtils.IsActiveUIDocument(uiApp, e.Document));
     }
 }
