@@ -19,7 +19,7 @@ namespace MilaTix.Tests
 {
     /// <summary>
     /// Part 020, the Modify elements dialog's grid commands of Modify2CommonCommandsCntroller.4.cs and .5.cs (room data,
-    /// framing location marks, sort mark, replacing types), run from the dialog's grid menu on a stand-in model: a room 10 × 8 ft
+    /// framing location marks, sort mark, orientation, replacing types), run from the dialog's grid menu on a stand-in model: a room 10 × 8 ft
     /// (12 ft high) in four walls 10 ft high, two 2 × 4 ft windows in its south wall; two doors; two beams between
     /// grids.
     /// </summary>
@@ -209,6 +209,17 @@ namespace MilaTix.Tests
             model.Run(model.Doors, "Mark", m => Click(m, "menuItemSortMark"));
 
             Assert.Equal(new[] { "1", "2" }, model.Doors.Select(d => d.LookupParameter("Mark").AsString()));
+        }
+
+        [Fact]
+        public void Orientation_writes_the_compass_direction_each_selected_door_faces_into_the_column()
+        {
+            var model = new Model();
+            using (var t = new Transaction(model.Doc, "flip")) { t.Start(); model.Doors[1].flipFacing(); t.Commit(); }
+
+            model.Run(model.Doors, "Mark", m => Click(m, "menuItemCalculateOrientation"));
+
+            Assert.Equal(new[] { "N", "S" }, model.Doors.Select(d => d.LookupParameter("Mark").AsString()));
         }
 
         [Fact]
