@@ -30,6 +30,8 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             bidBrowser.Dock = DockStyle.Fill;
             bidBrowser.Name = "bidBrowser";
             Controls.Add(bidBrowser);
+            // The grid keeps each row's element in a column of its own, out of sight.
+            bidBrowser.DataGridView.ColumnAdded += (s, e) => e.Column.Visible &= e.Column.Name != ElementsToDataTable.ElementColumnName;
         }
 
         public BidBrowser BidBrowser
@@ -84,6 +86,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             List<string> visible = SelectedParameterNames().Where(n => table.Columns.Contains(n)).ToList();
             if (visible.Count == 0)
                 visible = table.Columns.Cast<DataColumn>().Select(c => c.ColumnName).Where(n => !hidden.Contains(n)).ToList();
+            visible.Add(ElementsToDataTable.ElementColumnName);
 
             bidBrowser.SortTreeView = _sortTreeView;
             bidBrowser.Init(uiApp, table, visible, controler, elements, allDocuments);

@@ -59,6 +59,8 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             bidBrowser.Dock = DockStyle.Fill;
             bidBrowser.Name = "bidBrowser";
             Controls.Add(bidBrowser);
+            // The grid keeps each row's element in a column of its own, out of sight.
+            bidBrowser.DataGridView.ColumnAdded += (s, e) => e.Column.Visible &= e.Column.Name != ElementsToDataTable.ElementColumnName;
         }
 
         /// <summary>Sets the settings file (sp_&lt;Category&gt;.xml) the columns are read from.</summary>
@@ -200,6 +202,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             List<string> visible = SelectedParameterNames().Where(n => _dataTable.Columns.Contains(n)).ToList();
             if (visible.Count == 0)
                 visible = _dataTable.Columns.Cast<DataColumn>().Select(c => c.ColumnName).Where(n => !hidden.Contains(n)).ToList();
+            visible.Add(ElementsToDataTable.ElementColumnName);
             bidBrowser.Init(uiApp, _dataTable, visible, controler, _allElements, _allDocuments);
         }
 

@@ -94,6 +94,8 @@ namespace MilaTix.Revit.Extentions.InsertElements.ByCategory
                 this.elementBrowser.SelectedCategoriesChanged += SelectedCategoriesChanged;
                 this.elementBrowser.bidBrowser.cmGrid.Opening += cmGrid_Opening;
                 this.Load += MODIFY2_TEST_Load;
+                this.Shown += MODIFY2_TEST_Shown;
+                this.FormClosing += MODIFY2_TEST_FormClosing;
                 this.buttonAdjustView.Click += buttonAdjustView_Click;
                 this.buttonCancel.Click += buttonCancel_Click;
                 this.buttonOK.Click += buttonOK_Click;
