@@ -5,8 +5,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using MilaTix.ElementExtentions;
 using MilaTix.Revit.Extentions.Common.Controls;
-using MilaTix.Wpf.Controls;
-using MilaTix.Wpf.Styles;
 
 namespace MilaTix.Revit.Extentions.BID.AnalyzeQuantities
 {
@@ -26,15 +24,10 @@ namespace MilaTix.Revit.Extentions.BID.AnalyzeQuantities
             return Init(uiApp, allDocuments, elements, selectedElements, null, true, ref selectedCategoriesName, false);
         }
 
-        /// <summary>Marks a cell whose column is a parameter none of the schedulable fields is.</summary>
+        /// <summary>Marks the cells of the columns a schedule of the categories can't show.</summary>
         public void DataGridView_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
         {
-            if (_schedulableFields == null || e.ColumnIndex < 0 || e.RowIndex < 0)
-                return;
-            string column = bidBrowser.dataGridView.Columns[e.ColumnIndex].Name;
-            ParameterInfo parameter = (controler as ElementInfoControlerModify2)?.AvailableParameters.FirstOrDefault(p => p.Name == column);
-            if (parameter != null && !_schedulableFields.Any(f => f.ParameterId != ElementId.InvalidElementId && f.ParameterId.Value == parameter.ParameterId))
-                e.CellStyle.BackColor = SharedResourcesExtensions.GetColor(ThemeResourceKey.Theme15_ControlBrushKey);
+            DataGridView_CellFormattingSchedule(sender, e);
         }
     }
 }

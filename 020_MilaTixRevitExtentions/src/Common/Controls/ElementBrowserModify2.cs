@@ -187,8 +187,15 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             _dataTable?.RejectChanges();
         }
 
+        /// <summary>Marks a cell whose column is a parameter none of the schedulable fields (_schedulableFields) is.</summary>
         public void DataGridView_CellFormattingSchedule(object sender, DataGridViewCellFormattingEventArgs e)
         {
+            if (_schedulableFields == null || e.ColumnIndex < 0 || e.RowIndex < 0)
+                return;
+            string column = bidBrowser.DataGridView.Columns[e.ColumnIndex].Name;
+            if (allParameters.TryGetValue(column, out ParameterInfo parameter)
+                && !_schedulableFields.Any(f => f.ParameterId != ElementId.InvalidElementId && f.ParameterId.Value == parameter.ParameterId))
+                e.CellStyle.BackColor = MilaTix.Wpf.Controls.SharedResourcesExtensions.GetColor(MilaTix.Wpf.Styles.ThemeResourceKey.Theme15_ControlBrushKey);
         }
 
         /// <summary>The columns the browser keeps hidden, every parameter met and those all its elements have (set when it lays them out).</summary>
