@@ -193,8 +193,15 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             _dataTable?.RejectChanges();
         }
 
+        /// <summary>Marks a cell whose column is a parameter none of the schedulable fields (_schedulableFields) is.</summary>
         public void DataGridView_CellFormattingSchedule(object sender, DataGridViewCellFormattingEventArgs e)
         {
+            if (_schedulableFields == null || e.ColumnIndex < 0 || e.RowIndex < 0)
+                return;
+            string column = bidBrowser.DataGridView.Columns[e.ColumnIndex].Name;
+            if (allParameters.TryGetValue(column, out ParameterInfo parameter)
+                && !_schedulableFields.Any(f => f.ParameterId != ElementId.InvalidElementId && f.ParameterId.Value == parameter.ParameterId))
+                e.CellStyle.BackColor = MilaTix.Wpf.Controls.SharedResourcesExtensions.GetColor(MilaTix.Wpf.Styles.ThemeResourceKey.Theme15_ControlBrushKey);
         }
 
         /// <summary>Writes an edited cell into its row's element's parameter (the column's name); not while ExecuteUpdater is off.</summary>
