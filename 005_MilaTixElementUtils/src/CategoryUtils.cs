@@ -34,5 +34,9 @@ namespace MilaTix.ElementUtils
         /// <summary>The categories of the elements, each once, in the elements' order.</summary>
         public static List<Category> ExtractAvailableCategoriesFromElements(List<Element> elements) =>
             elements.Where(e => e?.Category != null).Select(e => e.Category).GroupBy(c => c.Id).Select(g => g.First()).ToList();
+
+        /// <summary>The categories parameters can be bound to (model categories).</summary>
+        public static List<Category> FilterOutCategoriesWHichDoNotAllowBounding(List<Category> categories) =>
+            categories?.Where(c => c != null && c.AllowsBoundParameters).ToList();
     }
 }

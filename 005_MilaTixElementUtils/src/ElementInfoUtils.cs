@@ -31,7 +31,11 @@ namespace MilaTix.ElementUtils
         }
 
         /// <summary>The element's type (or the element itself when it is a type).</summary>
-        public static Element GetObjectTypeAsElement(Element element) =>
+        public static Element GetObjectTypeAsElement(this Element element) =>
             element is ElementType ? element : element?.Document?.GetElement(element.GetTypeId());
+
+        /// <summary>The element's type looked up in the document given (null: the element's own).</summary>
+        public static Element GetObjectTypeAsElement(Element element, Document document) =>
+            document == null ? GetObjectTypeAsElement(element) : element is ElementType ? element : document.GetElement(element.GetTypeId());
     }
 }

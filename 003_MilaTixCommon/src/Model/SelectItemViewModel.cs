@@ -10,6 +10,12 @@ namespace MilaTix.Common.Model
             Items = items;
         }
 
+        /// <param name="selectedItem">The item picked to begin with (none when null).</param>
+        public SelectItemViewModel(List<DisplayModel<T>> items, DisplayModel<T> selectedItem) : this(items)
+        {
+            SelectedItem = selectedItem;
+        }
+
         public List<DisplayModel<T>> Items { get; }
         public DisplayModel<T> SelectedItem { get; set; }
     }

@@ -16,12 +16,16 @@ namespace MilaTix.CommonControls.UI.GetValueViews
             _caption = caption;
         }
 
-        public T Show()
+        public T Show() => Show(0);
+
+        /// <param name="nameColumnWidth">The least width of the list of names.</param>
+        public T Show(double nameColumnWidth)
         {
             using (var form = new Form { Text = _caption, Width = 320, Height = 400, StartPosition = FormStartPosition.CenterParent, ShowInTaskbar = false })
             {
-                var list = new ListBox { Name = "listBoxItems", Dock = DockStyle.Fill };
+                var list = new ListBox { Name = "listBoxItems", Dock = DockStyle.Fill, MinimumSize = new System.Drawing.Size((int)nameColumnWidth, 0) };
                 list.Items.AddRange(_viewModel.Items.Cast<object>().ToArray());
+                if (_viewModel.SelectedItem != null) list.SelectedItem = _viewModel.SelectedItem;
                 var ok = new Button { Name = "buttonOK", Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
                 form.Controls.Add(list);
                 form.Controls.Add(ok);

@@ -49,6 +49,24 @@ namespace MilaTix.ElementExtentions
 
         public string HostID => (Element as FamilyInstance)?.Host?.Id.ToString();
 
+        /// <summary>The element's host (the wall of a door...), or null when it has none.</summary>
+        public Element HostElement => (Element as FamilyInstance)?.Host;
+
+        /// <summary>The room the element stands in (an insert's: the room it opens into), or null.</summary>
+        public Autodesk.Revit.DB.Architecture.Room Room => GetSpatialElement(Element, false) as Autodesk.Revit.DB.Architecture.Room;
+
+        /// <summary>The space at the element's location point (a curve's middle), or null.</summary>
+        public Autodesk.Revit.DB.Mechanical.Space Space
+        {
+            get
+            {
+                XYZ point = null;
+                if (Element?.Location is LocationPoint lp) point = lp.Point;
+                else if (Element?.Location is LocationCurve lc) point = lc.Curve.Evaluate(0.5, true);
+                return point == null ? null : Element.Document.GetSpaceAtPoint(point);
+            }
+        }
+
         /// <summary>
         /// The room or space an element stands in: an insert's is the room it opens into; another element's is the
         /// one at its location point (a curve's middle); null when there is none.

@@ -48,7 +48,21 @@ namespace MilaTix.ElementExtentions
         public bool IsShared { get; set; }
         public bool Instance { get; set; } = true;
         public BuiltInParameter BuiltinParam { get; set; } = BuiltInParameter.INVALID;
-        [XmlIgnore] public ForgeTypeId ParameterType => P?.Definition.GetDataType();
+        /// <summary>The parameter's kind of value: its definition's, or the one given for a parameter yet to be created.</summary>
+        [XmlIgnore] public ForgeTypeId ParameterType { get => P?.Definition.GetDataType() ?? _parameterType; set => _parameterType = value; }
+        private ForgeTypeId _parameterType;
+        /// <summary>The group a parameter yet to be created is shown in.</summary>
+        [XmlIgnore] public ForgeTypeId ParameterGroup { get; set; }
+
+        /// <summary>True for a parameter the host itself defines (a negative id).</summary>
+        [XmlIgnore] public bool IsBuiltinParameter => ParameterId < 0;
+
+        /// <summary>The name the table's column of the parameter has.</summary>
+        public static string GetParameterInfoName(ParameterInfo info) => info?.Name;
+
+        /// <summary>The parameter as a definition to create: its name, kind and whether it is an instance parameter.</summary>
+        public static explicit operator ParameterInfoBase(ParameterInfo info) =>
+            info == null ? null : new ParameterInfoBase { Name = info.Name, ParameterType = info.ParameterType, Instance = info.Instance };
 
         public static ParameterInfo GetMarkParameterInfo()
         {
@@ -136,6 +150,9 @@ namespace MilaTix.ElementExtentions
             }
             return StorageType.String;
         }
+
+        /// <summary>The same for the parameter of the info.</summary>
+        public static StorageType GetStorageType(List<ElementInfoCS> elements, ParameterInfo info) => GetStorageType(elements, info.Name);
 
         /// <summary>The parameter ids of the named fields, from the given infos.</summary>
         public static List<ElementId> GetFieldsParametrIds(List<string> fields, List<ParameterInfo> groupInfos, List<ParameterInfo> selected, Dictionary<string, ParameterInfo> all)

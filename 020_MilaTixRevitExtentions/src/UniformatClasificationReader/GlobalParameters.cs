@@ -12,6 +12,8 @@ namespace MilaTix.Revit.Extentions.UniformatClasificationReader
         public const string All_CategoryName = "All";
         /// <summary>The Uniformat classification file in the library folder (code, title, level, category id per line, tab-separated).</summary>
         public const string File_uniformatClassification = "UniformatClassification.txt";
+        /// <summary>The OmniClass classification file in the library folder (same layout as the Uniformat file).</summary>
+        public const string File_omniClassClassification = "OmniClassClassification.txt";
         /// <summary>The CCS space-function classification in the library folder (XML).</summary>
         public const string File_CCSSpaceFunctionClassification = "CCSSpaceFunctionClassification.xml";
         /// <summary>The library copy of the CCS classification downloaded from the web service, and the temporary file used when it cannot be saved.</summary>

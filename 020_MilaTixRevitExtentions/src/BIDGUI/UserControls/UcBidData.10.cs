@@ -5,6 +5,7 @@ using MilaTix.Common.Model;
 using MilaTix.Common.Excecutors.AppDomainBasedStatic;
 using MilaTix.ElementExtentions;
 using MilaTix.ElementUtils;
+using MilaTix.ElementUtils.ExtensionMethods;
 using MilaTix.Revit.Extentions.BIDGUI.Utils;
 using MilaTix.Revit.Extentions.Common.Controls.SortMarkClasses;
 using MilaTix.Revit.Extentions.Common.Controls.Modify2MenuCommands;

@@ -9,6 +9,7 @@ using MilaTix.Common.Model;
 using MilaTix.CommonControls.UI.GetValueViews;
 using MilaTix.ElementExtentions;
 using MilaTix.ElementUtils;
+using MilaTix.ElementUtils.ExtensionMethods;
 using MilaTix.Revit.Extentions.BIDGUI.Utils;
 using MilaTix.Revit.Extentions.Common.Controls.SortMarkClasses;
 

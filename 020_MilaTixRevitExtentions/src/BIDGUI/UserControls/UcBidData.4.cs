@@ -467,7 +467,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
         /// </summary>
         /// <param name="rollback">Flag whether to commit or rollback changes in data.</param>
         /// <param name="dispose">Flag whether to dispose resources after finishing transition.</param>
-        public void EndSubTransaction(bool rollback, bool dispose = false)
+        public void EndSubTransaction(bool rollback = false, bool dispose = false)
         {
             // This runs in both modes, matching StartSubTransaction.
             DocumentHolder.CommitSubTransaction(rollback, dispose);

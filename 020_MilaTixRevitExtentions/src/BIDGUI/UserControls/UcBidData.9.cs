@@ -5,7 +5,6 @@ using MilaTix.Revit.Extentions.BIDGUI.Utils;
 using MilaTix.Revit.Extentions.Common.Controls.DataReader;
 using MilaTix.Revit.Extentions.Common.Controls.Modify2MenuCommands;
 using MilaTix.Revit.Extentions.Common.Controls.SortMarkClasses;
-using MilaTix.Revit.Extentions.Common.IfcHandlers;
 using MilaTix.Revit.Extentions.Common.Normatives;
 using MilaTix.Revit.Extentions.Forms;
 using MilaTix.Revit.Extentions.Migrate2013.Schedules;

@@ -21,5 +21,10 @@ namespace MilaTix.Revit.UnitUtilities.HelperUtilities
         /// <summary>The standard parameter groups by their labels (key and value both the label the grids show and store).</summary>
         public static Dictionary<string, string> StandartGroupeNames() =>
             ParameterUtilsAc.GetListOfStandardGroupes().Select(LabelUtils.GetLabelForGroup).Distinct().ToDictionary(x => x, x => x);
+
+        /// <summary>The kinds of value a parameter can have, by the label of their discipline (Common, Structural...), each list by label.</summary>
+        public static Dictionary<string, List<ForgeTypeId>> GetGroupedParameterTypesByUnitGroup(Document doc) =>
+            SpecUtils.GetAllSpecs().GroupBy(s => LabelUtils.GetLabelForDiscipline(UnitUtils.GetDiscipline(s)))
+                .ToDictionary(g => g.Key, g => g.OrderBy(LabelUtils.GetLabelForSpec).ToList());
     }
 }

@@ -9,5 +9,11 @@ namespace MilaTix.Utilities.Extensions
         {
             return id.Value;
         }
+
+        /// <summary>The id of that number.</summary>
+        public static ElementId Create(this long value)
+        {
+            return new ElementId(value);
+        }
     }
 }
