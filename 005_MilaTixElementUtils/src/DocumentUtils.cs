@@ -7,7 +7,7 @@ namespace MilaTix.ElementUtils
     public static class DocumentUtils
     {
         /// <summary>Deletes the element (and what depends on it) inside the caller's transaction.</summary>
-        public static void DeleteElement(Document document, Element element)
+        public static void DeleteElement(this Document document, Element element)
         {
             if (element != null && element.IsValidObject)
                 document.Delete(element.Id);
@@ -20,6 +20,15 @@ namespace MilaTix.ElementUtils
         /// <summary>True when both are the same document.</summary>
         public static bool IsActiveUIDocument(Document activeDocument, Document document) =>
             activeDocument != null && document != null && ReferenceEquals(activeDocument, document);
+
+        /// <summary>The link instances placed in the document.</summary>
+        public static List<Element> GetLinkedDocumentsInstances(Document document) =>
+            new FilteredElementCollector(document).OfClass(typeof(RevitLinkInstance)).ToElements().ToList();
+
+        /// <summary>The link instances among the elements whose linked model is loaded (other than the document itself).</summary>
+        public static List<RevitLinkInstance> GetLinkedDocumentsFromLinkElements(List<Element> linkElements, Document document) =>
+            (linkElements ?? new List<Element>()).OfType<RevitLinkInstance>()
+                .Where(l => l.GetLinkDocument() != null && !ReferenceEquals(l.GetLinkDocument(), document)).ToList();
 
         /// <summary>The document and the documents linked into it.</summary>
         public static List<Document> GetAllDocuments(Document document)

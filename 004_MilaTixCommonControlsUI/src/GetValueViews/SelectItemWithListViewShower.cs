@@ -16,14 +16,14 @@ namespace MilaTix.CommonControls.UI.GetValueViews
             _caption = caption;
         }
 
-        public T Show() => Show(0);
+        public T Show() => Show(320);
 
-        /// <param name="nameColumnWidth">The least width of the list of names.</param>
-        public T Show(double nameColumnWidth)
+        /// <summary>width: the window's width (no narrower than 320).</summary>
+        public T Show(double width)
         {
-            using (var form = new Form { Text = _caption, Width = 320, Height = 400, StartPosition = FormStartPosition.CenterParent, ShowInTaskbar = false })
+            using (var form = new Form { Text = _caption, Width = System.Math.Max(320, (int)width), Height = 400, StartPosition = FormStartPosition.CenterParent, ShowInTaskbar = false })
             {
-                var list = new ListBox { Name = "listBoxItems", Dock = DockStyle.Fill, MinimumSize = new System.Drawing.Size((int)nameColumnWidth, 0) };
+                var list = new ListBox { Name = "listBoxItems", Dock = DockStyle.Fill };
                 list.Items.AddRange(_viewModel.Items.Cast<object>().ToArray());
                 if (_viewModel.SelectedItem != null) list.SelectedItem = _viewModel.SelectedItem;
                 var ok = new Button { Name = "buttonOK", Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };

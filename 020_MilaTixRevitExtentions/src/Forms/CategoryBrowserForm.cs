@@ -143,6 +143,18 @@ namespace MilaTix.Revit.Extentions.Forms
             FillTypes();
         }
 
+        /// <summary>Lists the given types (of one category); selectedId (may be null) is the one picked first.</summary>
+        public void InitializeForSpecifiedFamilies(UIApplication uiApp, HashSet<ElementId> symbolIds, ElementId selectedId)
+        {
+            _uiApp = uiApp;
+            _categoryId = symbolIds.Select(id => uiApp.ActiveUIDocument.Document.GetElement(id)).FirstOrDefault(s => s?.Category != null)?.Category.Id;
+            _typeFilters.Add(s => symbolIds.Contains(s.Id));
+            FillTypes();
+            TypeItem selected = listBoxTypes.Items.OfType<TypeItem>().FirstOrDefault(i => i.Symbol.Id == selectedId);
+            if (selected != null)
+                listBoxTypes.SelectedItem = selected;
+        }
+
         public void SetFormCaption(string caption)
         {
             Text = caption;

@@ -52,5 +52,10 @@ namespace MilaTix.Revit.Extentions.Common.Controls.SwingDirection
             elements = written;
             return true;
         }
+
+        /// <summary>The command is offered for door instances of the active model only.</summary>
+        public static bool SetSetSwingDirectionMenu(List<Element> elements, Autodesk.Revit.UI.UIApplication uiApp) =>
+            elements != null && elements.Count > 0 && elements.TrueForAll(e => e is FamilyInstance && e.Category != null && e.Category.Id.Value == (long)BuiltInCategory.OST_Doors
+                && MilaTix.ElementUtils.DocumentUtils.IsActiveUIDocument(uiApp, e.Document));
     }
 }

@@ -20,6 +20,12 @@ namespace MilaTix.Revit.Extentions.Common.Controls.RoomData.Forms
         public DataGridView dataGrid;
         private readonly DataTable _roomCurves;
 
+        /// <summary>The same for a selection given as element ids by column (the bid data grid's).</summary>
+        public FormShowRoomsData(DataTable roomCurves, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<Autodesk.Revit.DB.ElementId>> selectionIds, UIApplication uiApp, string dataName)
+            : this(roomCurves, (DataTable)null, uiApp, dataName)
+        {
+        }
+
         /// <param name="dataName">The kind of list ("MultipleSegmentDataCompact": a row per wall piece).</param>
         public FormShowRoomsData(DataTable roomCurves, DataTable selectionIds, UIApplication uiApp, string dataName)
         {
