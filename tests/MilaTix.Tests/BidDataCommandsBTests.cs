@@ -241,6 +241,24 @@ namespace MilaTix.Tests
             }
         }
 
+        [Fact]
+        public void GeneralParameterCreation_WithALibrary_CreatesTheCategorysNormativeParametersOnTheSelectedElements()
+        {
+            var m = new Model();
+            var library = TestSettingsFolder.NewFolder();
+            File.WriteAllLines(Path.Combine(library, "PV_M_Furniture.OST_Furniture.txt"), new[] { "Fire Class\tSupplier", "#Fire resistance class\tWho supplies it", "EI 60\tNorthwall" });
+            using (var host = new Form())
+            {
+                var c = Control(m, host);
+                c.LibraryLocation = library;
+                SelectCells(c, "Mark", "C1", "C2");
+                using (DialogCloser.Start(f => f == host))
+                    c.menuItemShowGeneralParameterCreationForm_Click(new ToolStripMenuItem("Create parameters"), EventArgs.Empty);
+                Assert.Equal(new[] { "EI 60", "EI 60", null }, m.Chairs.Select(e => e.LookupParameter("Fire Class")?.AsString()));
+                Assert.Equal("Northwall", m.Chairs[0].LookupParameter("Supplier").AsString());
+            }
+        }
+
         /// <summary>A single selected cell stands for its whole column: each row's element gets its room's value; one in no room keeps its own.</summary>
         [Fact]
         public void CopyValueFromRoom_OneSelectedCell_FillsTheColumnOfEveryRowInARoom()
@@ -273,12 +291,10 @@ namespace MilaTix.Tests
             {
                 var c = Control(m, host);
                 SelectCells(c, "Mark", "C1", "D1");
-                var d = DialogCloser.Start(f => f == host);
-                using (d)
+                var texts = new MessageBoxTexts();
+                using (DialogCloser.Start(f => f == host || texts.Handler(f)))
                     c.menuItemShowGeneralParameterCreationForm_Click(new ToolStripMenuItem("Create parameters"), EventArgs.Empty);
-                // The host and the message box, no parameter creator.
-                Assert.Equal(2, d.Seen.Count);
-                Assert.Single(d.Seen, s => s == Ac.Mui.Localization.GetString("messageBoxCaptionMessage") + " | OK");
+                Assert.Equal(new[] { "messagePleaseSelectOnlyOneCartegory" }, texts.Texts);
             }
         }
     }

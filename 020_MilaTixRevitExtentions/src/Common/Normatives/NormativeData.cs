@@ -49,7 +49,7 @@ namespace MilaTix.Revit.Extentions.Common.Normatives
                     ConfigAppDomain.GetComponentName(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return Result.Cancelled;
             }
-            using (var frm = new GeneralParameterCreatorForm(_uiApp, formName, Elements, Path.GetDirectoryName(file), Path.GetFileName(file)) { AutoRun = true })
+            using (var frm = new GeneralParameterCreatorForm(_uiApp, formName, Elements, Path.GetDirectoryName(file), file) { AutoRun = true })
             {
                 frm.ShowDialog(_owner);
                 return frm.CreateProjectParametersRun ? Result.Succeeded : Result.Failed;
