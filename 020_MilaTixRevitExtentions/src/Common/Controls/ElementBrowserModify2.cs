@@ -176,7 +176,17 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         /// <summary>The elements of the grid's rows that have a selected cell.</summary>
         public List<Element> GetSelectedElements()
         {
-            return MilaTix.Revit.Extentions.BIDGUI.Utils.BidDataUtils.GetSelectedElements(bidBrowser.DataGridView);
+            return bidBrowser.DataGridView.SelectedCells.Cast<DataGridViewCell>().Select(c => c.OwningRow).Distinct().OrderBy(r => r.Index)
+                .Select(RowInfo).Where(i => i != null && i.Element.IsValidObject).Select(i => i.Element).Distinct().ToList();
+        }
+
+        /// <summary>The element of a grid row (the grid shows a copy of the browser's row, which holds it).</summary>
+        private ElementInfoCS RowInfo(DataGridViewRow row)
+        {
+            DataRow shown = (row.DataBoundItem as DataRowView)?.Row;
+            if (shown == null || bidBrowser.NewOldRows == null || !bidBrowser.NewOldRows.TryGetValue(shown, out DataRow source) || source.RowState == DataRowState.Deleted)
+                return null;
+            return source[ElementsToDataTable.ElementColumnName] as ElementInfoCS;
         }
 
         /// <summary>Replaces the browser's elements (shown at the next refresh).</summary>
@@ -302,8 +312,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             HashSet<ElementInfoCS> selected = selectedElements ?? new HashSet<ElementInfoCS>();
             bidBrowser.DataGridView.ClearSelection();
             foreach (DataGridViewRow row in bidBrowser.DataGridView.Rows)
-                if (bidBrowser.DataGridView.Columns.Contains(ElementsToDataTable.ElementColumnName)
-                    && row.Cells[ElementsToDataTable.ElementColumnName].Value is ElementInfoCS info && selected.Contains(info))
+                if (RowInfo(row) is ElementInfoCS info && selected.Contains(info))
                     row.Selected = true;
         }
 

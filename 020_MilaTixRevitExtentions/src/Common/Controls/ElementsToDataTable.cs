@@ -17,6 +17,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
     {
         public const string ElementColumnName = "ZALTEZAElementHid";
         public const string EditableParametersColumnName = "ZALTEZAElementHIDParameters";
+        public const string IdColumnName = "Id";
 
         private readonly bool _includeTypeParameters;
 
@@ -36,8 +37,11 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             DataTable table = new DataTable();
             table.Columns.Add(ElementColumnName, typeof(ElementInfoCS));
             table.Columns.Add(EditableParametersColumnName, typeof(HashSet<string>));
+            // the browsers find a row's element by its id in the "Id" column (a number)
+            table.Columns.Add(IdColumnName, typeof(int));
             hiddenColumns.Add(ElementColumnName);
             hiddenColumns.Add(EditableParametersColumnName);
+            hiddenColumns.Add(IdColumnName);
 
             Dictionary<string, ParameterInfo> common = null;
             foreach (ElementInfoCS elementInfo in elements)
@@ -63,6 +67,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                 }
                 common = common == null ? own : common.Where(p => own.ContainsKey(p.Key)).ToDictionary(p => p.Key, p => p.Value);
                 row[ElementColumnName] = elementInfo;
+                row[IdColumnName] = (int)elementInfo.Id;
                 row[EditableParametersColumnName] = editable;
                 table.Rows.Add(row);
             }

@@ -1,7 +1,7 @@
 // Placeholders (helper m2c) for the members of Modify2CommonCommandsCntroller.cs that .6.cs and .7.cs use, while that
 // file is not built yet: its fields, InitController and the modeless transaction helpers. InitController only takes
 // the browser, application, document and grid menu as the real one does first (no menu is built); the transaction
-// helpers do nothing. This file goes when Modify2CommonCommandsCntroller.cs is brought in.
+// helpers are the real ones. This file goes when Modify2CommonCommandsCntroller.cs is brought in.
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -31,6 +31,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
         protected ToolStripMenuItem menuItemCalculateElevationsLevelBottom;
         protected ContextMenuStrip GridContextMenu;
         protected bool isModlessForm = false;
+        protected Autodesk.Revit.DB.Transaction _transaction;
 
         /// <summary>Modify2CommonCommandsCntroller.cs holds the real one (which also builds the grid menu).</summary>
         public virtual void InitController(ref ElementBrowserModify2 elementBrowser)
@@ -42,14 +43,36 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
             isModlessForm = !_elementBrowser.FindForm().Modal;
         }
 
-        /// <summary>Modify2CommonCommandsCntroller.cs holds the real one.</summary>
+        /// <summary>As in Modify2CommonCommandsCntroller.cs.</summary>
         public void CommitModelessTransaction(bool rollBack = false)
         {
+            if (isModlessForm)
+            {
+                try
+                {
+                    if (!rollBack)
+                    {
+                        _transaction.Commit();
+                        return;
+                    }
+                    _transaction.RollBack();
+                }
+                catch { }
+            }
         }
 
-        /// <summary>Modify2CommonCommandsCntroller.cs holds the real one.</summary>
+        /// <summary>As in Modify2CommonCommandsCntroller.cs.</summary>
         public void StartTransactionForModeless(string transactionName)
         {
+            if (isModlessForm)
+            {
+                try
+                {
+                    _transaction = new Autodesk.Revit.DB.Transaction(_document, transactionName);
+                    _transaction.Start();
+                }
+                catch { }
+            }
         }
     }
 }
