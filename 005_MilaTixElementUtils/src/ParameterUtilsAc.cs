@@ -11,14 +11,30 @@ namespace MilaTix.ElementUtils
         public static Parameter GetParameter_InstanceOrType(Element element, string name) =>
             element.LookupParameter(name) ?? element.Document?.GetElement(element.GetTypeId())?.LookupParameter(name);
 
+        /// <summary>The element's parameter of that name, else its type's (isType then true).</summary>
+        public static Parameter GetParameter_InstanceOrType(Element element, string name, ref bool isType)
+        {
+            Parameter parameter = element.LookupParameter(name);
+            isType = false;
+            if (parameter != null) return parameter;
+            parameter = element.Document?.GetElement(element.GetTypeId())?.LookupParameter(name);
+            isType = parameter != null;
+            return parameter;
+        }
+
+        /// <summary>Writes a value typed as text as the parameter stores it (see SetParameterValue).</summary>
+        public static bool SetParameterValueString(Parameter parameter, string value) => SetParameterValue(parameter, (object)value);
+
         /// <summary>The instance's parameter of that name, else its type's; null without one.</summary>
         public static Parameter GetParameter(Element element, string name) =>
             element == null ? null : GetParameter_InstanceOrType(element, name);
 
         /// <summary>The parameter's value (double, int, text or element id); null when the element has no such parameter or no value.</summary>
-        public static object GetParameterValue(Element element, BuiltInParameter parameter)
+        public static object GetParameterValue(Element element, BuiltInParameter parameter) => GetParameterValue(element?.get_Parameter(parameter));
+
+        /// <summary>The parameter's value (double, int, text or element id); null when there is no parameter or no value.</summary>
+        public static object GetParameterValue(Parameter p)
         {
-            var p = element?.get_Parameter(parameter);
             if (p == null || !p.HasValue) return null;
             switch (p.StorageType)
             {

@@ -68,6 +68,20 @@ namespace MilaTix.Tests
                 row.Cells[column].Selected = true;
         }
 
+        /// <summary>
+        /// A command run in an open transaction, as a modal dialog's commands are (a modeless one opens its own: until
+        /// Modify2CommonCommandsCntroller.cs is built, its placeholder opens none).
+        /// </summary>
+        private static void InTransaction(UIApplication uiApp, Action command)
+        {
+            using (var t = new Transaction(uiApp.ActiveUIDocument.Document, "command"))
+            {
+                t.Start();
+                command();
+                t.Commit();
+            }
+        }
+
         private static string Mark(Element e) => e.LookupParameter("Mark").AsString();
 
         private static DataRow Row(MODIFY2_TEST form, string mark) =>
@@ -80,7 +94,7 @@ namespace MilaTix.Tests
             using (var form = Dialog(uiApp, out var commands))
             {
                 SelectColumn(form, "Top");
-                commands.RecalculateElevations("PT");
+                InTransaction(uiApp, () => commands.RecalculateElevations("PT"));
             }
 
             var tops = uiApp.ActiveUIDocument.Document.Elements.OfType<Wall>().OrderBy(w => Mark(w)).Select(w => w.LookupParameter("Top").AsDouble());
@@ -99,7 +113,7 @@ namespace MilaTix.Tests
                 commands.InitalizeCalculateCoordinatesMenuItem(0);
                 SelectColumn(form, "Coordinates");
                 var menu = (ToolStripMenuItem)form.elementBrowser.bidBrowser.GridContextMenu.Items["menuItemCalculateCoordinates"];
-                menu.DropDownItems["menuItemSharedByStartPoint"].PerformClick();
+                InTransaction(uiApp, () => menu.DropDownItems["menuItemSharedByStartPoint"].PerformClick());
                 typeof(Modify2CommonCommandsCntroller).GetMethod("CalculateCoordinates", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(commands, new object[] { MilaTix.Revit.Extentions.Common.Controls.Modify2MenuCommands.CurveCalculationtype.SharedStartPoint });
 
                 Assert.Equal("X=30.480; Y=62.484; Z=2.134", Row(form, "W2")["Coordinates"]);
@@ -150,6 +164,38 @@ namespace MilaTix.Tests
             }
 
             Assert.All(doc.Elements.OfType<FamilyInstance>(), d => Assert.Equal(wide.Id, d.GetTypeId()));
+        }
+
+        [Fact]
+        public void Framing_start_location_marks_name_the_grid_crossing_at_each_beams_start()
+        {
+            var doc = new Document();
+            var framing = doc.Settings.Categories.get_Item(BuiltInCategory.OST_StructuralFraming);
+            using (var t = new Transaction(doc, "model"))
+            {
+                t.Start();
+                foreach (var (name, from, to) in new[] { ("A", new XYZ(0, -5, 0), new XYZ(0, 10, 0)), ("B", new XYZ(10, -5, 0), new XYZ(10, 10, 0)),
+                    ("1", new XYZ(-5, 0, 0), new XYZ(15, 0, 0)), ("2", new XYZ(-5, 5, 0), new XYZ(15, 5, 0)) })
+                    Grid.Create(doc, Line.CreateBound(from, to)).Name = name;
+                for (int i = 0; i < 2; i++)
+                {
+                    var beam = doc.AddElement(new FamilyInstance { Category = framing, Location = new LocationCurve(Line.CreateBound(new XYZ(0.2, 5 * i, 3), new XYZ(9.8, 5 * i, 3))) });
+                    beam.AddParameter("Mark", StorageType.String, "B" + i);
+                    beam.AddParameter("Grid", StorageType.String, "");
+                }
+                t.Commit();
+            }
+            var uiApp = new UIApplication(new Autodesk.Revit.ApplicationServices.Application()) { ActiveUIDocument = new UIDocument(doc) };
+            uiApp.ActiveUIDocument.Selection.SetElementIds(doc.Elements.OfType<FamilyInstance>().Select(b => b.Id).ToList());
+
+            using (var form = Dialog(uiApp, out var commands))
+            {
+                SelectColumn(form, "Grid");
+                InTransaction(uiApp, () => typeof(Modify2CommonCommandsCntroller).GetMethod("menuItemSetFramingLocationMarkStart_ClickTask", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(commands, new object[] { null, EventArgs.Empty }));
+            }
+
+            Assert.Equal(new[] { "A-1", "A-2" }, doc.Elements.OfType<FamilyInstance>().OrderBy(Mark).Select(b => b.LookupParameter("Grid").AsString()));
         }
 
         [Fact]
