@@ -199,6 +199,37 @@ namespace MilaTix.Tests
         }
 
         [Fact]
+        public void Copy_host_mark_writes_each_doors_wall_mark_into_the_selected_column()
+        {
+            var uiApp = Walls();
+            var doc = uiApp.ActiveUIDocument.Document;
+            var doors = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Doors);
+            using (var t = new Transaction(doc, "model"))
+            {
+                t.Start();
+                var door = doc.AddElement(new FamilySymbol { Category = doors, Name = "900", FamilyName = "Single" });
+                foreach (var wall in doc.Elements.OfType<Wall>().ToList())
+                {
+                    wall.AddParameter("Wall Mark", StorageType.String, "WM-" + Mark(wall), BuiltInParameter.ALL_MODEL_MARK);
+                    var d = doc.Create.NewFamilyInstance(XYZ.Zero, door, wall, null, Autodesk.Revit.DB.Structure.StructuralType.NonStructural);
+                    d.AddParameter("Mark", StorageType.String, "D-" + Mark(wall));
+                    d.AddParameter("Wall", StorageType.String, "");
+                }
+                t.Commit();
+            }
+            uiApp.ActiveUIDocument.Selection.SetElementIds(doc.Elements.OfType<FamilyInstance>().Select(d => d.Id).ToList());
+
+            using (var form = Dialog(uiApp, out var commands))
+            {
+                SelectColumn(form, "Wall");
+                InTransaction(uiApp, () => typeof(Modify2CommonCommandsCntroller).GetMethod("menuItemCopyHostElementMark_ClickTask", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(commands, new object[] { null, EventArgs.Empty }));
+            }
+
+            Assert.Equal(new[] { "WM-W1", "WM-W2" }, doc.Elements.OfType<FamilyInstance>().OrderBy(Mark).Select(d => d.LookupParameter("Wall").AsString()));
+        }
+
+        [Fact]
         public void Updater_feeds_a_changed_an_added_and_a_deleted_wall_into_the_modeless_dialog()
         {
             var uiApp = Walls();
