@@ -62,6 +62,12 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             bidBrowser.Dock = DockStyle.Fill;
             bidBrowser.Name = "bidBrowser";
             Controls.Add(bidBrowser);
+            bidBrowser.DataSourceChanged += (sender, e) =>
+            {
+                foreach (string name in hiddenColumns)
+                    if (bidBrowser.DataGridView.Columns.Contains(name))
+                        bidBrowser.DataGridView.Columns[name].Visible = false;
+            };
         }
 
         /// <summary>Sets the settings file (sp_&lt;Category&gt;.xml) the columns are read from.</summary>
@@ -209,16 +215,8 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         /// <summary>The elements of the selected rows (GetSelectedRows).</summary>
         public List<Element> GetSelectedElements()
         {
-            return GetSelectedRows().Select(RowInfo).Where(i => i != null && i.Element.IsValidObject).Select(i => i.Element).Distinct().ToList();
-        }
-
-        /// <summary>The element of a grid row (the grid shows a copy of the browser's row, which holds it).</summary>
-        private ElementInfoCS RowInfo(DataGridViewRow row)
-        {
-            DataRow shown = (row.DataBoundItem as DataRowView)?.Row;
-            if (shown == null || bidBrowser.NewOldRows == null || !bidBrowser.NewOldRows.TryGetValue(shown, out DataRow source) || source.RowState == DataRowState.Deleted)
-                return null;
-            return source[ElementsToDataTable.ElementColumnName] as ElementInfoCS;
+            return GetSelectedRows().Select(r => (r.Cells[ElementsToDataTable.ElementColumnName].Value as ElementInfoCS)?.Element)
+                .Where(e => e != null).ToList();
         }
 
         public List<DataGridViewColumn> GetSelectedColumns()
@@ -368,7 +366,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             HashSet<ElementInfoCS> selected = selectedElements ?? new HashSet<ElementInfoCS>();
             bidBrowser.DataGridView.ClearSelection();
             foreach (DataGridViewRow row in bidBrowser.DataGridView.Rows)
-                if (RowInfo(row) is ElementInfoCS info && selected.Contains(info))
+                if (row.Cells[ElementsToDataTable.ElementColumnName].Value is ElementInfoCS info && selected.Contains(info))
                     row.Selected = true;
         }
 
@@ -407,6 +405,8 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             if (visible.Count == 0)
                 visible = _dataTable.Columns.Cast<DataColumn>().Select(c => c.ColumnName).Where(n => !hidden.Contains(n)).ToList();
             visible.AddRange(_addedParameters.Where(n => _dataTable.Columns.Contains(n) && !visible.Contains(n)));
+            // the grid carries the hidden columns too (the row's element, its editable parameters, its id), not shown
+            visible.AddRange(hidden.Where(n => _dataTable.Columns.Contains(n) && !visible.Contains(n)));
             bidBrowser.Init(uiApp, _dataTable, visible, controler, _allElements, _allDocuments);
         }
 

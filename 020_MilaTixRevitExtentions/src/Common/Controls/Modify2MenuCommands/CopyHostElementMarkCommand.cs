@@ -36,7 +36,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2MenuCommands
             ref List<Element> elements, DataGridView dataGridView, System.Func<Parameter, bool> fits, bool orTypeParameter)
         {
             parameterNotSelected = true;
-            var selected = SelectedElements(dataGridView);
+            var selected = BidDataUtils.GetSelectedElements(dataGridView);
             var categories = selected.Select(e => e.Category).Where(c => c != null).GroupBy(c => c.Id.Value).ToList();
             if (selected.Count == 0 || categories.Count != 1) return false;
             category = categories[0].First();
@@ -55,18 +55,6 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2MenuCommands
                 parameterNotSelected = false;
             }
             return true;
-        }
-
-        /// <summary>
-        /// The elements of the grid's rows that have a selected cell: the Modify elements browser's grid shows copies of
-        /// its rows without their elements (the browser finds them); a bid data grid holds them in a hidden column.
-        /// </summary>
-        private static List<Element> SelectedElements(DataGridView dataGridView)
-        {
-            Control owner = dataGridView.Parent;
-            while (owner != null && !(owner is ElementBrowserModify2))
-                owner = owner.Parent;
-            return owner is ElementBrowserModify2 browser ? browser.GetSelectedElements() : BidDataUtils.GetSelectedElements(dataGridView);
         }
 
         /// <summary>Writes each hosted element's host mark into its text parameter of that name; true when one was written.</summary>
