@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using MilaTix.ElementExtentions;
 using MilaTix.Revit.Extentions.Common.Controls;
 using MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers;
 using MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers.ModifyModlessFormControls;
@@ -68,18 +67,13 @@ namespace MilaTix.Tests
                 row.Cells[column].Selected = true;
         }
 
-        /// <summary>
-        /// A command run in an open transaction, as a modal dialog's commands are (a modeless one opens its own: until
-        /// Modify2CommonCommandsCntroller.cs is built, its placeholder opens none).
-        /// </summary>
-        private static void InTransaction(UIApplication uiApp, Action command)
+        /// <summary>Clicks the grid menu's item (of a submenu: its parent's name first).</summary>
+        private static void Click(MODIFY2_TEST form, params string[] names)
         {
-            using (var t = new Transaction(uiApp.ActiveUIDocument.Document, "command"))
-            {
-                t.Start();
-                command();
-                t.Commit();
-            }
+            ToolStripItem item = form.elementBrowser.bidBrowser.GridContextMenu.Items[names[0]];
+            foreach (var name in names.Skip(1))
+                item = ((ToolStripMenuItem)item).DropDownItems[name];
+            item.PerformClick();
         }
 
         private static string Mark(Element e) => e.LookupParameter("Mark").AsString();
@@ -91,10 +85,10 @@ namespace MilaTix.Tests
         public void Project_top_elevations_are_written_into_the_selected_column_of_both_walls()
         {
             var uiApp = Walls();
-            using (var form = Dialog(uiApp, out var commands))
+            using (var form = Dialog(uiApp, out _))
             {
                 SelectColumn(form, "Top");
-                InTransaction(uiApp, () => commands.RecalculateElevations("PT"));
+                Click(form, "menuItemCalculateElevations", "menuItemCalculateElevationsProjectTop");
             }
 
             var tops = uiApp.ActiveUIDocument.Document.Elements.OfType<Wall>().OrderBy(w => Mark(w)).Select(w => w.LookupParameter("Top").AsDouble());
@@ -108,13 +102,10 @@ namespace MilaTix.Tests
             var doc = uiApp.ActiveUIDocument.Document;
             // the internal origin lies at east 100 ft, north 200 ft of the shared system
             doc.AddElement(new ProjectLocation { Name = "Survey", Transform = Transform.CreateTranslation(new XYZ(-100, -200, 0)) });
-            using (var form = Dialog(uiApp, out var commands))
+            using (var form = Dialog(uiApp, out _))
             {
-                commands.InitalizeCalculateCoordinatesMenuItem(0);
                 SelectColumn(form, "Coordinates");
-                var menu = (ToolStripMenuItem)form.elementBrowser.bidBrowser.GridContextMenu.Items["menuItemCalculateCoordinates"];
-                InTransaction(uiApp, () => menu.DropDownItems["menuItemSharedByStartPoint"].PerformClick());
-                typeof(Modify2CommonCommandsCntroller).GetMethod("CalculateCoordinates", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(commands, new object[] { MilaTix.Revit.Extentions.Common.Controls.Modify2MenuCommands.CurveCalculationtype.SharedStartPoint });
+                Click(form, "menuItemCalculateCoordinates", "menuItemSharedByStartPoint");
 
                 Assert.Equal("X=30.480; Y=62.484; Z=2.134", Row(form, "W2")["Coordinates"]);
             }
@@ -158,8 +149,7 @@ namespace MilaTix.Tests
                     return true;
                 }))
                 {
-                    typeof(Modify2CommonCommandsCntroller).GetMethod("ReplaceDoorClickTask", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                        .Invoke(commands, new object[] { null, EventArgs.Empty });
+                    Click(form, "menuItemReplaceDoor");
                 }
             }
 
@@ -188,11 +178,10 @@ namespace MilaTix.Tests
             var uiApp = new UIApplication(new Autodesk.Revit.ApplicationServices.Application()) { ActiveUIDocument = new UIDocument(doc) };
             uiApp.ActiveUIDocument.Selection.SetElementIds(doc.Elements.OfType<FamilyInstance>().Select(b => b.Id).ToList());
 
-            using (var form = Dialog(uiApp, out var commands))
+            using (var form = Dialog(uiApp, out _))
             {
                 SelectColumn(form, "Grid");
-                InTransaction(uiApp, () => typeof(Modify2CommonCommandsCntroller).GetMethod("menuItemSetFramingLocationMarkStart_ClickTask", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .Invoke(commands, new object[] { null, EventArgs.Empty }));
+                Click(form, "menuItemSetFramingLocationMark", "menuItemSetFramingLocationMarkStart");
             }
 
             Assert.Equal(new[] { "A-1", "A-2" }, doc.Elements.OfType<FamilyInstance>().OrderBy(Mark).Select(b => b.LookupParameter("Grid").AsString()));
@@ -219,11 +208,10 @@ namespace MilaTix.Tests
             }
             uiApp.ActiveUIDocument.Selection.SetElementIds(doc.Elements.OfType<FamilyInstance>().Select(d => d.Id).ToList());
 
-            using (var form = Dialog(uiApp, out var commands))
+            using (var form = Dialog(uiApp, out _))
             {
                 SelectColumn(form, "Wall");
-                InTransaction(uiApp, () => typeof(Modify2CommonCommandsCntroller).GetMethod("menuItemCopyHostElementMark_ClickTask", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .Invoke(commands, new object[] { null, EventArgs.Empty }));
+                Click(form, "menuItemCopyHostElementMark");
             }
 
             Assert.Equal(new[] { "WM-W1", "WM-W2" }, doc.Elements.OfType<FamilyInstance>().OrderBy(Mark).Select(d => d.LookupParameter("Wall").AsString()));

@@ -41,6 +41,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         public bool IncludeCopy = true;
         public bool IncludePaste = true;
         public bool IncludeCopyValue = true;
+        /// <summary>The grid menu's "Copy value" and "Calculate value" items; null while the browser has none.</summary>
+        public ToolStripMenuItem menuItemCopyValue;
+        public ToolStripMenuItem miCalculateValue;
 
         /// <summary>The settings file (sp_&lt;Category&gt;.xml) the columns are read from.</summary>
         public string _specifiedParametersFileName;
@@ -62,12 +65,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             bidBrowser.Dock = DockStyle.Fill;
             bidBrowser.Name = "bidBrowser";
             Controls.Add(bidBrowser);
-            bidBrowser.DataSourceChanged += (sender, e) =>
-            {
-                foreach (string name in hiddenColumns)
-                    if (bidBrowser.DataGridView.Columns.Contains(name))
-                        bidBrowser.DataGridView.Columns[name].Visible = false;
-            };
+            bidBrowser.dataGridView.CellValueChanged += DataGridView_CellValueChanged;
+            // The rows' element columns are in the grid (the commands read a row's element there) but not shown.
+            bidBrowser.dataGridView.ColumnAdded += (s, e) => e.Column.Visible = !hiddenColumns.Contains(e.Column.Name);
         }
 
         /// <summary>Sets the settings file (sp_&lt;Category&gt;.xml) the columns are read from.</summary>
@@ -194,6 +194,44 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         }
 
         public void DataGridView_CellFormattingSchedule(object sender, DataGridViewCellFormattingEventArgs e)
+        {
+        }
+
+        /// <summary>Writes an edited cell into its row's element's parameter (the column's name); not while ExecuteUpdater is off.</summary>
+        public void DataGridView_CellValueChanged(object sender, DataGridViewCellEventArgs e)
+        {
+            WriteCell(e, false);
+        }
+
+        /// <summary>Writes an edited cell into the type of its row's element (the column names the type's parameter).</summary>
+        public void DataGridView_CellValueChangedTypeParam(object sender, DataGridViewCellEventArgs e)
+        {
+            WriteCell(e, true);
+        }
+
+        private void WriteCell(DataGridViewCellEventArgs e, bool typeParameter)
+        {
+            if (!ExecuteUpdater || e.RowIndex < 0 || e.ColumnIndex < 0)
+                return;
+            DataGridView grid = bidBrowser.dataGridView;
+            ElementInfoCS info = grid.Columns.Contains(ElementsToDataTable.ElementColumnName) ? grid.Rows[e.RowIndex].Cells[ElementsToDataTable.ElementColumnName].Value as ElementInfoCS : null;
+            if (info == null || info.ReadOnly || !info.Element.IsValidObject)
+                return;
+            Element target = typeParameter ? MilaTix.ElementUtils.ElementInfoUtils.GetObjectTypeAsElement(info.Element) : info.Element;
+            Parameter parameter = target?.LookupParameter(grid.Columns[e.ColumnIndex].Name);
+            if (parameter == null || parameter.IsReadOnly)
+                return;
+            object value = grid.Rows[e.RowIndex].Cells[e.ColumnIndex].Value;
+            if (parameter.StorageType == StorageType.Double && value is double number)
+                value = MilaTix.Revit.UnitUtilities.MyUnit.CovertToAPI(number, target.Document, parameter.Definition.GetDataType());
+            MilaTix.ElementUtils.ParameterUtilsAc.SetParameterValueNonApi(target.Document, parameter, value);
+        }
+
+        /// <summary>
+        /// "Set zone" of the grid menu. The item is shown only for MEP spaces (Modify2CommonCommandsCntroller.4's
+        /// SetMenuItemSetZone); giving spaces a zone needs zones in the host stand-in, not there yet, so it does nothing.
+        /// </summary>
+        public void menuItemSetZone_Click(object sender, EventArgs e)
         {
         }
 
@@ -366,7 +404,8 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             HashSet<ElementInfoCS> selected = selectedElements ?? new HashSet<ElementInfoCS>();
             bidBrowser.DataGridView.ClearSelection();
             foreach (DataGridViewRow row in bidBrowser.DataGridView.Rows)
-                if (row.Cells[ElementsToDataTable.ElementColumnName].Value is ElementInfoCS info && selected.Contains(info))
+                if (bidBrowser.DataGridView.Columns.Contains(ElementsToDataTable.ElementColumnName)
+                    && row.Cells[ElementsToDataTable.ElementColumnName].Value is ElementInfoCS info && selected.Contains(info))
                     row.Selected = true;
         }
 
@@ -405,8 +444,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             if (visible.Count == 0)
                 visible = _dataTable.Columns.Cast<DataColumn>().Select(c => c.ColumnName).Where(n => !hidden.Contains(n)).ToList();
             visible.AddRange(_addedParameters.Where(n => _dataTable.Columns.Contains(n) && !visible.Contains(n)));
-            // the grid carries the hidden columns too (the row's element, its editable parameters, its id), not shown
-            visible.AddRange(hidden.Where(n => _dataTable.Columns.Contains(n) && !visible.Contains(n)));
+            visible.AddRange(hidden.Where(n => !visible.Contains(n)));
             bidBrowser.Init(uiApp, _dataTable, visible, controler, _allElements, _allDocuments);
         }
 

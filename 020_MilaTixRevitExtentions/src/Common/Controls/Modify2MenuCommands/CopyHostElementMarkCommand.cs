@@ -70,5 +70,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2MenuCommands
             }
             return written;
         }
+
+        /// <summary>The command is offered for hosted family instances (doors, windows...) of the active model only.</summary>
+        public static bool SetCopyHostElementMarkMenu(List<Element> elements, Autodesk.Revit.UI.UIApplication uiApp) =>
+            elements != null && elements.Count > 0 && elements.All(e => e is FamilyInstance fi && fi.Host != null && DocumentUtils.IsActiveUIDocument(uiApp, e.Document));
     }
 }
