@@ -68,10 +68,11 @@ namespace MilaTix.Revit.Extentions.Common.Controls.RoomData.HellperClasses
                     }
                     Curve curve = segment.GetCurve();
                     double height = room.UnboundedHeight;
-                    BoundingBoxXYZ box = wall.get_BoundingBox(null);
-                    if (wallCalculationMetod == WallCalculationMetod.LessWall && box != null && box.Max.Z - roomBase < height)
+                    Parameter wallHeight = wall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM);
+                    if (wallCalculationMetod == WallCalculationMetod.LessWall && wallHeight != null && wall.Location is LocationCurve wallLine)
                     {
-                        height = System.Math.Max(0, box.Max.Z - roomBase);
+                        double wallTop = wallLine.Curve.GetEndPoint(0).Z + (wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET)?.AsDouble() ?? 0) + wallHeight.AsDouble();
+                        height = System.Math.Max(0, System.Math.Min(height, wallTop - roomBase));
                     }
                     double brutto = curve.Length * height;
                     double openings = 0;
@@ -124,6 +125,18 @@ namespace MilaTix.Revit.Extentions.Common.Controls.RoomData.HellperClasses
             var start = points.OrderBy(p => (p - origin).DotProduct(direction)).First();
             var end = points.OrderBy(p => (p - origin).DotProduct(direction)).Last();
             return Line.CreateBound(start, end);
+        }
+
+        /// <summary>The same for a selection given as element ids by column (the bid data grid's).</summary>
+        public static bool GetRoomsWalls(UIApplication uiApp, ref DataSet dataSet, ref Dictionary<string, List<ElementId>> selectionIds, WallCalculationMetod wallCalculationMetod,
+            bool showLog, bool useRoomsSelection, List<Element> rooms, bool showRoomsData)
+        {
+            var document = uiApp.ActiveUIDocument.Document;
+            var table = new DataTable();
+            table.Columns.Add("ElementObject", typeof(object));
+            foreach (var id in (selectionIds?.Values.SelectMany(v => v) ?? Enumerable.Empty<ElementId>()).Distinct())
+                table.Rows.Add(document.GetElement(id));
+            return GetRoomsWalls(uiApp, ref dataSet, ref table, wallCalculationMetod, showLog, useRoomsSelection, rooms, showRoomsData);
         }
     }
 }
