@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
+using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI;
 using MilaTix.Revit.Extentions.Common.Controls;
 using MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers;
@@ -187,6 +188,49 @@ namespace MilaTix.Tests
             Assert.Equal(new[] { "messageNoSelectedElementsInTable" }, boxes);
             var room = new FilteredElementCollector(uiApp.ActiveUIDocument.Document).OfCategory(BuiltInCategory.OST_Rooms).FirstElement();
             Assert.Null(room.LookupParameter("SpaceClassCode"));
+        }
+
+        [Fact]
+        public void Set_zone_to_a_new_zone_moves_both_selected_spaces_into_it_and_deletes_the_zone_left_empty()
+        {
+            var uiApp = Model();
+            var doc = uiApp.ActiveUIDocument.Document;
+            Zone old;
+            using (var t = new Transaction(doc, "spaces"))
+            {
+                t.Start();
+                old = doc.AddElement(new Zone { Name = "Old" });
+                var level = doc.AddElement(new Level { Name = "L1" });
+                var phase = doc.AddElement(new Phase { Name = "New Construction" });
+                foreach (var name in new[] { "S1", "S2" })
+                {
+                    var space = doc.AddElement(new Space { Category = doc.Settings.Categories.get_Item(BuiltInCategory.OST_MEPSpaces), Name = name, ZoneId = old.Id, LevelId = level.Id });
+                    space.AddParameter("Comments", StorageType.String, name);
+                    space.AddParameter("Phase", StorageType.ElementId, phase.Id, BuiltInParameter.ROOM_PHASE);
+                }
+                t.Commit();
+            }
+            InDialog(uiApp, BuiltInCategory.OST_MEPSpaces, form =>
+            {
+                SelectCells(form, "Comments", 0, 1);
+                Click(form, "menuItemSetZone");
+            }, f =>
+            {
+                if (f is MilaTix.Revit.Extentions.Forms.FormListSelector)
+                {
+                    f.Controls.Find("listView", true).OfType<ListView>().Single().Items.Cast<ListViewItem>().Single(i => i.Text.StartsWith("<")).Selected = true;
+                    f.Controls.Find("buttonOk", true).OfType<Button>().Single().PerformClick();
+                    return true;
+                }
+                if (!(f is FormGetValue name)) return false;
+                name.tbValue.Text = "North";
+                name.buttonOK.PerformClick();
+                return true;
+            });
+
+            var spaces = new FilteredElementCollector(doc).OfCategory(BuiltInCategory.OST_MEPSpaces).WhereElementIsNotElementType().Cast<Space>().ToList();
+            Assert.All(spaces, s => Assert.Equal("North", s.Zone.Name));
+            Assert.Null(doc.GetElement(old.Id));
         }
     }
 }

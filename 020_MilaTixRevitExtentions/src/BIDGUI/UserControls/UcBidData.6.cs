@@ -387,7 +387,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
                             var selectedZone = frm.SelectedId as Zone;
                             if (selectedZone != null)
                             {
-                                if (!ChangeSpaceZone(selectedSpaces, selectedZone, zones, ref processedElements))
+                                if (!ChangeSpaceZone(DocumentHolder.CurrentProjectDocument, selectedSpaces, selectedZone, zones, ref processedElements))
                                 {
                                     MessageBox.Show(Localization.GetString("messageUnexpectedErrorTryAgain"), MilaTix.Utilities.AppDomainUtils.ConfigAppDomain.GetComponentDisplayName(), MessageBoxButtons.OK, MessageBoxIcon.Information);
                                 }
@@ -406,7 +406,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
 
                                 if (!string.IsNullOrEmpty(newZoneName))
                                 {
-                                    ChangeSpaceZone(selectedSpaces, newZoneName, zones, ref processedElements);
+                                    ChangeSpaceZone(DocumentHolder.CurrentProjectDocument, selectedSpaces, newZoneName, zones, ref processedElements);
                                 }
                             }
 
@@ -466,7 +466,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
         /// default zone is deleted and taken out of the zones list. Returns false when there are no
         /// spaces, none is non-null, or AddSpaces throws.
         /// </summary>
-        private bool ChangeSpaceZone(List<Space> selectedSpaces, Zone zone, List<Zone> zones, ref List<Element> processedElements)
+        internal static bool ChangeSpaceZone(Document document, List<Space> selectedSpaces, Zone zone, List<Zone> zones, ref List<Element> processedElements)
         {
 
             #region Body
@@ -542,7 +542,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
                             // in zones.
                             Zone affectedActual = zones.Where(zn2 => zn2.Id.IntOrLong() == localZ.Id.IntOrLong()).Single();
                             zones.Remove(affectedActual);
-                            DocumentHolder.CurrentProjectDocument.DeleteElement(zn);
+                            document.DeleteElement(zn);
                         }
                     }
                 }
@@ -557,7 +557,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
         /// Creates a zone with the given name on the level and phase of the first non-null space,
         /// then moves all given spaces into it.
         /// </summary>
-        private void ChangeSpaceZone(List<Space> selectedSpaces, string newZoneName, List<Zone> zones, ref List<Element> processedElements)
+        internal static void ChangeSpaceZone(Document document, List<Space> selectedSpaces, string newZoneName, List<Zone> zones, ref List<Element> processedElements)
         {
             #region Body
 
@@ -587,9 +587,9 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
                     // ROOM_PHASE.
                     levelId = selectedSpace.GetParameter(BuiltInParameter.ROOM_PHASE).AsElementId();
 
-                    Phase phase = CollectorUtils.GetElement(DocumentHolder.CurrentProjectDocument, levelId) as Phase;
+                    Phase phase = CollectorUtils.GetElement(document, levelId) as Phase;
 
-                    Zone newZone = DocumentHolder.CurrentProjectDocument.Create.NewZone(selectedSpace.Level(), phase);
+                    Zone newZone = document.Create.NewZone(selectedSpace.Level(), phase);
                     newZone.Name = newZoneName;
 
 
@@ -600,7 +600,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
 
                     {
 
-                        if (!ChangeSpaceZone(selectedSpaces, newZone, zones, ref processedElements))
+                        if (!ChangeSpaceZone(document, selectedSpaces, newZone, zones, ref processedElements))
                         {
                             MessageBox.Show("Unexpected Error Ocuured. Pleas try again.");
                         }

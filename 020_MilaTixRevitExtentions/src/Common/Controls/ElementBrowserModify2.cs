@@ -235,11 +235,40 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         }
 
         /// <summary>
-        /// "Set zone" of the grid menu. The item is shown only for MEP spaces (Modify2CommonCommandsCntroller.4's
-        /// SetMenuItemSetZone); giving spaces a zone needs zones in the host stand-in, not there yet, so it does nothing.
+        /// "Set zone" of the grid menu (shown for MEP spaces only: Modify2CommonCommandsCntroller.4's SetMenuItemSetZone):
+        /// the selected spaces go into the zone picked, or into a new zone of the name entered, as the bid data grid's
+        /// command does (UcBidData.ChangeSpaceZone); zones left empty are deleted.
         /// </summary>
         public void menuItemSetZone_Click(object sender, EventArgs e)
         {
+            List<Autodesk.Revit.DB.Mechanical.Space> spaces = MilaTix.ElementUtils.ElementListExtensions.ConvertToSpaces(GetSelectedElements());
+            if (spaces.Count == 0)
+                return;
+            Document document = uiApp.ActiveUIDocument.Document;
+            List<Autodesk.Revit.DB.Mechanical.Zone> zones = MilaTix.ElementUtils.CollectorUtils.GetZones(document);
+            List<KeyValuePair<string, object>> pairs = zones.Select(z => new KeyValuePair<string, object>(z.Name, z)).ToList();
+            pairs.Add(new KeyValuePair<string, object>("<" + Ac.Mui.Localization.GetString("globalCaptionNewZone") + ">", null));
+            MilaTix.Revit.Extentions.Forms.FormListSelector selector = new MilaTix.Revit.Extentions.Forms.FormListSelector(pairs);
+            if (selector.ShowDialog() != DialogResult.OK)
+                return;
+            string newZoneName = null;
+            if (selector.SelectedId == null)
+            {
+                FormGetValue getName = new FormGetValue(Ac.Mui.Localization.GetString("messageEnterNewZoneName"), typeof(string));
+                if (getName.ShowDialog() != DialogResult.OK || string.IsNullOrEmpty(newZoneName = getName.ReturnValue as string))
+                    return;
+            }
+            // A modal dialog's commands run in the caller's transaction; a modeless one opens its own.
+            Transaction transaction = document.IsModifiable ? null : MilaTix.Revit.Extentions.Utilities.TransactionUtilities.Start(document, Ac.Mui.Localization.GetString("menuItemSetZone"));
+            List<Element> processed = new List<Element>();
+            if (selector.SelectedId is Autodesk.Revit.DB.Mechanical.Zone zone)
+                MilaTix.Revit.Extentions.BIDGUI.UserControls.UcBidData.ChangeSpaceZone(document, spaces, zone, zones, ref processed);
+            else
+                MilaTix.Revit.Extentions.BIDGUI.UserControls.UcBidData.ChangeSpaceZone(document, spaces, newZoneName, zones, ref processed);
+            if (transaction != null)
+                MilaTix.Revit.Extentions.Utilities.TransactionUtilities.Commit(transaction);
+            if (processed.Count > 0)
+                RefreshDataLIGHT(string.Empty);
         }
 
         /// <summary>The columns the browser keeps hidden, every parameter met and those all its elements have (set when it lays them out).</summary>
