@@ -229,7 +229,8 @@ namespace MilaTix.Revit.Extentions.Common.Controls
 
         /// <summary>
         /// "Set zone" of the grid menu. The item is shown only for MEP spaces (Modify2CommonCommandsCntroller.4's
-        /// SetMenuItemSetZone); giving spaces a zone needs zones in the host stand-in, not there yet, so it does nothing.
+        /// SetMenuItemSetZone). Giving the spaces a zone (as the bid data grid's UcBidData.6 does) is not written for this
+        /// browser yet, so it does nothing.
         /// </summary>
         public void menuItemSetZone_Click(object sender, EventArgs e)
         {
