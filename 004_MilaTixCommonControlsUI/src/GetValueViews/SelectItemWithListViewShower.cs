@@ -25,6 +25,7 @@ namespace MilaTix.CommonControls.UI.GetValueViews
             {
                 var list = new ListBox { Name = "listBoxItems", Dock = DockStyle.Fill };
                 list.Items.AddRange(_viewModel.Items.Cast<object>().ToArray());
+                if (_viewModel.SelectedItem != null) list.SelectedItem = _viewModel.SelectedItem;
                 var ok = new Button { Name = "buttonOK", Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
                 form.Controls.Add(list);
                 form.Controls.Add(ok);
