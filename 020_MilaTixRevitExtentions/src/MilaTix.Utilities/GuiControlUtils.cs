@@ -5,6 +5,12 @@ namespace MilaTix.Utilities
 {
     public static class GuiControlUtils
     {
+        /// <summary>The menu item of that name among the items (and their submenus), or null.</summary>
+        public static ToolStripMenuItem GetToolStripMenuItemByName(ToolStripItemCollection items, string name)
+        {
+            return items.Find(name, true).OfType<ToolStripMenuItem>().FirstOrDefault();
+        }
+
         /// <summary>The control of that name among a control's children (at any depth), or null.</summary>
         public static Control GetControlByName(Control parent, string name)
         {

@@ -9,7 +9,7 @@ namespace MilaTix.Revit.Extentions.Utilities
     public static class DataSetUtilities
     {
         /// <summary>A row's value as a bool: false when the column is missing, empty or not a truth value.</summary>
-        public static bool GetValueBool(System.Data.DataRow row, string columnName)
+        public static bool GetValueBool(this System.Data.DataRow row, string columnName)
         {
             if (row == null || !row.Table.Columns.Contains(columnName)) return false;
             var value = row[columnName];

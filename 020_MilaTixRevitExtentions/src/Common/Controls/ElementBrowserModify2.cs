@@ -129,6 +129,8 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             bidBrowser.ElementsDictionary = elementsDictionary;
             bidBrowser.elementSpaceDictionary = elementSpaceDictionary;
             bidBrowser.InterferenceRunManagerTable = interferenceRunManager;
+            bidBrowser.ElementRelations = elementRelations;
+            bidBrowser.AdditionalInfo = aditionalInfo;
             return Init(uiApp, allDocuments, elements, selectedElements, categoryIds, includeTypes, ref selectedCategoriesName, false);
         }
 
@@ -452,8 +454,38 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                 visible = _dataTable.Columns.Cast<DataColumn>().Select(c => c.ColumnName).Where(n => !hidden.Contains(n)).ToList();
             visible.AddRange(_addedParameters.Where(n => _dataTable.Columns.Contains(n) && !visible.Contains(n)));
             visible.AddRange(hidden.Where(n => !visible.Contains(n)));
-            bidBrowser.Init(uiApp, _dataTable, visible, controler, _allElements, _allDocuments);
+            if (bidBrowser.ElementRelations == null)
+            {
+                bidBrowser.Init(uiApp, _dataTable, visible, controler, _allElements, _allDocuments);
+                return;
+            }
+            // An interference (relation tables set): its tree finds the rows by UNIQUE_ID; the tree kept is the browser's.
+            _dataTable.Columns.Add("UNIQUE_ID", typeof(string));
+            foreach (DataRow row in _dataTable.Rows)
+                row["UNIQUE_ID"] = (row[ElementsToDataTable.ElementColumnName] as ElementInfoCS)?.Element.UniqueId;
+            _dataTable.AcceptChanges();
+            bidBrowser.InitIntersection(uiApp, _dataTable, visible, controler, uiApp.ActiveUIDocument.Document, null, bidBrowser.ElementsDictionary,
+                bidBrowser.elementSpaceDictionary, bidBrowser.InterferenceRunManagerTable, bidBrowser.treeViewController);
         }
+
+        /// <summary>
+        /// Lays the interference out again from bidBrowser.ElementsDictionary: each checked element and those it clashes
+        /// with. A new interference starts with the default tree; else the browser's tree (e.g. reversed) is kept.
+        /// </summary>
+        public void RegenerateTreeInterferenceWithTable(bool startNewInterference)
+        {
+            if (startNewInterference)
+                bidBrowser.treeViewController = null;
+            _allElements = bidBrowser.ElementsDictionary.SelectMany(p => new[] { p.Key }.Concat(p.Value ?? new List<Element>()))
+                .Distinct().Select(e => new ElementInfoCS(e, false)).ToList();
+            FillBrowser();
+        }
+
+        /// <summary>Reads the values again and builds the tree anew.</summary>
+        public void RegenerateTree(bool updateFilter) => RefreshDataHEAVY(updateFilter, false);
+
+        /// <summary>Reads the columns chosen (settings file) again and shows the elements by them.</summary>
+        public void ReloadSelectedParameterAndRefreshBidBrowser() => RefreshConfiguration();
 
         private List<string> SelectedParameterNames()
         {

@@ -1,8 +1,6 @@
 using MilaTix.ElementExtentions;
 using MilaTix.ElementUtils;
-using MilaTix.Revit.Extentions.Common.BidBrowserTreeControl.TreeViewControllers;
 using MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers;
-using MilaTix.Revit.ExtentionsResources;
 using MilaTix.Utilities;
 using MilaTix.Utilities.Extensions;
 using Autodesk.Revit.DB;
@@ -197,7 +195,7 @@ namespace MilaTix.Revit.Extentions.Common.InterferenceCheck.WithTable
         {
             if (this._elementBrowser._bem != null)
             {
-                this._elementBrowser._bem.UnhideHiddenElemens();
+                this._elementBrowser._bem.UnhideHiddenElements();
             }
         }
 

@@ -1,15 +1,7 @@
-using MilaTix.Revit.Extentions.Common.BidBrowserTreeControl.TreeViewControllers;
 using MilaTix.Revit.Extentions.Common.Controls;
 using MilaTix.Revit.Extentions.Common.Controls.DataSerializations;
 using MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers;
-using MilaTix.Revit.Extentions.Common.Controls.Wpf;
-using MilaTix.Revit.Extentions.Common.Controls.Wpf.ElementBrowser.Columns;
-using MilaTix.Revit.Extentions.Common.Controls.Wpf.Serilization.Classes;
-using MilaTix.Revit.Extentions.Common.Data.Enums;
-using MilaTix.Revit.Extentions.Controls.Wpf.ElementBrowser.Columns;
-using MilaTix.Revit.Extentions.DataSet;
 using MilaTix.Revit.Extentions.Utilities;
-using MilaTix.Revit.ExtentionsResources;
 using MilaTix.Utilities;
 using MilaTix.Utilities.AppDomainUtils;
 using System;

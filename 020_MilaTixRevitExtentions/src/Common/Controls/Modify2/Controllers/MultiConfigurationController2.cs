@@ -1,9 +1,12 @@
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using MilaTix.ElementExtentions;
 using MilaTix.Revit.Extentions.BIDGUI.BidDataFormMultiConfiguration;
+using MilaTix.Revit.Extentions.Utilities;
+using MilaTix.Utilities;
 using MilaTix.Utilities.AppDomainUtils;
 
 namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
@@ -29,7 +32,11 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
         public List<ElementInfoCS> AllElements;
         public HashSet<ElementInfoCS> SelectedElements;
         /// <summary>The configuration's sort (grid fields in order); null or empty: none.</summary>
-        public List<string> SortFilterController;
+        public SortFilterController SortFilterController;
+        /// <summary>The saved configurations (rows FullPath, Files, Value, IsDefault; the first row, without a value, is
+        /// "none chosen"); choosing one opens it. The button saves the browser's settings under a new name.</summary>
+        public ComboBox _comboBoxSavedConfiguration = new ComboBox { BindingContext = new BindingContext(), DropDownStyle = ComboBoxStyle.DropDownList };
+        public Button _buttonSaveAs = new Button { Text = "Save As" };
         /// <summary>Puts the form's own controls (check boxes) on the browser's button row; set by the form.</summary>
         public System.Action<Control> _refreshControls;
         protected string _selectedParametersFileName;
@@ -46,6 +53,8 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
         public MultiConfigurationController2(string ConfigurationFolder)
         {
             this.ConfigurationFolder = ConfigurationFolder;
+            _comboBoxSavedConfiguration.SelectedIndexChanged += comboBoxSavedConfiguration_SelectedIndexChanged;
+            _buttonSaveAs.Click += (s, e) => SaveFileAs();
         }
 
         public void InitController(ref ElementBrowserModify2 elementBrowser, bool full)
@@ -56,8 +65,77 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                 _selectedParametersFileName = controler.SelectedParametersFile;
                 _groupingFileName = controler.GroupingFile;
             }
-            _checkBoxUpdateParametersByFormulas.Enabled = !ForceDisableCalculateFormulasRefreshCheckBox;
+            SetSavedConfiguration();
+            SetConfigurationControls();
             IsLoaded = true;
+        }
+
+        /// <summary>Puts the configuration's own controls in the state the form allows.</summary>
+        public void SetConfigurationControls()
+        {
+            _checkBoxUpdateParametersByFormulas.Enabled = !ForceDisableCalculateFormulasRefreshCheckBox;
+        }
+
+        /// <summary>Lists the saved configurations in the combo.</summary>
+        public void SetSavedConfiguration()
+        {
+            DataTable table = new DataTable();
+            table.Columns.Add("FullPath");
+            table.Columns.Add("Files");
+            table.Columns.Add("Value");
+            table.Columns.Add("IsDefault", typeof(bool));
+            table.Rows.Add(null, Ac.Mui.Localization.GetString("globalCaptionPleaseSelectConfiguration"), null, false);
+            foreach (string name in GetConfigurationNames())
+            {
+                GetFiles(name, out string filters, out _);
+                table.Rows.Add(filters, name, name, false);
+            }
+            _comboBoxSavedConfiguration.DisplayMember = "Files";
+            _comboBoxSavedConfiguration.ValueMember = "Value";
+            _comboBoxSavedConfiguration.DataSource = table;
+        }
+
+        public virtual void comboBoxSavedConfiguration_SelectedIndexChanged(object sender, System.EventArgs e)
+        {
+            if (IsLoaded && _comboBoxSavedConfiguration.SelectedValue is string name && name != "")
+                OpenConfiguration1(name);
+        }
+
+        /// <summary>Asks a name and saves the browser's settings and sort under it; a taken name is said and nothing is written.</summary>
+        public virtual void SaveFileAs()
+        {
+            FormGetValue fgv = new FormGetValue(_buttonSaveAs.Text, typeof(string), Ac.Mui.Localization.GetString("messageEnterConfigurationName"));
+            SetSelectedValue(ref fgv);
+            string name = fgv.ShowDialog() == DialogResult.OK ? fgv.ReturnValue : null;
+            if (!name.IsFileNameValid(true))
+                return;
+            if (!SaveFileAs(name))
+                MessageBoxUtilities.ShowText(Ac.Mui.Localization.GetString("messageConfiguration001", name), MessageBoxIcon.Exclamation);
+            else
+                SerializeSortFilterController(name);
+            SetSavedConfiguration();
+        }
+
+        /// <summary>The chosen configuration's name is offered as the new name.</summary>
+        protected void SetSelectedValue(ref FormGetValue form)
+        {
+            if (_comboBoxSavedConfiguration.SelectedValue is string name && name != "")
+                form.SetDefaultValueString(name);
+        }
+
+        private string SortFile(string configurationName) => Path.Combine(ConfigurationFolder, configurationName + ".sort");
+
+        /// <summary>Keeps the sort with the configuration of that name (opening it takes the sort back).</summary>
+        protected void SerializeSortFilterController(string configurationName)
+        {
+            ApplicationData.SerializeXml(SortFilterController ?? new SortFilterController(), SortFile(configurationName));
+        }
+
+        /// <summary>Shows the browser again from its settings files, in the configuration's sort.</summary>
+        public virtual void CloseDataRefresh()
+        {
+            _elementBrowser?.RefreshConfiguration();
+            SetSortFilter();
         }
 
         private string FormulasFile => "formulas_" + _selectedParametersFileName;
@@ -125,12 +203,19 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
         }
 
         /// <summary>Puts the configuration's settings in place of the browser's and shows them again.</summary>
-        public void OpenConfiguration(string configurationName)
+        public void OpenConfiguration1(string configurationName)
         {
             GetFiles(configurationName, out string filters, out string grouping);
-            CopyIfExists(filters, ApplicationData.GetFileName(_selectedParametersFileName));
+            OpenConfigurationDefault(filters);
             CopyIfExists(grouping, ApplicationData.GetFileName(_groupingFileName));
-            _elementBrowser?.RefreshConfiguration();
+            SortFilterController = ApplicationData.DeserializeXml(typeof(SortFilterController), SortFile(configurationName)) as SortFilterController ?? SortFilterController;
+            CloseDataRefresh();
+        }
+
+        /// <summary>Puts a settings file (a default one, by its full path) in place of the browser's.</summary>
+        public void OpenConfigurationDefault(string fullPath)
+        {
+            CopyIfExists(fullPath, ApplicationData.GetFileName(_selectedParametersFileName));
         }
 
         /// <summary>False when the new name is taken or the configuration does not exist.</summary>
@@ -143,6 +228,8 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
             File.Move(filters, newFilters);
             if (File.Exists(grouping))
                 File.Move(grouping, newGrouping);
+            if (File.Exists(SortFile(configurationName)))
+                File.Move(SortFile(configurationName), SortFile(newName));
             return true;
         }
 
@@ -151,6 +238,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
             GetFiles(configurationName, out string filters, out string grouping);
             if (File.Exists(filters)) File.Delete(filters);
             if (File.Exists(grouping)) File.Delete(grouping);
+            if (File.Exists(SortFile(configurationName))) File.Delete(SortFile(configurationName));
         }
 
         private static void CopyIfExists(string from, string to)
@@ -158,5 +246,12 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
             if (File.Exists(from))
                 File.Copy(from, to, true);
         }
+    }
+
+    /// <summary>A configuration's sort: the grid fields in order.</summary>
+    public class SortFilterController : List<string>
+    {
+        /// <summary>Set while the sort is the one picked in the grid rather than the configuration's.</summary>
+        public bool FromSelection;
     }
 }
