@@ -95,6 +95,26 @@ namespace MilaTix.Tests
             }
         }
 
+        [Fact]
+        public void RefreshElementInterference_IsOfferedOnlyOnTheNodeOfACheckedElement()
+        {
+            using (var form = Browser(Walls(), "sp_itfRefresh.xml"))
+            {
+                var tree = form.elementBrowser.bidBrowser.treeView;
+                var item = tree.ContextMenuStrip.Items["menuItemRefreshElementInterferenceInTree"];
+                var checkedWall = tree.Nodes[0].Nodes[0];
+                var offered = new List<bool>();
+                foreach (var node in new[] { tree.Nodes[0], checkedWall, checkedWall.Nodes[0] })
+                {
+                    tree.SelectedNode = node;
+                    tree.ContextMenuStrip.Show(tree, 0, 0);
+                    offered.Add(item.Enabled);
+                    tree.ContextMenuStrip.Close();
+                }
+                Assert.Equal(new[] { false, true, false }, offered);
+            }
+        }
+
         /// <summary>Saves the browser's settings under a name through the Save-as dialog (the browser stays open); keeps the messages shown.</summary>
         private static void SaveAs(Modify2MultiConfigurationControllerForInterference configurations, string name, MessageBoxTexts messages = null)
         {
