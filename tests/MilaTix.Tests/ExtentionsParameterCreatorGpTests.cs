@@ -102,6 +102,29 @@ namespace MilaTix.Tests
         }
 
         [Fact]
+        public void WizardOk_AppliesTheSelectedRowToTheElements()
+        {
+            var uiApp = Walls(2, out var walls, out _);
+            var texts = new MessageBoxTexts();
+            using (var form = new GeneralParameterCreatorFormWithWizzard(uiApp, "Create parameters", walls))
+            using (var dialogs = DialogCloser.Start(f => f is GeneralParameterCreatorFormWithWizzard || texts.Handler(f)))
+            {
+                form.Show();
+                form.dataReader.OpenFileFromString(DataFile("Walls.OST_Walls.txt"));
+                Application.DoEvents();
+                var grid = form.dataReader.bidBrowser.DataGridView;
+                grid.ClearSelection();
+                grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Supplier"].Value == "Stonecraft").Selected = true;
+                typeof(GeneralParameterCreatorFormWithWizzard).GetMethod("buttonOk_Click", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(form, new object[] { null, EventArgs.Empty });
+                Messages(dialogs, texts);
+
+                Assert.Equal(DialogResult.OK, form.DialogResult);
+                Assert.All(walls, w => Assert.Equal("Stonecraft", w.LookupParameter("Supplier").AsString()));
+            }
+        }
+
+        [Fact]
         public void AnElementOfAnotherCategoryStopsTheCreationWithAMessage()
         {
             var uiApp = Walls(1, out var walls, out var door);
