@@ -232,5 +232,94 @@ namespace MilaTix.Tests
             Assert.All(spaces, s => Assert.Equal("North", s.Zone.Name));
             Assert.Null(doc.GetElement(old.Id));
         }
+
+        /// <summary>Gives both walls a number (Length 1 and 2, Offset 0) and a Mark (M1, M2).</summary>
+        private static UIApplication WallsWithNumbers()
+        {
+            var uiApp = Model();
+            var doc = uiApp.ActiveUIDocument.Document;
+            using (var t = new Transaction(doc, "values"))
+            {
+                t.Start();
+                int i = 0;
+                foreach (var wall in new FilteredElementCollector(doc).OfCategory(BuiltInCategory.OST_Walls).WhereElementIsNotElementType())
+                {
+                    i++;
+                    wall.AddParameter("Length", StorageType.Double, (double)i).Definition.DataType = SpecTypeId.Length;
+                    wall.AddParameter("Offset", StorageType.Double, 0.0).Definition.DataType = SpecTypeId.Length;
+                    wall.AddParameter("Mark", StorageType.String, "M" + i);
+                }
+                t.Commit();
+            }
+            return uiApp;
+        }
+
+        private static List<Element> Walls(UIApplication uiApp) =>
+            new FilteredElementCollector(uiApp.ActiveUIDocument.Document).OfCategory(BuiltInCategory.OST_Walls).WhereElementIsNotElementType().ToList();
+
+        [Fact]
+        public void Copy_value_puts_the_picked_parameter_into_the_selected_column_of_both_walls()
+        {
+            var uiApp = WallsWithNumbers();
+            InDialog(uiApp, BuiltInCategory.OST_Walls, form =>
+            {
+                SelectCells(form, "Comments", 0, 1);
+                Click(form, "menuItemCopyValue");
+            }, f =>
+            {
+                var list = f.Controls.Find("listBoxItems", true).OfType<ListBox>().SingleOrDefault();
+                if (list == null) return false;
+                list.SelectedItem = list.Items.Cast<MilaTix.Common.Model.DisplayModel<Parameter>>().Single(i => i.Name == "Mark");
+                f.Controls.Find("buttonOK", true).OfType<Button>().Single().PerformClick();
+                return true;
+            });
+
+            Assert.Equal(new[] { "M1", "M2" }, Walls(uiApp).Select(w => w.LookupParameter("Comments").AsString()));
+        }
+
+        [Fact]
+        public void Calculate_value_writes_the_formula_result_into_both_walls_and_sits_after_the_coordinates_commands()
+        {
+            var uiApp = WallsWithNumbers();
+            List<string> items = null;
+            InDialog(uiApp, BuiltInCategory.OST_Walls, form =>
+            {
+                items = form.elementBrowser.bidBrowser.GridContextMenu.Items.Cast<ToolStripItem>().Select(i => i.Name).ToList();
+                SelectCells(form, "Offset", 0, 1);
+                Click(form, "miCalculateValue");
+            }, f =>
+            {
+                if (!(f is MilaTix.Revit.Extentions.CalculateValue.CalculateValueWithFormulas)) return false;
+                Priv.Get<ComboBox>(f, "comboBoxParametersCalculateFormula").Text = "Length * 2";
+                Priv.Get<Button>(f, "buttonCalculateFormula").PerformClick();
+                return true;
+            });
+
+            Assert.Equal(new[] { 2.0, 4.0 }, Walls(uiApp).Select(w => w.LookupParameter("Offset").AsDouble()));
+            int copy = items.IndexOf("menuItemCopyValue");
+            Assert.True(copy > 0);
+            Assert.Equal("miCalculateValue", items[copy + 1]);
+        }
+
+        [Fact]
+        public void Browser_told_to_leave_out_calculate_value_and_copy_has_neither_item()
+        {
+            var uiApp = WallsWithNumbers();
+            var doc = uiApp.ActiveUIDocument.Document;
+            using (var form = new Form())
+            {
+                _ = TestSettingsFolder.Root;
+                var sp = "sp_cv" + Guid.NewGuid().ToString("N") + ".xml";
+                var browser = new ElementBrowserModify2 { IncludeCalculateValue = false, IncludeCopy = false, controler = new ElementInfoControlerModify2("grouping_" + sp, sp) };
+                form.Controls.Add(browser);
+                string name = null;
+                Assert.True(browser.Init(uiApp, new List<Document> { doc }, Walls(uiApp).Select(w => new MilaTix.ElementExtentions.ElementInfoCS(w, false)).ToList(),
+                    new HashSet<MilaTix.ElementExtentions.ElementInfoCS>(), null, false, ref name, false));
+                var menu = browser.bidBrowser.GridContextMenu.Items;
+                Assert.Null(menu["miCalculateValue"]);
+                Assert.NotNull(menu["menuItemCopyValue"]);
+                Assert.False(menu["menuItemCopyToClipboard"].Visible);
+            }
+        }
     }
 }

@@ -44,6 +44,8 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         /// <summary>The grid menu's "Copy value" and "Calculate value" items; null while the browser has none.</summary>
         public ToolStripMenuItem menuItemCopyValue;
         public ToolStripMenuItem miCalculateValue;
+        /// <summary>The dialog's saved configurations (set by its InitController); its formulas are those "Calculate value" offers and keeps.</summary>
+        public MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers.MultiConfigurationController2 FormMultiConfigurationController;
 
         /// <summary>The settings file (sp_&lt;Category&gt;.xml) the columns are read from.</summary>
         public string _specifiedParametersFileName;
@@ -273,6 +275,141 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                 RefreshDataLIGHT(string.Empty);
         }
 
+        /// <summary>
+        /// Puts the "Copy value" and "Calculate value" items (those the Include flags allow) at the end of the grid menu
+        /// once (the controller moves them after its coordinate commands), and hides "Copy to clipboard" without IncludeCopy.
+        /// The grid has no paste command: IncludePaste is only kept.
+        /// </summary>
+        private void AddGridCommands()
+        {
+            ContextMenuStrip menu = bidBrowser.GridContextMenu;
+            if (menu.Items["menuItemCopyToClipboard"] != null)
+                menu.Items["menuItemCopyToClipboard"].Visible = IncludeCopy;
+            if (IncludeCopyValue && menuItemCopyValue == null)
+            {
+                menuItemCopyValue = new ToolStripMenuItem { Name = "menuItemCopyValue", Size = new System.Drawing.Size(203, 22), Text = Ac.Mui.Localization.GetString("menuItemCopyValue") };
+                menuItemCopyValue.Click += menuItemCopyValue_Click;
+                menu.Items.Add(menuItemCopyValue);
+            }
+            if (IncludeCalculateValue && miCalculateValue == null)
+            {
+                miCalculateValue = new ToolStripMenuItem { Name = "miCalculateValue", Size = new System.Drawing.Size(203, 22), Text = Ac.Mui.Localization.GetString("menuItemCalculateValue") };
+                miCalculateValue.Click += miCalculateValue_Click;
+                menu.Items.Add(miCalculateValue);
+            }
+        }
+
+        /// <summary>
+        /// "Copy value" (as the bid data grid's UcBidData.menuItemCopyValue_ClickTask): the parameter picked among the
+        /// other visible columns (text, or of the selected column's storage) is copied into the selected column of the
+        /// selected rows' elements (one row selected: of every row's element); linked elements are left.
+        /// </summary>
+        public void menuItemCopyValue_Click(object sender, EventArgs e)
+        {
+            Document document = uiApp.ActiveUIDocument.Document;
+            DataGridView grid = bidBrowser.dataGridView;
+            string parameterName = null;
+            Parameter parameterMain = null;
+            List<Element> elements = null;
+            Category category = null;
+            if (!MilaTix.Revit.Extentions.BIDGUI.Utils.ParameterSelectionUtils.GetParameterNameFrom(grid, document, ref parameterName, ref parameterMain, ref elements, ref category) || elements.Count == 0)
+            {
+                MessageBox.Show(Ac.Mui.Localization.GetString("messageNoSelectedElementsInTable"), menuItemCopyValue.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return;
+            }
+            List<KeyValuePair<string, Parameter>> available = grid.Columns.Cast<DataGridViewColumn>()
+                .Where(c => c.Visible && c.Name != parameterName)
+                .Select(c => new KeyValuePair<string, Parameter>(c.Name, MilaTix.ElementUtils.ParameterUtilsAc.GetParameter(elements[0], c.Name)))
+                .Where(p => p.Value != null && (p.Value.StorageType == StorageType.String || p.Value.StorageType == parameterMain.StorageType)).ToList();
+            Parameter parameter = new MilaTix.CommonControls.UI.GetValueViews.SelectItemWithListViewShower<Parameter>(new MilaTix.Common.Model.SelectItemViewModel<Parameter>(
+                available.Select(p => MilaTix.Common.Model.DisplayModelExtensions.ToDisplayModel(p.Value, p.Key, p.Key)).OrderBy(p => p.Name).ToList()),
+                Ac.Mui.Localization.GetString("globalCaptionSelectToWhatToCopy")).Show();
+            if (parameter == null)
+                return;
+            if (elements.Count == 1)
+                elements = MilaTix.Revit.Extentions.BIDGUI.Utils.BidDataUtils.GetGridViewRowsElements(grid);
+            ExecuteUpdater = false;
+            // A modal dialog's commands run in the caller's transaction; a modeless one opens its own.
+            Transaction transaction = document.IsModifiable ? null : MilaTix.Revit.Extentions.Utilities.TransactionUtilities.Start(document, Ac.Mui.Localization.GetString("menuItemCopyValue"));
+            int changed = elements.Count(element => !MilaTix.ElementUtils.DocumentUtils.IsElementLinked(element, document)
+                && MilaTix.ElementUtils.ParameterUtilsAc.CopyParameterInstanceOrType(element, parameter.Definition.Name, parameterName));
+            if (transaction != null)
+                MilaTix.Revit.Extentions.Utilities.TransactionUtilities.Commit(transaction);
+            ExecuteUpdater = true;
+            if (changed > 0)
+            {
+                AddToAllParametersIfNeeded(parameterName, elements);
+                RefreshDataLIGHT(parameterName);
+            }
+        }
+
+        /// <summary>
+        /// "Calculate value" (as the bid data grid's UcBidData.menuItemCalculateValue_Click_WithFormulasPersistance): the
+        /// formula dialog over the selected column's parameter of the selected rows' elements (one row selected: of every
+        /// row's element) writes each element's result; the formulas it edits are kept with the dialog's configuration.
+        /// </summary>
+        public void miCalculateValue_Click(object sender, EventArgs e)
+        {
+            Document document = uiApp.ActiveUIDocument.Document;
+            DataGridView grid = bidBrowser.dataGridView;
+            string parameterName = null;
+            Parameter param = null;
+            List<Element> elements = null;
+            Category category = null;
+            if (!MilaTix.Revit.Extentions.BIDGUI.Utils.ParameterSelectionUtils.GetParameterNameFrom(grid, document, ref parameterName, ref param, ref elements, ref category))
+                return;
+            if (elements.Count == 1)
+                elements = MilaTix.Revit.Extentions.BIDGUI.Utils.BidDataUtils.GetGridViewRowsElements(grid, "");
+            try
+            {
+                bool isInstance = true;
+                Parameter parameter = MilaTix.Revit.Extentions.BIDGUI.Utils.ParameterSelectionUtils.GetParameter(grid, parameterName, ref elements, ref isInstance);
+                if (parameter == null)
+                    return;
+                ParameterInfo selected = new ParameterInfo(parameter, isInstance);
+                MilaTix.Revit.Extentions.BIDGUI.BidDataFormMultiConfiguration.FormulasController formulas = FormMultiConfigurationController?._formulasController;
+                MilaTix.Revit.Extentions.CalculateValue.ParameterFormulas parameterFormulas = formulas?.AvailableFormulasForParameters.Formulas?.Count > 0 ? formulas.GetFormulasForParameter(selected) : null;
+                string formulaPath = System.IO.Path.Combine(BidLibraryLocation ?? "", document.DisplayUnitSystem == DisplayUnit.METRIC ? "M_FormulaCheckFamily.rfa" : "I_FormulaCheckFamily.rfa");
+                MilaTix.Revit.Extentions.CalculateValue.CalculateValueWithFormulas frm = new MilaTix.Revit.Extentions.CalculateValue.CalculateValueWithFormulas(document,
+                    SortMarkClasses.InstaceTextParametersGetter.GetAllVisibleParametersInfoForCalculateValue(document, category, selected.StorageType, true), elements, selected, parameterFormulas);
+                frm.PathForFormulaCheckFamily = System.IO.File.Exists(formulaPath) ? formulaPath : string.Empty;
+                ExecuteUpdater = false;
+                if (frm.ShowDialog() == DialogResult.OK && frm.ElementsAfterCalculation != null && frm.ElementsAfterCalculation.Count > 0)
+                {
+                    Transaction transaction = document.IsModifiable ? null : MilaTix.Revit.Extentions.Utilities.TransactionUtilities.Start(document, Ac.Mui.Localization.GetString("menuItemCalculateValue"));
+                    int changed = 0;
+                    // Result i is element i's.
+                    for (int i = 0; i < frm.ElementsAfterCalculation.Count; i++)
+                    {
+                        Parameter target = MilaTix.ElementUtils.ExtensionMethods.ElementParameterExtensions.GetParameter_InstanceOrType(frm.ElementsAfterCalculation[i], selected.Name);
+                        if (target != null && MilaTix.ElementUtils.ExtensionMethods.ElementParameterExtensions.SetParameterValue(target, frm.SelectedCalculatedValues[i]))
+                            changed++;
+                    }
+                    if (transaction != null)
+                        MilaTix.Revit.Extentions.Utilities.TransactionUtilities.Commit(transaction);
+                    if (changed > 0)
+                    {
+                        AddToAllParametersIfNeeded(selected.Name, elements);
+                        RefreshDataLIGHT(selected.Name);
+                    }
+                }
+                if (frm.UpdateFormulas && formulas != null)
+                {
+                    formulas.AddUpdateFormulas(frm.FormulasForParameter);
+                    FormMultiConfigurationController.SaveFormulasByCurrentSelectedParametersFile();
+                }
+            }
+            catch (Exception ex)
+            {
+                MilaTix.Revit.Extentions.Utilities.ProgressUtilities.Hide();
+                MessageBox.Show(ex.Message, Ac.Mui.Localization.GetString("messageBoxCaptionMessage"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            finally
+            {
+                ExecuteUpdater = true;
+            }
+        }
+
         /// <summary>The columns the browser keeps hidden, every parameter met and those all its elements have (set when it lays them out).</summary>
         public HashSet<string> hiddenColumns = new HashSet<string>();
         public Dictionary<string, ParameterInfo> allParameters = new Dictionary<string, ParameterInfo>();
@@ -471,6 +608,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
 
         private void FillBrowser()
         {
+            AddGridCommands();
             ElementsToDataTable convertor = new ElementsToDataTable(false);
             HashSet<string> hidden = hiddenColumns = new HashSet<string>();
             allParameters = new Dictionary<string, ParameterInfo>();

@@ -60,6 +60,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
         public void InitController(ref ElementBrowserModify2 elementBrowser, bool full)
         {
             _elementBrowser = elementBrowser;
+            elementBrowser.FormMultiConfigurationController = this;
             if (elementBrowser.controler is ElementInfoControlerModify2 controler)
             {
                 _selectedParametersFileName = controler.SelectedParametersFile;
@@ -145,6 +146,11 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
             _formulasController.AvailableFormulasForParameters =
                 ApplicationData.DeserializeXml(typeof(AvailableFormulas), FormulasFile) as AvailableFormulas ?? new AvailableFormulas();
             _checkBoxUpdateParametersByFormulas.Checked = _formulasController.AvailableFormulasForParameters.automaticRecalculateOnLoad;
+        }
+
+        public void SaveFormulasByCurrentSelectedParametersFile()
+        {
+            ApplicationData.SerializeXml(_formulasController.AvailableFormulasForParameters, FormulasFile);
         }
 
         /// <summary>Lets the form put its own controls on the browser's button row.</summary>
