@@ -302,7 +302,7 @@ namespace MilaTix.Tests
         }
 
         [Fact]
-        public void Browser_told_to_leave_out_calculate_value_and_copy_has_neither_item()
+        public void Browser_told_to_leave_out_calculate_value_and_copy_has_no_calculate_item_and_hides_copy_to_clipboard()
         {
             var uiApp = WallsWithNumbers();
             var doc = uiApp.ActiveUIDocument.Document;
