@@ -12,6 +12,15 @@ namespace MilaTix.Revit.Extentions.Utilities
             return transaction;
         }
 
+        /// <summary>
+        /// A started transaction of that name when the document has none open (a modeless dialog's command); null when
+        /// one is open already (a modal dialog's command runs in its caller's). Commit takes either.
+        /// </summary>
+        public static Transaction StartIfNone(Document document, string name)
+        {
+            return document.IsModifiable ? null : Start(document, name);
+        }
+
         public static TransactionStatus GetStatus(Transaction transaction) => transaction.GetStatus();
 
         public static void Commit(Transaction transaction)

@@ -262,15 +262,13 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                 if (getName.ShowDialog() != DialogResult.OK || string.IsNullOrEmpty(newZoneName = getName.ReturnValue as string))
                     return;
             }
-            // A modal dialog's commands run in the caller's transaction; a modeless one opens its own.
-            Transaction transaction = document.IsModifiable ? null : MilaTix.Revit.Extentions.Utilities.TransactionUtilities.Start(document, Ac.Mui.Localization.GetString("menuItemSetZone"));
+            Transaction transaction = MilaTix.Revit.Extentions.Utilities.TransactionUtilities.StartIfNone(document, Ac.Mui.Localization.GetString("menuItemSetZone"));
             List<Element> processed = new List<Element>();
             if (selector.SelectedId is Autodesk.Revit.DB.Mechanical.Zone zone)
                 MilaTix.Revit.Extentions.BIDGUI.UserControls.UcBidData.ChangeSpaceZone(document, spaces, zone, zones, ref processed);
             else
                 MilaTix.Revit.Extentions.BIDGUI.UserControls.UcBidData.ChangeSpaceZone(document, spaces, newZoneName, zones, ref processed);
-            if (transaction != null)
-                MilaTix.Revit.Extentions.Utilities.TransactionUtilities.Commit(transaction);
+            MilaTix.Revit.Extentions.Utilities.TransactionUtilities.Commit(transaction);
             if (processed.Count > 0)
                 RefreshDataLIGHT(string.Empty);
         }
@@ -329,12 +327,10 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             if (elements.Count == 1)
                 elements = MilaTix.Revit.Extentions.BIDGUI.Utils.BidDataUtils.GetGridViewRowsElements(grid);
             ExecuteUpdater = false;
-            // A modal dialog's commands run in the caller's transaction; a modeless one opens its own.
-            Transaction transaction = document.IsModifiable ? null : MilaTix.Revit.Extentions.Utilities.TransactionUtilities.Start(document, Ac.Mui.Localization.GetString("menuItemCopyValue"));
+            Transaction transaction = MilaTix.Revit.Extentions.Utilities.TransactionUtilities.StartIfNone(document, Ac.Mui.Localization.GetString("menuItemCopyValue"));
             int changed = elements.Count(element => !MilaTix.ElementUtils.DocumentUtils.IsElementLinked(element, document)
                 && MilaTix.ElementUtils.ParameterUtilsAc.CopyParameterInstanceOrType(element, parameter.Definition.Name, parameterName));
-            if (transaction != null)
-                MilaTix.Revit.Extentions.Utilities.TransactionUtilities.Commit(transaction);
+            MilaTix.Revit.Extentions.Utilities.TransactionUtilities.Commit(transaction);
             ExecuteUpdater = true;
             if (changed > 0)
             {
@@ -376,7 +372,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                 ExecuteUpdater = false;
                 if (frm.ShowDialog() == DialogResult.OK && frm.ElementsAfterCalculation != null && frm.ElementsAfterCalculation.Count > 0)
                 {
-                    Transaction transaction = document.IsModifiable ? null : MilaTix.Revit.Extentions.Utilities.TransactionUtilities.Start(document, Ac.Mui.Localization.GetString("menuItemCalculateValue"));
+                    Transaction transaction = MilaTix.Revit.Extentions.Utilities.TransactionUtilities.StartIfNone(document, Ac.Mui.Localization.GetString("menuItemCalculateValue"));
                     int changed = 0;
                     // Result i is element i's.
                     for (int i = 0; i < frm.ElementsAfterCalculation.Count; i++)
@@ -385,8 +381,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                         if (target != null && MilaTix.ElementUtils.ExtensionMethods.ElementParameterExtensions.SetParameterValue(target, frm.SelectedCalculatedValues[i]))
                             changed++;
                     }
-                    if (transaction != null)
-                        MilaTix.Revit.Extentions.Utilities.TransactionUtilities.Commit(transaction);
+                    MilaTix.Revit.Extentions.Utilities.TransactionUtilities.Commit(transaction);
                     if (changed > 0)
                     {
                         AddToAllParametersIfNeeded(selected.Name, elements);
