@@ -1,6 +1,6 @@
-// Stand-in for the host CAD program's API (Autodesk.Revit.DB): element tags, multi-reference annotations (a tag
-// and a dimension over several elements, moved as one) and moving elements. A tag's box is its head position
-// with a fixed paper size scaled by its view. Not the real API.
+// Stand-in for the host CAD program's API (Autodesk.Revit.DB): element tags (also created by category, owned by their
+// view), multi-reference annotations (a tag and a dimension over several elements, moved as one) and moving elements.
+// A tag's box is its head position with a fixed paper size scaled by its view. Not the real API.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -140,6 +140,23 @@ namespace Autodesk.Revit.DB
             }
             foreach (var d in document.Elements.Where(x => x.HostedBy == elementToMove).ToList())
                 MoveElement(document, d.Id, translation);
+        }
+    }
+}
+
+namespace Autodesk.Revit.DB
+{
+    public enum TagMode { TM_ADDBY_CATEGORY = 0, TM_ADDBY_MULTICATEGORY = 1, TM_ADDBY_MATERIAL = 2 }
+
+    public partial class IndependentTag
+    {
+        public static IndependentTag Create(Document doc, ElementId ownerViewId, Reference referenceToTag, bool addLeader, TagMode tagMode, TagOrientation tagOrientation, XYZ point)
+        {
+            if (!(doc.GetElement(ownerViewId) is View)) throw new Exceptions.ArgumentException("The owner view is not a view.");
+            var tag = Create(doc, ElementId.InvalidElementId, ownerViewId, referenceToTag, addLeader, tagOrientation, point);
+            tag.Category = Category.GetCategory(doc, BuiltInCategory.OST_GenericAnnotation);
+            tag.HostedBy = referenceToTag.ElementId;
+            return tag;
         }
     }
 }

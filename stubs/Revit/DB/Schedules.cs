@@ -1,5 +1,5 @@
 // Stand-in for the host CAD program's API (Autodesk.Revit.DB): schedules (a view listing a category's elements by
-// fields), their definition, fields, sort/group fields and filters. Not the real API.
+// fields), their definition, fields, sort/group fields (read back by index) and filters. Not the real API.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -101,5 +101,13 @@ namespace Autodesk.Revit.DB
                 Name = (Category.GetCategory(doc, (BuiltInCategory)(int)categoryId.Value)?.Name ?? "Schedule") + " Schedule " + doc.Elements.OfType<ViewSchedule>().Count()
             });
         }
+    }
+}
+
+namespace Autodesk.Revit.DB
+{
+    public partial class ScheduleDefinition
+    {
+        public ScheduleSortGroupField GetSortGroupField(int index) => _sort[index];
     }
 }

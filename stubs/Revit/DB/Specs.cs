@@ -1,5 +1,5 @@
-// Stand-in for the host CAD program's API (Autodesk.Revit.DB): data types of parameters (specs), and looking up a
-// category by its built-in value with an indexer. Not the real API.
+// Stand-in for the host CAD program's API (Autodesk.Revit.DB): data types of parameters (specs: yes/no, text,
+// material reference), and looking up a category by its built-in value with an indexer. Not the real API.
 using System.Runtime.CompilerServices;
 
 namespace Autodesk.Revit.DB
@@ -22,5 +22,21 @@ namespace Autodesk.Revit.DB
     {
         [IndexerName("ItemByBuiltInCategory")]
         public Category this[BuiltInCategory bic] => get_Item(bic);
+    }
+}
+
+namespace Autodesk.Revit.DB
+{
+    public static partial class SpecTypeId
+    {
+        public static partial class String
+        {
+            public static ForgeTypeId Text { get; } = new ForgeTypeId("autodesk.spec:spec.string-2.0.0");
+        }
+
+        public static partial class Reference
+        {
+            public static ForgeTypeId Material { get; } = new ForgeTypeId("autodesk.spec.aec:reference.material-1.0.0");
+        }
     }
 }

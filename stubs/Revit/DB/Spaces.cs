@@ -1,7 +1,15 @@
-// Stand-in for the host CAD program's API (Autodesk.Revit.DB, DB.Mechanical): finding the MEP space a point lies in.
-// Not the real API.
+// Stand-in for the host CAD program's API (Autodesk.Revit.DB, DB.Mechanical): MEP spaces, and finding the space a
+// point lies in. Not the real API.
 using System.Linq;
 using Autodesk.Revit.DB.Mechanical;
+
+namespace Autodesk.Revit.DB.Mechanical
+{
+    /// <summary>An MEP space: a room-like volume of the model.</summary>
+    public partial class Space : SpatialElement
+    {
+    }
+}
 
 namespace Autodesk.Revit.DB.Mechanical
 {
