@@ -114,7 +114,7 @@ namespace MilaTix.Tests
             return form;
         }
 
-        private static DataGridView Grid(SystemElementsForm f) => Field<DataGridView>(f, "dataGridView");
+        private static DataGridView Grid(Form f) => Field<DataGridView>(f, "dataGridView");
         private static TreeView Tree(SystemElementsForm f) => Field<TreeView>(f, "treeViewIn");
 
         private static List<string> Marks(DataGridView grid) =>
@@ -131,7 +131,7 @@ namespace MilaTix.Tests
 
         private static IEnumerable<Control> Descendants(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Descendants(x)));
 
-        private static void Click(SystemElementsForm f, string item) => Field<ToolStripMenuItem>(f, item).PerformClick();
+        private static void Click(Form f, string item) => Field<ToolStripMenuItem>(f, item).PerformClick();
 
         [Fact]
         public void APipeSystem_IsWalkedIntoATree_WithCountsAndDesignPoints_BesideAGridWhoseEditsGoToTheModel()
@@ -261,6 +261,41 @@ namespace MilaTix.Tests
                         Assert.Equal(12, sheet.LastRowUsed().RowNumber());
                         Assert.Equal(("C", "S6"), (sheet.Cell(12, 2).GetString(), sheet.Cell(12, 3).GetString()));
                     }
+                    File.Delete(file);
+                }
+                finally { form.Close(); }
+                t.Commit();
+            }
+        }
+
+        [Fact]
+        public void TheOlderWalker_ShowsAndExportsAValueWrittenFromItsGrid_AfterRemovingTheFilters()
+        {
+            var m = new Model();
+            Columns("Mark", "Group");
+            using (var t = new Transaction(m.Doc, "walk"))
+            {
+                t.Start();
+                var form = new MilaTix.Revit.Extentions.MEP.SystemElementsWalker.SystemElementsForm(m.UiApp, false, "Walker");
+                try
+                {
+                    form.Show();
+                    form.Init(m.Root);
+                    var grid = Grid(form);
+                    grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Mark"].Value == "S6").Cells["Group"].Value = "C";
+                    Click(form, "menuItemRemoveAllFilters");
+                    Assert.Equal("C", grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Mark"].Value == "S6").Cells["Group"].Value);
+                    var file = Path.Combine(Path.GetTempPath(), "walker-" + Guid.NewGuid().ToString("N") + ".xlsx");
+                    using (DialogCloser.Start(f =>
+                    {
+                        if (f == form) return true;
+                        Descendants(f).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                        f.AcceptButton.PerformClick();
+                        return true;
+                    }))
+                        Field<Button>(form, "buttonExcel").PerformClick();
+                    using (var workbook = new ClosedXML.Excel.XLWorkbook(file))
+                        Assert.Contains(workbook.Worksheet(1).RowsUsed(), r => r.Cell(2).GetString() == "C" && r.Cell(1).GetString() == "S6");
                     File.Delete(file);
                 }
                 finally { form.Close(); }

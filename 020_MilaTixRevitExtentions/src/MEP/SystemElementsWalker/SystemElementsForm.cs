@@ -131,6 +131,10 @@ namespace MilaTix.Revit.Extentions.MEP.SystemElementsWalker
                     default:
                         break;
                 }
+                // The grid shows a copy of the element's row, so the value also goes to the row the tree shows again.
+                DataRow elementRow = GetDataRowByElementId(elementInfo.Id);
+                if (elementRow != null)
+                    elementRow[parameterName] = dgrow.Cells[e.ColumnIndex].Value;
             }
         }
 
