@@ -229,17 +229,20 @@ namespace MilaTix.Tests
         public void BesideADoor_AnElementOnItsWall_PastItsEdgeByTheOffset_AtTheElevation_NotBesideAWindow()
         {
             var m = new Model();
-            FamilyInstance door = null;
+            FamilyInstance door = null, northDoor = null;
             FamilySymbol sw = null;
             m.Do(() =>
             {
                 door = m.Opening(m.DoorType, m.South, new XYZ(5, 0, 0), 1, 7);
+                northDoor = m.Opening(m.DoorType, m.North, new XYZ(5, 8, 0), 1, 7);
                 sw = m.Symbol("Switch", "SW", BuiltInCategory.OST_GenericModel);
                 m.Sibling(sw).AddParameter("Offset from Host", StorageType.Double, 0.0, (BuiltInParameter)(-1001360));
             });
-            var data = m.Insert(sw, HostType.Wall, Related(door, m.Window1), ("Rule", ElementInserRules.Rule_NearDoors), ("Offset", "0.25"), ("Elevation", "4"));
+            var data = m.Insert(sw, HostType.Wall, Related(door, m.Window1, northDoor), ("Rule", ElementInserRules.Rule_NearDoors), ("Offset", "0.25"), ("Elevation", "4"));
 
-            Assert.Equal(new[] { door.Id }, data.Items.Select(i => i.RelatedElement.Id));
+            Assert.Equal(new[] { door.Id, northDoor.Id }, data.Items.Select(i => i.RelatedElement.Id));
+            // the north door's point on the room's boundary is in the room
+            Assert.True(((LocationPoint)data.Items[1].InsertedElement.Location).Point.IsAlmostEqualTo(new XYZ(4.25, 8, 0)));
             var placed = (FamilyInstance)data.Items[0].InsertedElement;
             Assert.True(((LocationPoint)placed.Location).Point.IsAlmostEqualTo(new XYZ(4.25, 0, 0)));   // 0.5 half width + 0.25
             Assert.Equal(m.South.Id, placed.Host.Id);
