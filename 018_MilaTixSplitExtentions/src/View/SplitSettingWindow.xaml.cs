@@ -109,6 +109,7 @@ namespace MilaTix.SplitExtentions.View {
         /// Only a new profile is saved here; in modify mode the dialog just returns true.
         /// </summary>
         private void buttonSave_Click(object sender, RoutedEventArgs e) {
+            SplitS.NotesText = new TextRange(richTextBoxNotes.Document.ContentStart, richTextBoxNotes.Document.ContentEnd).Text.TrimEnd('\r', '\n');
             if (!ModifyMode) {
                 SplitS.Save();
             }
