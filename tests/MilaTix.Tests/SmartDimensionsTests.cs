@@ -15,6 +15,7 @@ using MilaTix.Revit.FramingDimensioning.Plugin.Starts;
 using MilaTix.Revit.FramingExtensions4D;
 using MilaTix.Revit.FramingExtensions4D.Classes.Dimensions;
 using MilaTix.Revit.FramingExtensions4D.Classes.Utils;
+using MilaTix.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewModels.TreeViewModels;
 using MilaTix.Revit.SmartViews.Commands;
 using MilaTix.Revit.SmartViews.Starts;
 using MilaTix.Tests.Support;
@@ -119,18 +120,45 @@ namespace MilaTix.Tests
             Assert.Equal(new[] { (first.ID, "Rule", 1.0), (second.ID, "Rule 2", 1.0) }, loaded.Select(r => (r.ID, r.Name, r.Offset)));
         }
 
-        private ElementMeasureRule ConfiguredRule(out DimensionType type)
+        private DimensionType AddDimensionTypes()
         {
             using (var t = new Transaction(Doc, "types"))
             {
                 t.Start();
                 Doc.AddElement(new DimensionType { Name = "Linear" });
-                type = Doc.AddElement(new DimensionType { Name = "Arrows 2.5mm" });
+                var type = Doc.AddElement(new DimensionType { Name = "Arrows 2.5mm" });
                 t.Commit();
+                return type;
             }
+        }
+
+        private ElementMeasureRule ConfiguredRule(out DimensionType type)
+        {
+            type = AddDimensionTypes();
             var rule = new ElementMeasureRule { Name = "Walls", Offset = 3, DimensionType = new DimensionTypeInfo { IdValue = type.Id.Value } };
             ItemsProviderFactory.Create(_uiApp, SmartViewsGenerate.GetSmartDimensionsAppSettingsPathNoUnits()).Save(rule);
             return rule;
+        }
+
+        [Fact]
+        public void DimensioningRulesTree_SavesTheEditedRule_WhichTheMeasurerUses()
+        {
+            var type = AddDimensionTypes();
+            // the rules tree as the views configuration window builds it (the rules window shows the same)
+            var rules = new MainTreeViewModelProvider(ItemsProviderFactory.Create(_uiApp, SmartViewsGenerate.GetSmartDimensionsAppSettingsPathNoUnits()), null, null, true, true);
+            var rule = rules.Create("Doors");
+            // what the editor's controls set: a type of the document's, the offset, measuring across only
+            rule.DimensionType.IdValue = rules.DimensionTypes.Single(t => t.Name == "Arrows 2.5mm").Id.Value;
+            rule.Offset = 2;
+            rule.MeasureVertical = false;
+            Assert.True(rules.SaveSelected());
+
+            var menu = new SmartDimensionsAsyncMainViewVM(SmartViewsGenerate.GetSmartDimensionsAppSettingsPathNoUnits(), _uiApp);
+            _uiApp.ActiveUIDocument.Selection.SetElementIds(new[] { new ElementId(3001L) });
+            Assert.Equal(1, menu.DimensionSelection(menu.Rules.Single(r => r.Name == "Doors")));
+            var dim = Assert.Single(Doc.Elements.OfType<Dimension>());
+            Assert.Equal(type.Id, dim.DimensionType.Id);
+            Assert.Equal(Doc.GetElement(new ElementId(3001L)).get_BoundingBox(Doc.ActiveView).Min.Y - 2, ((Line)dim.Curve).GetEndPoint(0).Y, 9);
         }
 
         [Fact]

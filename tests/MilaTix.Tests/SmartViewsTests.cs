@@ -272,6 +272,28 @@ namespace MilaTix.Tests
         }
 
         [Fact]
+        public void ViewsConfiguration_SaveAsRenameDelete_OnTheRepository_RefusingBlankOrTakenNames()
+        {
+            // what the views configuration window's Save As, Rename and Delete run, on the seeded default, edited
+            var repository = SmartViewsSetupRepository.GetRepository(Doc);
+            var shown = repository.GetDefaultConfiggg();
+            shown.SmartViewsConfig.AssemblyViewConfigItems[0].Scale = 50;
+            SmartViewsWorkShopmanager Stored(string name) => SmartViewsSetupRepository.GetRepository(Doc).GetConfiguration(name);
+
+            Assert.Null(repository.SaveAs(shown, "default"));
+            Assert.Null(repository.SaveAs(shown, " "));
+            var copy = repository.SaveAs(shown, "Beams");
+            Assert.False(repository.Rename(copy, "Default"));
+            Assert.True(repository.Rename(copy, "Columns"));
+            Assert.Equal(new[] { "Columns", "Default" }, SmartViewsSetupRepository.GetRepository(Doc).Configurations.Select(c => c.Item.ConfigurationName).OrderBy(n => n));
+            Assert.Equal(50, Stored("Columns").SmartViewsConfig.AssemblyViewConfigItems[0].Scale);
+            Assert.NotEqual(50, Stored("Default").SmartViewsConfig.AssemblyViewConfigItems[0].Scale);
+
+            repository.Delete(copy);
+            Assert.Equal(shown.GUID, Assert.Single(SmartViewsSetupRepository.GetRepository(Doc).Configurations).Item.GUID);
+        }
+
+        [Fact]
         public void PlaceSheets_LaysTheChosenViewsOutInsideTheTitleBlock()
         {
             var configuration = SheetConfigurationRepository.GetRepository(Doc).GetDefaultConfiggg();

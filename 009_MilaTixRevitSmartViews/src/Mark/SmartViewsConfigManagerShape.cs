@@ -209,6 +209,8 @@ namespace MilaTix.Revit.SmartViews.Mark
         {
             var a1 = new SmartViewsSetupConfigurationTab { Data = SAS };
             var b1 = new SmartViewsDetailViewConfigurationTab { Data = SAS };
+            // the dimensioning rules, third (the tab the configurations list switches to)
+            var c1 = new SmartViewsDimensioningConfigurationTab { Data = FramingAssemblyDimensionConfigurationsShower.GetDimensioningViewModel?.Invoke() };
 
             string name;
             name = "Smart Views Setup";
@@ -216,6 +218,7 @@ namespace MilaTix.Revit.SmartViews.Mark
             ObservableCollectionEx<ITreeViewTabProvider> tabs = new ObservableCollectionEx<ITreeViewTabProvider>();
             tabs.Add(a1);
             tabs.Add(b1);
+            tabs.Add(c1);
 
             // One tree node holds both tabs in the order they were added, with SAS as its data.
             var newTabProvider = new TreeViewNodeProvider(
@@ -244,6 +247,15 @@ namespace MilaTix.Revit.SmartViews.Mark
             TAG = "SmartViewsDetailViewConfigurationTab";
             DisplayName = Localization.GetString("TabNameSmartViewsDetailView");
 
+        }
+    }
+
+    public class SmartViewsDimensioningConfigurationTab : MouseMoveChangeImageTabBase
+    {
+        public SmartViewsDimensioningConfigurationTab()
+        {
+            TAG = "SmartViewsDimensioningConfigurationTab";
+            DisplayName = Localization.GetString("cSmartDimensionsConfiguration");
         }
     }
 

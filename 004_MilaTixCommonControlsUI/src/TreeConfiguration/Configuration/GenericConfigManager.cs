@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using Autodesk.Revit.DB;
+using MilaTix.CommonControls.UI.RepositoriesUI.RepositoryManager.Views;
 using MilaTix.CommonControls.UI.TreeConfiguration.Classes;
 using MilaTix.Repository.Repositories.Implementations;
 using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.Managers;
@@ -12,7 +13,8 @@ namespace MilaTix.CommonControls.UI.TreeConfiguration.Configuration
 {
     /// <summary>
     /// Runs a configuration window over a repository: one view model per configuration, the current one shown;
-    /// "Create new" adds a configuration with a free name; closing the window with OK saves the configurations.
+    /// "Create new" adds a configuration with a free name; Save, Save As, Rename and Delete work on the shown one in the
+    /// repository (a blank or taken name refused); closing the window with OK saves the configurations.
     /// </summary>
     public class GenericConfigManager<T, TVm> : IConfigManagerVM<TVm>
         where T : class, IWorkShopmanager, new()
@@ -36,6 +38,24 @@ namespace MilaTix.CommonControls.UI.TreeConfiguration.Configuration
             if (form != null)
             {
                 form.TreeConfigCreateNewMenuItem.Click += btCreateNew_Click;
+                form.btSaveA.Click += (s, e) => { _current?.SaveConfig(); _current?.Model.Persist(_repository.GetPath()); };
+                form.TreeConfigSaveAsMenuItem.Click += (s, e) =>
+                {
+                    _current?.SaveAsConfig();
+                    ShowRenamed(_current == null ? null : _repository.SaveAs((T)_current.Model, ConfigurationNameDialog.Ask(s, _current.Name, ReservedNames)));
+                };
+                form.TreeConfigRenameMenuItem.Click += (s, e) =>
+                {
+                    _current?.RenameConfig();
+                    if (_current != null && _repository.Rename((T)_current.Model, ConfigurationNameDialog.Ask(s, _current.Name, ReservedNames))) ShowRenamed((T)_current.Model);
+                };
+                form.TreeConfigDeleteMenuItem.Click += (s, e) =>
+                {
+                    // the last configuration is kept: the window always shows one
+                    if (_current == null || _configVms.Count < 2) return;
+                    _repository.Delete((T)_current.Model);
+                    ReloadUI(false);
+                };
                 form.Closing += (s, e) =>
                 {
                     if (form.DialogResult == true) SaveAll();
@@ -103,6 +123,14 @@ namespace MilaTix.CommonControls.UI.TreeConfiguration.Configuration
             {
                 vm.Model.Persist(_repository.GetPath());
             }
+        }
+
+        /// <summary>Shows the configuration saved under another name (nothing when none was).</summary>
+        private void ShowRenamed(T configuration)
+        {
+            if (configuration == null) return;
+            _defaultConfigName = configuration.ConfigurationName;
+            ReloadUI(true);
         }
 
         public TVm GetCurentConfigVM()

@@ -71,6 +71,47 @@ namespace MilaTix.Repository.Repositories.Implementations
             return GetConfiguration(DefaultConfigInfo.ConfigurationName) ?? Configurations.FirstOrDefault()?.Item;
         }
 
+        /// <summary>Stores a copy of the configuration (with its edits) under the name and a new id; null when the name is blank or taken.</summary>
+        public T SaveAs(T configuration, string name)
+        {
+            if (!IsFreeName(name)) return null;
+            var serializer = new XmlSerializer(typeof(T));
+            var text = new StringWriter();
+            serializer.Serialize(text, configuration);
+            var copy = (T)serializer.Deserialize(new StringReader(text.ToString()));
+            copy.ConfigurationName = name;
+            copy.GUID = Guid.NewGuid().ToString().ToUpperInvariant();
+            copy.Persist(GetPath());
+            Configurations.Add(new DeserializedObjectFromFile<T>(copy, null));
+            return copy;
+        }
+
+        /// <summary>Renames the configuration in its file (the default one stays the default); false when the name is blank or taken.</summary>
+        public bool Rename(T configuration, string name)
+        {
+            if (!IsFreeName(name)) return false;
+            var defaultInfo = DefaultConfigInfo;
+            if (defaultInfo.ConfigurationName == configuration.ConfigurationName)
+            {
+                defaultInfo.ConfigurationName = name;
+                defaultInfo.Persist();
+            }
+            configuration.ConfigurationName = name;
+            configuration.Persist(GetPath());
+            return true;
+        }
+
+        /// <summary>Removes the configuration and its file (the one it was read from, else "&lt;GUID&gt;.xml", where Persist writes it).</summary>
+        public void Delete(T configuration)
+        {
+            var entry = Configurations.FirstOrDefault(x => x.Item == configuration);
+            File.Delete(entry?.FilePath ?? Path.Combine(GetPath(), configuration.GUID + ".xml"));
+            Configurations.Remove(entry);
+        }
+
+        private bool IsFreeName(string name) =>
+            !string.IsNullOrWhiteSpace(name) && !Configurations.Any(x => string.Equals(x.Item.ConfigurationName, name, StringComparison.OrdinalIgnoreCase));
+
         /// <summary>Adds a configuration not yet in the list; false when one with its id is there.</summary>
         public bool InsertToConfigurationsPartOrSheathing(T configuration)
         {
