@@ -220,7 +220,7 @@ namespace MilaTix.Revit.SmartViews.Mark
             tabs.Add(b1);
             tabs.Add(c1);
 
-            // One tree node holds both tabs in the order they were added, with SAS as its data.
+            // One tree node holds the tabs in the order they were added, with SAS as its data.
             var newTabProvider = new TreeViewNodeProvider(
                  name,
                  tabs, "SmartViewsSetup")
