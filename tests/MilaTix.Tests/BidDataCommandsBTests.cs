@@ -168,7 +168,7 @@ namespace MilaTix.Tests
             using (var host = new Form())
             {
                 var c = Control(m, host);
-                c.LibraryLocation = Path.GetDirectoryName(ExtentionsBrowserScreensTests.Shipped("UniformatClasificationReader/UniformatClassification.txt"));
+                c.LibraryLocation = ExtentionsBrowserScreensTests.Library;
                 SelectCells(c, "Comments", "D1");
                 using (DialogCloser.Start(f =>
                 {
@@ -214,7 +214,7 @@ namespace MilaTix.Tests
             using (var host = new Form())
             {
                 var c = Control(m, host);
-                c.LibraryLocation = Path.GetDirectoryName(ExtentionsBrowserScreensTests.Shipped("UniformatClasificationReader/" + GlobalParameters.File_CCSSpaceFunctionClassification));
+                c.LibraryLocation = ExtentionsBrowserScreensTests.Library;
                 SelectCells(c, "Mark", "C1", "C2");
                 string code = null;
                 using (DialogCloser.Start(f =>

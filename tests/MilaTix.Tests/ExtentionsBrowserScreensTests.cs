@@ -3,11 +3,13 @@ using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
+using Ac.AppApi.Models;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using MilaTix.Revit.Extentions.Forms.SharedParameterCreationManager;
 using MilaTix.Revit.Extentions.UniformatClasificationReader;
 using MilaTix.Revit.Extentions.UniformatClasificationReader.Forms;
+using MilaTix.Revit.Extentions.Utilities;
 using MilaTix.Tests.Support;
 using Xunit;
 
@@ -20,6 +22,10 @@ namespace MilaTix.Tests
         /// <summary>A file shipped beside the code of part 020 (found from this source file's folder).</summary>
         internal static string Shipped(string relativePath, [CallerFilePath] string thisFile = "") =>
             Path.GetFullPath(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "020_MilaTixRevitExtentions", "src", relativePath));
+
+        /// <summary>The installed component's library folder, as the program finds it (the package the build lays out).</summary>
+        internal static string Library =>
+            LibraryUtilities.GetInstalledLibraryLocation(CurrentPackage.InstalledPackage.Components.Single(c => c.AssemblyName == "MilaTix").LibraryLocation);
 
         private static UIApplication EmptyModel() =>
             new UIApplication(new Autodesk.Revit.ApplicationServices.Application()) { ActiveUIDocument = new UIDocument(new Document()) };
@@ -56,7 +62,7 @@ namespace MilaTix.Tests
         public void UniformatClassification_ShowsTheEntriesOfTheSelectionsCategory_AndReturnsThePickedCode()
         {
             var uiApp = EmptyModel();
-            using (var form = new UniformatClassificationForm(uiApp, Path.GetDirectoryName(Shipped("UniformatClasificationReader/UniformatClassification.txt")), GlobalParameters.File_uniformatClassification)
+            using (var form = new UniformatClassificationForm(uiApp, Library, GlobalParameters.File_uniformatClassification)
             { isFlat = false, LevelTitleString = "Level", SelectedElementCategoryName = "Doors" })
             {
                 form.Show(); Application.DoEvents();
@@ -92,7 +98,7 @@ namespace MilaTix.Tests
         }
 
         private static FormCCSSpaceFunctionClassification CcsForm() =>
-            new FormCCSSpaceFunctionClassification(EmptyModel(), Path.GetDirectoryName(Shipped("UniformatClasificationReader/" + GlobalParameters.File_CCSSpaceFunctionClassification)),
+            new FormCCSSpaceFunctionClassification(EmptyModel(), Library,
                 GlobalParameters.File_CCSSpaceFunctionClassification);
 
         [Fact]

@@ -22,7 +22,7 @@ namespace MilaTix.Tests
     [Collection("020 settings folder")]
     public class Modify2CommandsATests
     {
-        private static readonly string Library = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Modify2Commands");
+        private static readonly string Library = ExtentionsBrowserScreensTests.Library;
 
         /// <summary>
         /// Opens the dialog (modal, inside the calling command's transaction) over the elements of the category, runs the
@@ -111,13 +111,13 @@ namespace MilaTix.Tests
                 items = form.elementBrowser.bidBrowser.GridContextMenu.Items.Cast<ToolStripItem>().Select(i => i.Name).ToList();
                 SelectCells(form, "Comments", 0, 1);
                 Click(form, "menuItemUniformatClassificationFlat");
-            }, f => f is UniformatClassificationForm && Pick(f, "Code", "B10"));
+            }, f => f is UniformatClassificationForm && Pick(f, "Code", "B2010"));
 
             Assert.Empty(boxes);
             Assert.Contains("menuItemCCSSpaceFunctionClassification", items);
             Assert.Contains("menuItemCopyHostElementMark", items);
             var walls = new FilteredElementCollector(uiApp.ActiveUIDocument.Document).OfCategory(BuiltInCategory.OST_Walls).WhereElementIsNotElementType().ToList();
-            Assert.Equal(new[] { "B10", "B10" }, walls.Select(w => w.LookupParameter("Comments").AsString()));
+            Assert.Equal(new[] { "B2010", "B2010" }, walls.Select(w => w.LookupParameter("Comments").AsString()));
         }
 
         [Fact]
