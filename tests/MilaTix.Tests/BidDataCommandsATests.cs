@@ -198,6 +198,28 @@ namespace MilaTix.Tests
         }
 
         [Fact]
+        public void CalculateValue_WithTheInstalledLibrarysCheckFamily_WritesTheNumericFormulaIntoTheSelectedWalls()
+        {
+            var m = new Model();
+            using (var host = new Form())
+            {
+                var c = Control(m, host);
+                c.LibraryLocation = ExtentionsBrowserScreensTests.Library;
+                SelectCells(c, "Top", "W3", "W2");
+                using (DialogCloser.Start(f =>
+                {
+                    if (!(f is MilaTix.Revit.Extentions.CalculateValue.CalculateValueWithFormulas)) return f == host;
+                    Priv.Get<ComboBox>(f, "comboBoxParametersCalculateFormula").Text = "Top + 1000";
+                    Priv.Get<Button>(f, "buttonCalculateFormula").PerformClick();
+                    return f.DialogResult == DialogResult.OK;   // else closed, as the user would
+                }))
+                    c.menuItemCalculateValue_Click_WithFormulasPersistance(Sender, EventArgs.Empty);
+                // 1000 mm on the two selected walls
+                Assert.Equal(new[] { 1000.0, 1000.0, 0.0 }, m.Walls.Select(w => Math.Round(w.LookupParameter("Top").AsDouble() * 304.8, 6)));
+            }
+        }
+
+        [Fact]
         public void CalculateAreas_WritesEachSelectedWallsFaceArea_AndEndsItsTransaction()
         {
             var m = new Model();

@@ -186,6 +186,38 @@ namespace MilaTix.Tests
         }
 
         [Fact]
+        public void OmniClassClassification_FromTheInstalledLibrary_CreatesTheLevelAndCodeParameters_AndFillsTheSelectedChairs()
+        {
+            var m = new Model();
+            using (var host = new Form())
+            {
+                var c = Control(m, host);
+                c.LibraryLocation = ExtentionsBrowserScreensTests.Library;
+                SelectCells(c, "Mark", "C1", "C2");
+                string codeColumn = null;
+                using (DialogCloser.Start(f =>
+                {
+                    if (f is UniformatClassificationForm picker)
+                    {
+                        codeColumn = picker.Column_Code;
+                        var grid = Priv.Get<Bidbrowser2Uniformat>(f, "bidBrowser").dataGridView;
+                        grid.ClearSelection();
+                        grid.Rows.Cast<DataGridViewRow>().Single(r => r.Cells[codeColumn].Value.ToString() == "21-03 50 00").Cells[codeColumn].Selected = true;
+                        Priv.Get<Button>(f, "buttonOK").PerformClick();
+                        return true;
+                    }
+                    var ok = f.Controls.Cast<Control>().OfType<Button>().FirstOrDefault(b => b.Text == "OK");
+                    if (f == host || ok == null) return f == host;
+                    ok.PerformClick();
+                    return true;
+                }))
+                    c.menuItemOmniClassClassification_Click(new ToolStripMenuItem("OmniClass"), EventArgs.Empty);
+                Assert.Equal(new[] { "21-03 50 00", "21-03 50 00", null }, m.Chairs.Select(e => e.LookupParameter(codeColumn)?.AsString() is string v && v != "" ? v : null));
+                Assert.Equal("21-03 50 00", Column(c, codeColumn)[Column(c, "Mark").IndexOf("C1")]);
+            }
+        }
+
+        [Fact]
         public void CreateSharedParameter_BindsTheNamedParameterToTheSelectedRowsCategory_AndShowsItsColumn()
         {
             var m = new Model();

@@ -292,7 +292,7 @@ namespace MilaTix.Tests
                 if (!(f is MilaTix.Revit.Extentions.CalculateValue.CalculateValueWithFormulas)) return false;
                 Priv.Get<ComboBox>(f, "comboBoxParametersCalculateFormula").Text = "Length * 2";
                 Priv.Get<Button>(f, "buttonCalculateFormula").PerformClick();
-                return true;
+                return f.DialogResult == DialogResult.OK;   // else closed, as the user would
             });
 
             Assert.Equal(new[] { 2.0, 4.0 }, Walls(uiApp).Select(w => w.LookupParameter("Offset").AsDouble()));
