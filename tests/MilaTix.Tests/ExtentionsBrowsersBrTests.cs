@@ -143,6 +143,50 @@ namespace MilaTix.Tests
         }
 
         [Fact]
+        public void Insert_elements_types_entry_opens_with_every_wall_type()
+        {
+            var uiApp = Model();
+            List<string> types = null;
+            using (var form = new InsertElementsForm())
+            using (DialogCloser.Start(f =>
+            {
+                if (f is InsertElementsForm ie)
+                    types = ie.elementBrowser.GetGridViewElements().Select(e => e.Name).OrderBy(n => n).ToList();
+                return false;
+            }))
+            {
+                form.ShowDialog(uiApp, true);
+            }
+
+            Assert.Equal(new[] { "Exterior 400", "Generic 200", "Generic 300" }, types);
+        }
+
+        [Fact]
+        public void Insert_elements_shows_the_users_selected_wall_selected_among_the_walls()
+        {
+            var uiApp = Model();
+            var wall = Walls(uiApp)[1];
+            uiApp.ActiveUIDocument.Selection.SetElementIds(new List<ElementId> { wall.Id });
+            List<ElementId> selected = null;
+            int rows = 0;
+            using (var form = new InsertElementsForm())
+            using (DialogCloser.Start(f =>
+            {
+                if (!(f is InsertElementsForm ie)) return false;
+                var grid = ie.elementBrowser.bidBrowser.DataGridView;
+                rows = grid.Rows.Count;
+                selected = grid.SelectedRows.Cast<DataGridViewRow>().Select(r => ((ElementInfoCS)r.Cells[ElementsToDataTable.ElementColumnName].Value).Element.Id).ToList();
+                return false;
+            }))
+            {
+                form.ShowDialog(uiApp);
+            }
+
+            Assert.Equal(3, rows);
+            Assert.Equal(new[] { wall.Id }, selected);
+        }
+
+        [Fact]
         public void Insert_elements_field_groups_come_from_the_grouping_file_and_all_groups_adds_every_group()
         {
             _ = TestSettingsFolder.Root;

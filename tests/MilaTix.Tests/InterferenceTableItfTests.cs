@@ -115,6 +115,28 @@ namespace MilaTix.Tests
             }
         }
 
+        [Fact]
+        public void Isolate_hides_the_walls_of_the_rows_not_selected_in_the_active_view()
+        {
+            var uiApp = Walls();
+            var doc = uiApp.ActiveUIDocument.Document;
+            using (var t = new Transaction(doc, "view"))
+            {
+                t.Start();
+                doc.ActiveView = doc.AddElement(new ViewPlan { Name = "Floor" });
+                t.Commit();
+            }
+            using (var form = Browser(uiApp, "sp_itfIsolate.xml"))
+            {
+                var grid = form.elementBrowser.bidBrowser.dataGridView;
+                grid.ClearSelection();
+                grid.Rows.Cast<DataGridViewRow>().Single(r => ((ElementInfoCS)r.Cells[ElementsToDataTable.ElementColumnName].Value).Element == Wall(uiApp, "W2")).Selected = true;
+                form.elementBrowser.bidBrowser.treeView.ContextMenuStrip.Items["menuItemIsolateSelectedElementsInActiveView"].PerformClick();
+
+                Assert.Equal(new[] { "W1", "W3" }, doc.Elements.OfType<Wall>().Where(w => w.IsHidden(doc.ActiveView)).Select(w => w.LookupParameter("Mark").AsString()).OrderBy(m => m));
+            }
+        }
+
         /// <summary>Saves the browser's settings under a name through the Save-as dialog (the browser stays open); keeps the messages shown.</summary>
         private static void SaveAs(Modify2MultiConfigurationControllerForInterference configurations, string name, MessageBoxTexts messages = null)
         {

@@ -218,6 +218,20 @@ namespace MilaTix.Tests
         }
 
         [Fact]
+        public void Cell_edit_in_the_modeless_dialog_is_written_into_the_wall_in_a_transaction_of_its_own()
+        {
+            var uiApp = Walls();
+            var doc = uiApp.ActiveUIDocument.Document;
+            using (var form = Dialog(uiApp, out _))
+            {
+                form.elementBrowser.bidBrowser.DataGridView.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Mark"].Value == "W1").Cells["Mark"].Value = "W1b";
+
+                Assert.Equal(new[] { "W1b", "W2" }, doc.Elements.OfType<Wall>().Select(Mark).OrderBy(m => m));
+                Assert.False(doc.IsModifiable);
+            }
+        }
+
+        [Fact]
         public void Updater_feeds_a_changed_an_added_and_a_deleted_wall_into_the_modeless_dialog()
         {
             var uiApp = Walls();

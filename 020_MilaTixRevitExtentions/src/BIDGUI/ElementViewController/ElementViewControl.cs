@@ -39,6 +39,8 @@ namespace MilaTix.Revit.Extentions.BIDGUI.ElementViewController
             }
         }
         protected UcBidData _bidData;
+        /// <summary>The grid read in place of _bidData's when there is no UcBidData.</summary>
+        private DataGridView _dataGridView;
         /// <summary>
         /// Only in modal mode do IsolateElements and UnhideHiddenElements open their own outer
         /// transaction. In any other mode only the sub-transaction is started here.
@@ -107,6 +109,12 @@ namespace MilaTix.Revit.Extentions.BIDGUI.ElementViewController
         public ElementViewControl(UIApplication uiApp)
         {
             _docHolder = new DocumentContainer(uiApp, false, true);
+        }
+        /// <summary>Shows, isolates and selects the elements of the grid's selected rows (a browser's grid that is not a UcBidData's).</summary>
+        public ElementViewControl(UIApplication uiApp, DataGridView dataGridView) : this(uiApp)
+        {
+            _dataGridView = dataGridView;
+            _isLoaded = true;
         }
         public ElementViewControl(UcBidData formBidBrowser, string elementObjectColumnName, DocumentContainer docHolder)
         {
@@ -617,7 +625,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.ElementViewController
             {
                 if (_isLoaded)
                 {
-                    _selectedElements = BidDataUtils.GetSelectedElements(dataGridView: _bidData.dataGridView);
+                    _selectedElements = BidDataUtils.GetSelectedElements(dataGridView: _bidData?.dataGridView ?? _dataGridView);
 
                     if (!CollectionUtils.IsNullOrEmpty(_selectedElements))
                     {

@@ -68,6 +68,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             bidBrowser.Name = "bidBrowser";
             Controls.Add(bidBrowser);
             bidBrowser.dataGridView.CellValueChanged += DataGridView_CellValueChanged;
+            bidBrowser.TreeAfterSelect += bidBrowser_TreeAfterSelect;
             // The rows' element columns are in the grid (the commands read a row's element there) but not shown.
             bidBrowser.dataGridView.ColumnAdded += (s, e) => e.Column.Visible = !hiddenColumns.Contains(e.Column.Name);
         }
@@ -108,7 +109,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                 SelectedCategories = categories;
             if (string.IsNullOrEmpty(selectedCategoriesName))
                 selectedCategoriesName = SelectedCategories.Count == 1 ? SelectedCategories[0].Name : "Default";
-            _bem = new ElementViewControl(uiApp);
+            _bem = new ElementViewControl(uiApp, bidBrowser.dataGridView);
             FillBrowser();
             return true;
         }
@@ -144,6 +145,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                     if (type.Category != null && categories.Contains(type.Category.Id.Value))
                         elements.Add(new ElementInfoCS(type, true));
             string name = null;
+            controler = controler ?? new ElementInfoControlerModify2("grouping_" + _specifiedParametersFileName, _specifiedParametersFileName);
             Init(uiApp, allDocuments, elements, new HashSet<ElementInfoCS>(), null, true, ref name, false);
         }
 
@@ -235,7 +237,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             object value = grid.Rows[e.RowIndex].Cells[e.ColumnIndex].Value;
             if (parameter.StorageType == StorageType.Double && value is double number)
                 value = MilaTix.Revit.UnitUtilities.MyUnit.CovertToAPI(number, target.Document, parameter.Definition.GetDataType());
+            Transaction transaction = MilaTix.Revit.Extentions.Utilities.TransactionUtilities.StartIfNone(target.Document, Ac.Mui.Localization.GetString("menuItemChangeValue"));
             MilaTix.ElementUtils.ParameterUtilsAc.SetParameterValueNonApi(target.Document, parameter, value);
+            MilaTix.Revit.Extentions.Utilities.TransactionUtilities.Commit(transaction);
         }
 
         /// <summary>
@@ -575,7 +579,8 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             bidBrowser.DataGridView.ClearSelection();
             foreach (DataGridViewRow row in bidBrowser.DataGridView.Rows)
                 if (bidBrowser.DataGridView.Columns.Contains(ElementsToDataTable.ElementColumnName)
-                    && row.Cells[ElementsToDataTable.ElementColumnName].Value is ElementInfoCS info && selected.Contains(info))
+                    && row.Cells[ElementsToDataTable.ElementColumnName].Value is ElementInfoCS info
+                    && selected.Any(s => s.Element.Id == info.Element.Id && s.Element.Document == info.Element.Document))
                     row.Selected = true;
         }
 

@@ -220,6 +220,7 @@ namespace MilaTix.Revit.Extentions.InsertElements.ByCategory
             // InitTypes receives.
             HashSet<long> categoryIds = new HashSet<long>() { (long)BuiltInCategory.OST_Walls };
 
+            elementBrowser.Init(CategorySelectedParameterXmlFile);
             elementBrowser.InitTypes(uiApp, allDocuments, elements, categoryIds);
 
             return ShowDialog();
