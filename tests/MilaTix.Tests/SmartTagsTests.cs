@@ -125,6 +125,36 @@ namespace MilaTix.Tests
         }
 
         [Fact]
+        public void TagTypeChosenInTheRuleEditor_IsSavedAndTagged()
+        {
+            var root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "i15tags" + System.Guid.NewGuid().ToString("N"));
+            System.AppDomain.CurrentDomain.SetData(TaggingRepository.ConfigsRootPathKey, root);
+            var doc = new Document();
+            var view = Add(doc, new ViewPlan { Scale = 50 });
+            var tagType = Add(doc, new FamilySymbol { Name = "Wall Tag" });
+            Add(doc, new Wall(), BuiltInCategory.OST_Walls, new XYZ(0, 0, 0), new XYZ(10, 1, 3));
+            TaggingRepository.SetTaggingConfigPath(doc);
+            var config = TaggingConfiguration.CreateDefault("A");
+            var events = new EventAggregator();
+            var tree = new TaggingTreeViewModel(events);
+            events.GetEvent<TaggingConfigurationChangeEvent>().Publish(new TaggingConfigurationWrapper(config));
+
+            // the rule's editor (TagType view) offers the document's tag types; the chosen one's id is stored
+            var tab = tree.TreeNodeViewModel.TreeNodes.SelectMany(n => n.TabsProvider).Cast<TaggingTreeViewTabViewModel>().Single(t => t.Rule.Category == (long)BuiltInCategory.OST_Walls);
+            PlanDetail(config, BuiltInCategory.OST_Walls).TaggingTemplate.TaggingGUID.GUID = tab.Rule.TagTypes.Single(t => t.Name == "Wall Tag").GUID;
+            TaggingRepository.Create().Save(config);
+
+            using (var tr = new Transaction(doc, "Tags"))
+            {
+                tr.Start();
+                new SmartTagsCreator().FindElementsToTagAndTag(new List<View> { view }, TaggingRepository.Create().Get().Single(), tr, new UIDocument(doc));
+                tr.Commit();
+            }
+            Assert.Equal(tagType.Id, Assert.Single(doc.Elements.OfType<IndependentTag>()).GetTypeId());
+            System.IO.Directory.Delete(root, true);
+        }
+
+        [Fact]
         public void SelectingAConfiguration_RebuildsTheRuleTreeInRuleOrder()
         {
             var events = new EventAggregator();

@@ -302,6 +302,39 @@ namespace MilaTix.Tests
         }
 
         [Fact]
+        public void SheetConfiguration_ChosenTitleBlockViewportTypeAndMargins_PlaceTheViews()
+        {
+            var titleBlock = Doc.AddElement(new FamilySymbol { Name = "A1 metric", FamilyName = "A1 metric", Category = Category.GetCategory(Doc, BuiltInCategory.OST_TitleBlocks) });
+            var viewportType = Doc.AddElement(new ElementType { Name = "No Title", FamilyName = "Viewport" });
+            var repository = SheetConfigurationRepository.GetRepository(Doc);
+            // as the sheet configuration window's choices and margin fields set them, then OK
+            var rules = repository.GetDefaultConfiggg().LayoutRules;
+            rules.Titleblock.SelectedGUID = rules.Titleblock.AllTemplates.Single(t => t.GUID == titleBlock.UniqueId);
+            rules.ViewportType.SelectedGUID = rules.ViewportType.AllTemplates.Single(t => t.GUID == viewportType.UniqueId);
+            (rules.OffsetLeft, rules.OffsetBottom) = (0.1, 0.05);
+            repository.GetDefaultConfiggg().Persist(repository.GetPath());
+
+            new PlaceSheetsWithViews().PlaceSheets(Doc, SheetConfigurationRepository.GetRepository(Doc).GetDefaultConfiggg());
+
+            var placed = Doc.Elements.OfType<Viewport>().ToList();
+            Assert.Equal(4, placed.Count);
+            Assert.All(placed, p => Assert.Equal(viewportType.Id, p.GetTypeId()));
+            var frame = new FilteredElementCollector(Doc).OfCategory(BuiltInCategory.OST_TitleBlocks).OwnedByView(placed[0].SheetId).FirstElement();
+            Assert.Equal(titleBlock.Id, frame.GetTypeId());
+            // the first view sits in the title block's lower left corner (the default directions), inside the margins
+            var box = frame.get_BoundingBox(null);
+            Assert.Equal((box.Min.X + 0.1, box.Min.Y + 0.05), (Math.Round(placed[0].GetBoxOutline().MinimumPoint.X, 6), Math.Round(placed[0].GetBoxOutline().MinimumPoint.Y, 6)));
+        }
+
+        [Fact]
+        public void ReportAndProgressTexts_HoldTheirValues()
+        {
+            foreach (var key in new[] { "ViewsGenerateReport", "ViewsDeletedReport", "MessageProgressBar", "StackViewsCreatingViewsMessageProgressBar" })
+                Assert.Contains("2001, 3001", string.Format(Ac.Mui.Localization.GetString(key), "2001, 3001"));
+            Assert.Contains("2 of 5", string.Format(Ac.Mui.Localization.GetString("MessageProgressBarContent"), 2, 5));
+        }
+
+        [Fact]
         public void PlaceSheets_WithoutATitleBlock_MakesNoSheet()
         {
             var configuration = SheetConfigurationRepository.GetRepository(Doc).GetDefaultConfiggg();

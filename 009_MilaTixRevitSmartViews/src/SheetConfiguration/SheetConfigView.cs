@@ -1,8 +1,11 @@
+using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Autodesk.Revit.UI;
 using MilaTix.Revit.FramingExtensions4D;
+using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.VM;
 using MilaTix.Revit.FramingExtensions4D.Forms.SmartViews.SheetConfig;
 
 namespace MilaTix.Revit.SmartViews.SheetConfiguration
@@ -33,6 +36,19 @@ namespace MilaTix.Revit.SmartViews.SheetConfiguration
                 rules.Children.Clear();
                 rules.Children.Add(Field(Localization("FirstSheetNumber", "First sheet number"), c.LayoutRules.FirstSheetNumber, v => c.LayoutRules.FirstSheetNumber = v));
                 rules.Children.Add(Field(Localization("SheetName", "Sheet name"), c.LayoutRules.SheetName, v => c.LayoutRules.SheetName = v));
+                var r = c.LayoutRules;
+                rules.Children.Add(Choice(Localization("Titleblock", "Title block"), r.Titleblock.AllTemplates, r.Titleblock.AllTemplates.FirstOrDefault(t => t.GUID == r.Titleblock.SelectedGUID?.GUID), v => r.Titleblock.SelectedGUID = v, nameof(GuidAndName.Name)));
+                rules.Children.Add(Choice(Localization("ViewportType", "Viewport type"), r.ViewportType.AllTemplates, r.ViewportType.AllTemplates.FirstOrDefault(t => t.GUID == r.ViewportType.SelectedGUID?.GUID), v => r.ViewportType.SelectedGUID = v, nameof(GuidAndName.Name)));
+                var horizontal = r.LayoutDirectionHorizontalHolder;
+                rules.Children.Add(Choice(Localization("LayoutDirectionHorizontal", "Horizontal direction"), horizontal.AllValues, horizontal.AllValues.FirstOrDefault(d => d.ValueEnum == horizontal.SelectedValue?.ValueEnum), v => horizontal.SelectedValue = v, nameof(LayoutDirectionHorizontal.ValueEnum)));
+                var vertical = r.LayoutDirectionVerticalHolder;
+                rules.Children.Add(Choice(Localization("LayoutDirectionVertical", "Vertical direction"), vertical.AllValues, vertical.AllValues.FirstOrDefault(d => d.ValueEnum == vertical.SelectedValue?.ValueEnum), v => vertical.SelectedValue = v, nameof(LayoutDirectionVertical.ValueEnum)));
+                rules.Children.Add(Number(Localization("OffsetLeft", "Margin left"), r.OffsetLeft, v => r.OffsetLeft = v));
+                rules.Children.Add(Number(Localization("OffsetRight", "Margin right"), r.OffsetRight, v => r.OffsetRight = v));
+                rules.Children.Add(Number(Localization("OffsetTop", "Margin top"), r.OffsetTop, v => r.OffsetTop = v));
+                rules.Children.Add(Number(Localization("OffsetBottom", "Margin bottom"), r.OffsetBottom, v => r.OffsetBottom = v));
+                rules.Children.Add(Number(Localization("DistanceHorizontal", "Horizontal gap"), r.DistanceHorizontal, v => r.DistanceHorizontal = v));
+                rules.Children.Add(Number(Localization("DistanceVertical", "Vertical gap"), r.DistanceVertical, v => r.DistanceVertical = v));
                 views.ItemsSource = c.SelectedViews.SheetViewConfigs.Select(v =>
                 {
                     var box = new CheckBox { Content = v.Name, IsChecked = v.IsChecked, IsEnabled = v.IsAvailable };
@@ -63,10 +79,18 @@ namespace MilaTix.Revit.SmartViews.SheetConfiguration
 
         private static string Localization(string key, string fallback) => Ac.Mui.Localization.GetString(key, fallback);
 
-        private static UIElement Field(string label, string value, System.Action<string> set)
+        private static UIElement Field(string label, string value, System.Action<string> set) => Labelled(label, new TextBox { Text = value ?? "" }, box => box.TextChanged += (s, e) => set(box.Text));
+
+        /// <summary>A length in the model's units (feet); text that is no number is ignored.</summary>
+        private static UIElement Number(string label, double value, System.Action<double> set) =>
+            Labelled(label, new TextBox { Text = value.ToString(CultureInfo.CurrentCulture) }, box => box.TextChanged += (s, e) => { if (double.TryParse(box.Text, NumberStyles.Float, CultureInfo.CurrentCulture, out var v)) set(v); });
+
+        private static UIElement Choice<T>(string label, List<T> items, T selected, System.Action<T> set, string displayMember) where T : class =>
+            Labelled(label, new ComboBox { ItemsSource = items, SelectedItem = selected, DisplayMemberPath = displayMember }, box => box.SelectionChanged += (s, e) => { if (box.SelectedItem is T v) set(v); });
+
+        private static UIElement Labelled<T>(string label, T box, System.Action<T> wire) where T : UIElement
         {
-            var box = new TextBox { Text = value ?? "" };
-            box.TextChanged += (s, e) => set(box.Text);
+            wire(box);
             var panel = new DockPanel { Margin = new Thickness(0, 2, 0, 2) };
             var caption = new Label { Content = label, Width = 140 };
             DockPanel.SetDock(caption, Dock.Left);

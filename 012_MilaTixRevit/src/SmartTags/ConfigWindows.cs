@@ -1,10 +1,14 @@
 using System;
+using System.Linq;
+using System.Windows.Controls;
 using Autodesk.Revit.UI;
 using MilaTix.Common.Excecutors.Interfaces;
 using MilaTix.CommonControls.UI.TreeConfiguration;
+using MilaTix.CommonControls.UI.TreeConfiguration.Classes;
 using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags;
 using MilaTix.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewModels.TreeViewModels;
 using MilaTix.Revit.SmartTags.TreeView;
+using MilaTix.Revit.SmartTags.Views;
 using Prism.Events;
 
 namespace MilaTix.Revit.SmartTags
@@ -29,6 +33,9 @@ namespace MilaTix.Revit.SmartTags
                 var viewModel = new TaggingTreeConfigurationSelectionViewModel(view, treeViewModel, TaggingRepository.Create(), eventAggregator);
                 viewModel.SetActionExecutor(actionExecutor);
                 view.treeView.ItemsSource = treeViewModel.TreeNodeViewModel.TreeNodes;
+                // The selected rule's editors fill the editor area.
+                view.treeView.SelectedItemChanged += (s, e) => view.tc.ItemsSource = (e.NewValue as TreeNode)?.TabsProvider
+                    .Select(tab => new TabItem { Header = ((TreeNode)e.NewValue).Name, Content = new TaggingRuleDetailsView { DataContext = tab } }).ToList();
                 // Reading the list loads it and selects the configuration, which fills the tree.
                 var configurations = viewModel.TaggingConfigurations;
 

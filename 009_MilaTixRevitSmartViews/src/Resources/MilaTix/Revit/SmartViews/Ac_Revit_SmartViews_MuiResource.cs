@@ -557,7 +557,7 @@ namespace MilaTix.Revit.SmartViews.MuiResources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Progress....
+        ///   Looks up a localized string similar to Progress... {0}.
         /// </summary>
         internal static string MessageProgressBar {
             get {
@@ -566,7 +566,7 @@ namespace MilaTix.Revit.SmartViews.MuiResources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Generating plan views..
+        ///   Looks up a localized string similar to Generating plan views. {0} of {1}.
         /// </summary>
         internal static string MessageProgressBarContent {
             get {
@@ -680,7 +680,7 @@ namespace MilaTix.Revit.SmartViews.MuiResources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Creating stack views....
+        ///   Looks up a localized string similar to Creating stack views... {0}.
         /// </summary>
         internal static string StackViewsCreatingViewsMessageProgressBar {
             get {
@@ -743,7 +743,7 @@ namespace MilaTix.Revit.SmartViews.MuiResources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Smart Views - deleted views report.
+        ///   Looks up a localized string similar to Smart Views - deleted views report: {0}.
         /// </summary>
         internal static string ViewsDeletedReport {
             get {
@@ -754,7 +754,7 @@ namespace MilaTix.Revit.SmartViews.MuiResources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Generate views report.
+        ///   Looks up a localized string similar to Generate views report: {0}.
         /// </summary>
         internal static string ViewsGenerateReport {
             get {

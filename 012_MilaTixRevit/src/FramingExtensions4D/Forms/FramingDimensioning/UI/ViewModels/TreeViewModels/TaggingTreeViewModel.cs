@@ -1,5 +1,7 @@
 using System;
+using System.ComponentModel;
 using MilaTix.CommonControls.UI.TreeConfiguration.Classes;
+using MilaTix.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Enumerations;
 using MilaTix.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags;
 using MilaTix.Revit.SmartTags.BusinessLogic.Model.Rule;
 using MilaTix.Revit.SmartTags.TreeView.Events;
@@ -39,15 +41,41 @@ namespace MilaTix.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewMod
     }
 
     /// <summary>
-    /// The editor tab of one tagging rule.
+    /// The editor tab of one tagging rule (shown by SmartTags.Views.TaggingRuleDetailsView): the rule's common
+    /// settings and, per kind of view, its tag type, positions, rebar annotation offsets and leader.
     /// </summary>
-    public class TaggingTreeViewTabViewModel : TreeViewTab
+    public class TaggingTreeViewTabViewModel : TreeViewTab, INotifyPropertyChanged
     {
         public TaggingTreeViewTabViewModel(TaggingRule rule)
         {
             Rule = rule;
+            rule.SetTagTypes();
         }
 
         public TaggingRule Rule { get; }
+
+        public bool IsRebar => Rule.Category == (long)Autodesk.Revit.DB.BuiltInCategory.OST_Rebar;
+
+        /// <summary>
+        /// Switching between tags and multi-rebar annotations lists the other kind of tag types.
+        /// </summary>
+        public bool TagMultiRebarAnnotation
+        {
+            get => Rule.CommonSettings.TagMultiRebarAnnotation;
+            set
+            {
+                Rule.CommonSettings.TagMultiRebarAnnotation = value;
+                Rule.SetTagTypes();
+                Rule.SetTagElementFaceOffsetVisibility();
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Rule)));
+            }
+        }
+
+        public static Array PositionsHorizontal { get; } = Enum.GetValues(typeof(TagginRulePositionHorizontal));
+        public static Array PositionsVertical { get; } = Enum.GetValues(typeof(TagginRulePositionVertical));
+        public static Array AvoidTagOverlaps { get; } = Enum.GetValues(typeof(TagginRuleAvoidTagOverlap));
+        public static Array TagOrientations { get; } = Enum.GetValues(typeof(Autodesk.Revit.DB.TagOrientation));
+
+        public event PropertyChangedEventHandler PropertyChanged;
     }
 }
