@@ -302,6 +302,43 @@ namespace MilaTix.Tests
         }
 
         [Fact]
+        public void Change_value_in_the_modal_dialog_writes_the_number_into_both_selected_walls()
+        {
+            var uiApp = WallsWithNumbers();
+            InDialog(uiApp, BuiltInCategory.OST_Walls, form =>
+            {
+                SelectCells(form, "Offset", 0, 1);
+                Click(form, "menuItemChangeValue");
+            }, f =>
+            {
+                if (!(f is FormGetValue value)) return false;
+                value.tbValue.Text = 3.5.ToString(System.Globalization.CultureInfo.CurrentCulture);
+                value.buttonOK.PerformClick();
+                return true;
+            });
+
+            Assert.All(Walls(uiApp), w => Assert.Equal(3.5, w.LookupParameter("Offset").AsDouble(), 6));
+        }
+
+        [Fact]
+        public void Delete_rows_then_OK_deletes_the_selected_rows_wall_from_the_model()
+        {
+            var uiApp = Model();
+            string deleted = null;
+            InDialog(uiApp, BuiltInCategory.OST_Walls, form =>
+            {
+                var grid = form.elementBrowser.bidBrowser.dataGridView;
+                grid.ClearSelection();
+                grid.Rows[0].Selected = true;
+                deleted = (string)grid.Rows[0].Cells["Comments"].Value;
+                Click(form, "menuItemDeleteRows");
+                form.buttonOK.PerformClick();
+            }, f => false);
+
+            Assert.Equal(new[] { deleted == "W1" ? "W2" : "W1" }, Walls(uiApp).Select(w => w.LookupParameter("Comments").AsString()));
+        }
+
+        [Fact]
         public void Browser_told_to_leave_out_calculate_value_and_copy_has_no_calculate_item_and_hides_copy_to_clipboard()
         {
             var uiApp = WallsWithNumbers();

@@ -498,6 +498,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                         // missing one throws, and the catch below rolls back the whole deletion.
                         DataRow drOld = _newOldRows[delete[i]];
                         _newOldRows.Remove(delete[i]);
+                        RowDeleted?.Invoke(this, new DataRowChangeEventArgs(drOld, DataRowAction.Delete));
                         // Deleting the source row marks it Deleted or detaches it, which is why
                         // ViewGridRows skips it even though _treeRows still lists it.
                         drOld.Delete();

@@ -66,6 +66,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             bidBrowser = new BidBrowserModify2();
             bidBrowser.Dock = DockStyle.Fill;
             bidBrowser.Name = "bidBrowser";
+            bidBrowser.RowDeleted += bidBrowser_RowDeleted;
             Controls.Add(bidBrowser);
             bidBrowser.dataGridView.CellValueChanged += DataGridView_CellValueChanged;
             // The rows' element columns are in the grid (the commands read a row's element there) but not shown.
@@ -549,6 +550,13 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                         _dataTable.Rows.Remove(row);
             }
             bidBrowser.Refresh();
+        }
+
+        /// <summary>Delete rows: the row's element, deleted from the model with it (only while this is subscribed), leaves the browser's elements.</summary>
+        private void bidBrowser_RowDeleted(object sender, DataRowChangeEventArgs e)
+        {
+            if (e.Row[ElementsToDataTable.ElementColumnName] is ElementInfoCS info)
+                _allElements?.Remove(info);
         }
 
         /// <summary>Reads the element's row again from the model (every column the element has a parameter for) and shows the grid again.</summary>
