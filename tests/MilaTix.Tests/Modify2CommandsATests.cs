@@ -302,22 +302,29 @@ namespace MilaTix.Tests
         }
 
         [Fact]
-        public void Change_value_in_the_modal_dialog_writes_the_number_into_both_selected_walls()
+        public void Change_value_in_the_modal_dialog_refuses_text_writes_the_number_into_both_walls_and_keeps_the_selection()
         {
             var uiApp = WallsWithNumbers();
-            InDialog(uiApp, BuiltInCategory.OST_Walls, form =>
+            List<string> selected = null;
+            var boxes = InDialog(uiApp, BuiltInCategory.OST_Walls, form =>
             {
                 SelectCells(form, "Offset", 0, 1);
                 Click(form, "menuItemChangeValue");
+                selected = form.elementBrowser.bidBrowser.dataGridView.SelectedCells.Cast<DataGridViewCell>().Select(c => c.OwningColumn.Name).ToList();
             }, f =>
             {
                 if (!(f is FormGetValue value)) return false;
+                value.tbValue.Text = "abc";
+                value.buttonOK.PerformClick();
                 value.tbValue.Text = 3.5.ToString(System.Globalization.CultureInfo.CurrentCulture);
                 value.buttonOK.PerformClick();
                 return true;
             });
 
-            Assert.All(Walls(uiApp), w => Assert.Equal(3.5, w.LookupParameter("Offset").AsDouble(), 6));
+            Assert.Single(boxes);
+            Assert.Equal(new[] { "Offset", "Offset" }, selected);
+            // 3.5 mm (the model's display unit of length) in feet
+            Assert.All(Walls(uiApp), w => Assert.Equal(3.5 / 304.8, w.LookupParameter("Offset").AsDouble(), 9));
         }
 
         [Fact]

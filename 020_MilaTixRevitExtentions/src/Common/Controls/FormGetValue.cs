@@ -20,8 +20,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         private readonly CheckBox checkBoxValue;
         public string ReturnValue = "";
 
+        /// <summary>The value's type is the column's (a bound cell's own ValueType may read Object).</summary>
         public FormGetValue(string caption, DataGridViewCell cell)
-            : this(caption, cell.ValueType ?? typeof(string), cell.OwningColumn != null ? cell.OwningColumn.HeaderText : string.Empty)
+            : this(caption, cell.OwningColumn?.ValueType ?? cell.ValueType ?? typeof(string), cell.OwningColumn != null ? cell.OwningColumn.HeaderText : string.Empty)
         {
             object value = cell.Value;
             if (_valueType == typeof(bool))

@@ -86,7 +86,11 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers {
         protected ToolStripMenuItem menuItemInsertGravityPoints;
         protected ToolStripMenuItem menuItemInsertOneGravityPoint;
 
-        protected bool isModlessForm = false;
+        /// <summary>
+        /// Only a form shown without ShowDialog counts as modeless; for modal forms StartTransactionForModeless and
+        /// CommitModelessTransaction do nothing. Read when a command runs, as the form is not shown yet at InitController.
+        /// </summary>
+        protected bool isModlessForm => !_elementBrowser.FindForm().Modal;
         protected Autodesk.Revit.DB.Transaction _transaction;
         /// <summary>
         /// Returns a function which, given a list of elements, the definition name selected by the user to change the value on, and the Revit App, executes a custom subroutine to change the value. This subroutine may apply changes to the "_transaction" (from Modify2CommonCommandsController only). 
@@ -108,10 +112,6 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers {
             _uiApp = _elementBrowser.uiApp;
             _document = _elementBrowser.uiApp.ActiveUIDocument.Document;
             GridContextMenu = elementBrowser.bidBrowser.GridContextMenu;
-
-            // Only a form shown without ShowDialog counts as modeless. For modal forms,
-            // StartTransactionForModeless and CommitModelessTransaction do nothing at all.
-            isModlessForm = !_elementBrowser.FindForm().Modal;
 
             InitalizeMenuCommands();
 
