@@ -13,7 +13,7 @@ namespace MilaTix.Tests
     public class ExtentionsModifyDialogTests
     {
         [Fact]
-        public void Dialog_from_three_selected_walls_lists_them_grouped_by_the_walls_grouping_file()
+        public void Dialog_from_three_selected_walls_lists_them_grouped_by_the_walls_grouping_file_under_a_title_naming_walls_once()
         {
             var uiApp = ExtentionsBidBrowserTests.Model();
             var doc = uiApp.ActiveUIDocument.Document;
@@ -43,6 +43,7 @@ namespace MilaTix.Tests
 
             Assert.Equal(DialogResult.Cancel, result);
             Assert.EndsWith(" - Walls", title);
+            Assert.Single(title.Split(new[] { " - " }, System.StringSplitOptions.None), p => p == "Walls");
             Assert.Equal(3, rows);
             Assert.Equal(new[] { "Generic 200", "Generic 300" }, groups.OrderBy(g => g));
         }

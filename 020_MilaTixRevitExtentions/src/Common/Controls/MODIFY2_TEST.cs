@@ -1450,10 +1450,10 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             }
             
             // The "Default" caption is not added to the title, so a mixed-category session keeps
-            // the plain title.
+            // the plain title. The caption replaces the one SetSelectedCategories has put there.
             if (!string.IsNullOrWhiteSpace(selectedCategoriesName) && selectedCategoriesName != "Default")
             {
-                this.Text = this.Text + " - " + selectedCategoriesName;
+                SelectedCategoriesChanged(selectedCategoriesName, EventArgs.Empty);
             }
 
             if (MilaTix.ProgressBar.Progress.IsShown)
@@ -1602,7 +1602,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
 
                 if (!string.IsNullOrWhiteSpace(selectedCategoriesName))
                 {
-                    this.Text = this.Text + " - " + selectedCategoriesName;
+                    SelectedCategoriesChanged(selectedCategoriesName, EventArgs.Empty);
                 }
 
                 MilaTix.Revit.Extentions.Utilities.ProgressUtilities.Hide();
