@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using MilaTix.Revit.Extentions.Common.Controls;
+using MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers;
 using MilaTix.Tests.Support;
 using Xunit;
 
@@ -68,6 +69,45 @@ namespace MilaTix.Tests
 
             Assert.Equal(DialogResult.Cancel, result);
             Assert.False(shown);
+        }
+
+        [Fact]
+        public void Configuration_saved_as_with_the_dialogs_button_is_listed_refused_under_the_same_name_and_opened_with_its_sort()
+        {
+            var uiApp = ExtentionsBidBrowserTests.Model();
+            var doc = uiApp.ActiveUIDocument.Document;
+            uiApp.ActiveUIDocument.Selection.SetElementIds(new FilteredElementCollector(doc).OfCategory(BuiltInCategory.OST_Walls).WhereElementIsNotElementType().Select(w => w.Id).ToList());
+            var configurations = new MultiConfigurationController2(System.IO.Path.Combine(TestSettingsFolder.Root, "m2c" + System.Guid.NewGuid().ToString("N")));
+            var boxes = new MessageBoxTexts();
+            Form placedOn = null;
+            List<string> listed = null, sort = null;
+            using (var form = new MODIFY2_TEST { FormController = new ElementInfoControlerModify2(), FormMultiConfigurationController = configurations })
+            using (DialogCloser.Start(f =>
+            {
+                boxes.Handler(f);
+                if (f is FormGetValue name)
+                {
+                    name.tbValue.Text = "Walls by mark";
+                    name.buttonOK.PerformClick();
+                    return true;
+                }
+                if (!(f is MODIFY2_TEST m)) return false;
+                placedOn = configurations._buttonSaveAs.FindForm();
+                configurations.SortFilterController = new SortFilterController { "Mark" };
+                configurations._buttonSaveAs.PerformClick();
+                configurations._buttonSaveAs.PerformClick();
+                listed = configurations._comboBoxSavedConfiguration.Items.Cast<System.Data.DataRowView>().Select(r => r["Value"] as string).ToList();
+                configurations.SortFilterController = null;
+                configurations._comboBoxSavedConfiguration.SelectedValue = "Walls by mark";
+                sort = m.elementBrowser.bidBrowser.Sort;
+                return false;
+            }))
+                form.ShowDialog(uiApp, "sp_m2c" + System.Guid.NewGuid().ToString("N") + ".xml");
+
+            Assert.IsType<MODIFY2_TEST>(placedOn);
+            Assert.Equal(new[] { null, "Walls by mark" }, listed);
+            Assert.Single(boxes.Texts);
+            Assert.Equal(new[] { "Mark" }, sort);
         }
     }
 }

@@ -1083,6 +1083,14 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         /// </summary>
         private void MODIFY2_TEST_Load(object sender, EventArgs e)
         {
+            // The saved configurations' combo and Save As button go left of Adjust View (the button row runs right to left).
+            if (FormMultiConfigurationController != null && FormMultiConfigurationController._buttonSaveAs.Parent == null)
+            {
+                FlowLayoutPanel configurations = new FlowLayoutPanel { AutoSize = true, RightToLeft = RightToLeft.No, Margin = new Padding(0) };
+                configurations.Controls.Add(FormMultiConfigurationController._comboBoxSavedConfiguration);
+                configurations.Controls.Add(FormMultiConfigurationController._buttonSaveAs);
+                tableLayoutPanel1.Controls.Add(configurations, 3, 0);
+            }
             if (!AdjustViewMode)
             {
                 SetPosition();

@@ -194,7 +194,11 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
         {
             GetFiles(configurationName, out string filters, out string grouping);
             Directory.CreateDirectory(ConfigurationFolder);
-            CopyIfExists(ApplicationData.GetFileName(_selectedParametersFileName), filters);
+            string settings = ApplicationData.GetFileName(_selectedParametersFileName);
+            if (File.Exists(settings))
+                File.Copy(settings, filters, true);
+            else // the browser has no settings file yet: it names no columns (shows them all), and so does the configuration
+                ApplicationData.SerializeXml(new List<ParameterInfo>(), filters);
             CopyIfExists(ApplicationData.GetFileName(_groupingFileName), grouping);
         }
 
