@@ -258,6 +258,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         public event EventHandler DataSourceChanged;
         public event EventHandler TreeAfterSelect;
         public event EventHandler DataUpdate;
+        /// <summary>Raised for each source row Delete rows deletes; while it has a subscriber, the rows' elements are deleted from the model too.</summary>
         public event DataRowChangeEventHandler RowDeleted;
         public event EventHandler BeforeSelectColumns;
         public event EventHandler AfterSelectColumns;

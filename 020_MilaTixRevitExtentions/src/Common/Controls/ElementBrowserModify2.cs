@@ -552,7 +552,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             bidBrowser.Refresh();
         }
 
-        /// <summary>Delete rows: the row's element, deleted from the model with it (only while this is subscribed), leaves the browser's elements.</summary>
+        /// <summary>Delete rows (which deletes the rows' elements from the model while RowDeleted has this subscriber): the row's element leaves the browser's elements.</summary>
         private void bidBrowser_RowDeleted(object sender, DataRowChangeEventArgs e)
         {
             if (e.Row[ElementsToDataTable.ElementColumnName] is ElementInfoCS info)
