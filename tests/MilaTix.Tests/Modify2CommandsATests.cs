@@ -302,6 +302,50 @@ namespace MilaTix.Tests
         }
 
         [Fact]
+        public void Change_value_in_the_modal_dialog_refuses_text_writes_the_number_into_both_walls_and_keeps_the_selection()
+        {
+            var uiApp = WallsWithNumbers();
+            List<string> selected = null;
+            var boxes = InDialog(uiApp, BuiltInCategory.OST_Walls, form =>
+            {
+                SelectCells(form, "Offset", 0, 1);
+                Click(form, "menuItemChangeValue");
+                selected = form.elementBrowser.bidBrowser.dataGridView.SelectedCells.Cast<DataGridViewCell>().Select(c => c.OwningColumn.Name).ToList();
+            }, f =>
+            {
+                if (!(f is FormGetValue value)) return false;
+                value.tbValue.Text = "abc";
+                value.buttonOK.PerformClick();
+                value.tbValue.Text = 3.5.ToString(System.Globalization.CultureInfo.CurrentCulture);
+                value.buttonOK.PerformClick();
+                return true;
+            });
+
+            Assert.Single(boxes);
+            Assert.Equal(new[] { "Offset", "Offset" }, selected);
+            // 3.5 mm (the model's display unit of length) in feet
+            Assert.All(Walls(uiApp), w => Assert.Equal(3.5 / 304.8, w.LookupParameter("Offset").AsDouble(), 9));
+        }
+
+        [Fact]
+        public void Delete_rows_then_OK_deletes_the_selected_rows_wall_from_the_model()
+        {
+            var uiApp = Model();
+            string deleted = null;
+            InDialog(uiApp, BuiltInCategory.OST_Walls, form =>
+            {
+                var grid = form.elementBrowser.bidBrowser.dataGridView;
+                grid.ClearSelection();
+                grid.Rows[0].Selected = true;
+                deleted = (string)grid.Rows[0].Cells["Comments"].Value;
+                Click(form, "menuItemDeleteRows");
+                form.buttonOK.PerformClick();
+            }, f => false);
+
+            Assert.Equal(new[] { deleted == "W1" ? "W2" : "W1" }, Walls(uiApp).Select(w => w.LookupParameter("Comments").AsString()));
+        }
+
+        [Fact]
         public void Browser_told_to_leave_out_calculate_value_and_copy_has_no_calculate_item_and_hides_copy_to_clipboard()
         {
             var uiApp = WallsWithNumbers();

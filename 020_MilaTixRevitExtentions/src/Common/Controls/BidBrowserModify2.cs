@@ -258,6 +258,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         public event EventHandler DataSourceChanged;
         public event EventHandler TreeAfterSelect;
         public event EventHandler DataUpdate;
+        /// <summary>Raised for each source row Delete rows deletes; while it has a subscriber, the rows' elements are deleted from the model too.</summary>
         public event DataRowChangeEventHandler RowDeleted;
         public event EventHandler BeforeSelectColumns;
         public event EventHandler AfterSelectColumns;
@@ -498,6 +499,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                         // missing one throws, and the catch below rolls back the whole deletion.
                         DataRow drOld = _newOldRows[delete[i]];
                         _newOldRows.Remove(delete[i]);
+                        RowDeleted?.Invoke(this, new DataRowChangeEventArgs(drOld, DataRowAction.Delete));
                         // Deleting the source row marks it Deleted or detaches it, which is why
                         // ViewGridRows skips it even though _treeRows still lists it.
                         drOld.Delete();

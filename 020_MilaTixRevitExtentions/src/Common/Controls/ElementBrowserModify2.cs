@@ -66,6 +66,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             bidBrowser = new BidBrowserModify2();
             bidBrowser.Dock = DockStyle.Fill;
             bidBrowser.Name = "bidBrowser";
+            bidBrowser.RowDeleted += bidBrowser_RowDeleted;
             Controls.Add(bidBrowser);
             bidBrowser.dataGridView.CellValueChanged += DataGridView_CellValueChanged;
             bidBrowser.TreeAfterSelect += bidBrowser_TreeAfterSelect;
@@ -553,6 +554,13 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                         _dataTable.Rows.Remove(row);
             }
             bidBrowser.Refresh();
+        }
+
+        /// <summary>Delete rows (which deletes the rows' elements from the model while RowDeleted has this subscriber): the row's element leaves the browser's elements.</summary>
+        private void bidBrowser_RowDeleted(object sender, DataRowChangeEventArgs e)
+        {
+            if (e.Row[ElementsToDataTable.ElementColumnName] is ElementInfoCS info)
+                _allElements?.Remove(info);
         }
 
         /// <summary>Reads the element's row again from the model (every column the element has a parameter for) and shows the grid again.</summary>

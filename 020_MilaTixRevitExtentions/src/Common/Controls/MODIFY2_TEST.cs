@@ -1083,6 +1083,14 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         /// </summary>
         private void MODIFY2_TEST_Load(object sender, EventArgs e)
         {
+            // The saved configurations' combo and Save As button go left of Adjust View (the button row runs right to left).
+            if (FormMultiConfigurationController != null && FormMultiConfigurationController._buttonSaveAs.Parent == null)
+            {
+                FlowLayoutPanel configurations = new FlowLayoutPanel { AutoSize = true, RightToLeft = RightToLeft.No, Margin = new Padding(0) };
+                configurations.Controls.Add(FormMultiConfigurationController._comboBoxSavedConfiguration);
+                configurations.Controls.Add(FormMultiConfigurationController._buttonSaveAs);
+                tableLayoutPanel1.Controls.Add(configurations, 3, 0);
+            }
             if (!AdjustViewMode)
             {
                 SetPosition();
@@ -1450,10 +1458,10 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             }
             
             // The "Default" caption is not added to the title, so a mixed-category session keeps
-            // the plain title.
+            // the plain title. The caption replaces the one SetSelectedCategories has put there.
             if (!string.IsNullOrWhiteSpace(selectedCategoriesName) && selectedCategoriesName != "Default")
             {
-                this.Text = this.Text + " - " + selectedCategoriesName;
+                SelectedCategoriesChanged(selectedCategoriesName, EventArgs.Empty);
             }
 
             if (MilaTix.ProgressBar.Progress.IsShown)
@@ -1602,7 +1610,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
 
                 if (!string.IsNullOrWhiteSpace(selectedCategoriesName))
                 {
-                    this.Text = this.Text + " - " + selectedCategoriesName;
+                    SelectedCategoriesChanged(selectedCategoriesName, EventArgs.Empty);
                 }
 
                 MilaTix.Revit.Extentions.Utilities.ProgressUtilities.Hide();
