@@ -160,12 +160,20 @@ namespace MilaTix.Tests
                 c.dataGridView.Rows[RowOf(c, "W1")].Selected = true;
                 c.dataGridView.Rows[RowOf(c, "D0")].Selected = true;
                 c.menuItemDeleteRows_Click(new ToolStripMenuItem("Delete rows"), EventArgs.Empty);
-                Assert.False(m.Walls[2].IsValidObject);
-                Assert.False(m.Doors[0].IsValidObject);
+                Assert.Null(m.Doc.GetElement(m.Walls[2].Id));
+                Assert.Null(m.Doc.GetElement(m.Doors[0].Id));
                 Assert.True(m.Walls[0].IsValidObject);
                 Assert.Equal(new[] { "D1", "W2", "W3" }, Column(c, "Mark").OrderBy(x => x));
-                Assert.True(afterDelete > 0);
+                Assert.Equal(1, afterDelete);
                 Assert.False(m.Doc.IsModifiable);
+                using (DialogCloser.Start(f =>
+                {
+                    var ok = f.Controls.Find("buttonOK", true).OfType<Button>().FirstOrDefault();
+                    ok?.PerformClick();
+                    return f == host || ok != null;
+                }))
+                    c.ButtonSelectParameters.PerformClick();   // Select parameters, OK: the tree and grid are rebuilt
+                Assert.Equal(new[] { "D1", "W2", "W3" }, Column(c, "Mark").OrderBy(x => x));
             }
         }
 

@@ -193,6 +193,8 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
 
             foreach (DataRow row in BidDataHolder.DT.Rows)
             {
+                // The rows of deleted elements stay in the table as Deleted, and their values can't be read.
+                if (row.RowState == DataRowState.Deleted) continue;
                 TreeNode parentNode = rootNode;
 
                 foreach (string fieldName in _groupFields)

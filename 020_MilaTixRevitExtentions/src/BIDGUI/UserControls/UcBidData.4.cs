@@ -576,10 +576,6 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
                         _newOldRows.Remove(rowsForDelitingFromTable[i]);
                         rowForDelete.Delete();
                         rowsForDelitingFromTable[i].Delete();
-                        if(numberElements - 1 == i && AfterDelete != null && AfterDelete != null)
-                        {
-                            AfterDelete(sender, e);
-                        }
                     }
                     // Model elements are deleted only after their table rows, and only when at
                     // least one element was gathered.
