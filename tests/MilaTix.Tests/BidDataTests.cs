@@ -193,7 +193,7 @@ namespace MilaTix.Tests
                     f.Controls.Find("buttonOK", true).OfType<Button>().Single().PerformClick();
                     return true;
                 }))
-                    c.menuItemChangeValue_Click(new ToolStripMenuItem("Change value"), EventArgs.Empty);
+                    ((ToolStripMenuItem)c.CommandsController._contextMenuItems[GlobalConstants.menuItemChangeValue]).PerformClick();
                 Assert.Equal("checked", m.Walls[0].LookupParameter("Comments").AsString());
                 Assert.Equal("checked", m.Walls[1].LookupParameter("Comments").AsString());
                 Assert.Equal("", m.Walls[2].LookupParameter("Comments").AsString());

@@ -158,6 +158,11 @@ namespace MilaTix.Revit.Extentions.BIDGUI.CommandsController
             // that already exist.
             _commandManager.Commands.Add(
                 new CommandManager.Command(
+                    GlobalConstants.menuItemChangeValue,
+                    _bidData.menuItemChangeValue_Click));
+
+            _commandManager.Commands.Add(
+                new CommandManager.Command(
                     GlobalConstants.menuItemDeleteRows,
                     _bidData.menuItemDeleteRows_Click));
 
