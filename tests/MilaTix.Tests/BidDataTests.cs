@@ -202,6 +202,43 @@ namespace MilaTix.Tests
         }
 
         [Fact]
+        public void DrawTable_FillsItsDialogFromTheGrid_AndDrawsTheTableInADraftingView()
+        {
+            var m = new Model();
+            using (var t = new Transaction(m.Doc, "types"))
+            {
+                // a Revit project always has text note types and a drafting view type; the form reads the first
+                t.Start();
+                m.Doc.AddElement(new ViewFamilyType { Name = "Drafting", ViewFamily = ViewFamily.Drafting });
+                m.Doc.AddElement(new TextNoteType { Name = "2.5mm Arial" }).AddParameter("Text Size", StorageType.Double, 2.5 / 304.8);
+                t.Commit();
+            }
+            using (var host = new Form())
+            {
+                var c = Control(m, host);
+                var fields = new List<string>();
+                using (DialogCloser.Start(f =>
+                {
+                    if (!(f is MilaTix.Revit.Extentions.DrawDataTable.TableDataFormatForm)) return f == host;
+                    fields.AddRange(Priv.Get<ListBox>(f, "ListBoxFields").Items.Cast<string>());
+                    Priv.Get<TextBox>(f, "TextBoxDraftingName").Text = "Bid table";
+                    Priv.Call(f, "ButtonDraw_Click", f, EventArgs.Empty);
+                    return true;
+                }))
+                {
+                    c.ButtonDrawTable.Visible = true;   // hidden until the host shows it
+                    c.ButtonDrawTable.PerformClick();
+                }
+                Assert.Contains("Mark", fields);
+                var view = m.Doc.Elements.OfType<ViewDrafting>().Single();
+                Assert.Equal("Bid table", view.Name);
+                var texts = new FilteredElementCollector(m.Doc).WherePasses(new ElementOwnerViewFilter(view.Id)).OfClass(typeof(TextNote)).Cast<TextNote>().Select(n => n.Text);
+                Assert.Contains("W2", texts);
+                Assert.False(m.Doc.IsModifiable);
+            }
+        }
+
+        [Fact]
         public void SortMark_NumbersTheSelectedElementsMarksByPlace()
         {
             var m = new Model();
