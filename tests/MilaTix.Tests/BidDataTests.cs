@@ -10,6 +10,7 @@ using MilaTix.ElementExtentions;
 using MilaTix.Revit.Extentions.BIDGUI;
 using MilaTix.Revit.Extentions.BIDGUI.CommandManager;
 using MilaTix.Revit.Extentions.BIDGUI.UserControls;
+using MilaTix.Revit.Extentions.Common.Controls.DataReader;
 using MilaTix.Tests.Support;
 using Xunit;
 
@@ -235,6 +236,29 @@ namespace MilaTix.Tests
                 var texts = new FilteredElementCollector(m.Doc).WherePasses(new ElementOwnerViewFilter(view.Id)).OfClass(typeof(TextNote)).Cast<TextNote>().Select(n => n.Text);
                 Assert.Contains("W2", texts);
                 Assert.False(m.Doc.IsModifiable);
+            }
+        }
+
+        [Fact]
+        public void GeneralParameterCreation_ShowsAndOffersTheColumnsOfTheParametersItCreated()
+        {
+            var m = new Model();
+            using (var host = new Form())
+            {
+                var c = Control(m, host);
+                SelectCells(c, "Mark", RowOf(c, "W3"), RowOf(c, "W2"));
+                using (DialogCloser.Start(f =>
+                {
+                    if (!(f is GeneralParameterCreatorForm creator)) return f == host;
+                    // the form's own run (ExtentionsParameterCreatorGpTests) stood for: the parameter created on the selected walls
+                    foreach (var w in m.Walls.Take(2)) w.AddParameter("Supplier", StorageType.String, "Stonecraft");
+                    creator.DialogResult = DialogResult.OK;
+                    return true;
+                }))
+                    c.menuItemShowGeneralParameterCreationForm_Click(new ToolStripMenuItem("General parameters"), EventArgs.Empty);
+                Assert.Equal("Stonecraft", Column(c, "Supplier")[RowOf(c, "W3")]);
+                Assert.True(c.dataGridView.Columns["Supplier"].Visible);
+                Assert.Contains("Supplier", c.BidDataHolder.AllParameters.Keys);
             }
         }
 

@@ -135,6 +135,7 @@ public partial class UcBidData : UserControl
                         // The document is regenerated around the refresh so the table reads the
                         // values ManageData has just written.
                         DocumentRefreshUtils.RegenerateDocument(DocumentHolder.CurrentProjectDocument);
+                        AddNewParametersOf(els);
                         RefreshAllDataByUpdatingInfoAndSavedParameters();
                         DocumentRefreshUtils.RegenerateDocument(DocumentHolder.CurrentProjectDocument);
                         EndSubTransaction();
@@ -159,7 +160,10 @@ public partial class UcBidData : UserControl
                 var frm = new GeneralParameterCreatorForm(DocumentHolder.UiApp,
                     Ac.Mui.Localization.GetString("commandCreateParametes"), els, true);
                 if (frm.ShowDialog() == DialogResult.OK)
+                {
+                    AddNewParametersOf(els);
                     RefreshAllDataByUpdatingInfoAndSavedParameters();
+                }
             }
         }
         else
@@ -167,6 +171,14 @@ public partial class UcBidData : UserControl
             MessageBox.Show(Ac.Mui.Localization.GetString("messagePleaseSelectOneDataRow"),
                 Ac.Mui.Localization.GetString("messageBoxCaptionMessage"), MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
+    }
+
+    /// <summary>The elements' parameters the control doesn't know yet (just created): each gets its column and is offered.</summary>
+    private void AddNewParametersOf(List<Element> els)
+    {
+        foreach (var pI in ParameterInfo.ExtractParametersFromElements(els, true))
+            if (!BidDataHolder.AllParameters.ContainsKey(pI.Name))
+                AddToSelectedAndAllParametersIfNotExist(pI);
     }
 
 
