@@ -10,6 +10,7 @@ using MilaTix.ElementExtentions;
 using MilaTix.Revit.Extentions.BIDGUI;
 using MilaTix.Revit.Extentions.BIDGUI.CommandManager;
 using MilaTix.Revit.Extentions.BIDGUI.UserControls;
+using MilaTix.Revit.Extentions.Common.Controls.DataReader;
 using MilaTix.Tests.Support;
 using Xunit;
 
@@ -160,12 +161,20 @@ namespace MilaTix.Tests
                 c.dataGridView.Rows[RowOf(c, "W1")].Selected = true;
                 c.dataGridView.Rows[RowOf(c, "D0")].Selected = true;
                 c.menuItemDeleteRows_Click(new ToolStripMenuItem("Delete rows"), EventArgs.Empty);
-                Assert.False(m.Walls[2].IsValidObject);
-                Assert.False(m.Doors[0].IsValidObject);
+                Assert.Null(m.Doc.GetElement(m.Walls[2].Id));
+                Assert.Null(m.Doc.GetElement(m.Doors[0].Id));
                 Assert.True(m.Walls[0].IsValidObject);
                 Assert.Equal(new[] { "D1", "W2", "W3" }, Column(c, "Mark").OrderBy(x => x));
-                Assert.True(afterDelete > 0);
+                Assert.Equal(1, afterDelete);
                 Assert.False(m.Doc.IsModifiable);
+                using (DialogCloser.Start(f =>
+                {
+                    var ok = f.Controls.Find("buttonOK", true).OfType<Button>().FirstOrDefault();
+                    ok?.PerformClick();
+                    return f == host || ok != null;
+                }))
+                    c.ButtonSelectParameters.PerformClick();   // Select parameters, OK: the tree and grid are rebuilt
+                Assert.Equal(new[] { "D1", "W2", "W3" }, Column(c, "Mark").OrderBy(x => x));
             }
         }
 
@@ -185,11 +194,71 @@ namespace MilaTix.Tests
                     f.Controls.Find("buttonOK", true).OfType<Button>().Single().PerformClick();
                     return true;
                 }))
-                    c.menuItemChangeValue_Click(new ToolStripMenuItem("Change value"), EventArgs.Empty);
+                    ((ToolStripMenuItem)c.CommandsController._contextMenuItems[GlobalConstants.menuItemChangeValue]).PerformClick();
                 Assert.Equal("checked", m.Walls[0].LookupParameter("Comments").AsString());
                 Assert.Equal("checked", m.Walls[1].LookupParameter("Comments").AsString());
                 Assert.Equal("", m.Walls[2].LookupParameter("Comments").AsString());
                 Assert.Equal("checked", Column(c, "Comments")[RowOf(c, "W2")]);
+            }
+        }
+
+        [Fact]
+        public void DrawTable_FillsItsDialogFromTheGrid_AndDrawsTheTableInADraftingView()
+        {
+            var m = new Model();
+            using (var t = new Transaction(m.Doc, "types"))
+            {
+                // a Revit project always has text note types and a drafting view type; the form reads the first
+                t.Start();
+                m.Doc.AddElement(new ViewFamilyType { Name = "Drafting", ViewFamily = ViewFamily.Drafting });
+                m.Doc.AddElement(new TextNoteType { Name = "2.5mm Arial" }).AddParameter("Text Size", StorageType.Double, 2.5 / 304.8);
+                t.Commit();
+            }
+            using (var host = new Form())
+            {
+                var c = Control(m, host);
+                var fields = new List<string>();
+                using (DialogCloser.Start(f =>
+                {
+                    if (!(f is MilaTix.Revit.Extentions.DrawDataTable.TableDataFormatForm)) return f == host;
+                    fields.AddRange(Priv.Get<ListBox>(f, "ListBoxFields").Items.Cast<string>());
+                    Priv.Get<TextBox>(f, "TextBoxDraftingName").Text = "Bid table";
+                    Priv.Call(f, "ButtonDraw_Click", f, EventArgs.Empty);
+                    return true;
+                }))
+                {
+                    c.ButtonDrawTable.Visible = true;   // hidden until the host shows it
+                    c.ButtonDrawTable.PerformClick();
+                }
+                Assert.Contains("Mark", fields);
+                var view = m.Doc.Elements.OfType<ViewDrafting>().Single();
+                Assert.Equal("Bid table", view.Name);
+                var texts = new FilteredElementCollector(m.Doc).WherePasses(new ElementOwnerViewFilter(view.Id)).OfClass(typeof(TextNote)).Cast<TextNote>().Select(n => n.Text);
+                Assert.Contains("W2", texts);
+                Assert.False(m.Doc.IsModifiable);
+            }
+        }
+
+        [Fact]
+        public void GeneralParameterCreation_ShowsAndOffersTheColumnsOfTheParametersItCreated()
+        {
+            var m = new Model();
+            using (var host = new Form())
+            {
+                var c = Control(m, host);
+                SelectCells(c, "Mark", RowOf(c, "W3"), RowOf(c, "W2"));
+                using (DialogCloser.Start(f =>
+                {
+                    if (!(f is GeneralParameterCreatorForm creator)) return f == host;
+                    // the form's own run (ExtentionsParameterCreatorGpTests) stood for: the parameter created on the selected walls
+                    foreach (var w in m.Walls.Take(2)) w.AddParameter("Supplier", StorageType.String, "Stonecraft");
+                    creator.DialogResult = DialogResult.OK;
+                    return true;
+                }))
+                    c.menuItemShowGeneralParameterCreationForm_Click(new ToolStripMenuItem("General parameters"), EventArgs.Empty);
+                Assert.Equal("Stonecraft", Column(c, "Supplier")[RowOf(c, "W3")]);
+                Assert.True(c.dataGridView.Columns["Supplier"].Visible);
+                Assert.Contains("Supplier", c.BidDataHolder.AllParameters.Keys);
             }
         }
 
