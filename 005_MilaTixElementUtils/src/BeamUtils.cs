@@ -41,7 +41,7 @@ namespace MilaTix.ElementUtils
                 var end = lp.Point + z + hand * (width / 2 + Bearing);
                 if (deleteExisting)
                 {
-                    var old = document.Elements.OfType<FamilyInstance>()
+                    var old = new FilteredElementCollector(document).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
                         .Where(f => f.Category?.Id == symbol.Category?.Id && f.Location is LocationCurve lc && lc.Curve.Evaluate(0.5, true).IsAlmostEqualTo((start + end) / 2, 0.01))
                         .Select(f => f.Id).ToList();
                     if (old.Count > 0) document.Delete(old);
@@ -54,7 +54,7 @@ namespace MilaTix.ElementUtils
         private static Level LevelFor(FamilyInstance opening, string levelParameterName)
         {
             var name = string.IsNullOrEmpty(levelParameterName) ? null : ParameterUtilsAc.GetParameter(opening, levelParameterName)?.AsString();
-            return opening.Document.Elements.OfType<Level>().FirstOrDefault(l => l.Name == name) ?? LevelUtils.Level(opening);
+            return new FilteredElementCollector(opening.Document).OfClass(typeof(Level)).Cast<Level>().FirstOrDefault(l => l.Name == name) ?? LevelUtils.Level(opening);
         }
     }
 }

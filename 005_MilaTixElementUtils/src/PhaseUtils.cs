@@ -10,7 +10,7 @@ namespace MilaTix.ElementUtils
         {
             if (element?.Document == null) return null;
             var id = element.get_Parameter(BuiltInParameter.PHASE_CREATED)?.AsElementId();
-            return element.Document.GetElement(id) as Phase ?? element.Document.Elements.OfType<Phase>().LastOrDefault();
+            return element.Document.GetElement(id) as Phase ?? new FilteredElementCollector(element.Document).OfClass(typeof(Phase)).Cast<Phase>().LastOrDefault();
         }
     }
 }

@@ -66,15 +66,28 @@ namespace MilaTix.Revit.Extentions
         /// <summary>A throw-away change of the model: everything done in it is rolled back.</summary>
         private class SubTransactionOrTransaction : IDisposable
         {
+            private readonly SubTransaction _subTransaction;
             private readonly Transaction _transaction;
 
             public SubTransactionOrTransaction(Document document)
             {
-                _transaction = document.IsModifiable ? new SubTransaction(document) : new Transaction(document, "Schedulable fields");
-                _transaction.Start();
+                if (document.IsModifiable)
+                {
+                    _subTransaction = new SubTransaction(document);
+                    _subTransaction.Start();
+                }
+                else
+                {
+                    _transaction = new Transaction(document, "Schedulable fields");
+                    _transaction.Start();
+                }
             }
 
-            public void Dispose() => _transaction.RollBack();
+            public void Dispose()
+            {
+                _subTransaction?.RollBack();
+                _transaction?.RollBack();
+            }
         }
     }
 }

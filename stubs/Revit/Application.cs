@@ -2,6 +2,12 @@
 // opens model files. Not the real API.
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+// The members the host's API lacks are internal: the tests, the host example and the maker's libraries' stand-in use them.
+[assembly: InternalsVisibleTo("MilaTix.Tests")]
+[assembly: InternalsVisibleTo("RevitHost")]
+[assembly: InternalsVisibleTo("Ac")]
 
 namespace Autodesk.Revit.ApplicationServices
 {
@@ -10,15 +16,16 @@ namespace Autodesk.Revit.ApplicationServices
     public partial class Application
     {
         private readonly List<Autodesk.Revit.DB.Document> _documents = new List<Autodesk.Revit.DB.Document>();
-        public string VersionNumber { get; set; } = "2024";
+        internal Application() { }
+        public string VersionNumber { get; internal set; } = "2024";
         public string VersionName => "Host " + VersionNumber;
         public string VersionBuild => VersionNumber + "0000_0000";
         public string SubVersionNumber => VersionNumber + ".0";
-        public string LoginUserId { get; set; } = Environment.UserName;
+        public string LoginUserId { get; internal set; } = Environment.UserName;
         public string Username => LoginUserId;
-        public LanguageType Language { get; set; } = LanguageType.English_USA;
+        public LanguageType Language { get; internal set; } = LanguageType.English_USA;
         public string SharedParametersFilename { get; set; } = "";
-        public IList<Autodesk.Revit.DB.Document> Documents => _documents;
+        internal IList<Autodesk.Revit.DB.Document> Documents => _documents;
 
         public Autodesk.Revit.DB.Document OpenDocumentFile(string path)
         {

@@ -43,6 +43,7 @@ namespace MilaTix.Tests
                 Linear = Doc.AddElement(new DimensionType { Name = "Linear" });
                 Arrows = Doc.AddElement(new DimensionType { Name = "Arrows" });
                 Wall = Doc.AddElement(new Wall { Location = new LocationCurve(Line.CreateBound(new XYZ(0, 0, 0), new XYZ(12, 0, 3))) });
+                Wall.AddParameter("Width", StorageType.Double, 0.5);
                 Column = Doc.AddElement(new FamilyInstance { BoundingBox = new BoundingBoxXYZ { Min = new XYZ(1, 1, 0), Max = new XYZ(3, 4, 10) } });
                 Doc.ActiveView = Plan;
             }

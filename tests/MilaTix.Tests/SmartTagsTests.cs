@@ -131,7 +131,8 @@ namespace MilaTix.Tests
             System.AppDomain.CurrentDomain.SetData(TaggingRepository.ConfigsRootPathKey, root);
             var doc = new Document();
             var view = Add(doc, new ViewPlan { Scale = 50 });
-            var tagType = Add(doc, new FamilySymbol { Name = "Wall Tag" });
+            var tagType = Add(doc, new FamilySymbol { Name = "Wall Tag" }, BuiltInCategory.OST_GenericAnnotation);
+            Add(doc, new FamilySymbol { Name = "Door 900" }, BuiltInCategory.OST_Doors);
             Add(doc, new Wall(), BuiltInCategory.OST_Walls, new XYZ(0, 0, 0), new XYZ(10, 1, 3));
             TaggingRepository.SetTaggingConfigPath(doc);
             var config = TaggingConfiguration.CreateDefault("A");
@@ -139,8 +140,9 @@ namespace MilaTix.Tests
             var tree = new TaggingTreeViewModel(events);
             events.GetEvent<TaggingConfigurationChangeEvent>().Publish(new TaggingConfigurationWrapper(config));
 
-            // the rule's editor (TagType view) offers the document's tag types; the chosen one's id is stored
+            // the rule's editor (TagType view) offers the document's tag types, not other family types; the chosen one's id is stored
             var tab = tree.TreeNodeViewModel.TreeNodes.SelectMany(n => n.TabsProvider).Cast<TaggingTreeViewTabViewModel>().Single(t => t.Rule.Category == (long)BuiltInCategory.OST_Walls);
+            Assert.DoesNotContain(tab.Rule.TagTypes, t => t.Name == "Door 900");
             PlanDetail(config, BuiltInCategory.OST_Walls).TaggingTemplate.TaggingGUID.GUID = tab.Rule.TagTypes.Single(t => t.Name == "Wall Tag").GUID;
             TaggingRepository.Create().Save(config);
 

@@ -27,7 +27,6 @@ namespace MilaTix.Geometry
             {
                 var shift = normal * (side * wall.Width / 2);
                 var corners = new[] { a + shift, b + shift, b + shift + up, a + shift + up };
-                if (side < 0) corners = corners.Reverse().ToArray();
                 var faceNormal = normal * side;
                 double denominator = line.Direction.DotProduct(faceNormal);
                 if (System.Math.Abs(denominator) < 1e-9) continue;
@@ -35,11 +34,17 @@ namespace MilaTix.Geometry
                 var point = line.Origin + line.Direction * t;
                 double along = (point - a).DotProduct(axis.Direction);
                 if (along < -1e-6 || along > axis.Length + 1e-6 || point.Z < bottom - 1e-6 || point.Z > bottom + height + 1e-6) continue;
-                var loop = CurveLoop.Create(Enumerable.Range(0, 4).Select(i => (Curve)Line.CreateBound(corners[i], corners[(i + 1) % 4])).ToList());
-                faces.Add(new PlanarFace(new List<CurveLoop> { loop }));
+                var face = GetPlanarFaces(wall).FirstOrDefault(f => f.FaceNormal.IsAlmostEqualTo(faceNormal, 1e-6));
+                if (face == null) continue;
+                faces.Add(face);
                 points.Add(point);
             }
             return points;
         }
+
+        /// <summary>The planar faces of the element's geometry, with their references (to place instances and dimensions on).</summary>
+        public static List<PlanarFace> GetPlanarFaces(Element element) =>
+            element.get_Geometry(new Options { ComputeReferences = true })?.OfType<Solid>().SelectMany(s => s.Faces.Cast<Face>()).OfType<PlanarFace>().ToList()
+            ?? new List<PlanarFace>();
     }
 }

@@ -22,7 +22,7 @@ namespace MilaTix.Utilities
 
         private static void Collect(Element element, List<Element> result)
         {
-            var parts = element.Document.Elements.OfType<FamilyInstance>().Where(x => x.SuperComponent?.Id == element.Id).ToList();
+            var parts = new FilteredElementCollector(element.Document).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().Where(x => x.SuperComponent?.Id == element.Id).ToList();
             if (parts.Count == 0)
             {
                 result.Add(element);

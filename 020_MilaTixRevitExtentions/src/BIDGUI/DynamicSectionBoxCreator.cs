@@ -41,7 +41,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI
         public void SetSectionBox()
         {
             if (CheckBoxSectionBox == null || !CheckBoxSectionBox.Checked || !(_docHolder.ActiveView is View3D view)) return;
-            var boxes = BidDataUtils.GetSelectedElements(_bidData.dataGridView).Select(e => e.BoundingBox).Where(b => b != null).ToList();
+            var boxes = BidDataUtils.GetSelectedElements(_bidData.dataGridView).Select(e => e.get_BoundingBox(null)).Where(b => b != null).ToList();
             if (boxes.Count == 0) return;
             var box = new BoundingBoxXYZ
             {

@@ -33,17 +33,17 @@ namespace MilaTix.Revit.Extentions.DrawDataTable
                         var type = TypeOfRow(textTypes, r, data.Count, hasTotal);
                         var text = c < data[r].Count ? data[r][c] ?? "" : "";
                         foreach (var line in text.Split('\n'))
-                            width = Math.Max(width, g.MeasureString(line, font).Width / font.Size * type.TextSize * type.WidthFactor);
-                        width = Math.Max(width, type.TextSize);
+                            width = Math.Max(width, g.MeasureString(line, font).Width / font.Size * TextSize(type) * WidthFactor(type));
+                        width = Math.Max(width, TextSize(type));
                     }
-                    dims.columnWidths.Add(width + 2 * TypeOfRow(textTypes, 1, data.Count, hasTotal).TextSize);
+                    dims.columnWidths.Add(width + 2 * TextSize(TypeOfRow(textTypes, 1, data.Count, hasTotal)));
                 }
             }
             for (int r = 0; r < data.Count; r++)
             {
                 var type = TypeOfRow(textTypes, r, data.Count, hasTotal);
                 int lines = data[r].Count == 0 ? 1 : data[r].Max(t => (t ?? "").Split('\n').Length);
-                dims.rowHeights.Add(lines * type.TextSize * factor);
+                dims.rowHeights.Add(lines * TextSize(type) * factor);
             }
             dims.tableWidth = Mm(dims.columnWidths.Sum());
             if (maximumNumberIsOn)
@@ -63,6 +63,10 @@ namespace MilaTix.Revit.Extentions.DrawDataTable
             if (hasTotal && row == rowCount - 1) return types.footerType;
             return types.textType;
         }
+
+        /// <summary>The height of the type's letters on paper (feet) and their width factor.</summary>
+        internal static double TextSize(TextNoteType type) => type.get_Parameter(BuiltInParameter.TEXT_SIZE).AsDouble();
+        internal static double WidthFactor(TextNoteType type) => type.get_Parameter(BuiltInParameter.TEXT_WIDTH_SCALE).AsDouble();
 
         private static double Mm(double feet) => Math.Round(feet * FeetToMm, 1);
     }

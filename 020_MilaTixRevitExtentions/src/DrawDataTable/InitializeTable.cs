@@ -38,7 +38,7 @@ namespace MilaTix.Revit.Extentions.DrawDataTable
                 int perSheet = maximumNumberOfRows >= data.Count || maximumNumberOfRows <= 0 ? Math.Max(1, body.Count) : maximumNumberOfRows;
                 var created = new List<ElementId>();
                 double tableWidth = dimensions.columnWidths.Sum();
-                double gap = textTypes.textType.TextSize * 4;
+                double gap = FindColumnsWidths.TextSize(textTypes.textType) * 4;
                 for (int part = 0; part * perSheet < Math.Max(1, body.Count); part++)
                 {
                     var rows = new List<int> { 0 };
@@ -85,7 +85,7 @@ namespace MilaTix.Revit.Extentions.DrawDataTable
                 var type = FindColumnsWidths.TypeOfRow(textTypes, r, data.Count, hasTotal);
                 var align = r == 0 ? alignmentHeaders : alignmentText;
                 double x = origin.X;
-                double margin = type.TextSize;
+                double margin = FindColumnsWidths.TextSize(type);
                 for (int c = 0; c < widths.Count; c++)
                 {
                     var text = c < data[r].Count ? data[r][c] : "";

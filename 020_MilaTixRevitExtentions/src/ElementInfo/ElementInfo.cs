@@ -15,7 +15,7 @@ namespace MilaTix.Revit.Extentions
         {
             var p = Element.LookupParameter("Reference Level") ?? Element.LookupParameter("Level");
             var name = p == null ? null : p.StorageType == StorageType.String ? p.AsString() : p.AsValueString();
-            var level = Element.Document?.Elements.OfType<Level>().FirstOrDefault(l => l.Name == name);
+            var level = Element.Document == null ? null : new FilteredElementCollector(Element.Document).OfClass(typeof(Level)).Cast<Level>().FirstOrDefault(l => l.Name == name);
             if (level != null) LevelObject = level;
         }
     }

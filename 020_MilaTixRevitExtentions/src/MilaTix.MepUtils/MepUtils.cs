@@ -12,7 +12,7 @@ namespace MilaTix.MepUtils
         public static List<Connector> GetConnectorsAtPoint(Document document, XYZ point)
         {
             var result = new List<Connector>();
-            foreach (var element in document.Elements)
+            foreach (var element in new FilteredElementCollector(document).WhereElementIsNotElementType())
             {
                 ConnectorManager manager = element is MEPCurve curve ? curve.ConnectorManager : (element as FamilyInstance)?.MEPModel?.ConnectorManager;
                 if (manager == null) continue;
@@ -41,7 +41,7 @@ namespace MilaTix.MepUtils
         {
             var union = document.Create.NewUnionFitting(connector1, connector2);
             if (union.Location is LocationPoint lp && direction != null)
-                lp.Rotation = System.Math.Atan2(direction.Y, direction.X);
+                lp.Rotate(Line.CreateUnbound(lp.Point, XYZ.BasisZ), System.Math.Atan2(direction.Y, direction.X) - lp.Rotation);
             return union;
         }
     }
@@ -84,7 +84,7 @@ namespace MilaTix.MepUtils
         {
             var result = new List<ConnectorConnectedToElementConnector>();
             if (!((curve.Location as LocationCurve)?.Curve is Line line)) return result;
-            foreach (var element in curve.Document.Elements.OfType<FamilyInstance>().Where(ConnectorUtils.IsMepFamily))
+            foreach (var element in new FilteredElementCollector(curve.Document).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().Where(ConnectorUtils.IsMepFamily))
                 foreach (Connector c in element.MEPModel.ConnectorManager.Connectors)
                     if (line.Distance(c.Origin) < 0.001 && !c.Origin.IsAlmostEqualTo(line.GetEndPoint(0), 0.001) && !c.Origin.IsAlmostEqualTo(line.GetEndPoint(1), 0.001))
                         result.Add(new ConnectorConnectedToElementConnector(element, c.Origin));

@@ -4,10 +4,12 @@ namespace Autodesk.Revit.DB
 {
     public partial class AreaScheme : Element
     {
+        internal AreaScheme() { }
     }
 
     public partial class ViewPlan
     {
+        internal ViewPlan() { }
         /// <summary>The area scheme of an area plan (its AREA_SCHEME_ID parameter); null for other plans.</summary>
         public AreaScheme AreaScheme => ViewType == ViewType.AreaPlan ? Document?.GetElement(get_Parameter(BuiltInParameter.AREA_SCHEME_ID)?.AsElementId()) as AreaScheme : null;
     }

@@ -9,6 +9,7 @@ namespace Autodesk.Revit.DB
     /// <summary>An assembly of model elements; its type name is unique among the assemblies of the document.</summary>
     public partial class AssemblyInstance : Element
     {
+        internal AssemblyInstance() { }
         private string _assemblyTypeName;
         private readonly List<ElementId> _memberIds = new List<ElementId>();
 

@@ -7,6 +7,7 @@ namespace Autodesk.Revit.DB
 {
     public partial class SketchPlane : Element
     {
+        internal SketchPlane() { }
         public Plane GetPlane() => _plane;
         internal Plane _plane;
 

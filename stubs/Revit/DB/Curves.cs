@@ -10,10 +10,10 @@ namespace Autodesk.Revit.DB
 
     public partial class IntersectionResult
     {
-        public XYZ XYZPoint { get; set; }
-        public UV UVPoint { get; set; }
-        public double Parameter { get; set; }
-        public double Distance { get; set; }
+        public XYZ XYZPoint { get; internal set; }
+        public UV UVPoint { get; internal set; }
+        public double Parameter { get; internal set; }
+        public double Distance { get; internal set; }
     }
 
     public partial class IntersectionResultArray : IEnumerable<IntersectionResult>
@@ -29,7 +29,7 @@ namespace Autodesk.Revit.DB
 
     public abstract partial class GeometryObject
     {
-        public ElementId GraphicsStyleId { get; set; } = ElementId.InvalidElementId;
+        public ElementId GraphicsStyleId { get; internal set; } = ElementId.InvalidElementId;
     }
 
     public abstract partial class Curve : GeometryObject

@@ -9,7 +9,7 @@ using System.Xml.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public partial class DimensionType : ElementType { }
+    public partial class DimensionType : ElementType { internal DimensionType() { } }
 
     public partial class ReferenceArray : IEnumerable<Reference>
     {

@@ -20,7 +20,7 @@ namespace Autodesk.Revit.DB
         internal int _openTransactions;
         private ElementId _activeViewId = ElementId.InvalidElementId;
 
-        public Document(ApplicationServices.Application application = null)
+        internal Document(ApplicationServices.Application application = null)
         {
             Application = application;
             Settings = new Settings(this);
@@ -28,26 +28,26 @@ namespace Autodesk.Revit.DB
 
         public ApplicationServices.Application Application { get; }
         public Settings Settings { get; }
-        public string Title { get; set; } = "Project1";
+        public string Title { get; internal set; } = "Project1";
         public string PathName { get; internal set; } = "";
-        public bool IsFamilyDocument { get; set; }
+        public bool IsFamilyDocument { get; internal set; }
         public bool IsWorkshared => false;
         public bool IsLinked => false;
         public bool IsModified { get; private set; }
         public bool IsModifiable => _openTransactions > 0;
         public bool IsReadOnly => false;
-        public DisplayUnit DisplayUnitSystem { get; set; } = DisplayUnit.METRIC;
+        public DisplayUnit DisplayUnitSystem { get; internal set; } = DisplayUnit.METRIC;
 
         public View ActiveView
         {
             get => GetElement(_activeViewId) as View;
-            set => _activeViewId = value?.Id ?? ElementId.InvalidElementId;
+            internal set => _activeViewId = value?.Id ?? ElementId.InvalidElementId;
         }
 
         public ProjectInfo ProjectInformation => Elements.OfType<ProjectInfo>().FirstOrDefault();
 
         /// <summary>Stand-in only: every element of the document.</summary>
-        public IEnumerable<Element> Elements => _elements.Values.ToList();
+        internal IEnumerable<Element> Elements => _elements.Values.ToList();
 
         public Element GetElement(ElementId id) => id != null && _elements.TryGetValue(id, out var e) ? e : null;
         public Element GetElement(string uniqueId) => _elements.Values.FirstOrDefault(e => e.UniqueId == uniqueId);
@@ -61,7 +61,7 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>Stand-in only: adds an element under a new id (the creation methods and model loading use it).</summary>
-        public T AddElement<T>(T element, ElementId id = null) where T : Element
+        internal T AddElement<T>(T element, ElementId id = null) where T : Element
         {
             element.Document = this;
             element.Id = id ?? new ElementId(_nextId++);
@@ -154,6 +154,7 @@ namespace Autodesk.Revit.DB
         private readonly Document _doc;
         private XElement _snapshot;
         private TransactionStatus _status = TransactionStatus.Uninitialized;
+        internal bool _isSub;
 
         public Transaction(Document doc) : this(doc, "") { }
         public Transaction(Document doc, string name) { _doc = doc; Name = name; }
@@ -163,8 +164,8 @@ namespace Autodesk.Revit.DB
         public TransactionStatus Start(string name)
         {
             if (_status == TransactionStatus.Started) throw new Exceptions.InvalidOperationException("The transaction has already been started.");
-            if (_doc._openTransactions > 0 && !(this is SubTransaction)) throw new Exceptions.InvalidOperationException("Another transaction is already open.");
-            if (this is SubTransaction && _doc._openTransactions == 0) throw new Exceptions.InvalidOperationException("A sub-transaction needs an open transaction.");
+            if (_doc._openTransactions > 0 && !_isSub) throw new Exceptions.InvalidOperationException("Another transaction is already open.");
+            if (_isSub && _doc._openTransactions == 0) throw new Exceptions.InvalidOperationException("A sub-transaction needs an open transaction.");
             Name = name;
             _snapshot = _doc.Snapshot();
             _doc._openTransactions++;
@@ -173,7 +174,7 @@ namespace Autodesk.Revit.DB
         public TransactionStatus Commit()
         {
             if (_status != TransactionStatus.Started) throw new Exceptions.InvalidOperationException("The transaction has not been started.");
-            if (!(this is SubTransaction)) UpdaterRegistry.RunUpdaters(_doc, _snapshot);
+            if (!_isSub) UpdaterRegistry.RunUpdaters(_doc, _snapshot);
             _doc._openTransactions--;
             return _status = TransactionStatus.Committed;
         }
@@ -192,10 +193,18 @@ namespace Autodesk.Revit.DB
     }
 
     /// <summary>Runs inside an open transaction; rolls back only its own changes.</summary>
-    public partial class SubTransaction : Transaction
+    public partial class SubTransaction : IDisposable
     {
-        public SubTransaction(Document doc) : base(doc, "") { }
-        public new TransactionStatus Start() => base.Start(Name);
+        private readonly Transaction _inner;
+        public SubTransaction(Document doc) { _inner = new Transaction(doc, "") { _isSub = true }; }
+        public TransactionStatus Start() => _inner.Start();
+        public TransactionStatus Commit() => _inner.Commit();
+        public TransactionStatus RollBack() => _inner.RollBack();
+        public TransactionStatus GetStatus() => _inner.GetStatus();
+        public bool HasStarted() => _inner.HasStarted();
+        public bool HasEnded() => _inner.HasEnded();
+        public bool IsValidObject => true;
+        public void Dispose() => _inner.Dispose();
     }
 
     public partial class TransactionGroup : IDisposable

@@ -5,7 +5,22 @@ namespace Autodesk.Revit.DB
     public partial class Units
     {
         public Units(UnitSystem unitSystem) { UnitSystem = unitSystem; }
-        public UnitSystem UnitSystem { get; }
+        internal UnitSystem UnitSystem { get; }
+        /// <summary>The display unit of a spec: lengths in millimetres in a metric project, feet and inches in an imperial one.</summary>
+        public FormatOptions GetFormatOptions(ForgeTypeId specTypeId) => new FormatOptions(UnitSystem == UnitSystem.Metric ? UnitTypeId.Millimeters : UnitTypeId.FeetFractionalInches);
+    }
+
+    public partial class FormatOptions
+    {
+        private readonly ForgeTypeId _unitTypeId;
+        public FormatOptions(ForgeTypeId unitTypeId) { _unitTypeId = unitTypeId; }
+        public ForgeTypeId GetUnitTypeId() => _unitTypeId;
+    }
+
+    public static partial class UnitTypeId
+    {
+        public static ForgeTypeId Millimeters { get; } = new ForgeTypeId("autodesk.unit.unit:millimeters-1.0.1");
+        public static ForgeTypeId FeetFractionalInches { get; } = new ForgeTypeId("autodesk.unit.unit:feetFractionalInches-1.0.0");
     }
 
     public enum UnitSystem { Imperial = 0, Metric = 1 }
@@ -18,7 +33,7 @@ namespace Autodesk.Revit.DB
     public partial class AddInId
     {
         public AddInId(System.Guid guid) { Guid = guid; }
-        public System.Guid Guid { get; }
+        internal System.Guid Guid { get; }
         public System.Guid GetGUID() => Guid;
     }
 }

@@ -18,18 +18,21 @@ namespace Autodesk.Revit.DB
 
     public partial class Level : Element
     {
+        internal Level() { }
         public double Elevation { get => LookupParameter("Elevation")?.AsDouble() ?? 0; set => AddParameter("Elevation", StorageType.Double, value); }
         public double ProjectElevation => Elevation;
     }
 
     public partial class ProjectInfo : Element
     {
+        internal ProjectInfo() { }
         public string Number { get => LookupParameter("Project Number")?.AsString() ?? ""; set => AddParameter("Project Number", StorageType.String, value); }
         public string Address { get => LookupParameter("Project Address")?.AsString() ?? ""; set => AddParameter("Project Address", StorageType.String, value); }
     }
 
     public partial class Family : Element
     {
+        internal Family() { }
         public Category FamilyCategory => Category;
         public ISet<ElementId> GetFamilySymbolIds() =>
             new HashSet<ElementId>(Document.Elements.OfType<FamilySymbol>().Where(s => s.FamilyName == Name).Select(s => s.Id));
@@ -37,6 +40,7 @@ namespace Autodesk.Revit.DB
 
     public partial class FamilySymbol : ElementType
     {
+        internal FamilySymbol() { }
         public Family Family => Document.Elements.OfType<Family>().FirstOrDefault(f => f.Name == FamilyName);
         public bool IsActive { get; private set; } = true;
         public void Activate() { IsActive = true; }
@@ -44,6 +48,7 @@ namespace Autodesk.Revit.DB
 
     public partial class Instance : Element
     {
+        internal Instance() { }
         public Transform GetTransform()
         {
             var t = Transform.Identity;
@@ -58,13 +63,14 @@ namespace Autodesk.Revit.DB
 
     public partial class FamilyInstance : Instance
     {
+        internal FamilyInstance() { }
         public FamilySymbol Symbol
         {
             get => Document?.GetElement(GetTypeId()) as FamilySymbol;
             set => ChangeTypeId(value.Id);
         }
         public Element Host => Document?.GetElement(HostedBy);
-        public FamilyInstance SuperComponent { get; set; }
+        public FamilyInstance SuperComponent { get; internal set; }
         public bool FacingFlipped { get; private set; }
         public bool HandFlipped { get; private set; }
         public bool Mirrored => FacingFlipped ^ HandFlipped;
@@ -92,12 +98,14 @@ namespace Autodesk.Revit.DB
 
     public partial class WallType : ElementType
     {
-        public double Width { get => LookupParameter("Width")?.AsDouble() ?? 0; set => AddParameter("Width", StorageType.Double, value); }
-        public WallKind Kind { get; set; } = WallKind.Basic;
+        internal WallType() { }
+        public double Width { get => LookupParameter("Width")?.AsDouble() ?? 0; internal set => AddParameter("Width", StorageType.Double, value); }
+        public WallKind Kind { get; internal set; } = WallKind.Basic;
     }
 
     public partial class Wall : Element
     {
+        internal Wall() { }
         public WallType WallType => Document?.GetElement(GetTypeId()) as WallType;
         public double Width => WallType?.Width ?? LookupParameter("Width")?.AsDouble() ?? 0;
         public bool Flipped { get; private set; }
@@ -133,23 +141,26 @@ namespace Autodesk.Revit.DB
 
     public partial class CurveElement : Element
     {
+        internal CurveElement() { }
         public Curve GeometryCurve => (Location as LocationCurve)?.Curve;
-        public Curve GeometryCurveSet { set => Location = new LocationCurve(value); }
+        internal Curve GeometryCurveSet { set => Location = new LocationCurve(value); }
         public GraphicsStyle LineStyle { get; set; }
     }
 
-    public partial class ModelCurve : CurveElement { }
-    public partial class ModelLine : ModelCurve { }
-    public partial class DetailCurve : CurveElement { }
-    public partial class DetailLine : DetailCurve { }
+    public partial class ModelCurve : CurveElement { internal ModelCurve() { } }
+    public partial class ModelLine : ModelCurve { internal ModelLine() { } }
+    public partial class DetailCurve : CurveElement { internal DetailCurve() { } }
+    public partial class DetailLine : DetailCurve { internal DetailLine() { } }
 
     public partial class GraphicsStyle : Element
     {
+        internal GraphicsStyle() { }
         public Category GraphicsStyleCategory => Category;
     }
 
     public partial class Material : Element
     {
+        internal Material() { }
         public Color Color { get; set; } = new Color(128, 128, 128);
     }
 }

@@ -74,6 +74,7 @@ namespace Autodesk.Revit.DB
         HOST_ID_PARAM = -1002411,
         RBS_SYSTEM_NAME_PARAM = -1140325,
         TEXT_SIZE = -1005001,
+        TEXT_WIDTH_SCALE = -1005012,
         INDL_SYSTEM = -1012843,
         VIEW_NAME = -1005110,
         VIEWER_CROP_REGION_VISIBLE = -1005164,

@@ -14,7 +14,7 @@ namespace Autodesk.Revit.DB
     public partial class PlanarFace : Face
     {
         /// <summary>Stand-in only: a face bounded by closed loops lying in one plane.</summary>
-        public PlanarFace(IList<CurveLoop> loops)
+        internal PlanarFace(IList<CurveLoop> loops)
         {
             _loops.AddRange(loops);
             var pts = loops[0].SelectMany(c => c.Tessellate()).ToList();

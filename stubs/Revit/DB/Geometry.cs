@@ -70,7 +70,7 @@ namespace Autodesk.Revit.DB
 
     public partial class Transform
     {
-        public Transform() : this(XYZ.Zero, XYZ.BasisX, XYZ.BasisY, XYZ.BasisZ) { }
+        internal Transform() : this(XYZ.Zero, XYZ.BasisX, XYZ.BasisY, XYZ.BasisZ) { }
         public Transform(Transform source) : this(source.Origin, source.BasisX, source.BasisY, source.BasisZ) { }
         private Transform(XYZ o, XYZ x, XYZ y, XYZ z) { Origin = o; BasisX = x; BasisY = y; BasisZ = z; }
 

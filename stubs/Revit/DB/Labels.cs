@@ -22,7 +22,8 @@ namespace Autodesk.Revit.DB
 
     public partial class Grid : Element
     {
-        public Curve Curve { get; set; }
+        internal Grid() { }
+        public Curve Curve { get; internal set; }
 
         public static Grid Create(Document document, Line line)
         {

@@ -4,7 +4,7 @@ namespace Autodesk.Revit.DB
     public partial class RevitLinkInstance : Instance
     {
         /// <summary>Stand-in only: the linked model (when it is loaded).</summary>
-        public Document LinkedDocument { get; set; }
+        internal Document LinkedDocument { get; set; }
 
         public Document GetLinkDocument() => LinkedDocument;
     }

@@ -10,6 +10,7 @@ namespace Autodesk.Revit.DB
 {
     public partial class MEPSystem : Element
     {
+        internal MEPSystem() { }
         /// <summary>The elements of the system.</summary>
         public ElementSet Elements
         {
@@ -31,6 +32,7 @@ namespace Autodesk.Revit.DB
 
     public partial class MEPCurve : Element
     {
+        internal MEPCurve() { }
         public MEPSystem MEPSystem => MEPSystem.Of(this);
         public ConnectorManager ConnectorManager => new ConnectorManager(this);
     }
@@ -117,9 +119,11 @@ namespace Autodesk.Revit.DB.Plumbing
 {
     public partial class Pipe : MEPCurve
     {
+        internal Pipe() { }
     }
 
     public partial class PipingSystem : MEPSystem
     {
+        internal PipingSystem() { }
     }
 }

@@ -7,7 +7,7 @@ using System.Xml.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public static class ModelFile
+    internal static class ModelFile
     {
         private static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 

@@ -5,7 +5,7 @@ namespace Autodesk.Revit.DB
     public partial class Definition
     {
         /// <summary>Stand-in only: the kind of value; a plain number when not set.</summary>
-        public ForgeTypeId DataType { get; set; }
+        internal ForgeTypeId DataType { get; set; }
 
         public ForgeTypeId GetDataType() => DataType ?? SpecTypeId.Number;
     }

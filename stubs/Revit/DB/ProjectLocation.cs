@@ -8,8 +8,9 @@ namespace Autodesk.Revit.DB
     /// <summary>A named placement of the project in shared coordinates.</summary>
     public partial class ProjectLocation : Element
     {
+        internal ProjectLocation() { }
         /// <summary>Stand-in only: the transform from shared to internal coordinates (identity when not set).</summary>
-        public Transform Transform { get; set; } = Transform.Identity;
+        internal Transform Transform { get; set; } = Transform.Identity;
 
         public Transform GetTotalTransform() => new Transform(Transform);
 

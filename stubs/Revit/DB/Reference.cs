@@ -7,9 +7,9 @@ namespace Autodesk.Revit.DB
     {
         public Reference(Element element) { ElementId = element.Id; }
         public ElementId ElementId { get; }
-        public ElementId LinkedElementId { get; set; } = ElementId.InvalidElementId;
-        public XYZ GlobalPoint { get; set; }
-        public ElementReferenceType ElementReferenceType { get; set; } = ElementReferenceType.REFERENCE_TYPE_NONE;
+        public ElementId LinkedElementId { get; internal set; } = ElementId.InvalidElementId;
+        public XYZ GlobalPoint { get; internal set; }
+        public ElementReferenceType ElementReferenceType { get; internal set; } = ElementReferenceType.REFERENCE_TYPE_NONE;
         public string ConvertToStableRepresentation(Document doc) => doc.GetElement(ElementId)?.UniqueId ?? "";
     }
 }

@@ -89,7 +89,8 @@ namespace Autodesk.Revit.DB
 
     public partial class ViewSchedule : View
     {
-        public ElementId CategoryId { get; private set; } = ElementId.InvalidElementId;
+        internal ViewSchedule() { }
+        internal ElementId CategoryId { get; private set; } = ElementId.InvalidElementId;
         private ScheduleDefinition _definition;
         public ScheduleDefinition Definition => _definition ?? (_definition = new ScheduleDefinition(this));
 

@@ -8,6 +8,7 @@ namespace Autodesk.Revit.DB.Mechanical
     /// <summary>An MEP space: a room-like volume of the model.</summary>
     public partial class Space : SpatialElement
     {
+        internal Space() { }
     }
 }
 
@@ -17,6 +18,7 @@ namespace Autodesk.Revit.DB.Mechanical
     {
         /// <summary>True for a point within the space's outer boundary (in plan) and between its base and its height.</summary>
         public bool IsPointInSpace(XYZ point) => Contains(point);
+        public new double UnboundedHeight => base.UnboundedHeight;
     }
 }
 

@@ -15,7 +15,7 @@ namespace Autodesk.Revit.DB
     public partial class Definition
     {
         /// <summary>Stand-in only: gives a parameter made by AddParameter its spec (Yes/No, length...).</summary>
-        public void SetDataType(ForgeTypeId dataType) { DataType = dataType; }
+        internal void SetDataType(ForgeTypeId dataType) { DataType = dataType; }
     }
 
     public partial class Categories

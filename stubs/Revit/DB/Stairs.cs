@@ -4,15 +4,17 @@ using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB.Architecture
 {
-    public partial class Stairs : Element { }
+    public partial class Stairs : Element { internal Stairs() { } }
 
     public partial class StairsRun : Element
     {
+        internal StairsRun() { }
         public CurveLoop GetStairsPath() => CurveLoop.Create(Location is LocationCurve lc ? new List<Curve> { lc.Curve } : new List<Curve>());
     }
 
     public partial class Railing : Element
     {
+        internal Railing() { }
         public IList<Curve> GetPath() => Location is LocationCurve lc ? new List<Curve> { lc.Curve } : new List<Curve>();
     }
 }

@@ -7,7 +7,8 @@ namespace Autodesk.Revit.DB.Structure
 {
     public partial class RebarInSystem : Element
     {
-        public XYZ Normal { get; set; } = XYZ.BasisZ;
+        internal RebarInSystem() { }
+        public XYZ Normal { get; internal set; } = XYZ.BasisZ;
 
         protected internal override void WriteXml(XElement e) => e.Add(new XElement("Normal", ModelFile.Xyz(Normal)));
         protected internal override void ReadXml(XElement e) => Normal = e.Element("Normal") is XElement n ? ModelFile.Xyz(n, "") : XYZ.BasisZ;
@@ -15,25 +16,27 @@ namespace Autodesk.Revit.DB.Structure
 
     public partial class FabricSheet : Element
     {
+        internal FabricSheet() { }
         public ElementId HostId => HostedBy;
     }
 
-    public partial class PathReinforcement : Element { }
+    public partial class PathReinforcement : Element { internal PathReinforcement() { } }
 
-    public partial class AreaReinforcement : Element { }
+    public partial class AreaReinforcement : Element { internal AreaReinforcement() { } }
 }
 
 namespace Autodesk.Revit.DB.Structure
 {
     public partial class Rebar : Element
     {
+        internal Rebar() { }
         /// <summary>Stand-in only: the direction the set's bars are distributed along.</summary>
-        public XYZ Normal { get; set; } = XYZ.BasisZ;
+        internal XYZ Normal { get; set; } = XYZ.BasisZ;
 
         public ElementId GetHostId() => HostedBy;
 
         /// <summary>Stand-in only: sets the host element.</summary>
-        public void SetHostId(ElementId hostId) { HostedBy = hostId; }
+        internal void SetHostId(ElementId hostId) { HostedBy = hostId; }
 
         public RebarShapeDrivenAccessor GetShapeDrivenAccessor() => new RebarShapeDrivenAccessor(this);
 

@@ -16,8 +16,9 @@ namespace Autodesk.Revit.DB
 
     public partial class IndependentTag : Element
     {
+        internal IndependentTag() { }
         /// <summary>Stand-in only: a tag's size on paper (feet), along its text and across it.</summary>
-        public const double PaperWidth = 0.03, PaperHeight = 0.01;
+        internal const double PaperWidth = 0.03, PaperHeight = 0.01;
 
         private XYZ _head = XYZ.Zero;
 
@@ -68,6 +69,7 @@ namespace Autodesk.Revit.DB
 
     public partial class MultiReferenceAnnotationType : ElementType
     {
+        internal MultiReferenceAnnotationType() { }
         public ElementId TagTypeId { get; set; } = ElementId.InvalidElementId;
         public ElementId DimensionStyleId { get; set; } = ElementId.InvalidElementId;
 
@@ -98,6 +100,7 @@ namespace Autodesk.Revit.DB
     /// </summary>
     public partial class MultiReferenceAnnotation : Element
     {
+        internal MultiReferenceAnnotation() { }
         public ElementId TagId { get; private set; } = ElementId.InvalidElementId;
 
         public static MultiReferenceAnnotation Create(Document doc, ElementId ownerViewId, MultiReferenceAnnotationOptions options)
@@ -129,6 +132,7 @@ namespace Autodesk.Revit.DB
             switch (e)
             {
                 case IndependentTag tag: tag.TagHeadPosition = tag.TagHeadPosition + translation; break;
+                case View view: view.Origin = view.Origin + translation; break;
                 default:
                     switch (e.Location)
                     {

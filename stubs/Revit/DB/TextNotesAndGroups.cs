@@ -10,9 +10,10 @@ namespace Autodesk.Revit.DB
 {
     public partial class TextNoteType : ElementType
     {
+        internal TextNoteType() { }
         /// <summary>The height of the letters on paper, in feet.</summary>
-        public double TextSize => LookupParameter("Text Size")?.AsDouble() ?? 2.5 / 304.8;
-        public double WidthFactor => LookupParameter("Width Factor")?.AsDouble() ?? 1.0;
+        internal double TextSize => LookupParameter("Text Size")?.AsDouble() ?? 2.5 / 304.8;
+        internal double WidthFactor => LookupParameter("Width Factor")?.AsDouble() ?? 1.0;
     }
 
     public enum HorizontalTextAlignment { Left = 0, Center = 1, Right = 2 }
@@ -27,6 +28,7 @@ namespace Autodesk.Revit.DB
 
     public partial class TextNote : Element
     {
+        internal TextNote() { }
         public string Text { get; set; } = "";
         public HorizontalTextAlignment HorizontalAlignment { get; set; }
         public XYZ Coord => (Location as LocationPoint)?.Point;

@@ -14,7 +14,8 @@ namespace Autodesk.Revit.DB
 
     public partial class ViewFamilyType : ElementType
     {
-        public ViewFamily ViewFamily { get; set; }
+        internal ViewFamilyType() { }
+        public ViewFamily ViewFamily { get; internal set; }
         protected internal override void WriteXml(XElement e) => e.Add(new XAttribute("viewFamily", ViewFamily));
         protected internal override void ReadXml(XElement e) =>
             ViewFamily = e.Attribute("viewFamily") is XAttribute a ? (ViewFamily)Enum.Parse(typeof(ViewFamily), a.Value) : ViewFamily.Invalid;
@@ -22,26 +23,27 @@ namespace Autodesk.Revit.DB
 
     public partial class View : Element
     {
+        internal View() { }
         internal readonly HashSet<ElementId> _hidden = new HashSet<ElementId>();
         internal HashSet<ElementId> _isolated;
 
-        public ViewType ViewType { get; set; } = ViewType.FloorPlan;
+        public ViewType ViewType { get; internal set; } = ViewType.FloorPlan;
         public int Scale { get; set; } = 100;
-        public XYZ Origin { get; set; } = XYZ.Zero;
-        public XYZ ViewDirection { get; set; } = XYZ.BasisZ;
-        public XYZ RightDirection { get; set; } = XYZ.BasisX;
-        public XYZ UpDirection { get; set; } = XYZ.BasisY;
+        public XYZ Origin { get; internal set; } = XYZ.Zero;
+        public XYZ ViewDirection { get; internal set; } = XYZ.BasisZ;
+        public XYZ RightDirection { get; internal set; } = XYZ.BasisX;
+        public XYZ UpDirection { get; internal set; } = XYZ.BasisY;
         public BoundingBoxXYZ CropBox { get; set; } = new BoundingBoxXYZ { Min = new XYZ(-50, -50, -50), Max = new XYZ(50, 50, 50) };
         public bool CropBoxActive { get; set; }
         public bool CropBoxVisible { get; set; }
-        public bool IsTemplate { get; set; }
+        public bool IsTemplate { get; internal set; }
         public ElementId ViewTemplateId { get; set; } = ElementId.InvalidElementId;
         public bool CanBePrinted => !IsTemplate;
         public ViewDiscipline Discipline { get; set; } = ViewDiscipline.Coordination;
         public ElementId GenLevelId => LevelId;
         public Level GenLevel => Document?.GetElement(LevelId) as Level;
 
-        public bool IsVisible(Element e) => !_hidden.Contains(e.Id) && (_isolated == null || _isolated.Contains(e.Id));
+        internal bool IsVisible(Element e) => !_hidden.Contains(e.Id) && (_isolated == null || _isolated.Contains(e.Id));
         public void HideElements(ICollection<ElementId> ids) { Document.EnsureModifiable(); _hidden.UnionWith(ids); }
         public void UnhideElements(ICollection<ElementId> ids) { Document.EnsureModifiable(); _hidden.ExceptWith(ids); }
         public void IsolateElementsTemporary(ICollection<ElementId> ids) { _isolated = new HashSet<ElementId>(ids); }
@@ -93,18 +95,21 @@ namespace Autodesk.Revit.DB
 
     public partial class ViewDrafting : View
     {
+        internal ViewDrafting() { }
         public static ViewDrafting Create(Document doc, ElementId viewFamilyTypeId) =>
             doc.CreateElement(new ViewDrafting { Category = Category.GetCategory(doc, BuiltInCategory.OST_Views), TypeId = viewFamilyTypeId, ViewType = ViewType.DraftingView, Name = "Drafting " + doc.Elements.OfType<ViewDrafting>().Count() });
     }
 
     public partial class View3D : View
     {
+        internal View3D() { }
         public static View3D CreateIsometric(Document doc, ElementId viewFamilyTypeId) =>
             doc.CreateElement(new View3D { Category = Category.GetCategory(doc, BuiltInCategory.OST_Views), TypeId = viewFamilyTypeId, ViewType = ViewType.ThreeD, Name = "3D " + doc.Elements.OfType<View3D>().Count(), ViewDirection = new XYZ(-1, 1, -1).Normalize() });
     }
 
     public partial class ViewSection : View
     {
+        internal ViewSection() { }
         /// <summary>A section looking along the box's Z axis; the box becomes its crop box.</summary>
         public static ViewSection CreateSection(Document doc, ElementId viewFamilyTypeId, BoundingBoxXYZ sectionBox)
         {
@@ -120,6 +125,7 @@ namespace Autodesk.Revit.DB
 
     public partial class ViewSheet : View
     {
+        internal ViewSheet() { }
         public string SheetNumber { get => get_Parameter(BuiltInParameter.SHEET_NUMBER)?.AsString() ?? ""; set => AddParameter("Sheet Number", StorageType.String, value, BuiltInParameter.SHEET_NUMBER); }
 
         public static ViewSheet Create(Document doc, ElementId titleBlockTypeId)
@@ -143,6 +149,7 @@ namespace Autodesk.Revit.DB
 
     public partial class Viewport : Element
     {
+        internal Viewport() { }
         public ElementId SheetId => OwnerViewId;
         public ElementId ViewId { get; private set; } = ElementId.InvalidElementId;
 
@@ -182,7 +189,7 @@ namespace Autodesk.Revit.DB
 
     public partial class ViewSheet
     {
-        public bool IsPlaceholder { get; set; }
+        public bool IsPlaceholder { get; internal set; }
 
         public bool DeleteViewport(Viewport viewport)
         {
@@ -198,6 +205,7 @@ namespace Autodesk.Revit.DB
     /// <summary>A schedule placed on a sheet; its point is its upper-left corner.</summary>
     public partial class ScheduleSheetInstance : Element
     {
+        internal ScheduleSheetInstance() { }
         public ElementId ScheduleId { get; private set; } = ElementId.InvalidElementId;
         public XYZ Point
         {
@@ -220,6 +228,14 @@ namespace Autodesk.Revit.DB
 
 namespace Autodesk.Revit.DB
 {
+    public partial class ViewOrientation3D
+    {
+        public ViewOrientation3D(XYZ eyePosition, XYZ upDirection, XYZ forwardDirection) { EyePosition = eyePosition; UpDirection = upDirection; ForwardDirection = forwardDirection; }
+        public XYZ EyePosition { get; }
+        public XYZ UpDirection { get; }
+        public XYZ ForwardDirection { get; }
+    }
+
     public partial class View3D
     {
         private BoundingBoxXYZ _sectionBox;
@@ -232,6 +248,15 @@ namespace Autodesk.Revit.DB
             Document.EnsureModifiable();
             _sectionBox = new BoundingBoxXYZ { Min = box.Min, Max = box.Max, Transform = box.Transform };
             IsSectionBoxActive = true;
+        }
+
+        public void SetOrientation(ViewOrientation3D orientation)
+        {
+            Document.EnsureModifiable();
+            Origin = orientation.EyePosition;
+            UpDirection = orientation.UpDirection;
+            ViewDirection = -orientation.ForwardDirection;
+            RightDirection = UpDirection.CrossProduct(ViewDirection);
         }
 
         public BoundingBoxXYZ GetSectionBox() =>

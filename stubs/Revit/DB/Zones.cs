@@ -19,6 +19,7 @@ namespace Autodesk.Revit.DB.Mechanical
     /// <summary>An HVAC zone: the spaces of one level and phase that are grouped together.</summary>
     public partial class Zone : Element
     {
+        internal Zone() { }
         public ElementId PhaseId { get; internal set; } = ElementId.InvalidElementId;
         public Phase Phase => Document?.GetElement(PhaseId) as Phase;
         /// <summary>The zone a space is in when no other zone holds it.</summary>
@@ -71,7 +72,7 @@ namespace Autodesk.Revit.DB.Mechanical
     public partial class Space
     {
         /// <summary>Stand-in only: the id of the zone that holds the space (invalid: none).</summary>
-        public ElementId ZoneId { get; set; } = ElementId.InvalidElementId;
+        internal ElementId ZoneId { get; set; } = ElementId.InvalidElementId;
         public Zone Zone => Document?.GetElement(ZoneId) as Zone;
 
         protected internal override void WriteXml(XElement e) { if (ZoneId != ElementId.InvalidElementId) e.Add(new XAttribute("zoneId", ZoneId.Value)); }

@@ -13,12 +13,12 @@ namespace Autodesk.Revit.UI
     {
         private readonly Dictionary<string, List<RibbonPanel>> _tabs = new Dictionary<string, List<RibbonPanel>>();
 
-        public UIControlledApplication(ApplicationServices.Application application) { ControlledApplication = application; }
+        internal UIControlledApplication(ApplicationServices.Application application) { ControlledApplication = application; }
         public ApplicationServices.Application ControlledApplication { get; }
         public ApplicationServices.LanguageType Language => ControlledApplication.Language;
 
         /// <summary>Stand-in only: the tabs and their panels, in the order they were made.</summary>
-        public IReadOnlyDictionary<string, List<RibbonPanel>> Tabs => _tabs;
+        internal IReadOnlyDictionary<string, List<RibbonPanel>> Tabs => _tabs;
 
         public void CreateRibbonTab(string tabName)
         {
@@ -107,7 +107,7 @@ namespace Autodesk.Revit.UI
     public partial class PulldownButton : RibbonButton
     {
         internal PulldownButton(ButtonData data) : base(data) { }
-        public List<PushButton> Items { get; } = new List<PushButton>();
+        internal List<PushButton> Items { get; } = new List<PushButton>();
         public PushButton AddPushButton(PushButtonData data) { var b = new PushButton(data); Items.Add(b); return b; }
         public IList<RibbonItem> GetItems() => Items.Cast<RibbonItem>().ToList();
         public void AddSeparator() { }
@@ -127,7 +127,7 @@ namespace Autodesk.Revit.UI
         public string Title { get; set; }
         public bool Enabled { get; set; } = true;
         public bool Visible { get; set; } = true;
-        public List<RibbonItem> Items { get; } = new List<RibbonItem>();
+        internal List<RibbonItem> Items { get; } = new List<RibbonItem>();
         public IList<RibbonItem> GetItems() => Items.ToList();
 
         public RibbonItem AddItem(RibbonItemData data)

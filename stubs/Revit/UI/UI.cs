@@ -27,7 +27,7 @@ namespace Autodesk.Revit.UI
 
     public partial class ExternalCommandData
     {
-        public ExternalCommandData(UIApplication application) { Application = application; }
+        internal ExternalCommandData(UIApplication application) { Application = application; }
         public UIApplication Application { get; set; }
         public IDictionary<string, string> JournalData { get; set; } = new Dictionary<string, string>();
         public View View => Application?.ActiveUIDocument?.ActiveView;
@@ -37,7 +37,7 @@ namespace Autodesk.Revit.UI
     {
         public UIApplication(ApplicationServices.Application application) { Application = application; }
         public ApplicationServices.Application Application { get; }
-        public UIDocument ActiveUIDocument { get; set; }
+        public UIDocument ActiveUIDocument { get; internal set; }
 
         public UIDocument OpenAndActivateDocument(string path)
         {
@@ -48,8 +48,9 @@ namespace Autodesk.Revit.UI
 
     public partial class UIDocument
     {
-        public UIDocument(Document document) { Document = document; Selection = new Selection.Selection(this); }
+        public UIDocument(Document document) { Document = document; Selection = new Selection.Selection(this); Application = new UIApplication(document?.Application) { ActiveUIDocument = this }; }
         public Document Document { get; }
+        public UIApplication Application { get; }
         public Selection.Selection Selection { get; }
         public View ActiveView { get => Document.ActiveView; set => Document.ActiveView = value; }
         public View ActiveGraphicalView => Document.ActiveView;
@@ -72,7 +73,7 @@ namespace Autodesk.Revit.UI
         public TaskDialogCommonButtons CommonButtons { get; set; } = TaskDialogCommonButtons.Ok;
 
         /// <summary>Every dialog shown, newest last (for the host example and tests to read).</summary>
-        public static readonly List<string> Shown = new List<string>();
+        internal static readonly List<string> Shown = new List<string>();
 
         public TaskDialogResult Show()
         {

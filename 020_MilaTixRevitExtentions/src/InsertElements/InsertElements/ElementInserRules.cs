@@ -76,14 +76,8 @@ namespace MilaTix.Revit.Extentions.InsertElements.InsertElements
             var box = relatedElement.get_BoundingBox(null);
             if (box == null) return null;
             double z = top ? box.Max.Z : box.Min.Z;
-            var a = new XYZ(box.Min.X, box.Min.Y, z);
-            var b = new XYZ(box.Max.X, box.Min.Y, z);
-            var c = new XYZ(box.Max.X, box.Max.Y, z);
-            var d = new XYZ(box.Min.X, box.Max.Y, z);
-            if (a.IsAlmostEqualTo(b) || b.IsAlmostEqualTo(c)) return null;
-            var corners = top ? new[] { a, b, c, d } : new[] { a, d, c, b };
-            var loop = CurveLoop.Create(Enumerable.Range(0, 4).Select(i => (Curve)Line.CreateBound(corners[i], corners[(i + 1) % 4])).ToList());
-            selectedFace = new PlanarFace(new List<CurveLoop> { loop });
+            selectedFace = IntersectionUtils.GetPlanarFaces(relatedElement).FirstOrDefault(f => f.FaceNormal.IsAlmostEqualTo(top ? XYZ.BasisZ : -XYZ.BasisZ, 1e-6));
+            if (selectedFace == null) return null;
             return InsetElementFace(uiApp, new XYZ(point.X, point.Y, z), selectedFace, symbol);
         }
 
@@ -129,7 +123,7 @@ namespace MilaTix.Revit.Extentions.InsertElements.InsertElements
         {
             var doc = uiApp.ActiveUIDocument.Document;
             var point = new XYZ(location.X, location.Y, location.Z + elevation);
-            var level = doc.Elements.OfType<Level>().OrderBy(l => Math.Abs(l.Elevation - location.Z)).FirstOrDefault();
+            var level = new FilteredElementCollector(doc).OfClass(typeof(Level)).Cast<Level>().OrderBy(l => Math.Abs(l.Elevation - location.Z)).FirstOrDefault();
             familyInstance = CreateElementUtils.CreateFamilyInstanceUtils.NewFamilyInstance(doc, point, symbol, level, Autodesk.Revit.DB.Structure.StructuralType.NonStructural);
             TurnAlong(familyInstance, boundaryLine);
             FlipIfNeeded(familyInstance, space, wall?.Width ?? 0);
@@ -159,7 +153,7 @@ namespace MilaTix.Revit.Extentions.InsertElements.InsertElements
         private static void TurnAlong(FamilyInstance familyInstance, Line line)
         {
             if (familyInstance?.Location is LocationPoint lp && line != null)
-                lp.Rotation = Math.Atan2(line.Direction.Y, line.Direction.X);
+                lp.Rotate(Line.CreateUnbound(lp.Point, XYZ.BasisZ), Math.Atan2(line.Direction.Y, line.Direction.X) - lp.Rotation);
         }
 
         /// <summary>True when a point a little more than the wall's width along the facing lies outside the space.</summary>

@@ -42,7 +42,7 @@ namespace MilaTix.Revit.Extentions.Migrate2013.Schedules
             {
                 t?.Start();
                 var schedule = ViewSchedule.CreateSchedule(doc, categoryId);
-                var taken = new HashSet<string>(doc.Elements.OfType<ViewSchedule>().Where(s => s.Id != schedule.Id).Select(s => s.Name));
+                var taken = new HashSet<string>(new FilteredElementCollector(doc).OfClass(typeof(ViewSchedule)).Cast<ViewSchedule>().Where(s => s.Id != schedule.Id).Select(s => s.Name));
                 schedule.Name = name;
                 for (int i = 2; taken.Contains(schedule.Name); i++) schedule.Name = name + " " + i;
                 AddFields(schedule, groupParameterIds, elementsAndParameters, viewTemplateId);

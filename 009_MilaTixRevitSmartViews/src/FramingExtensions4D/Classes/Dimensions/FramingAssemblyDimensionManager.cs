@@ -38,7 +38,7 @@ namespace MilaTix.Revit.FramingExtensions4D.Classes.Dimensions
         public void CreateDimensions(Transaction transaction, string rulesFolder)
         {
             var rules = new ConfigurationFileRepository<ElementMeasureRule>(rulesFolder).Get();
-            var docH = new DocumentContainer(new UIApplication(_uiDoc.Document.Application) { ActiveUIDocument = _uiDoc }, false, true);
+            var docH = new DocumentContainer(_uiDoc.Application, false, true);
             foreach (var view in _views.Where(v => v.ViewType != ViewType.ThreeD))
             {
                 var item = _config?.GetViewConfigItem(view);

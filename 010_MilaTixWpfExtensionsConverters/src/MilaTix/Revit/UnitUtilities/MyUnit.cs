@@ -85,7 +85,7 @@ namespace MilaTix.Revit.UnitUtilities
             var t = (text ?? "").Trim().TrimEnd('\'', '°').Replace("mm", "").Replace("m²", "").Replace("m³", "").Trim().Replace(',', '.');
             if (!double.TryParse(t, NumberStyles.Float, CultureInfo.InvariantCulture, out var number)) return false;
             if (unitType == SpecTypeId.Angle) { value = number * Math.PI / 180.0; return true; }
-            if (units.UnitSystem != UnitSystem.Metric || !IsValidUnitType(unitType)) { value = number; return true; }
+            if (units.GetFormatOptions(SpecTypeId.Length).GetUnitTypeId() != UnitTypeId.Millimeters || !IsValidUnitType(unitType)) { value = number; return true; }
             value = unitType == SpecTypeId.Length ? number / 304.8 : unitType == SpecTypeId.Area ? number / 0.09290304 : number / 0.028316846592;
             return true;
         }

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
+using MilaTix.Geometry;
 
 namespace MilaTix.Revit.FramingDimensioning.BusinessLogic.Measure.Dimensioners
 {
@@ -26,10 +28,15 @@ namespace MilaTix.Revit.FramingDimensioning.BusinessLogic.Measure.Dimensioners
             var side = view.ViewDirection.CrossProduct(along).Normalize();
             var shift = side * offset;
             var references = new ReferenceArray();
-            references.Append(new Reference(element) { GlobalPoint = start });
-            references.Append(new Reference(element) { GlobalPoint = end });
+            references.Append(FaceReference(element, start, along));
+            references.Append(FaceReference(element, end, along));
             var line = Line.CreateBound(start + shift, start + shift + along * (end - start).DotProduct(along));
             return _doc.Create.NewDimension(view, line, references, DimensionType);
         }
+
+        /// <summary>The reference of the element's face that lies square to the direction through the point.</summary>
+        private static Reference FaceReference(Element element, XYZ point, XYZ along) =>
+            IntersectionUtils.GetPlanarFaces(element)
+                .FirstOrDefault(f => f.FaceNormal.CrossProduct(along).GetLength() < 1e-6 && System.Math.Abs((point - f.Origin).DotProduct(f.FaceNormal)) < 1e-6)?.Reference;
     }
 }

@@ -45,7 +45,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.SortMarkClasses
         {
             if (e.Location is LocationPoint lp) return lp.Point;
             if (e.Location is LocationCurve lc) return lc.Curve.Evaluate(0.5, true);
-            var box = e.BoundingBox;
+            var box = e.get_BoundingBox(null);
             return box == null ? null : (box.Min + box.Max) / 2;
         }
     }

@@ -41,12 +41,18 @@ namespace MilaTix.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly
                 if (item == null) continue;
                 var box = SmartViewsCreate.GetSectionBox(host, item, new List<Element> { host.DirectFrameHost });
                 if (box == null) continue;
-                view.Origin = box.Transform.Origin;
-                view.RightDirection = box.Transform.BasisX;
-                view.UpDirection = box.Transform.BasisY;
-                view.ViewDirection = box.Transform.BasisZ;
+                var t = box.Transform;
+                if (view is View3D view3D)
+                    view3D.SetOrientation(new ViewOrientation3D(t.Origin, t.BasisY, -t.BasisZ));
+                else
+                {
+                    // a section is turned about the vertical through its origin, then moved
+                    var angle = System.Math.Atan2(view.RightDirection.CrossProduct(t.BasisX).DotProduct(XYZ.BasisZ), view.RightDirection.DotProduct(t.BasisX));
+                    if (System.Math.Abs(angle) > 1e-9) ElementTransformUtils.RotateElement(view.Document, view.Id, Line.CreateUnbound(view.Origin, XYZ.BasisZ), angle);
+                    ElementTransformUtils.MoveElement(view.Document, view.Id, t.Origin - view.Origin);
+                }
                 view.CropBox = box;
-                if (view is View3D view3D) view3D.SetSectionBox(box);
+                (view as View3D)?.SetSectionBox(box);
                 view.Scale = item.Scale;
             }
         }

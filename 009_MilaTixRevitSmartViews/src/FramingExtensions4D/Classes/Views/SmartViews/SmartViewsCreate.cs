@@ -65,14 +65,14 @@ namespace MilaTix.Revit.FramingExtensions4D.Classes.Views.SmartViews
             if (box == null) return null;
             if (rule.Direction == SmartViewDirection.ThreeD || rule.ViewType == RevitAssemblyViewType.ThreeD)
             {
-                var type3D = doc.Elements.OfType<ViewFamilyType>().FirstOrDefault(t => t.ViewFamily == ViewFamily.ThreeDimensional);
+                var type3D = new FilteredElementCollector(doc).OfClass(typeof(ViewFamilyType)).Cast<ViewFamilyType>().FirstOrDefault(t => t.ViewFamily == ViewFamily.ThreeDimensional);
                 if (type3D == null) return null;
                 var view3D = View3D.CreateIsometric(doc, type3D.Id);
                 view3D.SetSectionBox(box);
                 view3D.CropBox = box;
                 return view3D;
             }
-            var sectionType = doc.Elements.OfType<ViewFamilyType>().FirstOrDefault(t => t.ViewFamily == ViewFamily.Section);
+            var sectionType = new FilteredElementCollector(doc).OfClass(typeof(ViewFamilyType)).Cast<ViewFamilyType>().FirstOrDefault(t => t.ViewFamily == ViewFamily.Section);
             if (sectionType == null) return null;
             return ViewSection.CreateSection(doc, sectionType.Id, box);
         }
@@ -132,7 +132,7 @@ namespace MilaTix.Revit.FramingExtensions4D.Classes.Views.SmartViews
         /// <summary>The name, or with " (2)", " (3)"... when another view has it.</summary>
         public static string GetUniqueViewName(Document doc, string name, View view)
         {
-            var taken = new HashSet<string>(doc.Elements.OfType<View>().Where(v => v.Id != view?.Id).Select(v => v.Name));
+            var taken = new HashSet<string>(new FilteredElementCollector(doc).OfClass(typeof(View)).Cast<View>().Where(v => v.Id != view?.Id).Select(v => v.Name));
             var candidate = name;
             for (int i = 2; taken.Contains(candidate); i++) candidate = $"{name} ({i})";
             return candidate;

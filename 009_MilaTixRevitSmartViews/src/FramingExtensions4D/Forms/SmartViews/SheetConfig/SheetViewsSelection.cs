@@ -16,7 +16,7 @@ namespace MilaTix.Revit.FramingExtensions4D.Forms.SmartViews.SheetConfig
         /// <summary>Lets every view type of the document through.</summary>
         public void SetSheetFilterByAvailableParams(Document doc)
         {
-            SheetFilterParams = doc.Elements.OfType<ViewFamilyType>().Select(t => t.Name).Distinct().ToArray();
+            SheetFilterParams = new FilteredElementCollector(doc).OfClass(typeof(ViewFamilyType)).Cast<ViewFamilyType>().Select(t => t.Name).Distinct().ToArray();
         }
 
         /// <summary>Places the views in the order of their names.</summary>
@@ -32,10 +32,10 @@ namespace MilaTix.Revit.FramingExtensions4D.Forms.SmartViews.SheetConfig
         /// </summary>
         public void AttachDocViewsToConfig(Document doc, bool addNewViews, bool checkNewViews)
         {
-            var views = doc.Elements.OfType<View>()
+            var views = new FilteredElementCollector(doc).OfClass(typeof(View)).Cast<View>()
                 .Where(v => !v.IsTemplate && !(v is ViewSheet) && v.ViewType != ViewType.ProjectBrowser && v.ViewType != ViewType.SystemBrowser)
                 .ToList();
-            var placed = new HashSet<ElementId>(doc.Elements.OfType<Viewport>().Select(p => p.ViewId));
+            var placed = new HashSet<ElementId>(new FilteredElementCollector(doc).OfClass(typeof(Viewport)).Cast<Viewport>().Select(p => p.ViewId));
             foreach (var config in SheetViewConfigs)
             {
                 config.ViewInProject = views.FirstOrDefault(v => v.UniqueId == config.ViewUniqueId);

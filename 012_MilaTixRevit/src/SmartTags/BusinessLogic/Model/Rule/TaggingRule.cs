@@ -44,7 +44,7 @@ namespace MilaTix.Revit.SmartTags.BusinessLogic.Model.Rule
 
         /// <summary>
         /// Lists the document's tag types: annotation types for multi-rebar annotations,
-        /// family types otherwise.
+        /// family types of an annotation category otherwise.
         /// </summary>
         public void SetTagTypes()
         {
@@ -52,8 +52,8 @@ namespace MilaTix.Revit.SmartTags.BusinessLogic.Model.Rule
             TagTypes = new List<TaggingTypeGuid> { new TaggingTypeGuid() };
             if (doc == null) return;
             var types = Category == (long)BuiltInCategory.OST_Rebar && CommonSettings.TagMultiRebarAnnotation
-                ? doc.Elements.OfType<MultiReferenceAnnotationType>().Cast<ElementType>()
-                : doc.Elements.OfType<FamilySymbol>();
+                ? new FilteredElementCollector(doc).OfClass(typeof(MultiReferenceAnnotationType)).Cast<ElementType>()
+                : new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<ElementType>().Where(t => t.Category?.CategoryType == CategoryType.Annotation);
             TagTypes.AddRange(types.OrderBy(t => t.Name).Select(t => new TaggingTypeGuid { GUID = t.UniqueId, Name = t.Name }));
         }
     }

@@ -67,7 +67,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.RoomData.HellperClasses
                         continue;
                     }
                     Curve curve = segment.GetCurve();
-                    double height = room.UnboundedHeight;
+                    double height = MilaTix.ElementUtils.SpatialElementUtils.GetHeight(room);
                     Parameter wallHeight = wall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM);
                     if (wallCalculationMetod == WallCalculationMetod.LessWall && wallHeight != null && wall.Location is LocationCurve wallLine)
                     {
