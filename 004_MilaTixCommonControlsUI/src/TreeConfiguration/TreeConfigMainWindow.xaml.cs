@@ -38,7 +38,8 @@ namespace MilaTix.CommonControls.UI.TreeConfiguration
 
         private void ButtonOk_Click(object sender, RoutedEventArgs e)
         {
-            DialogResult = true;
+            // an OK given a command (the tags window's) saves and closes through it, modal or not
+            if (buttonOk.Command == null) DialogResult = true;
         }
     }
 }
