@@ -22,6 +22,7 @@ using MilaTix.Revit.FramingExtensions4D.Frame.Layers;
 using MilaTix.Revit.SmartViews.Mark;
 using MilaTix.Revit.SmartViews.SheetConfiguration;
 using MilaTix.Revit.SmartViews.SheetConfiguration.BusinessLogic;
+using MilaTix.Revit.SmartViews.SheetConfiguration.UI;
 using MilaTix.Revit.SmartViews.Starts;
 using MilaTix.Tests.Support;
 using MilaTix.Utilities;
@@ -373,6 +374,25 @@ namespace MilaTix.Tests
                 new PlaceSheetsWithViews().PlaceSheets(Doc, configuration);
                 Assert.Single(dialogs.Seen);
             }
+            Assert.Empty(Doc.Elements.OfType<ViewSheet>());
+        }
+
+        [Fact]
+        public void PlaceSheets_FirstUseInAProjectWithoutTitleBlocks_SaysSo()
+        {
+            using (var tr = new Transaction(Doc, "remove title blocks"))
+            {
+                tr.Start();
+                Doc.Delete(new ElementId(1203L));
+                tr.Commit();
+            }
+            // no stored sheet configuration yet: the default one is made in this project
+            var configuration = SheetConfigurationRepository.GetRepository(Doc).GetDefaultConfiggg();
+
+            var boxes = new MessageBoxTexts();
+            using (DialogCloser.Start(boxes.Handler))
+                new PlaceOnSheetAndConfigSelection().PlaceSheets(_uiApp, configuration);
+            Assert.Equal(new[] { Ac.Mui.Localization.GetString("messageCannotCreateSheetsWithNoTitleblocks") }, boxes.Texts);
             Assert.Empty(Doc.Elements.OfType<ViewSheet>());
         }
     }

@@ -392,7 +392,7 @@ namespace MilaTix.Revit.SmartViews.SheetConfiguration.BusinessLogic
         private static Element GetViewport(Document doc, SheetConfigurationWorkShopManager defaultConfig)
         {
             // Looked up by the stored id string first, then by type name.
-            Element vp = doc.GetElement(defaultConfig.LayoutRules.ViewportType.SelectedGUID.GUID);
+            Element vp = doc.GetElement(defaultConfig.LayoutRules.ViewportType.SelectedGUID?.GUID ?? "-1");
 
             if (vp == null)
             {
@@ -403,7 +403,7 @@ namespace MilaTix.Revit.SmartViews.SheetConfiguration.BusinessLogic
                     viewports = ViewUtils.GetAllViewportsByElementTypeCategoryName(doc,
                         new[] { "Finestra", "Rzutnia", "Výřez", "Видовой экран" }).ToList();
                 }
-                vp = viewports.FirstOrDefault(x => x.Name == defaultConfig.LayoutRules.ViewportType.SelectedGUID.Name);
+                vp = viewports.FirstOrDefault(x => x.Name == defaultConfig.LayoutRules.ViewportType.SelectedGUID?.Name);
             }
             return vp;
         }
@@ -411,7 +411,7 @@ namespace MilaTix.Revit.SmartViews.SheetConfiguration.BusinessLogic
         private static ElementId SetTitleblock(Document doc, SheetConfigurationWorkShopManager defaultConfig)
         {
             ElementId titleblockId = ElementId.InvalidElementId;
-            var titleblockGUID = defaultConfig.LayoutRules.Titleblock.SelectedGUID.GUID;
+            var titleblockGUID = defaultConfig.LayoutRules.Titleblock.SelectedGUID?.GUID ?? "-1";
 
             // "-1" marks that no titleblock is selected.
             if (titleblockGUID != "-1")
