@@ -198,5 +198,22 @@ namespace MilaTix.Tests
                 Assert.Equal(saved, File.ReadAllText(file));
             }
         }
+
+        [Fact]
+        public void Configuration_SavedAsBeforeAnyColumnsAreChosen_IsListedAndRefusedASecondTime()
+        {
+            var uiApp = Walls();
+            using (var form = Browser(uiApp, "sp_itfNew" + Guid.NewGuid().ToString("N") + ".xml"))
+            {
+                var configurations = (Modify2MultiConfigurationControllerForInterference)form.FormMultiConfigurationController;
+                SaveAs(configurations, "Walls vs pipes");
+                configurations.SetSavedConfiguration();
+                Assert.Equal(new[] { null, "Walls vs pipes" }, configurations._comboBoxSavedConfiguration.Items.Cast<System.Data.DataRowView>().Select(r => r["Value"] as string));
+
+                var messages = new MessageBoxTexts();
+                SaveAs(configurations, "Walls vs pipes", messages);
+                Assert.Equal(new[] { Ac.Mui.Localization.GetString("messageConfiguration001", "Walls vs pipes") }, messages.Texts);
+            }
+        }
     }
 }

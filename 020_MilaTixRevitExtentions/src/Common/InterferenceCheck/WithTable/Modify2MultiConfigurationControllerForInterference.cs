@@ -1,3 +1,4 @@
+using MilaTix.ElementExtentions;
 using MilaTix.Revit.Extentions.Common.Controls;
 using MilaTix.Revit.Extentions.Common.Controls.DataSerializations;
 using MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers;
@@ -5,6 +6,7 @@ using MilaTix.Revit.Extentions.Utilities;
 using MilaTix.Utilities;
 using MilaTix.Utilities.AppDomainUtils;
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Windows.Forms;
@@ -99,6 +101,8 @@ namespace MilaTix.Revit.Extentions.Common.InterferenceCheck.WithTable
 
                 InputOutputUtilities.CopyFile(activeFilterAscParFile, elementFiltersFileName);
                 InputOutputUtilities.CopyFile(groupFilterAscParFile, sortFilterGroupingFileName);
+                if (!File.Exists(activeFilterAscParFile)) // the browser has no settings file yet: it names no columns (shows them all), and so does the configuration
+                    ApplicationData.SerializeXml(new List<ParameterInfo>(), elementFiltersFileName);
                 this.SerializeSortFilterController(configurationName);
 
                 if (this.SortFilterController != null)
