@@ -207,7 +207,6 @@ namespace MilaTix.Tests
             {
                 var configurations = (Modify2MultiConfigurationControllerForInterference)form.FormMultiConfigurationController;
                 SaveAs(configurations, "Walls vs pipes");
-                configurations.SetSavedConfiguration();
                 Assert.Equal(new[] { null, "Walls vs pipes" }, configurations._comboBoxSavedConfiguration.Items.Cast<System.Data.DataRowView>().Select(r => r["Value"] as string));
 
                 var messages = new MessageBoxTexts();

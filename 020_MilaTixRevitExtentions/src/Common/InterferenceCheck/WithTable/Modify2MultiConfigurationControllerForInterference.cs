@@ -111,6 +111,7 @@ namespace MilaTix.Revit.Extentions.Common.InterferenceCheck.WithTable
                 }
 
                 this.CloseDataRefresh();
+                SetSavedConfiguration();
             }
         }
 
