@@ -10,6 +10,7 @@ namespace Autodesk.Revit.DB
 
     public partial class IntersectionResult
     {
+        internal IntersectionResult() { }
         public XYZ XYZPoint { get; internal set; }
         public UV UVPoint { get; internal set; }
         public double Parameter { get; internal set; }

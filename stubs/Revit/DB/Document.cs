@@ -158,7 +158,7 @@ namespace Autodesk.Revit.DB
 
         public Transaction(Document doc) : this(doc, "") { }
         public Transaction(Document doc, string name) { _doc = doc; Name = name; }
-        public string Name { get; private set; }
+        internal string Name { get; private set; }
 
         public TransactionStatus Start() => Start(Name);
         public TransactionStatus Start(string name)
@@ -214,7 +214,7 @@ namespace Autodesk.Revit.DB
         private TransactionStatus _status = TransactionStatus.Uninitialized;
         public TransactionGroup(Document doc) : this(doc, "") { }
         public TransactionGroup(Document doc, string name) { _doc = doc; Name = name; }
-        public string Name { get; set; }
+        internal string Name { get; set; }
         public bool IsFailureHandlingForcedModal { get; set; }
         public TransactionStatus Start() => Start(Name);
         public TransactionStatus Start(string name)

@@ -21,6 +21,7 @@ namespace Autodesk.Revit.Creation
 {
     public partial class Application
     {
+        internal Application() { }
         public Autodesk.Revit.DB.InstanceBinding NewInstanceBinding(Autodesk.Revit.DB.CategorySet categories) => new Autodesk.Revit.DB.InstanceBinding(categories);
         public Autodesk.Revit.DB.TypeBinding NewTypeBinding(Autodesk.Revit.DB.CategorySet categories) => new Autodesk.Revit.DB.TypeBinding(categories);
     }

@@ -65,6 +65,7 @@ namespace Autodesk.Revit.DB
 
     public partial class ExternalDefinition : Definition
     {
+        internal ExternalDefinition() { }
         public Guid GUID { get; internal set; }
         public DefinitionGroup OwnerGroup { get; internal set; }
         public string Description { get; internal set; } = "";
@@ -73,6 +74,7 @@ namespace Autodesk.Revit.DB
 
     public partial class DefinitionGroup
     {
+        internal DefinitionGroup() { }
         internal readonly List<Definition> _definitions = new List<Definition>();
         public string Name { get; internal set; }
         public Definitions Definitions => new Definitions(this);
@@ -80,6 +82,7 @@ namespace Autodesk.Revit.DB
 
     public partial class DefinitionGroups : IEnumerable<DefinitionGroup>
     {
+        internal DefinitionGroups() { }
         internal readonly List<DefinitionGroup> _groups = new List<DefinitionGroup>();
         public int Size => _groups.Count;
         public DefinitionGroup get_Item(string name) => _groups.FirstOrDefault(g => g.Name == name);
@@ -89,6 +92,7 @@ namespace Autodesk.Revit.DB
 
     public partial class DefinitionFile
     {
+        internal DefinitionFile() { }
         public string Filename { get; internal set; }
         public DefinitionGroups Groups { get; } = new DefinitionGroups();
 
