@@ -21,20 +21,18 @@ namespace MilaTix.Geometry
             double height = wall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM)?.AsDouble() ?? 10;
             var normal = wall.Orientation.Normalize();
             var a = new XYZ(axis.GetEndPoint(0).X, axis.GetEndPoint(0).Y, bottom);
-            var b = new XYZ(axis.GetEndPoint(1).X, axis.GetEndPoint(1).Y, bottom);
-            var up = new XYZ(0, 0, height);
+            var wallFaces = GetPlanarFaces(wall);
             foreach (var side in new[] { 1.0, -1.0 })
             {
                 var shift = normal * (side * wall.Width / 2);
-                var corners = new[] { a + shift, b + shift, b + shift + up, a + shift + up };
                 var faceNormal = normal * side;
                 double denominator = line.Direction.DotProduct(faceNormal);
                 if (System.Math.Abs(denominator) < 1e-9) continue;
-                double t = (corners[0] - line.Origin).DotProduct(faceNormal) / denominator;
+                double t = (a + shift - line.Origin).DotProduct(faceNormal) / denominator;
                 var point = line.Origin + line.Direction * t;
                 double along = (point - a).DotProduct(axis.Direction);
                 if (along < -1e-6 || along > axis.Length + 1e-6 || point.Z < bottom - 1e-6 || point.Z > bottom + height + 1e-6) continue;
-                var face = GetPlanarFaces(wall).FirstOrDefault(f => f.FaceNormal.IsAlmostEqualTo(faceNormal, 1e-6));
+                var face = wallFaces.FirstOrDefault(f => f.FaceNormal.IsAlmostEqualTo(faceNormal, 1e-6));
                 if (face == null) continue;
                 faces.Add(face);
                 points.Add(point);

@@ -7,6 +7,10 @@ namespace MilaTix.Geometry
         /// <summary>The element's location point; null for an element placed along a curve or without a location.</summary>
         public static XYZ GetLocationPointPoint(Element element) => (element?.Location as LocationPoint)?.Point;
 
+        /// <summary>Turns the point-placed location about the vertical through its point, to the angle from the X axis.</summary>
+        public static void SetRotation(LocationPoint location, double angle) =>
+            location.Rotate(Line.CreateUnbound(location.Point, XYZ.BasisZ), angle - location.Rotation);
+
         /// <summary>The element's location curve; null for a point-placed element or one without a location.</summary>
         public static Curve GetLocationCurveCurve(Element element) => (element?.Location as LocationCurve)?.Curve;
 

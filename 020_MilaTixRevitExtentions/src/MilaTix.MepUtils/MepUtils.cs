@@ -41,7 +41,7 @@ namespace MilaTix.MepUtils
         {
             var union = document.Create.NewUnionFitting(connector1, connector2);
             if (union.Location is LocationPoint lp && direction != null)
-                lp.Rotate(Line.CreateUnbound(lp.Point, XYZ.BasisZ), System.Math.Atan2(direction.Y, direction.X) - lp.Rotation);
+                MilaTix.Geometry.LocationUtils.SetRotation(lp, System.Math.Atan2(direction.Y, direction.X));
             return union;
         }
     }

@@ -153,7 +153,7 @@ namespace MilaTix.Revit.Extentions.InsertElements.InsertElements
         private static void TurnAlong(FamilyInstance familyInstance, Line line)
         {
             if (familyInstance?.Location is LocationPoint lp && line != null)
-                lp.Rotate(Line.CreateUnbound(lp.Point, XYZ.BasisZ), Math.Atan2(line.Direction.Y, line.Direction.X) - lp.Rotation);
+                LocationUtils.SetRotation(lp, Math.Atan2(line.Direction.Y, line.Direction.X));
         }
 
         /// <summary>True when a point a little more than the wall's width along the facing lies outside the space.</summary>
