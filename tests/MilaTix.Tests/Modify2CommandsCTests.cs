@@ -92,7 +92,7 @@ namespace MilaTix.Tests
             }
 
             var tops = uiApp.ActiveUIDocument.Document.Elements.OfType<Wall>().OrderBy(w => Mark(w)).Select(w => w.LookupParameter("Top").AsDouble());
-            Assert.Equal(new[] { 4.0, 8.0 }, tops);
+            Assert.Equal(new[] { 13.0, 17.0 }, tops);
         }
 
         [Fact]

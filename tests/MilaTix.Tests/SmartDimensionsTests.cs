@@ -5,6 +5,7 @@ using System.Reflection;
 using Button = System.Windows.Forms.Button;
 using FolderBrowserDialog = System.Windows.Forms.FolderBrowserDialog;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using MilaTix.Revit.FramingDimensioning.Common.Factories;
 using MilaTix.Revit.FramingDimensioning.DataAccess.ConfigurationRepositories;
@@ -188,6 +189,44 @@ namespace MilaTix.Tests
             }
             Assert.Empty(Doc.Elements.OfType<Dimension>());
             Assert.Empty(kept.GetAll());
+        }
+
+        [Fact]
+        public void SmartDimension_MeasuresTheElementsGeometry_ABeamAndADoorInAPlan_AndAWallSeenAlongItsLine()
+        {
+            ConfiguredRule(out _);
+            FamilyInstance beam, cutBack;
+            ViewSection alongW1;
+            using (var t = new Transaction(Doc, "model"))
+            {
+                t.Start();
+                var framing = Doc.AddElement(new FamilySymbol { Name = "W10x12", FamilyName = "W-Wide Flange", Category = Category.GetCategory(Doc, BuiltInCategory.OST_StructuralFraming) });
+                var level = (Level)Doc.GetElement(new ElementId(1001L));
+                beam = Doc.Create.NewFamilyInstance(Line.CreateBound(new XYZ(4, 6, 9), new XYZ(18, 6, 9)), framing, level, StructuralType.Beam);
+                // a beam joined to columns is cut back from its line's ends
+                cutBack = Doc.Create.NewFamilyInstance(Line.CreateBound(new XYZ(4, 20, 9), new XYZ(18, 20, 9)), framing, level, StructuralType.Beam);
+                cutBack.BoundingBox = new BoundingBoxXYZ { Min = new XYZ(4.5, 19.5, 9), Max = new XYZ(17.5, 20.5, 10) };
+                // a section looking along the wall W1 (right: Y, up: Z)
+                var look = Transform.Identity;
+                (look.BasisX, look.BasisY, look.BasisZ) = (XYZ.BasisY, XYZ.BasisZ, XYZ.BasisX);
+                alongW1 = ViewSection.CreateSection(Doc, new ElementId(1302L), new BoundingBoxXYZ { Min = new XYZ(-5, -1, -50), Max = new XYZ(5, 12, 50), Transform = look });
+                t.Commit();
+            }
+            var menu = new SmartDimensionsAsyncMainViewVM(SmartViewsGenerate.GetSmartDimensionsAppSettingsPathNoUnits(), _uiApp);
+            var rule = menu.Rules.Single(r => r.Name == "Walls");
+
+            // in the plan: each beam's length between its end faces; the door (turned half round) across and up the view
+            _uiApp.ActiveUIDocument.Selection.SetElementIds(new[] { beam.Id, cutBack.Id, new ElementId(3002L) });
+            Assert.Equal(4, menu.DimensionSelection(rule));
+            var kept = new DimensionGroupEntityRepositoryProvider(_uiApp, Doc.ActiveView).Provide().GetAll();
+            Assert.Equal(new[] { (3002L, 1.0), (3002L, 1.0), (beam.Id.Value, 14.0), (cutBack.Id.Value, 13.0) },
+                kept.Select(m => (m.ElementId, Math.Round(m.Value, 6))).OrderBy(m => m.ElementId));
+
+            // looking along the wall: its width and height
+            _uiApp.ActiveUIDocument.ActiveView = alongW1;
+            _uiApp.ActiveUIDocument.Selection.SetElementIds(new[] { new ElementId(2001L) });
+            Assert.Equal(2, menu.DimensionSelection(rule));
+            Assert.Equal(new[] { 0.656, 10 }, Doc.Elements.OfType<Dimension>().Where(d => d.View.Id == alongW1.Id).Select(d => Math.Round(d.Value.Value, 6)).OrderBy(v => v));
         }
 
         [Fact]

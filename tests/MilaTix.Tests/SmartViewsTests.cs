@@ -47,6 +47,9 @@ namespace MilaTix.Tests
         {
             // the tool's settings folders go to a folder of the test's own
             ConfigAppDomain.InitAppDomain("en-US", _appData, "SmartViews");
+            // the rules folder and the settings root that other tests may have pointed elsewhere
+            ConfigAppDomain.SetValue("ApplicationData_ConfigsSmartViewsDimensioningRulePath", "");
+            ConfigAppDomain.SetValue("ApplicationData_ConfigsRootPath", null);
             var app = new RevitApplication();
             _uiApp = new UIApplication(app) { ActiveUIDocument = new UIDocument(app.OpenDocumentFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "SmartViews", "model.xml"))) };
             GLOBAL_SETTINGS.DocumentStatic = Doc;
@@ -106,11 +109,11 @@ namespace MilaTix.Tests
         [Fact]
         public void Generate_MakesTheRulesViewsAroundEachElement_AndStoresThemOnIt()
         {
-            // one dimensioning rule in the rules folder: the element's extent across the views only
+            // one dimensioning rule in the rules folder: the element's extent across and up the views
             var rules = SmartViewsGenerate.GetSmartDimensionsAppSettingsPath();
             Directory.CreateDirectory(rules);
             using (var file = File.Create(Path.Combine(rules, "rule.xml")))
-                new System.Xml.Serialization.XmlSerializer(typeof(ElementMeasureRule)).Serialize(file, new ElementMeasureRule { MeasureVertical = false });
+                new System.Xml.Serialization.XmlSerializer(typeof(ElementMeasureRule)).Serialize(file, new ElementMeasureRule());
 
             var made = Generate(2001, 2002, 3001);
 
@@ -127,13 +130,18 @@ namespace MilaTix.Tests
             // the 3D view is cut to the element's section box
             var view3D = (View3D)made[El(2001)][3];
             Assert.True(view3D.IsSectionBoxActive);
-            Assert.True(view3D.GetSectionBox().Transform.Origin.IsAlmostEqualTo(new XYZ(20, 0, 0.5)));
+            Assert.True(view3D.GetSectionBox().Transform.Origin.IsAlmostEqualTo(new XYZ(20, 0, 5)));
             // the wall W1 runs along X: its front view looks across it, its side view along it
             var front = (ViewSection)made[El(2001)][0];
             Assert.True(front.ViewDirection.IsAlmostEqualTo(new XYZ(0, -1, 0)));
             Assert.True(((ViewSection)made[El(2001)][1]).ViewDirection.IsAlmostEqualTo(XYZ.BasisX));
-            // the front view of W1 has its length dimensioned; the 3D view has no dimensions
-            Assert.Equal(40, Assert.Single(Dimensions(front)).Value, 6);
+            // each wall's front view has its length dimensioned, its side view (looking along it) its width and height,
+            // from the wall's geometry; the 3D view has no dimensions
+            foreach (var (wall, length) in new[] { (El(2001), 40.0), (El(2002), 30.0) })
+            {
+                Assert.Equal(length, Assert.Single(Dimensions(made[wall][0])).Value, 6);
+                Assert.Equal(new[] { 0.656, 10 }, Dimensions(made[wall][1]).Select(d => Math.Round(d.Value, 6)).OrderBy(v => v));
+            }
             Assert.Empty(Dimensions(made[El(2001)][3]));
             // elements that have views are not picked for creation again
             _uiApp.ActiveUIDocument.Selection.SetElementIds(new[] { new ElementId(2001L) });
@@ -221,7 +229,7 @@ namespace MilaTix.Tests
 
                 Assert.Equal(viewCount, Doc.Elements.OfType<View>().Count());
                 Assert.Equal(views.Select(v => v.Id), stored.Select(v => v.Id));
-                Assert.True(views[0].Origin.IsAlmostEqualTo(new XYZ(20, 5, 0.5)), views[0].Origin.ToString());
+                Assert.True(views[0].Origin.IsAlmostEqualTo(new XYZ(20, 5, 5)), views[0].Origin.ToString());
                 Assert.All(stored, v => Assert.True(CropHolds(v, wall), v.Name));
             }
         }

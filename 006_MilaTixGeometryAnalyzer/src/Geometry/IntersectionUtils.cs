@@ -32,7 +32,7 @@ namespace MilaTix.Geometry
                 var point = line.Origin + line.Direction * t;
                 double along = (point - a).DotProduct(axis.Direction);
                 if (along < -1e-6 || along > axis.Length + 1e-6 || point.Z < bottom - 1e-6 || point.Z > bottom + height + 1e-6) continue;
-                var face = wallFaces.FirstOrDefault(f => f.FaceNormal.IsAlmostEqualTo(faceNormal, 1e-6));
+                var face = wallFaces.FirstOrDefault(f => f.Transform.OfVector(f.Face.FaceNormal).IsAlmostEqualTo(faceNormal, 1e-6)).Face;
                 if (face == null) continue;
                 faces.Add(face);
                 points.Add(point);
@@ -40,9 +40,18 @@ namespace MilaTix.Geometry
             return points;
         }
 
-        /// <summary>The planar faces of the element's geometry, with their references (to place instances and dimensions on).</summary>
-        public static List<PlanarFace> GetPlanarFaces(Element element) =>
-            element.get_Geometry(new Options { ComputeReferences = true })?.OfType<Solid>().SelectMany(s => s.Faces.Cast<Face>()).OfType<PlanarFace>().ToList()
-            ?? new List<PlanarFace>();
+        /// <summary>
+        /// The planar faces of the element's geometry, with their references (to place instances and dimensions on),
+        /// each with the transform that places it in the model: a family instance's faces are its symbol's (the ones
+        /// whose references a dimension can use), placed by the instance's transform.
+        /// </summary>
+        public static List<(PlanarFace Face, Transform Transform)> GetPlanarFaces(Element element) =>
+            (element.get_Geometry(new Options { ComputeReferences = true }) ?? Enumerable.Empty<GeometryObject>())
+                .SelectMany(g => g is GeometryInstance instance
+                    ? instance.GetSymbolGeometry().OfType<Solid>().Select(s => (Solid: s, instance.Transform))
+                    : new[] { (Solid: g as Solid, Transform: Transform.Identity) })
+                .Where(s => s.Solid != null)
+                .SelectMany(s => s.Solid.Faces.OfType<PlanarFace>().Select(f => (f, s.Transform)))
+                .ToList();
     }
 }

@@ -1,6 +1,8 @@
-// Stand-in for the host CAD program's API (Autodesk.Revit.DB): an element's geometry, one box-shaped solid (a straight
-// wall's is its location line swept by its width and up its height, any other element's is its bounding box) whose
-// planar faces carry references to the element when they are asked for. Not the real API.
+// Stand-in for the host CAD program's API (Autodesk.Revit.DB): an element's geometry, one box-shaped solid (its own box
+// where it has one; else a straight wall's location line swept by its width and up its height, an element on a line a
+// box along the line with faces at its ends, one on a point a box about the point, turned with it) whose planar faces
+// carry references to the element when they are asked for. A family instance's geometry is, as on the host, an instance
+// of its symbol's geometry: the solid in the symbol's space and the instance's transform. Not the real API.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -38,6 +40,12 @@ namespace Autodesk.Revit.DB
         internal static Solid Box(XYZ o, XYZ ex, XYZ ey, XYZ ez) =>
             new Solid(new[] { Quad(o, ey, ex), Quad(o + ez, ex, ey), Quad(o, ex, ez), Quad(o + ey, ez, ex), Quad(o, ez, ey), Quad(o + ex, ey, ez) }.Where(f => f != null));
 
+        /// <summary>The corners of its faces.</summary>
+        internal IEnumerable<XYZ> Vertices => Faces.Cast<Face>().SelectMany(f => f.GetEdgesAsCurveLoops()).SelectMany(l => l).Select(c => c.GetEndPoint(0));
+
+        internal Solid Transformed(Transform transform) =>
+            new Solid(Faces.Cast<Face>().Select(f => new PlanarFace(f.GetEdgesAsCurveLoops().Select(l => CurveLoop.Create(l.Select(c => c.CreateTransformed(transform)).ToList())).ToList())));
+
         private static Face Quad(XYZ p, XYZ u, XYZ v) => u.CrossProduct(v).IsZeroLength() ? null :
             new PlanarFace(new List<CurveLoop> { CurveLoop.Create(new List<Curve> { Line.CreateBound(p, p + u), Line.CreateBound(p + u, p + u + v), Line.CreateBound(p + u + v, p + v), Line.CreateBound(p + v, p) }) });
     }
@@ -47,24 +55,54 @@ namespace Autodesk.Revit.DB
         public Reference Reference { get; internal set; }
     }
 
+    /// <summary>A family instance's geometry: its symbol's geometry, in the symbol's space, and the transform that places it.</summary>
+    public partial class GeometryInstance : GeometryObject
+    {
+        private readonly GeometryElement _symbolGeometry;
+        internal GeometryInstance(GeometryElement symbolGeometry, Transform transform) { _symbolGeometry = symbolGeometry; Transform = transform; }
+        public Transform Transform { get; }
+        public GeometryElement GetSymbolGeometry() => _symbolGeometry;
+    }
+
     public partial class Element
     {
         public GeometryElement get_Geometry(Options options)
         {
             var solid = GeometrySolid();
             if (solid == null) return null;
+            var placement = (this as FamilyInstance)?.GetTransform() ?? Transform.Identity;
+            if (this is FamilyInstance) solid = solid.Transformed(placement.Inverse);
             if (options?.ComputeReferences == true)
                 foreach (PlanarFace f in solid.Faces)
-                    f.Reference = new Reference(this) { GlobalPoint = f.Origin, ElementReferenceType = ElementReferenceType.REFERENCE_TYPE_SURFACE };
-            return new GeometryElement(new[] { solid });
+                    f.Reference = new Reference(this) { GlobalPoint = placement.OfPoint(f.Origin), ElementReferenceType = ElementReferenceType.REFERENCE_TYPE_SURFACE };
+            var geometry = new GeometryElement(new[] { solid });
+            return this is FamilyInstance ? new GeometryElement(new[] { new GeometryInstance(geometry, placement) }) : geometry;
         }
 
+        /// <summary>The element's solid in model coordinates.</summary>
         internal virtual Solid GeometrySolid()
         {
-            var b = get_BoundingBox(null);
-            if (b == null) return null;
-            var d = b.Max - b.Min;
-            return Solid.Box(b.Min, new XYZ(d.X, 0, 0), new XYZ(0, d.Y, 0), new XYZ(0, 0, d.Z));
+            if (BoundingBox != null)
+            {
+                var d = BoundingBox.Max - BoundingBox.Min;
+                return Solid.Box(BoundingBox.Min, new XYZ(d.X, 0, 0), new XYZ(0, d.Y, 0), new XYZ(0, 0, d.Z));
+            }
+            switch (Location)
+            {
+                case LocationPoint lp:
+                    var turn = Transform.CreateRotationAtPoint(XYZ.BasisZ, lp.Rotation, lp.Point);
+                    return Solid.Box(turn.OfPoint(lp.Point - new XYZ(0.5, 0.5, 0)), turn.OfVector(XYZ.BasisX), turn.OfVector(XYZ.BasisY), XYZ.BasisZ);
+                case LocationCurve lc when lc.Curve is Line line:
+                    var along = line.GetEndPoint(1) - line.GetEndPoint(0);
+                    var across = XYZ.BasisZ.CrossProduct(along).IsZeroLength() ? XYZ.BasisY : XYZ.BasisZ.CrossProduct(along).Normalize();
+                    return Solid.Box(line.GetEndPoint(0) - across / 2, along, across, along.Normalize().CrossProduct(across));
+                case LocationCurve lc:
+                    var pts = lc.Curve.Tessellate();
+                    var min = new XYZ(pts.Min(p => p.X), pts.Min(p => p.Y), pts.Min(p => p.Z));
+                    var size = new XYZ(pts.Max(p => p.X), pts.Max(p => p.Y), pts.Max(p => p.Z) + 1) - min;
+                    return Solid.Box(min, new XYZ(size.X, 0, 0), new XYZ(0, size.Y, 0), new XYZ(0, 0, size.Z));
+            }
+            return null;
         }
     }
 

@@ -76,16 +76,20 @@ namespace MilaTix.Revit.Extentions.InsertElements.InsertElements
             var box = relatedElement.get_BoundingBox(null);
             if (box == null) return null;
             double z = top ? box.Max.Z : box.Min.Z;
-            selectedFace = IntersectionUtils.GetPlanarFaces(relatedElement).FirstOrDefault(f => f.FaceNormal.IsAlmostEqualTo(top ? XYZ.BasisZ : -XYZ.BasisZ, 1e-6));
+            var found = IntersectionUtils.GetPlanarFaces(relatedElement).FirstOrDefault(f => f.Transform.OfVector(f.Face.FaceNormal).IsAlmostEqualTo(top ? XYZ.BasisZ : -XYZ.BasisZ, 1e-6));
+            selectedFace = found.Face;
             if (selectedFace == null) return null;
-            return InsetElementFace(uiApp, new XYZ(point.X, point.Y, z), selectedFace, symbol);
+            return InsetElementFace(uiApp, new XYZ(point.X, point.Y, z), selectedFace, symbol, found.Transform);
         }
 
-        /// <summary>A face-based instance on the face at the point, its hand along the face's first direction.</summary>
-        protected FamilyInstance InsetElementFace(UIApplication uiApp, XYZ point, Face face, FamilySymbol symbol)
+        /// <summary>
+        /// A face-based instance on the face at the point, its hand along the face's first direction (placed in the model
+        /// by the transform of the geometry the face belongs to, if any).
+        /// </summary>
+        protected FamilyInstance InsetElementFace(UIApplication uiApp, XYZ point, Face face, FamilySymbol symbol, Transform faceTransform = null)
         {
             var planar = face as PlanarFace;
-            var referenceDirection = planar?.XVector ?? XYZ.BasisX;
+            var referenceDirection = planar == null ? XYZ.BasisX : (faceTransform ?? Transform.Identity).OfVector(planar.XVector);
             if (!symbol.IsActive) symbol.Activate();
             return uiApp.ActiveUIDocument.Document.Create.NewFamilyInstance(face, point, referenceDirection, symbol);
         }

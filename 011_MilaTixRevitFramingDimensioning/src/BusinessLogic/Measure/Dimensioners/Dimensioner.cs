@@ -34,9 +34,12 @@ namespace MilaTix.Revit.FramingDimensioning.BusinessLogic.Measure.Dimensioners
             return _doc.Create.NewDimension(view, line, references, DimensionType);
         }
 
-        /// <summary>The reference of the element's face that lies square to the direction through the point.</summary>
+        /// <summary>The reference of the element's face, of those that lie square to the direction, nearest the point.</summary>
         private static Reference FaceReference(Element element, XYZ point, XYZ along) =>
             IntersectionUtils.GetPlanarFaces(element)
-                .FirstOrDefault(f => f.FaceNormal.CrossProduct(along).GetLength() < 1e-6 && System.Math.Abs((point - f.Origin).DotProduct(f.FaceNormal)) < 1e-6)?.Reference;
+                .Select(f => (f.Face, Normal: f.Transform.OfVector(f.Face.FaceNormal), Origin: f.Transform.OfPoint(f.Face.Origin)))
+                .Where(f => f.Normal.CrossProduct(along).GetLength() < 1e-6)
+                .OrderBy(f => System.Math.Abs((point - f.Origin).DotProduct(f.Normal)))
+                .FirstOrDefault().Face?.Reference;
     }
 }
