@@ -70,13 +70,14 @@ namespace Autodesk.Revit.DB
         {
             var solid = GeometrySolid();
             if (solid == null) return null;
-            var placement = (this as FamilyInstance)?.GetTransform() ?? Transform.Identity;
-            if (this is FamilyInstance) solid = solid.Transformed(placement.Inverse);
+            var instance = this as FamilyInstance;
+            var placement = instance?.GetTransform() ?? Transform.Identity;
+            if (instance != null) solid = solid.Transformed(placement.Inverse);
             if (options?.ComputeReferences == true)
                 foreach (PlanarFace f in solid.Faces)
                     f.Reference = new Reference(this) { GlobalPoint = placement.OfPoint(f.Origin), ElementReferenceType = ElementReferenceType.REFERENCE_TYPE_SURFACE };
             var geometry = new GeometryElement(new[] { solid });
-            return this is FamilyInstance ? new GeometryElement(new[] { new GeometryInstance(geometry, placement) }) : geometry;
+            return instance == null ? geometry : new GeometryElement(new[] { new GeometryInstance(geometry, placement) });
         }
 
         /// <summary>The element's solid in model coordinates.</summary>

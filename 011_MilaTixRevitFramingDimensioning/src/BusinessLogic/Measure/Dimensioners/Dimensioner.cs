@@ -27,16 +27,17 @@ namespace MilaTix.Revit.FramingDimensioning.BusinessLogic.Measure.Dimensioners
         {
             var side = view.ViewDirection.CrossProduct(along).Normalize();
             var shift = side * offset;
+            var faces = IntersectionUtils.GetPlanarFaces(element);
             var references = new ReferenceArray();
-            references.Append(FaceReference(element, start, along));
-            references.Append(FaceReference(element, end, along));
+            references.Append(FaceReference(faces, start, along));
+            references.Append(FaceReference(faces, end, along));
             var line = Line.CreateBound(start + shift, start + shift + along * (end - start).DotProduct(along));
             return _doc.Create.NewDimension(view, line, references, DimensionType);
         }
 
-        /// <summary>The reference of the element's face, of those that lie square to the direction, nearest the point.</summary>
-        private static Reference FaceReference(Element element, XYZ point, XYZ along) =>
-            IntersectionUtils.GetPlanarFaces(element)
+        /// <summary>The reference of the face, of those that lie square to the direction, nearest the point.</summary>
+        private static Reference FaceReference(List<(PlanarFace Face, Transform Transform)> faces, XYZ point, XYZ along) =>
+            faces
                 .Select(f => (f.Face, Normal: f.Transform.OfVector(f.Face.FaceNormal), Origin: f.Transform.OfPoint(f.Face.Origin)))
                 .Where(f => f.Normal.CrossProduct(along).GetLength() < 1e-6)
                 .OrderBy(f => System.Math.Abs((point - f.Origin).DotProduct(f.Normal)))
