@@ -52,7 +52,7 @@ namespace MilaTix.BimTreeCore.Persistance.QuickHide
                 currentRepositoryProvider,
                 filesystemConfigProvider,
                 new GenericEmptyConfigsChecker<QuickHideSettings>(),
-                new DefaultQuickHideSettingsFactory(bics.ToList()),
+                new DefaultQuickHideSettingsFactory(bics?.ToList() ?? new List<BuiltInCategory>()),
                 xmlDirRepo,
                 filesystemRepoFactory,
                 _eventAggregator,
