@@ -30,15 +30,17 @@ namespace MilaTix.Common.UI
                 ConfigurableWindowSettings cws = ConfigurableWindowSettings.Get(_fileName);
                 if (cws is not null)
                 {
-                    double vsx = SystemParameters.VirtualScreenWidth;
-                    double vsy = SystemParameters.VirtualScreenHeight;
+                    double vsl = SystemParameters.VirtualScreenLeft;
+                    double vst = SystemParameters.VirtualScreenTop;
+                    double vsx = vsl + SystemParameters.VirtualScreenWidth;
+                    double vsy = vst + SystemParameters.VirtualScreenHeight;
 
-                    // A saved position past the virtual screen or below zero is ignored, and the
-                    // form keeps its own placement. This also rejects valid monitors left of or
-                    // above the primary, whose coordinates are negative.
+                    // A saved position outside the virtual screen is ignored, and the form keeps
+                    // its own placement. Monitors left of or above the primary have negative
+                    // coordinates and are accepted.
                     if (cws.WindowLocation.X > vsx ||
                         cws.WindowLocation.Y > vsy ||
-                        cws.WindowLocation.X < 0 || cws.WindowLocation.Y < 0)
+                        cws.WindowLocation.X < vsl || cws.WindowLocation.Y < vst)
                     {
                         return;
                     }
