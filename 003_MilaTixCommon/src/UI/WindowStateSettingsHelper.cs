@@ -57,11 +57,11 @@ public class WindowStateSettingsHelper
 			_window.Height = windowStateSettings.WindowSize.Height;
 
 			// Centers the window when the saved corner would put it wholly off the virtual screen,
-			// e.g. X of -800 for an 800-wide window.
-			if (windowStateSettings.WindowLocation.X <= -windowSize.Width ||
-			    windowStateSettings.WindowLocation.Y <= -windowSize.Height ||
-			    SystemParameters.VirtualScreenWidth <= windowStateSettings.WindowLocation.X ||
-			    SystemParameters.VirtualScreenHeight <= windowStateSettings.WindowLocation.Y)
+			// e.g. X of -800 for an 800-wide window when the virtual screen starts at 0.
+			if (windowStateSettings.WindowLocation.X <= SystemParameters.VirtualScreenLeft - windowSize.Width ||
+			    windowStateSettings.WindowLocation.Y <= SystemParameters.VirtualScreenTop - windowSize.Height ||
+			    SystemParameters.VirtualScreenLeft + SystemParameters.VirtualScreenWidth <= windowStateSettings.WindowLocation.X ||
+			    SystemParameters.VirtualScreenTop + SystemParameters.VirtualScreenHeight <= windowStateSettings.WindowLocation.Y)
 				_window.WindowStartupLocation = WindowStartupLocation.CenterScreen;
 			else
 			{
