@@ -44,8 +44,8 @@ namespace MilaTix.CommonControls.UI.RepositoriesUI.RepositoryManager.ViewModels
              Func<IEventAggregator, DocumentContainer, TConfiguration, TConfigurationVm> currentViewModelFunction, FormState formState )
             :base(docH.Doc,form)
         {
-            // Any exception thrown in here is swallowed. Members assigned after the failing step
-            // keep their defaults, and the wiring after that point is skipped.
+            // Any exception thrown in here is passed on to the caller, so a partly wired
+            // object is never handed out.
             try
             {
                 _docH = docH;
@@ -118,7 +118,7 @@ namespace MilaTix.CommonControls.UI.RepositoriesUI.RepositoryManager.ViewModels
                 _eventAggregator.GetEvent<RepositorySaveAsInvokedEvent>().Subscribe(SaveAsConfig);
                 _eventAggregator.GetEvent<RepositoryRenameInvokedEvent>().Subscribe(RenameConfig);
             }
-           catch (Exception) { }
+           catch (Exception) { throw; }
 
 
         }
@@ -178,10 +178,10 @@ namespace MilaTix.CommonControls.UI.RepositoriesUI.RepositoryManager.ViewModels
             }
             catch
             {
-                // ignored
+                return false;
             }
 
-            // This always returns true, even when saving threw an exception.
+            // This returns true only when saving did not throw.
             return true;
         }
 
