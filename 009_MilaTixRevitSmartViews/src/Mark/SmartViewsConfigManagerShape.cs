@@ -89,9 +89,9 @@ namespace MilaTix.Revit.SmartViews.Mark
                     Reload(true);
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                ExceptionHandler.Show(ex);
             }
         }
     }
