@@ -41,7 +41,7 @@ namespace MilaTix.Revit.SmartViews.Menu
                                                 Properties.Resources.SmartViews16);
 
             DockableMenuItemmSmartViews.LongDescription = Localization.GetString("cSmartViewsTooltip");
-            DockableMenuItemmSmartViews.LargeImage = Properties.Resources.cSmartViewsForStackElementsOld16;
+            DockableMenuItemmSmartViews.LargeImage = Properties.Resources.cSmartViews32;
 
             DockableMenuItem DockableMenuItemmcSmartViewsForStackElements = new DockableMenuItem(
                                                typeof(Commands.cSmartViewsForStackElements).FullName,
@@ -51,7 +51,7 @@ namespace MilaTix.Revit.SmartViews.Menu
                                                Properties.Resources.cSmartViewsForStackElementsOld16);
 
             DockableMenuItemmcSmartViewsForStackElements.LongDescription = Localization.GetString("cSmartViewsForStackElementsTooltip");
-            DockableMenuItemmcSmartViewsForStackElements.LargeImage = Properties.Resources.cSmartViews32;
+            DockableMenuItemmcSmartViewsForStackElements.LargeImage = Properties.Resources.cSmartViewsForStackElements32;
 
             DockableMenuItem DockableMenuItemmcSmartViewsUpdate = new DockableMenuItem(
                                             typeof(Commands.cSmartViewsUpdate).FullName,
@@ -104,7 +104,7 @@ namespace MilaTix.Revit.SmartViews.Menu
                                             Properties.Resources.cSmartViewsUpdateForStackElements16);
 
             DockableMenuItemmcSmartViewsUpdateForStackElements.LongDescription = Localization.GetString("cSmartViewsUpdateForStackElementsTooltip");
-            DockableMenuItemmcSmartViewsUpdateForStackElements.LargeImage = Properties.Resources.cSmartViewsUpdateForStackElements16;
+            DockableMenuItemmcSmartViewsUpdateForStackElements.LargeImage = Properties.Resources.cSmartViewsUpdateForStackElements32;
 
             DocableMenuGroup DocableMenuGroup2 = new DocableMenuGroup();
             DocableMenuGroup2.Definition.Text = Localization.GetString("DockGroupCreateModifyStackViews", "Create/Modify Multiple Elements");
