@@ -148,12 +148,12 @@ namespace MilaTix.Revit.SmartViews.SheetConfiguration.BusinessLogic
 
                             //check if view is not going out of the sheet boundries
                             XYZ viewPointPstLastInRow = viewInSheetTempPst + 
-                                new XYZ((defaultConfig.LayoutRules.DistanceHorizontal * hasViewIn1stRow + viewportUV.U) * placeDirectionX.X, 0, 0);
+                                new XYZ(viewportUV.U * placeDirectionX.X, 0, 0);
 
-                            // The probe point is the far edge of this view, including the gap
-                            // before it. If that edge leaves the margins, a new row starts before
-                            // placing. For example, with X at 2.0, gap 0.02, width 0.5 and
-                            // direction -1, the probe is at X 1.48.
+                            // The probe point is the far edge of this view; the gap before it is
+                            // already in the running point. If that edge leaves the margins, a new
+                            // row starts before placing. For example, with X at 2.0, width 0.5 and
+                            // direction -1, the probe is at X 1.5.
                             PreparationForNewRowInSheet(defaultConfig, upperLeft, upperRight, placeDirectionY,
                                 ref viewInSheetTempPst, ref viewInSheetStartPstForCurrentRow,
                                 ref hasViewIn1stRow, ref maxHeightInRow, viewPointPstLastInRow);
@@ -437,13 +437,11 @@ namespace MilaTix.Revit.SmartViews.SheetConfiguration.BusinessLogic
 
         private static void SetNonExistingSheetNumber(Document doc, SheetConfigurationWorkShopManager defaultConfig)
         {
-            // Placeholder sheets are ignored, so a number used only by a placeholder counts as
-            // free.
+            // Placeholder sheets are included, since a number used by a placeholder is taken too.
             IEnumerable<ViewSheet> sheets = new FilteredElementCollector(doc)
                 .OfClass(typeof(ViewSheet))
                 .OfCategory(BuiltInCategory.OST_Sheets)
-                .Cast<ViewSheet>()
-                .Where(i => !i.IsPlaceholder);
+                .Cast<ViewSheet>();
             //in case that sheet already exists then take the next available sheetNumber
             if (sheets.Any(x => x.SheetNumber == defaultConfig.LayoutRules.FirstSheetNumber))
             {
