@@ -131,6 +131,8 @@ namespace MilaTix.Revit.SmartViews.SheetConfiguration.DataModels
                     else
                         sVal = char.IsUpper(x1) ? "AA" : "aa";
                 }
+                else
+                    sVal = x1.ToString() + "1";
 
                 tempSheetNumber = tempSheetNumber.Remove(tempSheetNumber.Length - 1, 1) + sVal;
             } while (AllSheets.Any(x => x.SheetNumber == tempSheetNumber));
@@ -194,7 +196,7 @@ namespace MilaTix.Revit.SmartViews.SheetConfiguration.DataModels
 
             // A stored viewport type is kept only if its UniqueId still exists in this document.
             // Otherwise the first valid type is selected, or null if there are none.
-            if (ViewportType == null || !currentValidViewportTypes.Any(x => x.UniqueId == ViewportType.SelectedGUID.GUID))
+            if (ViewportType == null || ViewportType.SelectedGUID == null || !currentValidViewportTypes.Any(x => x.UniqueId == ViewportType.SelectedGUID.GUID))
             {
                 ViewportType = new GuidAndNameElementSelector();
                 ViewportType.SelectedGUID = (from x in currentValidViewportTypes
