@@ -185,7 +185,7 @@ public class SmartViewsUpdate : ICommandStart
                     // Only views that still match a config entry, are free views, use normal
                     // rotation, do not rotate sloped elements and are not callouts are kept. All
                     // others are deleted from the model and dropped from the list.
-                    if (vConfig == null || !vConfig.CreateFreeView || vConfig.ViewSectionRotationType != ViewSectionRotation.Normal || vConfig.RotateSlopedElements || smartViewConfigItem.RotateSlopedElements ||
+                    if (vConfig == null || !vConfig.CreateFreeView || vConfig.ViewSectionRotationType != ViewSectionRotation.Normal || vConfig.RotateSlopedElements || smartViewConfigItem?.RotateSlopedElements == true ||
                         views[i].IsViewCallout())
                     {
                         views[i].DeleteElement();
@@ -320,6 +320,7 @@ public class SmartViewsUpdate : ICommandStart
                 }
                 catch
                 {
+                    throw;
                 }
 
                 if (conf.DimensionIsolatedElement)
