@@ -52,7 +52,7 @@ namespace MilaTix.Wpf.Extensions.Converters
             catch
             {
             }
-            return new object[] { 0 };
+            return new object[] { Binding.DoNothing };
 
 
         }
