@@ -104,7 +104,9 @@ namespace MilaTix.Revit.SmartTags
                 var multirebAnnot = orderedDirectionalInOutAnnotations[i];
                 var additionalDescendingOffset =
                     multirebAnnot.DimensionTypeSnapDistance *
-                    multirebAnnot.TaggingDetails.PreferredPosition.AnnotationRebarInfo.HorizontalDimensionTypeOffset;
+                    (moveDirection.CrossProduct(view.RightDirection).IsZeroLength()
+                        ? multirebAnnot.TaggingDetails.PreferredPosition.AnnotationRebarInfo.HorizontalDimensionTypeOffset
+                        : multirebAnnot.TaggingDetails.PreferredPosition.AnnotationRebarInfo.VerticalDimensionTypeOffset);
                 var mra = multirebAnnot.GetElement() as MultiReferenceAnnotation;
 
                 if (i == 0)
