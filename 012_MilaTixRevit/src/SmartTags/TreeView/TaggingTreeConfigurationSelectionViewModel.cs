@@ -141,6 +141,9 @@ namespace MilaTix.Revit.SmartTags.TreeView
 
             var config = Duplicate(SelectedTaggingConfiguration.Model, viewModel.Value);
             SaveConfigAsNew(config, viewModel.Value);
+            var staleWrapper = TaggingConfigurations.FirstOrDefault(x => x.Name == viewModel.Value);
+            if (staleWrapper != null)
+                TaggingConfigurations.Remove(staleWrapper);
             // The new entry is read back from the repository rather than taken from config, so the
             // list shows what was actually stored.
             LoadNewTaggingConfiguration(viewModel.Value);
