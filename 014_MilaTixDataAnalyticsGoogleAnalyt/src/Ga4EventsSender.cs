@@ -71,15 +71,20 @@ namespace MilaTix.DataAnalytics.GoogleAnalytics
                 // the response is ignored.
                 task.Wait();
                 var response = task.Result;
+                response.Dispose();
             }
             catch
             {
             }
+            finally
+            {
+                request.Dispose();
+            }
         }
 
         /// <summary>
-        /// Builds the JSON by hand. Field values are inserted without escaping, so a quote or
-        /// backslash in a name or in extra info changes the payload.
+        /// Builds the JSON by hand. Text field values are escaped, so a quote or
+        /// backslash in a name or in extra info stays inside its string.
         /// </summary>
         private string Serialize(IEnumerable<Ga4Event> ga4Events)
         {
@@ -91,13 +96,13 @@ namespace MilaTix.DataAnalytics.GoogleAnalytics
             foreach (Ga4Event ga4Event in ga4Events)
             {
                 jsonString.Append("{");
-                jsonString.Append($"\"name\":\"{ga4Event.Name}\",");
+                jsonString.Append($"\"name\":\"{Escape(ga4Event.Name)}\",");
                 jsonString.Append("\"params\":{");
-                jsonString.Append($"\"app_name\":\"{ga4Event.ApplicationName}\",");
-                jsonString.Append($"\"app_version\":\"{ga4Event.ApplicationVersion}\",");
-                jsonString.Append($"\"platform_name\":\"{ga4Event.PlatformName}\",");
-                jsonString.Append($"\"platform_version\":\"{ga4Event.PlatformVersion}\",");
-                jsonString.Append($"\"additional_info\":\"{ga4Event.AdditionalInfo}\",");
+                jsonString.Append($"\"app_name\":\"{Escape(ga4Event.ApplicationName)}\",");
+                jsonString.Append($"\"app_version\":\"{Escape(ga4Event.ApplicationVersion)}\",");
+                jsonString.Append($"\"platform_name\":\"{Escape(ga4Event.PlatformName)}\",");
+                jsonString.Append($"\"platform_version\":\"{Escape(ga4Event.PlatformVersion)}\",");
+                jsonString.Append($"\"additional_info\":\"{Escape(ga4Event.AdditionalInfo)}\",");
                 jsonString.Append($"\"status\":{ga4Event.Status},");
                 jsonString.Append($"\"value\":{ga4Event.Value},");
                 jsonString.Append($"\"region\":\"{region}\"");
@@ -112,6 +117,22 @@ namespace MilaTix.DataAnalytics.GoogleAnalytics
             jsonString.Append("]");
             jsonString.Append("}");
             return jsonString.ToString();
+        }
+
+        private static string Escape(object value)
+        {
+            var text = value?.ToString() ?? "";
+            var escaped = new StringBuilder();
+            foreach (char c in text)
+            {
+                if (c == '"' || c == '\\')
+                    escaped.Append('\\').Append(c);
+                else if (c < ' ')
+                    escaped.Append("\\u").Append(((int)c).ToString("x4", CultureInfo.InvariantCulture));
+                else
+                    escaped.Append(c);
+            }
+            return escaped.ToString();
         }
     }
 }
