@@ -137,8 +137,8 @@ namespace MilaTix.DataAnalytics.GoogleAnalytics
             if (_instance?._isGA4Enabled != true)
                 return;
 
-            // This assumes the logger exists whenever tracking is enabled.
-            _instance._ga4EventsLogger.Send();
+            // The logger is null when config disables tracking, so nothing is sent.
+            _instance._ga4EventsLogger?.Send();
         }
 
         /// <summary>
@@ -168,6 +168,7 @@ namespace MilaTix.DataAnalytics.GoogleAnalytics
                     email = item.SelectSingleNode("Email").InnerText;
                 }
 
+                email = email.ToLowerInvariant();
                 // Two named accounts stay tracked. Any other address inside the three in-house
                 // domains is excluded.
                 canEnableGA = email.Equals("accounts@vendor.example") || email.Equals("accounts@partner.example") || (!email.Contains(@"@vendor.example") && !email.Contains(@"@group.example") && !email.Contains(@"@group-intl.example"));
