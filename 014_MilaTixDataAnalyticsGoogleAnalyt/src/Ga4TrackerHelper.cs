@@ -95,9 +95,9 @@ namespace MilaTix.DataAnalytics.GoogleAnalytics
         {
             _window.Closed += (sender, e) =>
             {
-                // Dispose runs on a thread-pool thread about 100 ms after close and flushes any
+                // Dispose runs on the window's thread about 100 ms after close and flushes any
                 // pending events.
-                System.Threading.Tasks.Task.Delay(100).ContinueWith(_ => Dispose());
+                System.Threading.Tasks.Task.Delay(100).ContinueWith(_ => Dispose(), System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext());
             };
         }
 
@@ -322,8 +322,8 @@ namespace MilaTix.DataAnalytics.GoogleAnalytics
                     toggleButtonName += "Chk";
 
                 // An unchecked box gets "UnChk", for example "ShowChk" becomes "ShowUnChk".
-                // IsChecked.Value throws for a three-state box in the null state.
-                if (toggleButton.IsChecked.Value == false)
+                // A three-state box in the null state keeps "Chk".
+                if (toggleButton.IsChecked == false)
                 {
                     toggleButtonName = toggleButtonName.Replace("Chk", "UnChk");
                 }
@@ -380,7 +380,7 @@ namespace MilaTix.DataAnalytics.GoogleAnalytics
             }
             if (string.IsNullOrEmpty(comboBoxSelectedValue))
             {
-                comboBoxSelectedValue = GetPropertyValue<string>(comboBoxSelectedItem, "Value");
+                comboBoxSelectedValue = GetPropertyValue<object>(comboBoxSelectedItem, "Value")?.ToString();
             }
             if (string.IsNullOrEmpty(comboBoxSelectedValue))
             {
