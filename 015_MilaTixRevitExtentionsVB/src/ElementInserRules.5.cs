@@ -239,9 +239,8 @@ namespace MilaTix.Revit.Extentions.VB
                     return;
                 }
 
-                // The whole placement body runs only when the document's display unit system is
-                // imperial. In any other case the method ends without changes.
-                if (oFamilySymbol.Document.DisplayUnitSystem == DisplayUnit.IMPERIAL)
+                // The whole placement body runs for both display unit systems, imperial and metric.
+                if (oFamilySymbol.Document.DisplayUnitSystem == DisplayUnit.IMPERIAL || oFamilySymbol.Document.DisplayUnitSystem == DisplayUnit.METRIC)
                 {
                     var elements = GetRows();
                     var oResult = new List<Autodesk.Revit.DB.Element>();
