@@ -141,7 +141,7 @@ namespace MilaTix.Revit.Extentions.VB
 
                     numerator /= divisor;
                     denominator /= divisor;
-                    result = wholePart.ToString() + (bShowDash ? "-" : "  ") + numerator.ToString() + "/" + denominator.ToString();
+                    result = (value < 0 && wholePart == 0L ? "-" : "") + wholePart.ToString() + (bShowDash ? "-" : "  ") + numerator.ToString() + "/" + denominator.ToString();
                 }
                 else
                 {
