@@ -10,6 +10,15 @@ namespace MilaTix.ElementExtentions.StorageClasses.CNC.DataClasses
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
+        private void OnPropertyChanged(string propertyName)
+        {
+            PropertyChangedEventHandler handler = PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
+
         private CncCommand command;
 
         /// <summary>
@@ -49,31 +58,31 @@ namespace MilaTix.ElementExtentions.StorageClasses.CNC.DataClasses
         public CncCommand Command
         {
             get { return command; }
-            set { command = value; }
+            set { command = value; OnPropertyChanged("Command"); }
         }
 
         public string CommandCode
         {
             get { return commandCode; }
-            set { commandCode = value; }
+            set { commandCode = value; OnPropertyChanged("CommandCode"); }
         }
 
         public double DimensionFromStartEnd
         {
             get { return dimensionFromStartEnd; }
-            set { dimensionFromStartEnd = value; }
+            set { dimensionFromStartEnd = value; OnPropertyChanged("DimensionFromStartEnd"); }
         }
 
         public double CommandTolerance
         {
             get { return commandTolerance; }
-            set { commandTolerance = value; }
+            set { commandTolerance = value; OnPropertyChanged("CommandTolerance"); }
         }
 
         public double CommandLength
         {
             get { return commandLength; }
-            set { commandLength = value; }
+            set { commandLength = value; OnPropertyChanged("CommandLength"); }
         }
     }
 }
