@@ -16,9 +16,9 @@ namespace MilaTix.Wpf.Styles.AttachedProperties
             DependencyProperty.RegisterAttached("MinimizeVisible", typeof(Visibility), typeof(WindowButtonProperties),
                 new FrameworkPropertyMetadata(Visibility.Visible));
 
-        public static double GetMinimizeVisible(DependencyObject obj)
+        public static Visibility GetMinimizeVisible(DependencyObject obj)
         {
-            return (double)obj.GetValue(MinimizeVisibleProperty);
+            return (Visibility)obj.GetValue(MinimizeVisibleProperty);
         }
 
         public static void SetMinimizeVisible(DependencyObject obj, Visibility value)
@@ -30,9 +30,9 @@ namespace MilaTix.Wpf.Styles.AttachedProperties
             DependencyProperty.RegisterAttached("MaximizeVisible", typeof(Visibility), typeof(WindowButtonProperties),
                 new FrameworkPropertyMetadata(Visibility.Visible));
         
-        public static double GetMaximizeVisible(DependencyObject obj)
+        public static Visibility GetMaximizeVisible(DependencyObject obj)
         {
-            return (double)obj.GetValue(MaximizeVisibleProperty);
+            return (Visibility)obj.GetValue(MaximizeVisibleProperty);
         }
 
         public static void SetMaximizeVisible(DependencyObject obj, Visibility value)
@@ -48,9 +48,9 @@ namespace MilaTix.Wpf.Styles.AttachedProperties
             DependencyProperty.RegisterAttached("WindowIconAsXamlImageVisible", typeof(Visibility), typeof(WindowButtonProperties),
                 new FrameworkPropertyMetadata(Visibility.Collapsed));
 
-        public static double GetWindowIconAsXamlImageVisible(DependencyObject obj)
+        public static Visibility GetWindowIconAsXamlImageVisible(DependencyObject obj)
         {
-            return (double)obj.GetValue(WindowIconAsXamlImageVisibleProperty);
+            return (Visibility)obj.GetValue(WindowIconAsXamlImageVisibleProperty);
         }
 
         public static void SetWindowIconAsXamlImageVisible(DependencyObject obj, Visibility value)
