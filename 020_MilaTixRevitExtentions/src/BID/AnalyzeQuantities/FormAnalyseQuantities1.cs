@@ -223,7 +223,10 @@ namespace MilaTix.Revit.Extentions.BID.AnalyzeQuantities
 
             // An Init failure ends the method with Cancel before the dialog is shown.
             if (!elementBrowser.Init(_uiApp, allDocuments, elements, selectedElements))
+            {
+                if (MilaTix.ProgressBar.Progress.IsShown) MilaTix.ProgressBar.Progress.Hide();
                 return System.Windows.Forms.DialogResult.Cancel;
+            }
 
 
             var test = elementBrowser.controler as IModifyElementsController2;
