@@ -22,8 +22,8 @@ namespace MilaTix.Revit.Extentions.BIDGUI.CommandManager
         }
 
         /// <summary>
-        /// Enabled state cascades recursively to sub-items. Every drop-down entry must be a
-        /// ToolStripMenuItem, or the foreach cast throws.
+        /// Enabled state cascades recursively to sub-items. Drop-down entries that are not
+        /// ToolStripMenuItem instances are skipped.
         /// </summary>
         public override void Enable(object item, bool bEnable)
         {
@@ -33,7 +33,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.CommandManager
                 menuItem.Enabled = bEnable;
                 if(menuItem.DropDownItems != null && menuItem.DropDownItems.Count > 0)
                 {
-                    foreach (ToolStripMenuItem menuItemDdi in menuItem.DropDownItems)
+                    foreach (ToolStripItem menuItemDdi in menuItem.DropDownItems)
                     {
                         Enable(menuItemDdi, bEnable);
                     }
@@ -42,7 +42,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.CommandManager
         }
 
         /// <summary>
-        /// Visibility cascades the same way as Enable, with the same requirement on drop-down
+        /// Visibility cascades the same way as Enable, with the same handling of drop-down
         /// entries.
         /// </summary>
         public override void SetVisible(object item, bool visible)
@@ -53,7 +53,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.CommandManager
                 menuItem.Visible = visible;
                 if (menuItem.DropDownItems != null && menuItem.DropDownItems.Count > 0)
                 {
-                    foreach (ToolStripMenuItem menuItemDdi in menuItem.DropDownItems)
+                    foreach (ToolStripItem menuItemDdi in menuItem.DropDownItems)
                     {
                         SetVisible(menuItemDdi, visible);
                     }
