@@ -49,7 +49,8 @@ namespace MilaTix.Revit.Extentions.BIDGUI.ElementViewController
         private string _modelessDomainName = "";
         /// <summary>
         /// When true, unhiding ignores the HiddenElements list. It instead unhides every element of
-        /// each recorded category that is hidden in the active view, including ones hidden before
+        /// each recorded category that is hidden in the view the isolate ran in (the active view if
+        /// none), including ones hidden before
         /// any isolate.
         /// </summary>
         public bool UnhideCategoriesOnly; // if true Unhide hidden Categories
@@ -61,6 +62,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.ElementViewController
 
         protected List<Element> _selectedElements;
         private List<Element> _hiddenElements;
+        private View _isolatedView;
         /// <summary>
         /// Created on first read and never null. After an isolate it holds only elements that
         /// really ended up hidden.
@@ -358,6 +360,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.ElementViewController
                     UnhideHiddenElements();
                 }
 
+                _isolatedView = view;
                 // Get filtred elements in View
                 FilteredElementCollector collectorInView = new FilteredElementCollector(view.Document, view.Id);
                 List<ElementId> ids = elementsToIsolate.ConvertToListOfIds();
@@ -484,6 +487,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.ElementViewController
             {
                 if (!CollectionUtils.IsNullOrEmptyIList(HiddenElements) || (UnhideCategoriesOnly && !CollectionUtils.IsNullOrEmptyIList(HiddenCategories)))
                 {
+                    View unhideView = _isolatedView ?? _docHolder.CurrentProjectDocument.ActiveView;
                     List<Element> toUnhide = new List<Element>();
                     if (!UnhideCategoriesOnly)
                     {
@@ -495,9 +499,8 @@ namespace MilaTix.Revit.Extentions.BIDGUI.ElementViewController
                                 {
                                     if (!DocumentUtils.IsElementLinked(document: _docHolder.CurrentProjectDocument, e: el))
                                     {
-                                        // Checks against the document's current active view, which
-                                        // may not be the view the isolate ran in.
-                                        if (el.IsHidden(_docHolder.CurrentProjectDocument.ActiveView))
+                                        // Checks against the view the isolate ran in.
+                                        if (el.IsHidden(unhideView))
                                         {
                                             toUnhide.Add(el);
                                         }
@@ -529,7 +532,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.ElementViewController
                                             {
                                                 if (!DocumentUtils.IsElementLinked(document: _docHolder.CurrentProjectDocument, e: el))
                                                 {
-                                                    if (el.IsHidden(_docHolder.CurrentProjectDocument.ActiveView))
+                                                    if (el.IsHidden(unhideView))
                                                     {
                                                         toUnhide.Add(el);
                                                     }
@@ -557,7 +560,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.ElementViewController
 
                         // Execute
                         _docHolder.StartSubTransaction();
-                        ViewUtils.UnHideElements(_docHolder.CurrentProjectDocument.ActiveView, toUnhide);
+                        ViewUtils.UnHideElements(unhideView, toUnhide);
                         toUnhide.Clear();
                         // Cleared inside the same step as the unhide so the next isolate starts
                         // from empty lists.
