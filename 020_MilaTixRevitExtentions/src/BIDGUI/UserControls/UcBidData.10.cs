@@ -177,12 +177,13 @@ public partial class UcBidData : UserControl
                 }
                 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 // Any exception before the commit rolls back the sub-transaction first and then
                 // the outer transaction.
                 EndSubTransaction(true, false);
                 EndTransaction(true, false);
+                MessageBox.Show(ex.Message, AppDomainUtils.ConfigAppDomain.GetComponentName(), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             DgvUtils.SetAutoColumnWidths(dataGridView, null, 25, false);
             }
@@ -519,6 +520,7 @@ public partial class UcBidData : UserControl
                                 {
                                     EndSubTransaction(true, false);
                                     EndTransaction(true, false);
+                                    throw;
                                 }
                             }
 
@@ -551,8 +553,8 @@ public partial class UcBidData : UserControl
     /// </summary>
     public void menuItemCopyValueFromHost_ClickTask(object sender, System.EventArgs e)
     {
-        // The updater is switched off while the values are copied. Because the catch-all below
-        // swallows every exception, the switch back on at the end is still reached.
+        // The updater is switched off while the values are copied. The finally below switches
+        // it back on, whichever way the method exits.
         ExecuteUpdater = false;
         
 
@@ -622,14 +624,15 @@ public partial class UcBidData : UserControl
                 MessageBox.Show(Localization.GetString("messageNoSelectedElementsInTable"), sender.ToString(), MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
-        catch
+        catch (Exception ex)
         {
+            MessageBox.Show(ex.Message, Localization.GetString("menuItemCopyValue"), MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
         finally
         {
             EndTransaction(true, false);
+            ExecuteUpdater = true;
         }
-        ExecuteUpdater = true;
         
     }
 
