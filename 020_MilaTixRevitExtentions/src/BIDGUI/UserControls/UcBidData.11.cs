@@ -114,8 +114,9 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
                     MessageBox.Show(Localization.GetString("messageNoSelectedElementsInTable"), sender.ToString(), MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, Localization.GetString("menuItemCopyValue"), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
@@ -226,8 +227,9 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
                     MessageBox.Show(Localization.GetString("messageNoSelectedElementsInTable"), sender.ToString(), MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, Localization.GetString("menuItemCopyValue"), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
