@@ -707,6 +707,8 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
                             ChangedReadonlysTest.Add(col.ColumnName);
                         }
                     }
+                    try
+                    {
 
                     // Rows of destroyed elements are dropped from both the displayed table and the
                     // main table, so the two stay in step.
@@ -722,13 +724,16 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
                         this.BidDataHolder.RefillElementInfosAndSelectedParametersValues(proceedElements, dt);
                         this.BidDataHolder.RefillElementInfosAndSelectedParametersValues(proceedElements);
                     }
-
+                    }
+                    finally
+                    {
                     if (ChangedReadonlysTest != null && ChangedReadonlysTest.Count > 0)
                     {
                         foreach (string str in ChangedReadonlysTest)
                         {
                             dt.Columns[str].ReadOnly = true;
                         }
+                    }
                     }
                 }
             }
@@ -842,7 +847,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
 
         protected virtual void dataGridView_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
         {
-            if (!this.dataGridView.SelectedCells[0].OwningColumn.ReadOnly && this.CommandsController != null && this.CommandsController._commandManager.Commands.ContainsKey(MilaTix.BimTreeCore.GlobalConstants.menuItemChangeValue))
+            if (this.dataGridView.SelectedCells.Count > 0 && !this.dataGridView.SelectedCells[0].OwningColumn.ReadOnly && this.CommandsController != null && this.CommandsController._commandManager.Commands.ContainsKey(MilaTix.BimTreeCore.GlobalConstants.menuItemChangeValue))
             {
                 var elementsAndParameters = BidDataUtils.GetSelectedElementsAndReadParameters(this.dataGridView);
                 if (elementsAndParameters != null && elementsAndParameters.Count == 1)
