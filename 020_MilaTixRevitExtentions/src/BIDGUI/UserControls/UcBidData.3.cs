@@ -57,9 +57,9 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
 
                     ChangeValues(dt);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-
+                    System.Windows.Forms.MessageBox.Show(ex.Message);
                 }
             }
         }
@@ -67,7 +67,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
         /// <summary>
         /// Runs every configured formula against the elements of the current data rows. With an
         /// empty table, no ParameterInfoList column or no elements, nothing is shown or refreshed.
-        /// Exceptions are swallowed.
+        /// On an exception, the progress window is hidden and the error message is shown.
         /// </summary>
         public void RecalculateAllFormulas()
         {
@@ -85,7 +85,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
                         // Both family file names are resolved under LibraryLocation. The display
                         // unit system decides which one is used.
                         string forcedFamilyFileLocation = Path.Combine(LibraryLocation,
-                            DocumentHolder.DisplayUnitSystem == DisplayUnit.IMPERIAL ? "M_FormulaCheckFamily.rfa" : "I_FormulaCheckFamily.rfa");
+                            DocumentHolder.DisplayUnitSystem == DisplayUnit.IMPERIAL ? "I_FormulaCheckFamily.rfa" : "M_FormulaCheckFamily.rfa");
 
                         foreach (ParameterFormulas parameterFormula in FormMultiConfigurationController._formulasController.AvailableFormulasForParameters.Formulas)
                         {
@@ -116,8 +116,11 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
                     }
                 }
             }
-            catch
-            { }
+            catch (Exception ex)
+            {
+                ProgressUtilities.Hide();
+                System.Windows.Forms.MessageBox.Show(ex.Message);
+            }
         }
 
         /// <summary>
