@@ -313,8 +313,10 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, Localization.GetString("FormSortMark_TabPageSortMark"),
+                    MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
@@ -560,8 +562,10 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
                         MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, Localization.GetString("menuItemCopyValue"),
+                    MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
@@ -686,8 +690,10 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, Localization.GetString("menuItemChangeValue"),
+                    MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
