@@ -155,6 +155,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
                     // whether this control runs modeless.
                     var f = new FormShowRoomsData(ds.Tables["RoomCurves"], columnNamesWithElementIds, DocumentHolder.UiApp, "MultipleSegmentDataCompact") { initTransaction4Modless = IsModeless };
                     f.ShowDialog();
+                    f.Dispose();
 
                     #endregion
 
@@ -243,6 +244,8 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
 
 
 
+            try
+            {
             CalculateValue.ParameterFormulas parameterFormulas = null;
 
             // Stored formulas are looked up only when a controller exists and it holds at least
@@ -288,8 +291,11 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
                 FormMultiConfigurationController._formulasController.AddUpdateFormulas(frm.FormulasForParameter);
                 FormMultiConfigurationController.SaveFormulasByCurrentSelectedParametersFile();
             }
-
-            ExecuteUpdater = true;
+            }
+            finally
+            {
+                ExecuteUpdater = true;
+            }
 
             #endregion
         }
@@ -307,6 +313,8 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
             List<Element> changedElements = new List<Element>();
 
             int i = 0;
+            try
+            {
             foreach (var e in elements)
             {
                 Parameter parameter = e.GetParameter_InstanceOrType(parameterName);
@@ -318,6 +326,12 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
                 // The index advances even when an element lacks the parameter, so later elements
                 // still get their own values.
                 i++;
+            }
+            }
+            catch
+            {
+                EndTransaction(true, false);
+                throw;
             }
 
             // The grid refresh and the first EndTransaction call run only when at least one value
@@ -444,8 +458,10 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
                     }
                 }
             }
-            catch
-            { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, Localization.GetString("messageBoxCaptionMessage"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
             finally { EndTransaction(true, false); }
 
 
@@ -804,7 +820,10 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
                         }
                     }
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message, Localization.GetString("messageBoxCaptionMessage"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
                 finally { EndTransaction(true, false); }
             }
             ExecuteUpdater = true;
