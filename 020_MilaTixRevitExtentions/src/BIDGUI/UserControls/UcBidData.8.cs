@@ -49,8 +49,8 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
 
     public void menuItemReplaceType_ClickTask(object sender, EventArgs e)   
     {
-      // Held false while this method edits the model. The catch swallows exceptions, so the reset
-      // after the finally is always reached.
+      // Held false while this method edits the model. The catch reports every exception, so the
+      // reset after the finally is always reached.
       ExecuteUpdater = false;
       try
       {    
@@ -104,7 +104,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
           }
         }
       }
-      catch (Exception ex) {}
+      catch (Exception ex) { MessageBoxUtilities.ShowMessage1(ex.Message, MessageBoxIcon.Error, true); }
       finally {EndTransaction(true, false);}
       // Hide runs again after the finally, so the progress window also closes on the paths that
       // skip the success branch.
@@ -148,7 +148,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
             frmRepl.buttonEditFamilySetVisible(false);
             frmRepl.buttonCloseVisible(true);
             frmRepl.buttonOkVisible(true);
-            frmRepl.InitializeForTypeChange(DocumentHolder.UiApp, selElements[0].Category.Id, selElements);
+            frmRepl.InitializeForTypeChange(DocumentHolder.UiApp, validElementsForChange[0].Category.Id, validElementsForChange);
             frmRepl.Text = Localization.GetString("menuItemReplaceElement");
             if (frmRepl.ShowDialog() == DialogResult.OK)
             {
@@ -216,6 +216,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
       }
       catch (Exception ex)
       {
+        MessageBoxUtilities.ShowMessage1(ex.Message, MessageBoxIcon.Error, true);
       }
       finally
       {
@@ -377,7 +378,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
             MessageBoxUtilities.ShowMessage1(Localization.GetString("messageNoCommonParametersInSelectedElements"), MessageBoxIcon.Information, true);
         }
       }
-      catch(Exception ex) {}
+      catch(Exception ex) { MessageBoxUtilities.ShowMessage1(ex.Message, MessageBoxIcon.Error, true); }
       finally {EndTransaction(true, false);}
       ProgressUtilities.Hide(true);
       ExecuteUpdater = true;
@@ -481,7 +482,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
           }
         }
       }
-      catch(Exception ex) {}   
+      catch(Exception ex) { MessageBoxUtilities.ShowMessage1(ex.Message, MessageBoxIcon.Error, true); }   
       finally {EndTransaction(true, false);}
       ProgressUtilities.Hide(true);
       ExecuteUpdater = true;
@@ -498,6 +499,8 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
     {
       ExecuteUpdater = false;
 
+      try
+      {
       // A sender whose text contains "datagrid" gets the localized menu caption as the transaction
       // name instead of its own text.
       StartTransaction(sender.ToString().ToLower().Contains("datagrid") ? Localization.GetString("menuItemReplaceNestedType") : sender.ToString());
@@ -510,8 +513,12 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
       }
       else
         EndTransaction(true, false);
-
-      ExecuteUpdater = true;
+      }
+      finally
+      {
+        EndTransaction(true, false);
+        ExecuteUpdater = true;
+      }
     }
     #endregion Nested Type        
     #endregion Element Modifications
@@ -659,6 +666,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
           if (string.IsNullOrWhiteSpace(configName))
           {
             MessageBoxUtilities.ShowMessage1(Localization.GetString("messageNoScheduleSavedConf"), MessageBoxIcon.Warning, true);                        
+            ExecuteUpdater = true;
             return;
           }            
 
@@ -699,7 +707,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
               EndTransaction(false, false);               
             }
           }
-          catch{}
+          catch(Exception ex) { MessageBoxUtilities.ShowMessage1(ex.Message, MessageBoxIcon.Error, true); }
           finally {EndTransaction(true, false);}
         }
       }
