@@ -149,10 +149,12 @@ public partial class UcBidData : UserControl
                         EndTransaction(true);
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
                     EndSubTransaction(true);
                     EndTransaction(true);
+                    MessageBox.Show(ex.Message, Ac.Mui.Localization.GetString("messageBoxCaptionMessage"),
+                        MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
             else
@@ -204,7 +206,7 @@ public partial class UcBidData : UserControl
 
     public virtual void menuItemCreateSharedParameters_Click_Task(object sender, EventArgs e)
     {
-        // The updater is switched off while this panel changes the model. The inner catch swallows
+        // The updater is switched off while this panel changes the model. The inner catch reports
         // failures, so it is switched back on at the end even after a failed creation.
         ExecuteUpdater = false;
         var els = BidDataUtils.GetSelectedElements(dataGridView);
@@ -302,8 +304,10 @@ public partial class UcBidData : UserControl
                         }
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message, AppDomainUtils.ConfigAppDomain.GetComponentDisplayName(),
+                        MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
                 finally
                 {
@@ -368,8 +372,10 @@ public partial class UcBidData : UserControl
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, AppDomainUtils.ConfigAppDomain.GetComponentDisplayName(),
+                    MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
@@ -527,10 +533,6 @@ public partial class UcBidData : UserControl
                             return;
                         }
 
-                        subTrans.Commit();
-                        if (!form.Modal && trans != null &&
-                            trans.GetStatus() == TransactionStatus.Started)
-                            trans.Commit();
                         //Write parameters to elements
 
                         var cols = new List<string>();
@@ -556,6 +558,11 @@ public partial class UcBidData : UserControl
                                     catch
                                     {
                                     }
+
+                        subTrans.Commit();
+                        if (!form.Modal && trans != null &&
+                            trans.GetStatus() == TransactionStatus.Started)
+                            trans.Commit();
 
                         {
                             var els = new List<Element>();
