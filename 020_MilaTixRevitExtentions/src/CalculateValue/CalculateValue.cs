@@ -70,8 +70,8 @@ namespace MilaTix.Revit.Extentions.CalculateValue
                {
                   _parameterNameIndexInItemDictionary.Add(key, keyIndexCounter);
                }
-               keyIndexCounter++;
             }
+            keyIndexCounter++;
          }
          _parametersValues = parametersValues;
          PelreLia.Gui.GuiDisableCompatibleTextRendering.Run(this);
@@ -144,6 +144,7 @@ namespace MilaTix.Revit.Extentions.CalculateValue
                   TextBoxParametersCalculateFormula.Select(TextBoxParametersCalculateFormula.Text.Length,0);
                }
             }
+            form.Dispose();
          }
       }
 
@@ -180,6 +181,7 @@ namespace MilaTix.Revit.Extentions.CalculateValue
       /// </summary>
       private bool CalculateFormulaFromText(string txtFormula,bool showProgress)
       {
+         _calculatedResults.Clear();
          List<string> formulaCollectionBefore = new List<string>();
          string lastFormulaStr = string.Empty;
          double doubleValue = 0;
@@ -254,7 +256,7 @@ namespace MilaTix.Revit.Extentions.CalculateValue
                         {
                            // Non-numeric values are wrapped in double quotes so the formula treats
                            // them as string literals.
-                           formulaElements[i] = "\"" + _parametersValues[parameterIndex][j].ToString() + "\"";
+                           formulaElements[i] = "\"" + _parametersValues[parameterIndex][j].ToString().Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
                         }
                      }
                   }
@@ -353,6 +355,7 @@ namespace MilaTix.Revit.Extentions.CalculateValue
                TextBoxParametersCalculateFormula.Select(TextBoxParametersCalculateFormula.Text.Length, 0);
             }
          }
+         form.Dispose();
       }
 
       private void CalculateValue_Load(object sender, EventArgs e)
