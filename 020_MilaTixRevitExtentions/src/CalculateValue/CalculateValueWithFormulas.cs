@@ -517,7 +517,7 @@ namespace MilaTix.Revit.Extentions.CalculateValue
                                 {
                                     // Quoting passes values that contain spaces or signs to the
                                     // calculator as string literals.
-                                    partsWithValue[i] = "\"" + ParameterUtilsAc.GetParameterValueString(p, false) + "\"";                                   
+                                    partsWithValue[i] = "\"" + (ParameterUtilsAc.GetParameterValueString(p, false) ?? string.Empty).Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";                                   
                                 }
                                 else
                                 {
@@ -680,7 +680,7 @@ namespace MilaTix.Revit.Extentions.CalculateValue
             double dValueForSave = 0;
             double.TryParse(trimedTxt, out dValueForSave);
 
-            double apiValue = dValueForSave.To_Parameter_Dut(_selectedParameter.P);
+            double apiValue = dValueForSave.Parameter_DUT_ToApi(_selectedParameter.P);
             _formulasForParameter.AddFormulaDouble(_selectedParameter, trimedTxt, dValueForSave, apiValue);
         }
 
@@ -724,6 +724,7 @@ namespace MilaTix.Revit.Extentions.CalculateValue
                     comboBoxParametersCalculateFormula.Select(comboBoxParametersCalculateFormula.Text.Length, 0);
                 }
             }
+            form.Dispose();
         }
 
         private void ButtonMathFunction_Click(object sender, EventArgs e)
@@ -759,6 +760,7 @@ namespace MilaTix.Revit.Extentions.CalculateValue
                     comboBoxParametersCalculateFormula.Select(comboBoxParametersCalculateFormula.Text.Length, 0);
                 }
             }
+            form.Dispose();
         }
 
         /// <summary>
