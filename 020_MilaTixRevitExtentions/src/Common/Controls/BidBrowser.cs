@@ -185,7 +185,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         /// <summary>
         /// Maps each row of the table shown in the grid to its source row in _dataTable. Edits and
         /// deletes reach _dataTable only through this map, so every rebuild of the grid table must
-        /// key it to the new rows. After a built-in sort, each row is its own source.
+        /// key it to the new rows. A built-in sort carries each row's source over to its copy.
         /// </summary>
         private Dictionary<DataRow, DataRow> _newOldRows;
 
@@ -1604,7 +1604,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                     for (int i = 0; i < rows.Count; i++)
                     {
                         Progress.SetComment(string.Format(Localization.GetString("messageDeletingElement"),
-                            count.ToString(), count));
+                            (i + 1).ToString(), count));
 
                         // Deletes both the source row in _dataTable and its grid copy. A row
                         // missing from _newOldRows throws, which ends the loop in the catch, where
@@ -1762,7 +1762,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
 
         /// <summary>
         /// Without a SortDataEvent handler, the current grid table is sorted and copied into a
-        /// fresh table, with each copy mapped to itself. With a handler, the handler must fill the
+        /// fresh table, with each copy mapped to the source row of the row it copies. With a handler, the handler must fill the
         /// given table and _newOldRows. Sort is updated only in the built-in branch and is reset to
         /// empty on any error.
         /// </summary>
@@ -1772,6 +1772,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             {
                 DataTable t = dataGridView.DataSource as DataTable;
                 
+                Dictionary<DataRow, DataRow> oldMap = new Dictionary<DataRow, DataRow>(_newOldRows);
                 _newOldRows.Clear();
                 if (t != null)
                 {
@@ -1792,7 +1793,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                                 }
                             }
                             tmp.Rows.Add(moved);
-                            _newOldRows.Add(moved, moved);
+                            _newOldRows.Add(moved, oldMap.ContainsKey(row.Row) ? oldMap[row.Row] : row.Row);
                         }
                     }
                     else
@@ -2098,8 +2099,8 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                                }
                            }
                          
-                           _dataTable.Rows.InsertAt(newDataRow, index);
                        } 
+                       _dataTable.Rows.InsertAt(newDataRow, index);
                    }
 
                    // A non-root selection is passed so UpdateTree can try to select it again.
@@ -2120,7 +2121,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
 
 
         /// <summary>
-        /// Copies by column position, so grid column i must line up with _dataTable column i. The
+        /// Copies by column name, so each grid column must name a _dataTable column. The
         /// guid column gets a new Guid so the copy can be told apart from its source.
         /// </summary>
         private DataRow CloneWithValues(DataGridViewRow rowFrom, DataRow rowTo)
@@ -2129,11 +2130,11 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             {
                 if (rowFrom.Cells[i].OwningColumn.Name.ToLower().Equals("guid"))
                 {
-                    rowTo[i] = Guid.NewGuid().ToString();
+                    rowTo[rowFrom.Cells[i].OwningColumn.Name] = Guid.NewGuid().ToString();
                 }
                 else
                 {
-                    rowTo[i] = rowFrom.Cells[i].Value;
+                    rowTo[rowFrom.Cells[i].OwningColumn.Name] = rowFrom.Cells[i].Value;
                 }
                
             }
