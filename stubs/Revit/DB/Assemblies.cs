@@ -37,12 +37,18 @@ namespace Autodesk.Revit.DB
             get => _assemblyTypeName;
             set
             {
-                if (string.IsNullOrWhiteSpace(value) || Document.Elements.OfType<AssemblyInstance>().Any(a => a != this && a._assemblyTypeName == value))
-                    throw new Exceptions.ArgumentException("The assembly type name is empty or already used.");
+                if (string.IsNullOrWhiteSpace(value) || !NamingUtils.IsValidName(value) || Document.Elements.OfType<AssemblyInstance>().Any(a => a != this && a._assemblyTypeName == value))
+                    throw new Exceptions.ArgumentException("The assembly type name is empty, not valid or already used.");
                 _assemblyTypeName = value;
                 Name = value;
             }
         }
+    }
+
+    /// <summary>Names of elements and types: none holds a character the host refuses.</summary>
+    public static class NamingUtils
+    {
+        public static bool IsValidName(string name) => name != null && name.IndexOfAny(@"\:{}[]|;<>?`~".ToCharArray()) < 0 && !name.Any(char.IsControl);
     }
 
     public enum FailureSeverity { None = 0, Warning = 1, Error = 2, DocumentCorruption = 3 }

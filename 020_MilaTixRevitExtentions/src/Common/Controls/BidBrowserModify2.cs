@@ -494,7 +494,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
 
                     for (int i = 0; i < delete.Count; i++)
                     {
-                        Progress.SetComment(String.Format(Localization.GetString("messageDeletingElement"), top.ToString(), x));
+                        Progress.SetComment(String.Format(Localization.GetString("messageDeletingElement"), (i + 1).ToString(), x));
                         // Every selected display row must have a source row in _newOldRows. A
                         // missing one throws, and the catch below rolls back the whole deletion.
                         DataRow drOld = _newOldRows[delete[i]];
@@ -990,7 +990,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                     {
                         treeView.SelectedNode = treeView.Nodes[0];
                     }
-                    else
+                    else if (treeView.SelectedNode != null)
                         treeView.SelectedNode.Expand();
                     if (SortTreeView == true)
                     {
@@ -1108,7 +1108,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                 //treeview rows
                 try
                 {
-                    foreach (DataGridViewRow dgvr in dataGridView.Rows)
+                    foreach (DataGridViewRow dgvr in dataGridView.Rows.Cast<DataGridViewRow>().ToList())
                     {
                         HashSet<DataGridViewRow> rowsForRemoveTv = new HashSet<DataGridViewRow>();
 
@@ -1956,6 +1956,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             try
             {
                 System.Data.DataTable table = dataGridView.DataSource as System.Data.DataTable;
+                Dictionary<DataRow, DataRow> previousRows = new Dictionary<DataRow, DataRow>(_newOldRows);
                 _newOldRows.Clear();
                 if (table != null)
                 {
@@ -1980,7 +1981,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                                 }
                             }
                             temporary.Rows.Add(drt);
-                            _newOldRows.Add(drt, drt);
+                            _newOldRows.Add(drt, previousRows.ContainsKey(dvr.Row) ? previousRows[dvr.Row] : dvr.Row);
                         }
                     }
                     else
@@ -2311,6 +2312,8 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             failureHandlingOptions.SetClearAfterRollback(true);
             at.SetFailureHandlingOptions(failureHandlingOptions);
             at.Start();
+            try
+            {
             foreach (var subList in sublists)
             {
                 ElementId eId4Category = null;
@@ -2407,6 +2410,14 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             // Assemblies are created and committed first. Their type names are set in a second
             // pass of the same transaction afterwards.
             at.Commit();
+            }
+            catch
+            {
+                if (at.HasStarted())
+                    at.RollBack();
+                at.Dispose();
+                throw;
+            }
 
 
             at.Start();
@@ -2418,7 +2429,8 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                 int j = 1;
                 if (count2 > 1)
                     j = count2;
-                // A rejected name is retried with a counter, e.g. "Pipe", then "Pipe1", "Pipe2".
+                // A name the host refuses as invalid keeps the type name given at creation; any other
+                // rejected name is retried with a counter, e.g. "Pipe", then "Pipe1", "Pipe2".
                 // count2 is never changed here, so j always starts at 1.
                 while (true)
                 {
@@ -2431,6 +2443,8 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                     }
                     catch (Exception)
                     {
+                        if (!NamingUtils.IsValidName(name))
+                            break;
                         name = pair.Value + j.ToString();
                         j++;
                     }
@@ -3561,7 +3575,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                                 }
                             }
                         }
-                        if (hasSpatialElementTreeCaptionVariables)
+                        if (CategoryTreeCaption != null && CategoryTreeCaption.Parent == null && CategoryTreeCaption.Nodes.Count > 0)
                         {
                             spatialElementTreeCaption.Nodes.Add(CategoryTreeCaption);
                         }
