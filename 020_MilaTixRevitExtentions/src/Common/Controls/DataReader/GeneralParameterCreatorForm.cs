@@ -166,6 +166,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.DataReader
         {
             DisableButtons = disableButtons;
             this.InsertOnlyYellowFieldsToConfigure = InsertOnlyYellowFieldsToConfigure;
+            dataReader.InsertOnlyYellowFieldsToConfigure = InsertOnlyYellowFieldsToConfigure;
             this.DisableOpenMenuItems = disableOpenMenuItems;
         }
 
@@ -684,7 +685,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.DataReader
             {
                 selectedRow = dataReader.bidBrowser.dataGridView.SelectedCells[0].OwningRow;
             }
-            else if (dataReader.bidBrowser.dataGridView.SelectedRows.Count < 1 && dataReader.bidBrowser.dataGridView.SelectedCells.Count > 0 && dataReader.bidBrowser.dataGridView.SelectedCells[0].OwningRow == dataReader.bidBrowser.dataGridView.SelectedCells[dataReader.bidBrowser.dataGridView.SelectedCells.Count-1].OwningRow)
+            else if (dataReader.bidBrowser.dataGridView.SelectedRows.Count < 1 && dataReader.bidBrowser.dataGridView.SelectedCells.Count > 0 && dataReader.bidBrowser.dataGridView.SelectedCells.Cast<DataGridViewCell>().All(c => c.OwningRow == dataReader.bidBrowser.dataGridView.SelectedCells[0].OwningRow))
             {
                 selectedRow = dataReader.bidBrowser.dataGridView.SelectedCells[0].OwningRow;
             }
