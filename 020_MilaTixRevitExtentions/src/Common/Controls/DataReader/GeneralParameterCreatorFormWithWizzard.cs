@@ -277,7 +277,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.DataReader
             if (_fileName != null)
             {
                 string[] param = _fileName.Split('.');
-                if (param.Length > 0)
+                if (param.Length > 1)
                 {
                     // The category key is the second-to-last segment of the name split on dots.
                     // For example, "dir\name.key.xlsx" gives "key".
@@ -1053,6 +1053,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.DataReader
             }
             // This text replaces the one set in the constructor.
             buttonCreateProjectParameters.Text = Localization.GetString("buttonCreateUpdateProjectParameters_OLD");
+            buttonCreateProjectParameters.Visible = !HideCreateUpdateButton;
 
             if (DisableButtons)
             {
