@@ -165,7 +165,10 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                 if (FileNames != null && FileNames.Count() > 0)
                 {
                     // Cleared before FillData, so the new files are the only ones listed. If
-                    // FillData rejects the files, the list stays empty.
+                    // FillData rejects the files, the previous list, table and reader are restored.
+                    List<string> previousOpenFiles = new List<string>(_openFiles);
+                    DataTable previousDataTable = dataTable;
+                    DataReaderData previousFd = fd;
                     _openFiles.Clear();
 
                     try
@@ -176,6 +179,12 @@ namespace MilaTix.Revit.Extentions.Common.Controls
 
                     dataTable = new DataTable();
                     FillData(FileNames.ToList());
+                    if (_openFiles.Count == 0)
+                    {
+                        _openFiles.AddRange(previousOpenFiles);
+                        dataTable = previousDataTable;
+                        fd = previousFd;
+                    }
 
                     // InitialFilePath is replaced by the first chosen file only while the
                     // initial-file flag is still set and the old path exists.
@@ -248,12 +257,21 @@ namespace MilaTix.Revit.Extentions.Common.Controls
 
             if (FileNames != null && FileNames.Count() > 0)
             {
+                List<string> previousOpenFiles = new List<string>(_openFiles);
+                DataTable previousDataTable = dataTable;
+                DataReaderData previousFd = fd;
                 _openFiles.Clear();
                 dataTable = new DataTable();
 
                 DeleteXmlDataConfigurationSelectionFiles();
 
                 FillData(FileNames.ToList());
+                if (_openFiles.Count == 0)
+                {
+                    _openFiles.AddRange(previousOpenFiles);
+                    dataTable = previousDataTable;
+                    fd = previousFd;
+                }
             }
         }
 
@@ -350,7 +368,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                                 {
                                     var row = dataTable.NewRow();
 
-                                    foreach (DataColumn c in dataTable.Columns)
+                                    foreach (DataColumn c in tempDataTable.Columns)
                                     {
                                         row[c.ColumnName] = dr[c.ColumnName];
                                     }
@@ -476,8 +494,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                 HashSet<string> hsDublicated = new HashSet<string>();
 
                 // The row key joins every value except the "guid" column (name compared
-                // case-insensitively), each followed by a space, so a row ("A", "1", guid) gives
-                // "A 1 ". Rows that differ only in their guid count as duplicates.
+                // case-insensitively), each followed by a space; a backslash or space inside a value
+                // is escaped with a backslash, so ("A B", "1") gives "A\ B 1 " and cannot match
+                // ("A", "B 1"). Rows that differ only in their guid count as duplicates.
                 foreach (DataRow dr in dataTable.Rows)
                 {
                     string concatenatedRow = string.Empty;
@@ -486,7 +505,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                         if (dc.ColumnName.ToLower().Equals("guid"))
                             continue;
 
-                        concatenatedRow += dr[dc].ToString() + " ";
+                        concatenatedRow += dr[dc].ToString().Replace("\\", "\\\\").Replace(" ", "\\ ") + " ";
                     }
 
                     if (!hsUnique.Contains(concatenatedRow))
@@ -583,8 +602,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                         {
                             MessageBox.Show(string.Format(Ac.Mui.Localization.GetString("messageMustContainWord"), MustContainWord), Ac.Mui.Localization.GetString("messageBoxCaptionMessage"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                             // One failing name cancels the whole load. The callers have already
-                            // cleared _openFiles and replaced dataTable with an empty table, and
-                            // the grid is not rebound.
+                            // cleared _openFiles and replaced dataTable with an empty table (the
+                            // open commands then restore their previous ones), and the grid is not
+                            // rebound.
                             return;
                         }
 
@@ -692,7 +712,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                         {
                             var row = dataTable.NewRow();
 
-                            foreach (DataColumn c in dataTable.Columns)
+                            foreach (DataColumn c in tempDataTable.Columns)
                             {
                                 row[c.ColumnName] = dr[c.ColumnName];
                             }
@@ -1046,6 +1066,10 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                 if ( _openFiles == null || (_openFiles != null && _openFiles.Count > 1))
                 {
                     menuItemSaveOpendFile.Enabled = false;
+                }
+                else if (!ExcelMode)
+                {
+                    menuItemSaveOpendFile.Enabled = true;
                 }
             }
             catch
