@@ -61,6 +61,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             if (!base.DesignMode)
             {
                 Localization.SetControlsText(this);
+                base.HelpRequested -= OpenHelp;
                 base.HelpRequested += OpenHelp;
             }
         }
@@ -164,10 +165,12 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                 {
                     case "System.Double":
                         // A double must lie within ±1E+18, with digitsAfterDecimal passed as the
-                        // decimal count. The integer types use ±1E+08 and zero decimals.
+                        // decimal count. The integer types use zero decimals; Int16 keeps to its own
+                        // range and the others use ±1E+08.
                         return MyGUI.CheckNumber(ref ctrl, -1E+18, 1E+18, triState, digitsAfterDecimal);
-                    case "System.Int32":
                     case "System.Int16":
+                        return MyGUI.CheckNumber(ref ctrl, short.MinValue, short.MaxValue, triState, 0);
+                    case "System.Int32":
                     case "System.Integer":
                         return MyGUI.CheckNumber(ref ctrl, -1E+08, 1E+08, triState, 0);
                     default:
