@@ -44,6 +44,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                 // Runs before the typed constructors' bodies, so the caption and label text they
                 // set afterwards replace any localized text.
                 Localization.SetControlsText(this);
+                HelpRequested -= new HelpEventHandler (OpenHelp);
                 HelpRequested += new HelpEventHandler (OpenHelp);
             }
         }
@@ -164,10 +165,11 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                 {
                     case "System.Double":
                         return MyGUI.CheckNumber(ref ctrl, DOUBLE_MIN_VALUE, DOUBLE_MAX_VALUE, showErrorValue, digitsAfterDecimal);
-                    case "System.Int32":
                     case "System.Int16":
+                        return MyGUI.CheckNumber(ref ctrl, short.MinValue, short.MaxValue, showErrorValue, 0);
+                    case "System.Int32":
                     case "System.Integer":
-                        // Int16 gets the same ±1e8 range as Int32, with 0 decimals.
+                        // Int32 gets a ±1e8 range, with 0 decimals.
                         return MyGUI.CheckNumber(ref ctrl, -1e8, 1e8, showErrorValue, 0);
                 }
                 // String input passes without any check.
