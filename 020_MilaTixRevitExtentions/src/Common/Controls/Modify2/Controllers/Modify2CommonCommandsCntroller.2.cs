@@ -130,13 +130,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                                 return;
                             }
 
-                            // Commit order mirrors rollback order: sub transaction first, then the
-                            // outer transaction this method owns.
+                            // The sub transaction is committed here; the outer transaction this
+                            // method owns is committed after the values below are written.
                             subTransaction.Commit();
-                            if (!form.Modal && transaction_______ != null && transaction_______.GetStatus() == Autodesk.Revit.DB.TransactionStatus.Started)
-                            {
-                                transaction_______.Commit();
-                            }
 
                             // Collects each written column name once, so the grid refresh receives
                             // no duplicates.
@@ -176,6 +172,10 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                                         catch { }
                                     }
                                 }
+                            }
+                            if (!form.Modal && transaction_______ != null && transaction_______.GetStatus() == Autodesk.Revit.DB.TransactionStatus.Started)
+                            {
+                                transaction_______.Commit();
                             }
                             {
                                 // Rows without an element are left out of the list used to
@@ -225,6 +225,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                             {
                                 transaction_______.RollBack();
                             }
+                            MessageBox.Show(ex.Message, ConfigAppDomain.GetComponentName(), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                         }
                         // Column widths are recomputed after success or failure, because new
                         // columns may have been added.
@@ -334,10 +335,6 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                             }
 
                             subTransaction.Commit();
-                            if (!form.Modal && transaction_______ != null && transaction_______.GetStatus() == Autodesk.Revit.DB.TransactionStatus.Started)
-                            {
-                                transaction_______.Commit();
-                            }
 
                             List<string> refreshedParameters = new List<string>();
 
@@ -373,6 +370,10 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                                         catch { }
                                     }
                                 }
+                            }
+                            if (!form.Modal && transaction_______ != null && transaction_______.GetStatus() == Autodesk.Revit.DB.TransactionStatus.Started)
+                            {
+                                transaction_______.Commit();
                             }
                             {
                                 foreach (DataGridViewCell dataGridViewCell in dataGridViewRow.Cells)
@@ -412,6 +413,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                             {
                                 transaction_______.RollBack();
                             }
+                            MessageBox.Show(ex.Message, ConfigAppDomain.GetComponentName(), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                         }
                         // Column widths are recomputed after success or failure, because new
                         // columns may have been added.
@@ -672,10 +674,6 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                                         }
 
                                         subTransaction.Commit();
-                                        if (!form.Modal && transaction_______ != null && transaction_______.GetStatus() == Autodesk.Revit.DB.TransactionStatus.Started)
-                                        {
-                                            transaction_______.Commit();
-                                        }
 
                                         List<string> parameterNames = new List<string>();
 
@@ -706,6 +704,10 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                                                 }
                                                 catch { }
                                             }
+                                        }
+                                        if (!form.Modal && transaction_______ != null && transaction_______.GetStatus() == Autodesk.Revit.DB.TransactionStatus.Started)
+                                        {
+                                            transaction_______.Commit();
                                         }
                                         {
                                             foreach (KeyValuePair<string, string> kvp in uniformatClassificationForm.SelectedRowCodes)
@@ -742,6 +744,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                                         {
                                             transaction_______.RollBack();
                                         }
+                                        MessageBox.Show(ex.Message, ConfigAppDomain.GetComponentName(), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                                     }
                                 }
                             }
