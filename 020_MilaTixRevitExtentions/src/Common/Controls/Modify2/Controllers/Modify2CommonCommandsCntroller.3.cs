@@ -230,11 +230,12 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                 // For each separator, scan forward. Unavailable items are skipped. If another
                 // separator comes before any available item, this separator is hidden, so a run of
                 // them shrinks to its last one. The outer bound stops one short because the last
-                // item has nothing after it. Items are only ever hidden here, never shown again.
+                // item has nothing after it. Each separator is shown first, then hidden if needed.
                 for (int i = 0; i < (GridContextMenu.Items.Count - 1); i++)
                 {
                     if (GridContextMenu.Items[i] is ToolStripSeparator)
                     {
+                        GridContextMenu.Items[i].Visible = true;
                         for (int j = i + 1; j < GridContextMenu.Items.Count; j++)
                         {
                             if (GridContextMenu.Items[j] is ToolStripSeparator)
@@ -515,7 +516,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                     {
                         if (el != null && el.Category != null && el.Category.Id != null)
                         {
-                            if (!el.Category.AllowsBoundParameters || spaceCategories.Contains(el.Category.Id.IntOrLong()))
+                            if (el.Category.AllowsBoundParameters && spaceCategories.Contains(el.Category.Id.IntOrLong()))
                             {
                                 if (ParameterUtilsAc.GetParameter(el, Revit.Extentions.UniformatClasificationReader.GlobalParameters.column_CCSSpaceClassCode) != null)
                                 {
