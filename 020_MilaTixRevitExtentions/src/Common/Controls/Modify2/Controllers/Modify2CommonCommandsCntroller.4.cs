@@ -407,8 +407,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
 				_elementBrowser.AddToSelectedParameters(parameterName);
 				_elementBrowser.RefreshDataLIGHT(parameterName, null, refreshEditorBox: true);
 			}
-			catch
+			catch (Exception ex)
 			{
+				MessageBox.Show(ex.Message, Localization.GetString("menuItemCalculateAreas"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 			finally
 			{
@@ -462,8 +463,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
 					}
 				}
 			}
-			catch
+			catch (Exception ex)
 			{
+				MessageBox.Show(ex.Message, Localization.GetString("FormSortMark_TabPageSortMark"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 			finally
 			{
@@ -843,6 +845,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                                     catch
                                     {
                                     }
+                                    formGetValue.Dispose();
                                 }
                             }
                             catch
@@ -919,8 +922,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                     _elementBrowser.bidBrowser.changeValueCustom(_elementBrowser.bidBrowser.dataGridView);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, Localization.GetString("menuItemChangeValue"), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
