@@ -80,6 +80,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
 
 					_elementBrowser.bidBrowser.buttonExport2Excel.Focus();
 				}
+				fgv.Dispose();
 			}
 		}
 
@@ -531,6 +532,10 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
 			}
 			catch (Exception)
 			{
+				if (Progress.IsShown)
+				{
+					Progress.Hide();
+				}
 				return;
 			}
 			finally
