@@ -280,8 +280,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
 
                     return;
                 }
-                catch
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message, Ac.Mui.Localization.GetString("menuItemCopyHostElementMark"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
                 finally
@@ -348,8 +349,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
 
                     return;
                 }
-                catch
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message, Ac.Mui.Localization.GetString("menuItemCalculateElevations"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
                 finally
@@ -644,8 +646,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
 
                     return;
                 }
-                catch
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message, Ac.Mui.Localization.GetString("menuItemSetFramingLocationMark"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
                 finally
@@ -736,8 +739,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
 
                     return;
                 }
-                catch
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message, Ac.Mui.Localization.GetString("menuItemCalculateCoordinates"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
                 finally
