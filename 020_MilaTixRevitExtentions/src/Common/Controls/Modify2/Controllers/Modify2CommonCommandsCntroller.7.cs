@@ -136,6 +136,8 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                 Localization.GetString("menuItemReplaceWindow"));
 
             categoryBrowser.ShowDialog();
+            categoryBrowser.Dispose();
+            setFormOwner.Dispose();
         }
 
         /// <summary>
@@ -303,6 +305,8 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                 Localization.GetString("menuItemReplaceDoor"));
 
             categoryBrowser.ShowDialog();
+            categoryBrowser.Dispose();
+            setFormOwner.Dispose();
         }
 
         private void ReplaceCurtainWallClick(object sender, EventArgs e)
@@ -365,6 +369,8 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                  Localization.GetString("menuItemReplaceCurtainWallWithWindow"));
 
             categoryBrowser.ShowDialog();
+            categoryBrowser.Dispose();
+            setFormOwner.Dispose();
         }
 
         /// <summary>
