@@ -187,7 +187,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers {
 
             if(Check4ChangeTypeParametersVisible(selectedElements, _elementBrowser.GetSelectedColumns()[0].Name) == true) { 
                 if(_elementBrowser.bidBrowser.dataGridView.SelectedCells.Count > 0) { 
-                    FormGetValue fgv = new FormGetValue(Localization.GetString("menuItemChangeValue"), _elementBrowser.bidBrowser.dataGridView.SelectedCells[0]);
+                    using(FormGetValue fgv = new FormGetValue(Localization.GetString("menuItemChangeValue"), _elementBrowser.bidBrowser.dataGridView.SelectedCells[0])) {
                     fgv.ShowDialog();
                     if(fgv.DialogResult == System.Windows.Forms.DialogResult.OK) {
                         // The sort state is captured before the cells are written and handed back
@@ -225,6 +225,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers {
                         _elementBrowser.RefreshDataHEAVY(false, true);
                         return;
 
+                    }
                     }
                 }
             }  else if(Check4Material(selectedTypes[0]) == true) {
@@ -517,7 +518,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers {
 
             if(selectedElements != null) {
 
-                FormCCSSpaceFunctionClassification formClasificationCCSS = new FormCCSSpaceFunctionClassification(_uiApp, _elementBrowser.BidLibraryLocation, UniformatClasificationReader.GlobalParameters.File_CCSSpaceFunctionClassification);
+                using(FormCCSSpaceFunctionClassification formClasificationCCSS = new FormCCSSpaceFunctionClassification(_uiApp, _elementBrowser.BidLibraryLocation, UniformatClasificationReader.GlobalParameters.File_CCSSpaceFunctionClassification)) {
                 formClasificationCCSS.InitBidBrowser = false;
                 formClasificationCCSS.RetrieveDataFromWeb();
 
@@ -555,6 +556,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers {
                         CreateSharedParametersForCCSS(tuples);
                     }
                 }
+                }
             }
         }
 
@@ -572,13 +574,14 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers {
         /// chosen.
         /// </summary>
         private void InvokeCCSSpaceFunctionClassification(bool fromWeb) {
-            FormCCSSpaceFunctionClassification formClasificationCCSS = new FormCCSSpaceFunctionClassification(_uiApp, _elementBrowser.BidLibraryLocation, UniformatClasificationReader.GlobalParameters.File_CCSSpaceFunctionClassification);
+            using(FormCCSSpaceFunctionClassification formClasificationCCSS = new FormCCSSpaceFunctionClassification(_uiApp, _elementBrowser.BidLibraryLocation, UniformatClasificationReader.GlobalParameters.File_CCSSpaceFunctionClassification)) {
             formClasificationCCSS.FromWeb = fromWeb;
 
             if(formClasificationCCSS.ShowDialog() == DialogResult.OK) {
                 if(formClasificationCCSS.selectedRow != null) {
                     CreateSharedParametersForCCSS(formClasificationCCSS.selectedRow);
                 }
+            }
             }
         }
     }
