@@ -169,6 +169,12 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers.ModifyMod
 
                 }
 
+                if (CategoryIds.Count == 0)
+                {
+                    UpdaterRegistry.UnregisterUpdater(updater.GetUpdaterId());
+                    return;
+                }
+
                 // false means the filter is not inverted, so it matches elements in the listed
                 // categories.
                 elementFilter = new ElementMulticategoryFilter(CategoryIds,
