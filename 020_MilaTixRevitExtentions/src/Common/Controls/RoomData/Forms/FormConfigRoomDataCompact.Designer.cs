@@ -462,6 +462,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.RoomData.Forms
 			this.ShowIcon = false;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
 			this.Text = "fConfigRoomData";
+			this.Load += new System.EventHandler(this.FormConfigRoomDataCompact_Load);
 			this.gbGroupMaterialBy.ResumeLayout(false);
 			this.gbGroupMaterialBy.PerformLayout();
 			this.gbRoomData.ResumeLayout(false);
