@@ -424,15 +424,16 @@ namespace MilaTix.Revit.Extentions.Common.Controls.SortMarkClasses
                     {
                         try
                         {
-                            // The parts are joined as text with no separator. For example, ids
-                            // 1200, 5 and 7 with 40 parameters give "12005740". An element whose
-                            // key was already seen is skipped before its parameters are read.
-                            string keyStr = elem.Id.IntOrLong().ToString() + elem.AssemblyInstanceId.IntOrLong() + elem.GetGroupID().IntOrLong();
+                            // The parts are joined as text with an underscore between them. For
+                            // example, ids 1200, 5 and 7 with 40 parameters give "1200_5_7_40". An
+                            // element whose key was already seen is skipped before its parameters
+                            // are read.
+                            string keyStr = elem.Id.IntOrLong().ToString() + "_" + elem.AssemblyInstanceId.IntOrLong() + "_" + elem.GetGroupID().IntOrLong();
                             try
                             {
                                 // If the parameter set cannot be read, the key is built from the
                                 // ids alone.
-                                keyStr = keyStr + elem.ParametersSet().Size;
+                                keyStr = keyStr + "_" + elem.ParametersSet().Size;
                             }
                             catch
                             {
@@ -948,6 +949,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.SortMarkClasses
             }
             // Cancel returns an empty name at once. An OK without a usable row also ends with an
             // empty name.
+            using (dataGridForm)
             if (dataGridForm.ShowDialog() == DialogResult.OK)
             {
                 foreach (DataGridViewRow row in dataGridForm.dataGrid.SelectedRows)
