@@ -107,7 +107,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls.SwingDirection.Forms
 
         private void SetMultiLanguage()
         {
-            this.Name = Ac.Mui.Localization.GetString("FormSDConfig");
+            this.Text = Ac.Mui.Localization.GetString("FormSDConfig", this.Text);
 
             this.GroupBoxConfiguration.Text = Ac.Mui.Localization.GetString("FormSDConfig_GroupConfiguration");
             this.GroupBoxSelection.Text = Ac.Mui.Localization.GetString("FormSDConfig_GroupSelection");
