@@ -296,12 +296,8 @@ namespace MilaTix.Revit.Extentions.Common.Forms
         void btOK_Click(object sender, EventArgs e)
         {
             RefreshParameterSet();
-            // The set is refreshed and saved before the external validator runs. A validation that
-            // cancels still leaves the saved copy updated, with the form open.
-            if (ParameterSet.SerializationName != null && !string.IsNullOrEmpty(ParameterSet.SerializationName))
-            {
-                ParameterSet.Serialize(ParameterSet.SerializationName);
-            }
+            // The set is refreshed before the external validator runs and saved only once it
+            // passes. A validation that cancels keeps the form open without saving.
 
             #region validate custom call
             if (ExternalFormValidator != null)
@@ -316,6 +312,10 @@ namespace MilaTix.Revit.Extentions.Common.Forms
             }
 
             #endregion
+            if (ParameterSet.SerializationName != null && !string.IsNullOrEmpty(ParameterSet.SerializationName))
+            {
+                ParameterSet.Serialize(ParameterSet.SerializationName);
+            }
             this.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.Close();
         }
@@ -976,12 +976,12 @@ namespace MilaTix.Revit.Extentions.Common.Forms
                 vgManager.IsLocked = false;
                 dgData.ReadOnly = false;
                 applyPerformed = false;
-                buttonApply.Enabled = true;
                 dgData.ForeColor = SystemColors.ControlText;
                 DisableButtonAndCheckboxCells(true);
                 // Rebuilds per-row read-only states and styles from the parameter set after the
                 // grid-wide unlock.
                 InitalizeGridLook();
+                buttonApply.Enabled = true;
                 buttonLock.BackgroundImage = Resources.UnLockIcon24x30;
             }
             catch
@@ -1054,7 +1054,7 @@ namespace MilaTix.Revit.Extentions.Common.Forms
                     // click with no current cell throws and is ignored.
                     if (rp != null && rp.DataSource != null && rp.DataSource.DataSourceType == DataSourceDataType.DataSet)
                     {
-                        SelectForm frm = new SelectForm(ref rp.DataSource.DataSet, rp.DataSource.DataTableName, RuleParameterSet.Selected_TableName);
+                        using SelectForm frm = new SelectForm(ref rp.DataSource.DataSet, rp.DataSource.DataTableName, RuleParameterSet.Selected_TableName);
                         frm.VisibleColumns = new string[] { "FamilyTypeName" };
                         frm.VisibleColumnsHeaders = new string[] { "Material" };
                         frm.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
