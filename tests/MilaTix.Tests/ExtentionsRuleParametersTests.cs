@@ -158,15 +158,20 @@ namespace MilaTix.Tests
         }
 
         [Fact]
-        public void FormRuleParameterSetSet_MoreSetsThanControls_KeepsTheFormOpen()
+        public void FormRuleParameterSetSet_MoreSetsThanControls_KeepsTheFormOpen_AndSaysWhy()
         {
             SettingsFolder();
             using (var form = new FormRuleParameterSetSet("Rules", Sets(4), new Document()))
             {
                 form.Show(); Application.DoEvents();
-                Assert.False(form.RefreshSets());
-                form.buttonOK.PerformClick();
+                var boxes = new MessageBoxTexts();
+                using (DialogCloser.Start(f => f == form || boxes.Handler(f)))
+                {
+                    Assert.False(form.RefreshSets());
+                    form.buttonOK.PerformClick();
+                }
                 Assert.True(form.Visible);
+                Assert.Equal(2, boxes.Texts.Count);
             }
         }
     

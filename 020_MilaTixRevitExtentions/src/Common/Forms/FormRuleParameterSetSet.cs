@@ -111,9 +111,9 @@ namespace MilaTix.Revit.Extentions.Common.Forms
                 }
                 return true;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // ignored
+                MessageBox.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             return false;
