@@ -137,6 +137,7 @@ namespace MilaTix.Revit.Extentions.Common.Forms
 				_parameterSet.Resource.Value = form.ListViewImages.SelectedItems[0].ImageKey;
 				this.pictureBoxGroupImage.Image = form.GetImage();
 			}
+			form.Dispose();
 		}
 
 		/// <summary>
@@ -283,6 +284,7 @@ namespace MilaTix.Revit.Extentions.Common.Forms
 						param.ValueString = param.DataSource.ValueStrings_ToString();
 						this.dataGrid.CurrentCell.OwningRow.Cells["Value"].Value = param.ValueString;
 					}
+					form.Dispose();
 				}
 			}
 			catch (Exception)
@@ -327,7 +329,10 @@ namespace MilaTix.Revit.Extentions.Common.Forms
 						{
 							Size size = _parameterSet.GetSize();
 							System.Drawing.Bitmap img = el.GetPreviewImage(size);
+							System.Drawing.Image oldImg = this.pictureBoxVisualization.Image;
 							this.pictureBoxVisualization.Image = img;
+							if (oldImg != null && oldImg != img)
+								oldImg.Dispose();
 						}
 					}
 				}
