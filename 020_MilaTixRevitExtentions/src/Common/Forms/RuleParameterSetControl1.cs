@@ -104,6 +104,7 @@ namespace MilaTix.Revit.Extentions.Common.Forms
                 _parameterSet.Resource.Value = f.ListViewImages.SelectedItems[0].ImageKey;
                 pictureBoxGroupImage.Image = f.GetImage();
             }
+            f.Dispose();
         }
 
         /// <summary>
@@ -221,7 +222,12 @@ namespace MilaTix.Revit.Extentions.Common.Forms
                         {
                             var size = _parameterSet.GetSize();
                             var bitmap = elementType.GetPreviewImage(size);
+                            var oldImage = pictureBoxVisualization.Image;
                             pictureBoxVisualization.Image = bitmap;
+                            if (oldImage != null && !ReferenceEquals(oldImage, bitmap))
+                            {
+                                oldImage.Dispose();
+                            }
                         }
                     }
                 }
