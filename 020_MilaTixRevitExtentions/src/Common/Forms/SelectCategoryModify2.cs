@@ -107,6 +107,7 @@ namespace MilaTix.Revit.Extentions.Common.Forms
             if (_multiSelect)
             {
                 dataGrid.MultiSelect = true;
+                this.Text = Ac.Mui.Localization.GetString("SelectCategoryForm");
             }
         }
 
@@ -118,6 +119,7 @@ namespace MilaTix.Revit.Extentions.Common.Forms
             if (_multiSelect)
             {
                 dataGrid.MultiSelect = true;
+                this.Text = Ac.Mui.Localization.GetString("SelectCategoryForm");
             }
         }
 
@@ -331,6 +333,7 @@ namespace MilaTix.Revit.Extentions.Common.Forms
             {
                 _categoryElements = new List<ElementInfoCS>();
             }
+            _categoryElements.Clear();
             if (_dbDocument != null)
             {
                 _allDocuments = ElementUtils.DocumentUtils.GetAllDocuments(_dbDocument);
@@ -347,7 +350,7 @@ namespace MilaTix.Revit.Extentions.Common.Forms
                         foreach (Element elem in new FilteredElementCollector(doc).OfCategoryId(selectedCategory.Value.Id).WhereElementIsNotElementType())
                         {
                             var item = new ElementInfoCS(elem, true);
-                            if (_uiApp.ActiveUIDocument.Document.PathName != doc.PathName)
+                            if ((_uiApp != null ? _uiApp.ActiveUIDocument.Document : _dbDocument).PathName != doc.PathName)
                             {
                                 item.ReadOnly = true;
                             }
@@ -367,6 +370,7 @@ namespace MilaTix.Revit.Extentions.Common.Forms
             {
                 _categoryElements = new List<ElementInfoCS>();
             }
+            _categoryElements.Clear();
             if (_selectedCategories != null)
             {
                 foreach (var selectedCategory in _selectedCategories)
