@@ -33,7 +33,7 @@ namespace MilaTix.Revit.Extentions.Common.InterferenceCheck.WithTable
                         return;
                     }
 
-                    // A null SelectedValue throws here and the handler's catch ignores the change.
+                    // A null SelectedValue throws here and the handler's catch reports the error.
                     if (!string.IsNullOrEmpty(this._comboBoxSavedConfiguration.SelectedValue.ToString()))
                     {
                         this.OpenConfiguration1(this._comboBoxSavedConfiguration.SelectedValue.ToString());
@@ -56,8 +56,9 @@ namespace MilaTix.Revit.Extentions.Common.InterferenceCheck.WithTable
                     this.SetConfigurationControls();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBoxUtilities.ShowText(ex.Message, MessageBoxIcon.Exclamation);
             }
         }
 
