@@ -623,6 +623,11 @@ namespace MilaTix.Revit.Extentions.ElementsFilter
 							// On the first failing element the partial catalog is discarded, so
 							// the next rebuild reads the document again from the start.
 							_catalogCS = new List<ElementInfoCS>();
+							((IDisposable)fec).Dispose();
+							if (allRevitCategories != null)
+							{
+								allRevitCategories.Dispose();
+							}
 							GC.Collect();
 							MessageBox.Show(exc.Message);
 							return;
@@ -787,6 +792,8 @@ namespace MilaTix.Revit.Extentions.ElementsFilter
 		{
 			this.rootNode.Checked = true;
 			this.rootNode.checkNodes();
+			_selectedCategories = null;
+			_selectedElementsInfo = null;
 
             SetElementInfoType();
 		}
@@ -799,6 +806,8 @@ namespace MilaTix.Revit.Extentions.ElementsFilter
 		{
 			this.rootNode.Checked = false;
 			this.rootNode.checkNodes();
+			_selectedCategories = null;
+			_selectedElementsInfo = null;
 			this.labelElementCountNumber.Text = "0";
 		}
 
@@ -830,6 +839,8 @@ namespace MilaTix.Revit.Extentions.ElementsFilter
             if (ElementFilterControl1.SelectedFilter != null)
             {
                 Filter = ElementFilterControl1.SelectedFilter;
+                _selectedCategories = null;
+                _selectedElementsInfo = null;
                 labelElementCountNumber.Text = "0";
             }
 		}
