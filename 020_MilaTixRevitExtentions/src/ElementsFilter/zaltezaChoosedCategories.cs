@@ -81,7 +81,7 @@ namespace MilaTix.Revit.Extentions.ElementsFilter
             foreach (zaltezaChoosedCategoryGroupingField zaltezaGroupingField in GroupingFields)
             {
                 // The Id field does not go through GetString4RowFilter. DBNull becomes "is null",
-                // and a string value is inserted without quotes.
+                // and any other value, a string or an integer id, is inserted without quotes.
                 if (zaltezaGroupingField.FieldName == GlobalConstants.Global_Id)
                 {
                     string NullOperator = " AND ";
@@ -95,6 +95,8 @@ namespace MilaTix.Revit.Extentions.ElementsFilter
                         string s = (val) as string;
                         NullOperator = NullOperator + "[" + zaltezaGroupingField.FieldName + "]=" + s;
                     }
+                    else
+                        NullOperator = NullOperator + "[" + zaltezaGroupingField.FieldName + "]=" + val;
 
 
                     RowFilter = RowFilter + NullOperator;
