@@ -240,6 +240,7 @@ namespace MilaTix.Revit.Extentions.ExplodeWall
 
             _familyInstanceCollector.WherePasses(_filter);
             _familyInstanceCollector.WherePasses(_logicalOrFilter);
+            _familyInstanceCollector.OfClass(typeof(FamilyInstance));
             _familyInstances = new List<FamilyInstanceInformation>();
             foreach (FamilyInstance _instance in _familyInstanceCollector)
             {
