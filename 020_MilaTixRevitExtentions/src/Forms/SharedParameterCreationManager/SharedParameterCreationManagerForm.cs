@@ -132,6 +132,7 @@ namespace MilaTix.Revit.Extentions.Forms.SharedParameterCreationManager
             // The table is supplied by the caller, so the file menu is hidden. Its handlers would
             // replace or merge that table.
             menuStrip.Visible = false;
+            this.dataTable = dataTable;
             bidBrowser.Init(uiApp, dataTable, controler);
 
             this.columnInfo = columnInfom;
@@ -627,6 +628,7 @@ namespace MilaTix.Revit.Extentions.Forms.SharedParameterCreationManager
         {
             SetSelectedInitialParameters(dataTable);
             allParameters = new Dictionary<string, ParameterInfo>();
+            _defaultParameters.Clear();
 
             foreach (DataColumn column in dataTable.Columns)
             {
@@ -726,6 +728,7 @@ namespace MilaTix.Revit.Extentions.Forms.SharedParameterCreationManager
                             for (int i = 1; i < theDialog.FileNames.Length; i++)
                             {
                                 fd = new SharedParameterCreationManagerData(uiApp, theDialog.FileNames[i], _returnOnlySelectedRows, this.ParameterTypesFilter, true);
+                                if (fd.goodFormat != true) continue;
                                 DataTable dt = fd.ToDataTable(this.IncludeParameterUnitsAndValueColumns, this.MarkAllRowsAsInstance);
 
                                 bool canMerge = true;
