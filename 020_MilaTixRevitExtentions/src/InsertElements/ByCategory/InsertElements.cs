@@ -271,8 +271,8 @@ namespace MilaTix.Revit.Extentions.InsertElements.ByCategory
                 return System.Windows.Forms.DialogResult.Cancel;
             }
 
-            // The selection is read again here. The first element of this list supplies the
-            // category name for the file.
+            // The selection is read again here. The first element of this list that has a
+            // category supplies the category name for the file.
             selectedElementsTmp = SelectionUtils.GetSelectionElements(uiApp.ActiveUIDocument);
 
             if (this.FormController == null)
@@ -286,6 +286,8 @@ namespace MilaTix.Revit.Extentions.InsertElements.ByCategory
 
                     foreach (Element el in selectedElementsTmp)
                     {
+                        if (el == null || el.Category == null)
+                            continue;
 
                         filePath = "sp_" + el.Category.Name + ".xml";
                         this.selectedCategoriesName = el.Category.Name;
@@ -579,8 +581,10 @@ namespace MilaTix.Revit.Extentions.InsertElements.ByCategory
                 if (categories.Count == 1)
                 {
 
-                    foreach (Element el in selectedElementsTmp)
+                    foreach (Element el in elementsDictionary.Keys)
                     {
+                        if (el == null || el.Category == null)
+                            continue;
 
                         filePath = "sp_" + el.Category.Name + ".xml";
                         this.selectedCategoriesName = el.Category.Name;
@@ -907,11 +911,12 @@ namespace MilaTix.Revit.Extentions.InsertElements.ByCategory
         /// </summary>
         private void MODIFY2_TEST_FormClosing(object sender, FormClosingEventArgs e)
         {
-            locationX = Location.X;
-            locationY = Location.Y;
+            System.Drawing.Rectangle bounds = this.WindowState == FormWindowState.Minimized ? this.RestoreBounds : this.Bounds;
+            locationX = bounds.X;
+            locationY = bounds.Y;
 
-            height = this.Height;
-            width = this.Width;
+            height = bounds.Height;
+            width = bounds.Width;
         }
 
         /// <summary>
@@ -1083,6 +1088,8 @@ namespace MilaTix.Revit.Extentions.InsertElements.ByCategory
 
                     foreach (Element el in selectedElementsTmp)
                     {
+                        if (el == null || el.Category == null)
+                            continue;
 
                         filePath = "sp_" + el.Category.Name + ".xml";
                         this.selectedCategoriesName = el.Category.Name;
