@@ -53,6 +53,7 @@ namespace MilaTix.Revit.Extentions.MEP.CompleteSystemElementsWalker
         public bool CompleteSystemInvestigationMode = false;
         public bool UseNearestConnectorToLookFrom = true;
         private bool showDesignPointParameterMissing = true;
+        private bool settingDesignPointsSubtree = false;
         private bool _doNotShowRangeNumber = false;
         /// <summary>
         /// Static, so the last position and size are shared by all instances for the lifetime of
@@ -248,6 +249,7 @@ namespace MilaTix.Revit.Extentions.MEP.CompleteSystemElementsWalker
                     FilterRows(row => selectedElementsFromCurrentGridView.Contains((ElementInfoCS)((DataRow)row)[SystemGlobalParameters.ZALTEZAElementHid_ParameterName]));
                 };
             }
+            form.Dispose();
         }
 
         
@@ -604,6 +606,8 @@ namespace MilaTix.Revit.Extentions.MEP.CompleteSystemElementsWalker
                     // Grid values are in display units and are converted to internal API units
                     // before writing.
                     case StorageType.Double:
+                        if (row.Cells[e.ColumnIndex].Value == DBNull.Value)
+                            return;
                         double convertedDUTValue = ((double)row.Cells[e.ColumnIndex].Value).Parameter_DUT_ToApi(param);
                         param.Set(convertedDUTValue);
                         break;
@@ -616,6 +620,8 @@ namespace MilaTix.Revit.Extentions.MEP.CompleteSystemElementsWalker
                         }
                         else
                         {
+                            if (row.Cells[e.ColumnIndex].Value == DBNull.Value)
+                                return;
                             param.Set((int)row.Cells[e.ColumnIndex].Value);
                         }
                         break;
@@ -974,6 +980,7 @@ namespace MilaTix.Revit.Extentions.MEP.CompleteSystemElementsWalker
                 // selection.
                 this.treeViewIn.SelectedNode = rootNode;
                 dataGridView.SelectionChanged += new EventHandler(dataGridView_SelectionChanged);
+                dataGridView.ColumnWidthChanged -= new DataGridViewColumnEventHandler(dataGridView_ColumnWidthChanged);
                 dataGridView.ColumnWidthChanged += new DataGridViewColumnEventHandler(dataGridView_ColumnWidthChanged);
             }
         }
@@ -1125,9 +1132,10 @@ namespace MilaTix.Revit.Extentions.MEP.CompleteSystemElementsWalker
         /// </summary>
         public void SetDesignPoints(SystemTreeElement e, ref List<Element> setElements)
         {
-            // Resetting the flag here lets each new run warn once about the missing design point
-            // parameter.
-            showDesignPointParameterMissing = true;
+            // Resetting the flag on the outermost call lets each new run warn once about the
+            // missing design point parameter.
+            if (!settingDesignPointsSubtree)
+                showDesignPointParameterMissing = true;
             if (setElements == null)
                 setElements = new List<Element>();
             foreach (SystemTreeElement te in e.Childs)
@@ -1151,7 +1159,16 @@ namespace MilaTix.Revit.Extentions.MEP.CompleteSystemElementsWalker
                         }
                     }
                 }
-                SetDesignPoints(te, ref setElements);
+                bool outerCall = settingDesignPointsSubtree;
+                settingDesignPointsSubtree = true;
+                try
+                {
+                    SetDesignPoints(te, ref setElements);
+                }
+                finally
+                {
+                    settingDesignPointsSubtree = outerCall;
+                }
             }
         }
 
@@ -1483,7 +1500,7 @@ namespace MilaTix.Revit.Extentions.MEP.CompleteSystemElementsWalker
         {
             foreach (var te in e.Childs)
             {
-                if (te.Element.Category != null)
+                if (te.Element != null && te.Element.Category != null)
                 {
                     if (te.Element.Category.Id.IntOrLong() == (long)BuiltInCategory.OST_PlumbingFixtures
                         || te.Element.Category.Id.IntOrLong() == (long)BuiltInCategory.OST_Sprinklers)
@@ -1635,8 +1652,8 @@ namespace MilaTix.Revit.Extentions.MEP.CompleteSystemElementsWalker
                                                     double IUZG = 0.0;// default
                                                     double fss = NF * qLpr;
                                                     // IUZG is piecewise in fss: 0.2 below 0.015, the
-                                                    // power curve from 0.015 to 10 inclusive, and the
-                                                    // 0.0 default above 10, which makes qvz 0.
+                                                    // power curve from 0.015 to 10 inclusive, and no
+                                                    // factor above 10, where qvz is not written.
                                                     if (0.015 <= fss && fss <= 10.0)
                                                     {
                                                         double pow = Math.Pow(fss - 0.015, 0.686);
@@ -1655,7 +1672,10 @@ namespace MilaTix.Revit.Extentions.MEP.CompleteSystemElementsWalker
                                                     Parameter qvzParameter = elementInfoA.Element.GetParameter("qvz");
                                                     try
                                                     {
-                                                        qvzParameter.Set(qvz);
+                                                        if (IUZG > 0)
+                                                        {
+                                                            qvzParameter.Set(qvz);
+                                                        }
                                                     }
                                                     catch (System.Exception ex)
                                                     {
