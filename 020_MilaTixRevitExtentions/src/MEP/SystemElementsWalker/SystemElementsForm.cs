@@ -112,6 +112,8 @@ namespace MilaTix.Revit.Extentions.MEP.SystemElementsWalker
                 switch (parameter.StorageType)
                 {
                     case StorageType.Double:
+                        if (dgrow.Cells[e.ColumnIndex].Value == DBNull.Value)
+                            return;
                         double valueDouble = ((double)dgrow.Cells[e.ColumnIndex].Value).Parameter_DUT_ToApi(parameter);
                         parameter.Set(valueDouble);
                         break;
@@ -122,6 +124,8 @@ namespace MilaTix.Revit.Extentions.MEP.SystemElementsWalker
                         }
                         else
                         {
+                            if (dgrow.Cells[e.ColumnIndex].Value == DBNull.Value)
+                                return;
                             parameter.Set((int)dgrow.Cells[e.ColumnIndex].Value);
                         }
                         break;
@@ -296,6 +300,7 @@ namespace MilaTix.Revit.Extentions.MEP.SystemElementsWalker
                 // Attached only after the first fill, so binding the grid does not clear or
                 // replace the selection in the model.
                 dataGridView.SelectionChanged += dataGridView_SelectionChanged;
+                dataGridView.ColumnWidthChanged -= dataGridView_ColumnWidthChanged;
                 dataGridView.ColumnWidthChanged += dataGridView_ColumnWidthChanged;
             }
         }
@@ -841,7 +846,10 @@ namespace MilaTix.Revit.Extentions.MEP.SystemElementsWalker
                                         // ignored, and the loop moves on to the next pipe.
                                         try
                                         {
-                                            qvzParameter.Set(qvr);
+                                            if (coef > 0)
+                                            {
+                                                qvzParameter.Set(qvr);
+                                            }
                                         }
                                         catch (Exception ec)
                                         {
@@ -1023,6 +1031,7 @@ namespace MilaTix.Revit.Extentions.MEP.SystemElementsWalker
                     // если есть элементы, выбранные в текущем dataGridView - выбираю. 
                 }
             }
+            f.Dispose();
         }
 
         /// <summary>
