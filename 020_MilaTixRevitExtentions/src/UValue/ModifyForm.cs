@@ -212,10 +212,11 @@ namespace MilaTix.Revit.Extentions.UValue
         private void ModifyForm_FormClosing(object sender, EventArgs e)
         {
             // Saved on every close, whatever the dialog result.
-            locationX = this.Location.X;
-            locationY = this.Location.Y;
-            formHeight = this.Height;
-            formWidth = this.Width;
+            var bounds = this.WindowState == FormWindowState.Minimized ? this.RestoreBounds : this.Bounds;
+            locationX = bounds.X;
+            locationY = bounds.Y;
+            formHeight = bounds.Height;
+            formWidth = bounds.Width;
         }
 
         void SetPosition()
