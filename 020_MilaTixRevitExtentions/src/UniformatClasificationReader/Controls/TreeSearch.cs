@@ -51,13 +51,14 @@ namespace MilaTix.Revit.Extentions.UniformatClasificationReader.Controls
         }
 
         /// <summary>
-        /// Does nothing until both Categories and DefinitionNodes are set. Names already listed are
-        /// not added twice, and selecting index 0 loads the first definition's nodes.
+        /// Does nothing until both Categories and DefinitionNodes are set. The category list is
+        /// rebuilt from Categories, and selecting index 0 loads the first definition's nodes.
         /// </summary>
         public void InitializeControl()
         {
             if (_categories != null && _definitionNodes != null)
             {
+                comboBoxCategory.Items.Clear();
                 foreach (var category in _categories)
                 {
                     if (!comboBoxCategory.Items.Contains(category.Key))
@@ -65,7 +66,8 @@ namespace MilaTix.Revit.Extentions.UniformatClasificationReader.Controls
                 }
 
                 _isLoaded = false;
-                comboBoxCategory.SelectedIndex = 0;
+                if (comboBoxCategory.Items.Count > 0)
+                    comboBoxCategory.SelectedIndex = 0;
                 _isLoaded = true;
             }
         }
