@@ -196,7 +196,7 @@ namespace MilaTix.Revit.Extentions.Utilities
         /// <summary>
         /// Re-runs the interference check for every valid element key in ElementsDictionary, plus
         /// valid elements from mainInterferenceCheckElements that are not already keys. A non-empty
-        /// result replaces the whole dictionary. All exceptions are swallowed.
+        /// result replaces the whole dictionary. Any exception is shown to the user.
         /// </summary>
         public void RefreshAllInterferenceData()
         {
@@ -281,8 +281,9 @@ namespace MilaTix.Revit.Extentions.Utilities
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -293,8 +294,8 @@ namespace MilaTix.Revit.Extentions.Utilities
 
         /// <summary>
         /// Re-runs the interference check for the element behind the selected tree node. Only that
-        /// element's list of hits is replaced; other entries are kept. All exceptions are
-        /// swallowed.
+        /// element's list of hits is replaced; other entries are kept. Any exception is shown
+        /// to the user.
         /// </summary>
         private void RefreshSelectedElementsInterferenceCheckData()
         {
@@ -304,12 +305,12 @@ namespace MilaTix.Revit.Extentions.Utilities
                     _elementBrowser.bidBrowser._treeRows != null && _elementBrowser.bidBrowser._treeRows.Count > 0)
                 {
                     TreeNode node = _elementBrowser.bidBrowser.TreeView.SelectedNode;
-                    // A child node resolves to its parent, so the rows and the element always come
-                    // from the parent group node.
-                    if (node != null && node.Parent != null)
+                    // A node that is not a key in _treeRows resolves to its parent, so the rows and
+                    // the element come from the group node.
+                    if (node != null && node.Parent != null && !_elementBrowser.bidBrowser._treeRows.ContainsKey(node))
                         node = node.Parent;
-                    // The indexer throws if the node is not a key in _treeRows; the outer catch
-                    // then ends the command silently.
+                    // The indexer throws if neither the node nor its parent is a key in _treeRows; the outer catch
+                    // then reports the error.
                     List<DataRow> drl = _elementBrowser.bidBrowser._treeRows[node];
                     if (drl != null && drl.Count > 0)
                     {
@@ -422,8 +423,10 @@ namespace MilaTix.Revit.Extentions.Utilities
                     }
                 }
             }
-            catch
-            { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
         }
     }
 }
