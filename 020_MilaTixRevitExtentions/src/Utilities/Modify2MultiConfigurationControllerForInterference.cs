@@ -33,7 +33,7 @@ namespace MilaTix.Revit.Extentions.Utilities
                     {
                         return;
                     }
-                    // A null SelectedValue throws here, and the catch ignores the change.
+                    // A null SelectedValue throws here, and the catch reports the error.
                     if (!string.IsNullOrEmpty(_comboBoxSavedConfiguration.SelectedValue.ToString()))
                     {
                         this.OpenConfiguration1(_comboBoxSavedConfiguration.SelectedValue.ToString());
@@ -50,8 +50,10 @@ namespace MilaTix.Revit.Extentions.Utilities
                     this.SetConfigurationControls();
                 }
             }
-            catch (System.Exception)
-            { }
+            catch (System.Exception ex)
+            {
+                MessageBoxUtilities.ShowText(ex.Message, System.Windows.Forms.MessageBoxIcon.Exclamation);
+            }
         }
 
         public override void SaveFileAs()
@@ -64,7 +66,7 @@ namespace MilaTix.Revit.Extentions.Utilities
             {
                 newConfigurationname = fgv.ReturnValue;
             }
-            if (!MilaTix.Utilities.FileNameUtils.IsFileNameValid(newConfigurationname, true))
+            if (MilaTix.Utilities.FileNameUtils.IsFileNameValid(newConfigurationname, true))
             {
                 string selectedConfigurationParametersFileName;
                 string selectedConfigurationGroupingFileName;
