@@ -83,7 +83,11 @@ namespace MilaTix.HelpWindow.ToolTipModlessWindow
                 var helpItem = itemsList.Items?.FirstOrDefault(x => x.Key?.ToUpper() == key.ToUpper());
 
                 // 2. Extract the HTML content from the found item. If item is null, use a fallback.
-                content = helpItem?.Content ?? GetDefaultPageContent();
+                if (helpItem?.Content == null)
+                {
+                    return GetDefaultPageContent();
+                }
+                content = helpItem.Content;
             }
             catch (Exception)
             {
@@ -212,7 +216,10 @@ namespace MilaTix.HelpWindow.ToolTipModlessWindow
                 // 5 is the length of src=", so the value starts right after the opening quote.
                 int prefixSize = 5;
                 int XPIndexOfEndTag = imageTag.Substring(prefixSize).IndexOf('\"');
-                var uri = new Uri(imageTag.Substring(prefixSize, XPIndexOfEndTag));
+                if (!Uri.TryCreate(imageTag.Substring(prefixSize, XPIndexOfEndTag), UriKind.Absolute, out var uri))
+                {
+                    continue;
+                }
 
                 // URLs with no file name at the end are skipped.
                 if (!string.IsNullOrEmpty(Path.GetFileName(uri.LocalPath)))
