@@ -133,6 +133,7 @@ namespace MilaTix.HelpWindow.ToolTipModlessWindow
         private void Control_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
         {
             var originalSource = e.OriginalSource as FrameworkElement;
+            originalSource.MouseLeave -= Control_MouseLeave;
             originalSource.MouseLeave += Control_MouseLeave;
 
             if (originalSource != null)
@@ -211,6 +212,7 @@ namespace MilaTix.HelpWindow.ToolTipModlessWindow
                 if (HelpWindowController.Instance.IsShown())
                 {
                     _payload = payload;
+                    this.LayoutUpdated -= OnLayoutUpdated;
                     this.LayoutUpdated += OnLayoutUpdated;
 
                     // Publishes a position just right of this window so the panel can sit beside
