@@ -236,9 +236,9 @@ public class TooltipModlessViewModel : ViewModelBaseWithUIValidation
     }
 
     /// <summary>
-    /// Order: download all items, pass each item's HTML through ChangeToOfflineImages, switch to
-    /// offline mode, then save Help.xml. An exception before the list is assigned leaves the
-    /// previous list in use.
+    /// Order: download all items, pass each item's HTML through ChangeToOfflineImages, mark the
+    /// list as offline, save Help.xml, then switch to the new list. An exception before the list
+    /// is assigned leaves the previous list in use.
     /// </summary>
     private void SyncOfflineContentCommandExecute(object sender)
     {
@@ -255,16 +255,17 @@ public class TooltipModlessViewModel : ViewModelBaseWithUIValidation
             }
 
             itemsList.IsOfflineMode = true;
+
+            SerializationUtils.Serializer.SerializeXml(itemsList,
+                Path.Combine(_helpFilesPath, "Help.xml"));
+
             OfflineItemsList = itemsList;
 
             IsOfflineModeEnabled = true;
-
-            SerializationUtils.Serializer.SerializeXml(OfflineItemsList,
-                Path.Combine(_helpFilesPath, "Help.xml"));
         }
-        catch
+        catch (Exception ex)
         {
-            // no action
+            MessageBox.Show("Help content could not be synchronized: " + ex.Message);
         }
     }
     #endregion
