@@ -58,11 +58,11 @@ namespace MilaTix.Wpf.Extensions.Converters
         {
             try
             {
-                // A null value throws here, so any failure falls through to the 0 below.
+                // A null value throws here, so any failure leaves the source unchanged.
                 return MyUnit.ConvertLengthToApiFromVisibleStringValue(value.ToString(), Doc);
             }
             catch {; }
-            return 0;
+            return Binding.DoNothing;
         }
     }
 }
