@@ -240,7 +240,9 @@ public partial class UcBidData:UserControl
 
                 if (string.IsNullOrWhiteSpace(mark))
                 {
-                    // Returning here still runs the finally block below.
+                    // Returning here still runs the finally block below; the updater is switched
+                    // back on first, as the reset after the finally is skipped.
+                    ExecuteUpdater = true;
                     return;
                 }
 
