@@ -1024,7 +1024,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
 
         /// <summary>
         /// Turns off the browser's updater for the whole run and turns it back on afterwards, even
-        /// when an exception was swallowed. It runs only when the grid has rows and the
+        /// when an exception was reported. It runs only when the grid has rows and the
         /// ZALTEZAElementHIDParameters column.
         /// </summary>
         private void RecalculateAllFormulas()
@@ -1072,7 +1072,11 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                     }
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                ProgressUtilities.Hide();
+                MessageBox.Show(ex.Message);
+            }
             elementBrowser.ExecuteUpdater = true;
         }
 
