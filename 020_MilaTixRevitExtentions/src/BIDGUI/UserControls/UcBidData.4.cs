@@ -567,7 +567,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
                     var counter = rowsForDelitingFromTable.Count;
                     for (int i = 0; i < rowsForDelitingFromTable.Count; i++)
                     {
-                        Progress.SetComment(string.Format(Ac.Mui.Localization.GetString("messageDeletingElement"), numberElements.ToString(), counter));
+                        Progress.SetComment(string.Format(Ac.Mui.Localization.GetString("messageDeletingElement"), (i + 1).ToString(), counter));
                         // Every selected grid row must have an entry in _newOldRows, since the
                         // indexer throws for a missing key. The paired row and the grid row are
                         // both deleted, and the entry is removed so the map does not keep deleted
