@@ -352,6 +352,8 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                     selectedElementsIds = MilaTix.ElementUtils.SelectionUtils.GetSelectionElements(uiApp.ActiveUIDocument);
                     foreach (Autodesk.Revit.DB.Element elem in selectedElementsIds)
                     {
+                        if (elem == null || elem.Category == null)
+                            continue;
                         categorySelectedParametersXmlFile = "sp_" + elem.Category.Name + ".xml";
                         selectedCategoriesName = elem.Category.Name;
                         break;
@@ -560,14 +562,15 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             List<Autodesk.Revit.DB.Element> selectedElementsIds = MilaTix.ElementUtils.SelectionUtils.GetSelectionElements(uiApp.ActiveUIDocument);
 
             // Unlike the selection overload, a caller-supplied file is kept when there are several
-            // categories. With one category, the first currently selected Revit element names the
-            // file, and an empty selection leaves the file as passed.
+            // categories. With one category, the first given element names the file.
             if (FormController == null)
             {
                 if (categories.Count == 1)
                 {
-                    foreach (Autodesk.Revit.DB.Element elem in selectedElementsIds)
+                    foreach (Autodesk.Revit.DB.Element elem in elementsDictionary.Keys)
                     {
+                        if (elem == null || elem.Category == null)
+                            continue;
                         categorySelectedParametersXmlFile = "sp_" + elem.Category.Name + ".xml";
                         selectedCategoriesName = elem.Category.Name;
                         break;
@@ -759,8 +762,10 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             {
                 if (categories.Count == 1)
                 {
-                    foreach (Autodesk.Revit.DB.Element elem in selectedElementsIds)
+                    foreach (Autodesk.Revit.DB.Element elem in elementsDictionary.Keys)
                     {
+                        if (elem == null || elem.Category == null)
+                            continue;
                         categorySelectedParametersXmlFile = "sp_" + elem.Category.Name + ".xml";
                         selectedCategoriesName = elem.Category.Name;
                         break;
@@ -1140,10 +1145,11 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         /// </summary>
         private void MODIFY2_TEST_FormClosing(object sender, FormClosingEventArgs e)
         {
-            locationX = this.Location.X;
-            locationY = this.Location.Y;
-            height = this.Height;
-            width = this.Width;
+            System.Drawing.Rectangle bounds = this.WindowState == FormWindowState.Minimized ? this.RestoreBounds : this.Bounds;
+            locationX = bounds.X;
+            locationY = bounds.Y;
+            height = bounds.Height;
+            width = bounds.Width;
             try
             {
                 splitterDistance = elementBrowser.bidBrowser.splitContainer1.SplitterDistance;
@@ -1318,6 +1324,8 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                 {
                     foreach (Autodesk.Revit.DB.Element elem in selectedElementsIds)
                     {
+                        if (elem == null || elem.Category == null)
+                            continue;
                         categorySelectedParametersXmlFile = "sp_" + elem.Category.Name + ".xml";
                         selectedCategoriesName = elem.Category.Name;
                         break;
