@@ -396,8 +396,10 @@ namespace MilaTix.Revit.Extentions.Common.InterferenceCheck.WithTable
                     }
                 }
             }
-            catch
-            { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
         }
 
         private void menuItemRefreshElementInterference_Click(object sender, EventArgs e)
@@ -417,7 +419,7 @@ namespace MilaTix.Revit.Extentions.Common.InterferenceCheck.WithTable
                 {
                     TreeNode selectedTreeNode = this._elementBrowser.bidBrowser.TreeView.SelectedNode;
                     // A selected node that is missing from _treeRows throws here, and the outer
-                    // catch ends the refresh without changing anything.
+                    // catch reports the error without changing anything.
                     List<DataRow> dataRows = this._elementBrowser.bidBrowser._treeRows[selectedTreeNode];
 
                     HashSet<string> uids = new HashSet<string>();
@@ -495,8 +497,10 @@ namespace MilaTix.Revit.Extentions.Common.InterferenceCheck.WithTable
                     }
                 }
             }
-            catch
-            { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
         }
 
         /// <summary>
