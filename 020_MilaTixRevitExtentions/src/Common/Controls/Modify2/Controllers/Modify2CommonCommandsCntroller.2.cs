@@ -52,14 +52,14 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                     System.Windows.Forms.Form form = FormUtilities.GetFormOpen("MODIFY2_TEST");
                     if (form != null)
                     {
-                        Autodesk.Revit.DB.Transaction transaction_______ = null;
+                        Autodesk.Revit.DB.Transaction modelessTransaction = null;
                         // A modeless form has no transaction open, so one is started here. For a
                         // modal form the code relies on a transaction that is already open,
                         // because a SubTransaction can only start inside one.
                         if (!form.Modal)
                         {
-                            transaction_______ = new Autodesk.Revit.DB.Transaction(_document);
-                            transaction_______.Start(ConfigAppDomain.GetComponentDisplayName());
+                            modelessTransaction = new Autodesk.Revit.DB.Transaction(_document);
+                            modelessTransaction.Start(ConfigAppDomain.GetComponentDisplayName());
                         }
                         // The sub transaction lets the parameter creation be rolled back on cancel
                         // or error without discarding the caller's outer transaction.
@@ -123,9 +123,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                                 // nesting order. The outer one is touched only when this method
                                 // started it.
                                 subTransaction.RollBack();
-                                if (!form.Modal && transaction_______ != null && transaction_______.GetStatus() == Autodesk.Revit.DB.TransactionStatus.Started)
+                                if (!form.Modal && modelessTransaction != null && modelessTransaction.GetStatus() == Autodesk.Revit.DB.TransactionStatus.Started)
                                 {
-                                    transaction_______.RollBack();
+                                    modelessTransaction.RollBack();
                                 }
                                 return;
                             }
@@ -173,9 +173,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                                     }
                                 }
                             }
-                            if (!form.Modal && transaction_______ != null && transaction_______.GetStatus() == Autodesk.Revit.DB.TransactionStatus.Started)
+                            if (!form.Modal && modelessTransaction != null && modelessTransaction.GetStatus() == Autodesk.Revit.DB.TransactionStatus.Started)
                             {
-                                transaction_______.Commit();
+                                modelessTransaction.Commit();
                             }
                             {
                                 // Rows without an element are left out of the list used to
@@ -221,9 +221,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                             {
                                 subTransaction.RollBack();
                             }
-                            if (!form.Modal && transaction_______ != null && transaction_______.GetStatus() == Autodesk.Revit.DB.TransactionStatus.Started)
+                            if (!form.Modal && modelessTransaction != null && modelessTransaction.GetStatus() == Autodesk.Revit.DB.TransactionStatus.Started)
                             {
-                                transaction_______.RollBack();
+                                modelessTransaction.RollBack();
                             }
                             MessageBox.Show(ex.Message, ConfigAppDomain.GetComponentName(), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                         }
@@ -265,11 +265,11 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                     System.Windows.Forms.Form form = FormUtilities.GetFormOpen("MODIFY2_TEST");
                     if (form != null)
                     {
-                        Autodesk.Revit.DB.Transaction transaction_______ = null;
+                        Autodesk.Revit.DB.Transaction modelessTransaction = null;
                         if (!form.Modal)
                         {
-                            transaction_______ = new Autodesk.Revit.DB.Transaction(_document);
-                            transaction_______.Start(ConfigAppDomain.GetComponentDisplayName());
+                            modelessTransaction = new Autodesk.Revit.DB.Transaction(_document);
+                            modelessTransaction.Start(ConfigAppDomain.GetComponentDisplayName());
                         }
                         SubTransaction subTransaction = new SubTransaction(_document);
                         subTransaction.Start();
@@ -327,9 +327,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                                 // The sub transaction is rolled back first. The outer one is
                                 // touched only when this method started it for a modeless form.
                                 subTransaction.RollBack();
-                                if (!form.Modal && transaction_______ != null && transaction_______.GetStatus() == Autodesk.Revit.DB.TransactionStatus.Started)
+                                if (!form.Modal && modelessTransaction != null && modelessTransaction.GetStatus() == Autodesk.Revit.DB.TransactionStatus.Started)
                                 {
-                                    transaction_______.RollBack();
+                                    modelessTransaction.RollBack();
                                 }
                                 return;
                             }
@@ -371,9 +371,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                                     }
                                 }
                             }
-                            if (!form.Modal && transaction_______ != null && transaction_______.GetStatus() == Autodesk.Revit.DB.TransactionStatus.Started)
+                            if (!form.Modal && modelessTransaction != null && modelessTransaction.GetStatus() == Autodesk.Revit.DB.TransactionStatus.Started)
                             {
-                                transaction_______.Commit();
+                                modelessTransaction.Commit();
                             }
                             {
                                 foreach (DataGridViewCell dataGridViewCell in dataGridViewRow.Cells)
@@ -409,9 +409,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                             {
                                 subTransaction.RollBack();
                             }
-                            if (!form.Modal && transaction_______ != null && transaction_______.GetStatus() == Autodesk.Revit.DB.TransactionStatus.Started)
+                            if (!form.Modal && modelessTransaction != null && modelessTransaction.GetStatus() == Autodesk.Revit.DB.TransactionStatus.Started)
                             {
-                                transaction_______.RollBack();
+                                modelessTransaction.RollBack();
                             }
                             MessageBox.Show(ex.Message, ConfigAppDomain.GetComponentName(), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                         }
@@ -619,11 +619,11 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                                 System.Windows.Forms.Form form = FormUtilities.GetFormOpen("MODIFY2_TEST");
                                 if (form != null)
                                 {
-                                    Autodesk.Revit.DB.Transaction transaction_______ = null;
+                                    Autodesk.Revit.DB.Transaction modelessTransaction = null;
                                     if (!form.Modal)
                                     {
-                                        transaction_______ = new Autodesk.Revit.DB.Transaction(_document);
-                                        transaction_______.Start(ConfigAppDomain.GetComponentDisplayName());
+                                        modelessTransaction = new Autodesk.Revit.DB.Transaction(_document);
+                                        modelessTransaction.Start(ConfigAppDomain.GetComponentDisplayName());
                                     }
                                     SubTransaction subTransaction = new SubTransaction(_document);
                                     subTransaction.Start();
@@ -666,9 +666,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                                             // The sub transaction is rolled back first. The outer
                                             // one is touched only when this method started it.
                                             subTransaction.RollBack();
-                                            if (!form.Modal && transaction_______ != null && transaction_______.GetStatus() == Autodesk.Revit.DB.TransactionStatus.Started)
+                                            if (!form.Modal && modelessTransaction != null && modelessTransaction.GetStatus() == Autodesk.Revit.DB.TransactionStatus.Started)
                                             {
-                                                transaction_______.RollBack();
+                                                modelessTransaction.RollBack();
                                             }
                                             return;
                                         }
@@ -705,9 +705,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                                                 catch { }
                                             }
                                         }
-                                        if (!form.Modal && transaction_______ != null && transaction_______.GetStatus() == Autodesk.Revit.DB.TransactionStatus.Started)
+                                        if (!form.Modal && modelessTransaction != null && modelessTransaction.GetStatus() == Autodesk.Revit.DB.TransactionStatus.Started)
                                         {
-                                            transaction_______.Commit();
+                                            modelessTransaction.Commit();
                                         }
                                         {
                                             foreach (KeyValuePair<string, string> kvp in uniformatClassificationForm.SelectedRowCodes)
@@ -740,9 +740,9 @@ namespace MilaTix.Revit.Extentions.Common.Controls.Modify2.Controllers
                                         {
                                             subTransaction.RollBack();
                                         }
-                                        if (!form.Modal && transaction_______ != null && transaction_______.GetStatus() == Autodesk.Revit.DB.TransactionStatus.Started)
+                                        if (!form.Modal && modelessTransaction != null && modelessTransaction.GetStatus() == Autodesk.Revit.DB.TransactionStatus.Started)
                                         {
-                                            transaction_______.RollBack();
+                                            modelessTransaction.RollBack();
                                         }
                                         MessageBox.Show(ex.Message, ConfigAppDomain.GetComponentName(), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                                     }
