@@ -244,7 +244,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
         }
 
         /// <summary>
-        /// "Set zone" of the grid menu (shown for MEP spaces only: Modify2CommonCommandsCntroller.4's SetMenuItemSetZone):
+        /// "Set zone" of the grid menu (shown for MEP spaces only: Modify2CommonCommandsCntroller.VisibilityAndRoomData's SetMenuItemSetZone):
         /// the selected spaces go into the zone picked, or into a new zone of the name entered, as the bid data grid's
         /// command does (UcBidData.ChangeSpaceZone); zones left empty are deleted.
         /// </summary>
