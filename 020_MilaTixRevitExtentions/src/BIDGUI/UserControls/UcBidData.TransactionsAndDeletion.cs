@@ -563,7 +563,6 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
                     DataTable taskTable_WhenRowDeleted = (DataTable) dataGridView.DataSource;
                     Progress.Show(Ac.Mui.Localization.GetString("messageBoxCaptionDeletingElements"), true, false);
                     Progress.ProgressMargue();
-                    int numberElements = rowsForDelitingFromTable.Count;
                     var counter = rowsForDelitingFromTable.Count;
                     for (int i = 0; i < rowsForDelitingFromTable.Count; i++)
                     {
