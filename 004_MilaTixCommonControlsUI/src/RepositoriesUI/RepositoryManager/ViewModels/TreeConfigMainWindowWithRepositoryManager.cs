@@ -46,79 +46,75 @@ namespace MilaTix.CommonControls.UI.RepositoriesUI.RepositoryManager.ViewModels
         {
             // Any exception thrown in here is passed on to the caller, so a partly wired
             // object is never handed out.
-            try
+            _docH = docH;
+            _eventAggregator = eventAggregator;
+            _currentViewModelFunction = currentViewModelFunction;
+
+            // The subscription is made before Init so that any change Init raises already
+            // rebuilds the tree view. If it were made later, such a change would not reach
+            // BindActiveConfig.
+            _eventAggregator.GetEvent<RepositoryChangedEvent<TConfiguration>>().Subscribe(BindActiveConfig);
+
+            _repository = repository;
+            _repository.Initialize();
+            DefaultConfigName = _repository.CurrentConfig.Item.ConfigurationName;
+
+
+            CbConfigs = Window.cbConfigsA;
+
+            var template = new DataTemplate();
+            var stackFactory = new FrameworkElementFactory(typeof(TextBlock));
+            // Each entry shows the name of its set, taken from Item.ConfigurationName. This is
+            // the same path used to read DefaultConfigName above.
+            stackFactory.SetBinding(TextBlock.TextProperty, new Binding("Item.ConfigurationName"));
+            template.VisualTree = stackFactory;
+            CbConfigs.ItemTemplate = template;
+
+            CbConfigs.DataContext = _repository;
+            // Two-way binding lets a pick in the combo box replace the repository's current
+            // set; the tree view is then rebuilt through the repository-changed subscription
+            // made above.
+            CbConfigs.SetBinding(Selector.SelectedItemProperty, new Binding("CurrentConfig") { Mode = BindingMode.TwoWay });
+            CbConfigs.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("AvailableConfigurations"));
+
+            Window.btSaveA.Command = _repository.SaveCommand;
+            Window.btSaveA.CommandParameter = Window.btSaveA;
+            Window.TreeConfigSaveAsMenuItem.Command = _repository.SaveAsCommand;
+            Window.TreeConfigSaveAsMenuItem.CommandParameter = Window.TreeConfigSaveAsMenuItem;
+            Window.TreeConfigDeleteMenuItem.Command = _repository.DeleteCommand;
+            Window.TreeConfigDeleteMenuItem.CommandParameter = Window.TreeConfigDeleteMenuItem;
+            Window.TreeConfigRenameMenuItem.Command = _repository.RenameCommand;
+            Window.TreeConfigRenameMenuItem.CommandParameter = Window.TreeConfigRenameMenuItem;
+            // Each mode only ever disables items. EditSelect and Edit block save, save-as,
+            // delete and rename, and EditSelect also hides the OK button. View blocks
+            // everything except save. Any other mode leaves all items enabled.
+            switch (formState)
             {
-                _docH = docH;
-                _eventAggregator = eventAggregator;
-                _currentViewModelFunction = currentViewModelFunction;
-
-                // The subscription is made before Init so that any change Init raises already
-                // rebuilds the tree view. If it were made later, such a change would not reach
-                // BindActiveConfig.
-                _eventAggregator.GetEvent<RepositoryChangedEvent<TConfiguration>>().Subscribe(BindActiveConfig);
-
-                _repository = repository;
-                _repository.Initialize();
-                DefaultConfigName = _repository.CurrentConfig.Item.ConfigurationName;
-
-
-                CbConfigs = Window.cbConfigsA;
-
-                var template = new DataTemplate();
-                var stackFactory = new FrameworkElementFactory(typeof(TextBlock));
-                // Each entry shows the name of its set, taken from Item.ConfigurationName. This is
-                // the same path used to read DefaultConfigName above.
-                stackFactory.SetBinding(TextBlock.TextProperty, new Binding("Item.ConfigurationName"));
-                template.VisualTree = stackFactory;
-                CbConfigs.ItemTemplate = template;
-
-                CbConfigs.DataContext = _repository;
-                // Two-way binding lets a pick in the combo box replace the repository's current
-                // set; the tree view is then rebuilt through the repository-changed subscription
-                // made above.
-                CbConfigs.SetBinding(Selector.SelectedItemProperty, new Binding("CurrentConfig") { Mode = BindingMode.TwoWay });
-                CbConfigs.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("AvailableConfigurations"));
-
-                Window.btSaveA.Command = _repository.SaveCommand;
-                Window.btSaveA.CommandParameter = Window.btSaveA;
-                Window.TreeConfigSaveAsMenuItem.Command = _repository.SaveAsCommand;
-                Window.TreeConfigSaveAsMenuItem.CommandParameter = Window.TreeConfigSaveAsMenuItem;
-                Window.TreeConfigDeleteMenuItem.Command = _repository.DeleteCommand;
-                Window.TreeConfigDeleteMenuItem.CommandParameter = Window.TreeConfigDeleteMenuItem;
-                Window.TreeConfigRenameMenuItem.Command = _repository.RenameCommand;
-                Window.TreeConfigRenameMenuItem.CommandParameter = Window.TreeConfigRenameMenuItem;
-                // Each mode only ever disables items. EditSelect and Edit block save, save-as,
-                // delete and rename, and EditSelect also hides the OK button. View blocks
-                // everything except save. Any other mode leaves all items enabled.
-                switch (formState)
-                {
-                    case FormState.EditSelect:
-                        form.btSaveA.IsEnabled = false;
-                        Window.TreeConfigSaveAsMenuItem.IsEnabled = false;
-                        Window.TreeConfigDeleteMenuItem.IsEnabled = false;
-                        Window.TreeConfigRenameMenuItem.IsEnabled = false;
-                        Window.buttonOk.Visibility =  System.Windows.Visibility.Hidden;
-                        break;
-                    case FormState.Edit:
-                        form.btSaveA.IsEnabled = false;
-                        Window.TreeConfigSaveAsMenuItem.IsEnabled = false;
-                        Window.TreeConfigDeleteMenuItem.IsEnabled = false;
-                        Window.TreeConfigRenameMenuItem.IsEnabled = false;
-                        break;                   
-                    case FormState.View:
-                        Window.TreeConfigSaveAsMenuItem.IsEnabled = false;
-                        Window.TreeConfigDeleteMenuItem.IsEnabled = false;
-                        Window.TreeConfigRenameMenuItem.IsEnabled = false;                      
-                        break;
-                }
-
-                // Save, save-as and rename requests raised on the bus go to the tree view's model.
-                // The button and menu commands themselves belong to the repository.
-                _eventAggregator.GetEvent<RepositorySaveInvokedEvent>().Subscribe(SaveConfig);
-                _eventAggregator.GetEvent<RepositorySaveAsInvokedEvent>().Subscribe(SaveAsConfig);
-                _eventAggregator.GetEvent<RepositoryRenameInvokedEvent>().Subscribe(RenameConfig);
+                case FormState.EditSelect:
+                    form.btSaveA.IsEnabled = false;
+                    Window.TreeConfigSaveAsMenuItem.IsEnabled = false;
+                    Window.TreeConfigDeleteMenuItem.IsEnabled = false;
+                    Window.TreeConfigRenameMenuItem.IsEnabled = false;
+                    Window.buttonOk.Visibility =  System.Windows.Visibility.Hidden;
+                    break;
+                case FormState.Edit:
+                    form.btSaveA.IsEnabled = false;
+                    Window.TreeConfigSaveAsMenuItem.IsEnabled = false;
+                    Window.TreeConfigDeleteMenuItem.IsEnabled = false;
+                    Window.TreeConfigRenameMenuItem.IsEnabled = false;
+                    break;                   
+                case FormState.View:
+                    Window.TreeConfigSaveAsMenuItem.IsEnabled = false;
+                    Window.TreeConfigDeleteMenuItem.IsEnabled = false;
+                    Window.TreeConfigRenameMenuItem.IsEnabled = false;                      
+                    break;
             }
-           catch (Exception) { throw; }
+
+            // Save, save-as and rename requests raised on the bus go to the tree view's model.
+            // The button and menu commands themselves belong to the repository.
+            _eventAggregator.GetEvent<RepositorySaveInvokedEvent>().Subscribe(SaveConfig);
+            _eventAggregator.GetEvent<RepositorySaveAsInvokedEvent>().Subscribe(SaveAsConfig);
+            _eventAggregator.GetEvent<RepositoryRenameInvokedEvent>().Subscribe(RenameConfig);
 
 
         }
