@@ -274,6 +274,24 @@ namespace MilaTix.Tests
         }
 
         [Fact]
+        public void CreateSharedParametersForCcss_WithAModelessModifyForm_StoresTheRowsValueInTheElement()
+        {
+            var m = new Model();
+            using (var host = new Form())
+            using (var modify = new Form { Name = "MODIFY2_TEST" })
+            {
+                var c = Control(m, host);
+                modify.Show();
+                var table = new System.Data.DataTable();
+                table.Columns.Add("Comments");
+                var row = table.Rows.Add("Seat");
+                using (DialogCloser.Start(f => f == host || f == modify))
+                    c.CreateSharedParametersForCCSS(new List<ElementDataRow> { new ElementDataRow(m.Chairs[0], row) });
+                Assert.Equal("Seat", Comments(m.Chairs[0]));
+            }
+        }
+
+        [Fact]
         public void GeneralParameterCreation_WithALibrary_CreatesTheCategorysNormativeParametersOnTheSelectedElements()
         {
             var m = new Model();

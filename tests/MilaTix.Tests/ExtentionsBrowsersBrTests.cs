@@ -119,7 +119,8 @@ namespace MilaTix.Tests
         public void Insert_elements_OK_on_selected_walls_returns_OK_with_their_types_in_the_type_browser()
         {
             var uiApp = Model();
-            uiApp.ActiveUIDocument.Selection.SetElementIds(Walls(uiApp).Select(w => w.Id).ToList());
+            var loose = uiApp.ActiveUIDocument.Document.AddElement(new Wall());   // no category: passed over, also when the file is named
+            uiApp.ActiveUIDocument.Selection.SetElementIds(new[] { loose.Id }.Concat(Walls(uiApp).Select(w => w.Id)).ToList());
 
             List<string> symbols = null;
             string title = null;

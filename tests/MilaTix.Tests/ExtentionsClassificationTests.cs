@@ -31,8 +31,17 @@ namespace MilaTix.Tests
                 search.InitializeControl();
                 var names = Priv.Get<ComboBox>(search, "comboBoxSearch");
                 Assert.Equal(new[] { "Office", "Kitchen" }, names.Items.Cast<string>());
-                Priv.Get<ComboBox>(search, "comboBoxCategory").SelectedIndex = 1;
+                var kinds = Priv.Get<ComboBox>(search, "comboBoxCategory");
+                kinds.SelectedIndex = 1;
                 Assert.Equal(new[] { "Workroom" }, names.Items.Cast<string>());
+
+                search.Categories = new Dictionary<string, Definition> { { "Class", Definition.CLASS } };
+                search.InitializeControl();
+                Assert.Equal(new[] { "Class" }, kinds.Items.Cast<string>());
+                Assert.Equal(new[] { "Office", "Kitchen" }, names.Items.Cast<string>());
+                search.Categories = new Dictionary<string, Definition>();
+                search.InitializeControl();
+                Assert.Empty(kinds.Items);
             }
         }
     }

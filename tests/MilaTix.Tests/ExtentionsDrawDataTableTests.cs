@@ -117,6 +117,15 @@ namespace MilaTix.Tests
                             Assert.NotEmpty(closer.Seen.Where(s => s.StartsWith("Revit")));
                         }
                     Assert.Empty(doc.Elements.OfType<ViewDrafting>());
+                    using (var closer = DialogCloser.Start(f => f is TableDataFormatForm || f == host))
+                    {
+                        Priv.Get<TextBox>(form, "TextBoxDraftingName").Text = "Split";
+                        Priv.Get<CheckBox>(form, "checkBoxMaximumNumberOfRows").Checked = true;
+                        Priv.Get<TextBox>(form, "TextBoxMaximumNumberOfRows").Text = "x";   // not a number of rows
+                        Draw(uiApp, form);
+                        Assert.NotEmpty(closer.Seen.Where(s => s.StartsWith("Revit")));
+                    }
+                    Assert.Empty(doc.Elements.OfType<ViewDrafting>());
                     Priv.Get<TextBox>(form, "TextBoxDraftingName").Text = "Split";
                     Priv.Get<CheckBox>(form, "checkBoxMaximumNumberOfRows").Checked = true;
                     Priv.Get<TextBox>(form, "TextBoxMaximumNumberOfRows").Text = "2";

@@ -102,6 +102,8 @@ namespace MilaTix.Tests
                     Assert.Contains(closer.Seen, s => s.StartsWith(form.Text));
                 }
                 Assert.Equal(4, form.SelectedElementsInfo.Count(e => e.Category == "Walls" || e.Category == "Doors"));
+                Priv.Call(form, "checknoneButton_Click", form, System.EventArgs.Empty);
+                Assert.Empty(form.SelectedElementsInfo);
             }
         }
     

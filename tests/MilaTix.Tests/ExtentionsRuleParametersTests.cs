@@ -224,6 +224,7 @@ namespace MilaTix.Tests
                 Assert.True(form.Visible);
                 Priv.Get<Button>(form, "buttonLock").PerformClick();
                 Assert.False(manager.IsLocked);
+                Assert.True(Priv.Get<Button>(form, "buttonApply").Enabled);
                 ClickValue(form, "createVirtualGridButton");
                 Assert.Equal(Global.FormExitCodes.CreateVirtualGridBtClick, form.ExitCode);
                 Assert.Equal(DialogResult.Cancel, form.DialogResult);
@@ -244,6 +245,7 @@ namespace MilaTix.Tests
                 Priv.Get<Button>(form, "buttonOK").PerformClick();
                 Assert.True(form.Visible);
                 Assert.Equal("450", set.GetValueString("Elevation"));
+                Assert.False(File.Exists(Path.Combine(dir, "extended.xml")));   // refused values are not saved
                 refuse = false;
                 Priv.Get<Button>(form, "buttonOK").PerformClick();
                 Assert.Equal(DialogResult.OK, form.DialogResult);

@@ -47,6 +47,7 @@ namespace MilaTix.Tests
             Assert.Equal(new[] { "Walls" }, form.SelectedCategories.Keys.ToArray());
             var elements = form.CategoryElements;
             Assert.Equal(3, elements.Count);
+            Assert.Equal(3, form.CategoryElements.Count);   // read again: no duplicates
             Assert.Single(elements, e => e.ReadOnly && e.Element.Document != uiApp.ActiveUIDocument.Document);
             form.Dispose();
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Threading;
 using MilaTix.HelpWindow.Common;
 using MilaTix.HelpWindow.ToolTipModlessWindow;
@@ -38,6 +39,7 @@ namespace MilaTix.Tests
 
             Assert.Contains("First page", provider.GetHelpOfflinePageSource(Offline, null, ""));
             Assert.Contains("Welcome to Fabrikam Helper!", provider.GetHelpOfflinePageSource(Offline, "Nothing_Here", ""));
+            Assert.Single(Regex.Matches(provider.GetHelpOfflinePageSource(Offline, "Nothing_Here", ""), "<html>"));   // wrapped once
         }
 
         [Fact]
@@ -80,6 +82,7 @@ namespace MilaTix.Tests
             Assert.Empty(provider.ExtractImageTags("<img src=\"http://host/a.png\"/>"));
             Assert.Empty(provider.ExtractImageTags("<img src=\"http://host/\" />"));
             Assert.Single(provider.ExtractImageTags("<img src=\"http://host/a.png\" />"));
+            Assert.Empty(provider.ExtractImageTags("<img src=\"pic.png\" />"));   // not an absolute address
         }
 
         [Fact]
