@@ -35,13 +35,15 @@ namespace MilaTix.Tests
             var senderType = typeof(Ga4EventsLogger).Assembly.GetType("MilaTix.DataAnalytics.GoogleAnalytics.Ga4EventsSender");
             var sender = System.Activator.CreateInstance(senderType, BindingFlags.Public | BindingFlags.Instance, null, new object[] { "m", "s", "client-1" }, null);
             var json = (string)senderType.GetMethod("Serialize", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(sender, new object[] { new[] { new Ga4Event("ExportCmd", "RVT", "2024", "Tools", "1.0", 1, "None") { Value = 3 } } });
+                .Invoke(sender, new object[] { new[] { new Ga4Event("ExportCmd", "RVT", "2024", "Tools", "1.0", 1, "None") { Value = 3 }, new Ga4Event("ExportCmd", "RVT", "2024", "Tools", "1.0", 1, "a\"b\\c") } });
 
             var payload = Newtonsoft.Json.Linq.JObject.Parse(json);
             Assert.Equal("client-1", (string)payload["client_id"]);
             Assert.Equal("ExportCmd", (string)payload["events"][0]["name"]);
             Assert.Equal(3, (int)payload["events"][0]["params"]["value"]);
             Assert.Equal(1, (int)payload["events"][0]["params"]["status"]);
+            // a quote or backslash in a text value stays inside its string
+            Assert.Equal("a\"b\\c", (string)payload["events"][1]["params"]["additional_info"]);
         }
 
         [Fact]

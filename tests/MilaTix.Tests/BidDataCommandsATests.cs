@@ -282,6 +282,7 @@ namespace MilaTix.Tests
                     c.menuItemCreateSchedule_Click(Sender, EventArgs.Empty);
                     Assert.Single(d.Seen, s => s.StartsWith(MilaTix.Utilities.AppDomainUtils.ConfigAppDomain.GetComponentDisplayName() + " |"));
                 }
+                Assert.True(c.ExecuteUpdater);
                 Assert.Empty(m.Doc.Elements.OfType<ViewSchedule>());
             }
         }

@@ -143,6 +143,11 @@ namespace MilaTix.Tests
                     c.menuItemCopyValueFromHost_Click(new ToolStripMenuItem("Copy value from host"), EventArgs.Empty);
                 Assert.Equal("WS", Comments(m.Door));
                 Assert.Equal(new[] { "", "", "" }, m.Chairs.Select(Comments));
+
+                // the chairs have no host: nothing is copied, and the updater is switched back on
+                SelectCells(c, "Comments", "C1", "C2");
+                c.menuItemCopyValueFromHost_Click(new ToolStripMenuItem("Copy value from host"), EventArgs.Empty);
+                Assert.True(c.ExecuteUpdater);
             }
         }
 

@@ -185,6 +185,9 @@ namespace MilaTix.Tests
             using (var host = new Form())
             {
                 var c = Control(m, host);
+                // a double-click on a header with no cell selected opens nothing
+                c.dataGridView.ClearSelection();
+                Priv.Call(c, "dataGridView_CellDoubleClick", c.dataGridView, new DataGridViewCellEventArgs(-1, -1));
                 SelectCells(c, "Comments", RowOf(c, "W2"), RowOf(c, "W3"));
                 using (var d = DialogCloser.Start(f =>
                 {
@@ -553,6 +556,7 @@ namespace MilaTix.Tests
             manager.Commands.Add(new Command("cmd", (s, e) => runs++));
             var child = new ToolStripMenuItem("child");
             var item = new ToolStripMenuItem("item") { Tag = "cmd" };
+            item.DropDownItems.Add(new ToolStripSeparator());
             item.DropDownItems.Add(child);
             var button = new Button { Tag = "cmd" };
             manager.Commands["cmd"].UIInstances.Add(new object[] { item, button });

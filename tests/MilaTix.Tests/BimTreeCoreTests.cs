@@ -54,6 +54,8 @@ namespace MilaTix.Tests
                 .Construct(new List<BuiltInCategory> { BuiltInCategory.OST_Walls, BuiltInCategory.OST_Doors });
 
             Assert.True(File.Exists(Path.Combine(TestSettingsFolder.Root, "MultiCategories", "Default Configuration.xml")));
+            // no category list at all shares that folder too
+            Assert.NotNull(new QuickHideSettingRepositoryFactory(new EventAggregator()).Construct(null).CurrentConfig);
         }
     }
 }

@@ -55,6 +55,15 @@ namespace MilaTix.Tests
                 form.Calculate();
                 Assert.Equal(new object[] { "W1-2", "W2-3.5", "W3--4" }, form.SelectedCalculatedValues.ToArray());
             }
+            // a quote in a text value stays inside its text
+            walls[0].AddParameter("Mark", StorageType.String, "5' 6\"");
+            using (var form = Form(walls, StorageType.String))
+            {
+                form.TextBoxParametersCalculateFormula.Text = "Mark + \"-\" + Length";
+                using (DialogCloser.Start())
+                    form.Calculate();
+                Assert.Equal(new object[] { "5' 6\"-2", "W2-3.5", "W3--4" }, form.SelectedCalculatedValues.ToArray());
+            }
         }
 
         [Fact]
@@ -71,6 +80,17 @@ namespace MilaTix.Tests
                     form.Calculate();
                 Assert.Null(form.SelectedCalculatedValues);
                 Assert.NotEqual(DialogResult.OK, form.DialogResult);
+            }
+            // a formula that fails on the second wall leaves no result of the first wall for the next run
+            walls[0].AddParameter("Mark", StorageType.String, "7");
+            using (var form = Form(walls, StorageType.Double))
+            {
+                form.TextBoxParametersCalculateFormula.Text = "Mark*2";
+                using (DialogCloser.Start())
+                    form.Calculate();
+                form.TextBoxParametersCalculateFormula.Text = "5";
+                form.Calculate();
+                Assert.Equal(3, form.SelectedCalculatedValues.Count);
             }
         }
 

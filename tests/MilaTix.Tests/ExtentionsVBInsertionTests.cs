@@ -158,6 +158,30 @@ namespace MilaTix.Tests
         }
 
         [Fact]
+        public void InAMetricProject_TheRadiatorsArePlacedUnderTheWindowsToo_AtTheElevationInMillimetres()
+        {
+            var m = new Model();
+            m.Doc.DisplayUnitSystem = DisplayUnit.METRIC;
+            FamilySymbol r1800 = null;
+            m.Do(() =>
+            {
+                m.Room.AddParameter(RadiatorParameters.RoomPower_ParameterName, StorageType.Double, 2000.0);
+                m.Doc.AddElement(new ProjectInfo { Name = "Project" }).AddParameter(InsertedRadiatorDataPersistence.ParameterName, StorageType.String, "");
+                r1800 = m.Symbol("Radiator", "R 1800", BuiltInCategory.OST_MechanicalEquipment);
+                r1800.AddParameter("Length", StorageType.Double, 1.8);
+                r1800.AddParameter("Power", StorageType.Double, 1200.0);
+            });
+
+            m.Insert(r1800, HostType.Wall, Related(m.Window1, m.Window2),
+                ("Rule", ElementInserRules.Rule_UnderWindows), ("LayoutRuleValue", "3"), ("Justification", "2"), ("LayoutDirection", "0"),
+                ("Elevation", "152.4"), ("Offset", "0"), ("SEExtension", "0"));
+
+            var radiators = m.Instances(r1800);
+            Assert.Equal(2, radiators.Count);
+            Assert.All(radiators, r => Assert.Equal(0.5, ((LocationPoint)r.Location).Point.Z, 6));
+        }
+
+        [Fact]
         public void ARadiatorTypeOfAnotherModel_IsRefusedWithAMessage()
         {
             var m = new Model();
@@ -493,6 +517,7 @@ namespace MilaTix.Tests
             Assert.Equal("2-3/8", UtilitiesVB1.MakeFraction("2.375", 64, true));
             Assert.Equal("1  1/2", UtilitiesVB1.MakeFraction(1.52, 8));
             Assert.Equal("-1  1/4", UtilitiesVB1.MakeFraction(-1.25));
+            Assert.Equal("-0  1/2", UtilitiesVB1.MakeFraction(-0.5));
             Assert.Equal("4", UtilitiesVB1.MakeFraction(4.001));
             Assert.Equal("3", UtilitiesVB1.MakeFraction(2.999));
             Assert.Null(UtilitiesVB1.MakeFraction("two"));

@@ -22,6 +22,7 @@ using MilaTix.Revit.FramingExtensions4D.Frame.Layers;
 using MilaTix.Revit.SmartViews.Mark;
 using MilaTix.Revit.SmartViews.SheetConfiguration;
 using MilaTix.Revit.SmartViews.SheetConfiguration.BusinessLogic;
+using MilaTix.Revit.SmartViews.SheetConfiguration.DataModels;
 using MilaTix.Revit.SmartViews.SheetConfiguration.UI;
 using MilaTix.Revit.SmartViews.Starts;
 using MilaTix.Tests.Support;
@@ -355,6 +356,33 @@ namespace MilaTix.Tests
             // the first view sits in the title block's lower left corner (the default directions), inside the margins
             var box = frame.get_BoundingBox(null);
             Assert.Equal((box.Min.X + 0.1, box.Min.Y + 0.05), (Math.Round(placed[0].GetBoxOutline().MinimumPoint.X, 6), Math.Round(placed[0].GetBoxOutline().MinimumPoint.Y, 6)));
+        }
+
+        [Fact]
+        public void PlaceSheets_ANumberHeldByAPlaceholderSheet_IsNotGivenToTheNewSheet()
+        {
+            var configuration = SheetConfigurationRepository.GetRepository(Doc).GetDefaultConfiggg();
+            Assert.Equal("A0", configuration.LayoutRules.FirstSheetNumber);
+            using (var tr = new Transaction(Doc, "placeholder"))
+            {
+                tr.Start();
+                Doc.AddElement(new ViewSheet { Category = Category.GetCategory(Doc, BuiltInCategory.OST_Sheets), IsPlaceholder = true, SheetNumber = "A0" });
+                tr.Commit();
+            }
+
+            new PlaceSheetsWithViews().PlaceSheets(Doc, configuration);
+
+            Assert.Equal("A1", Doc.Elements.OfType<ViewSheet>().First(s => !s.IsPlaceholder).SheetNumber);
+        }
+
+        [Fact]
+        public void LayoutRules_ANumberEndingInASignGetsADigitAdded_AndAViewportTypeWithNoChoiceGetsTheFirstType()
+        {
+            Assert.Equal("A-1", LayoutRules.FindNewNonExistingSheetNumber(new ViewSheet[0], "A-"));
+            var rules = SheetConfigurationRepository.GetRepository(Doc).GetDefaultConfiggg().LayoutRules;
+            rules.ViewportType.SelectedGUID = null;
+            rules.InitViewportTypeValues(Doc);
+            Assert.Equal("Title w Line", rules.ViewportType.SelectedGUID.Name);
         }
 
         [Fact]
