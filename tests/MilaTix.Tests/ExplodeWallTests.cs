@@ -115,6 +115,8 @@ namespace MilaTix.Tests
             var a = m.Wall(type, 0, 0, 10, 0);
             var b = m.Wall(type, 0, 20, 10, 20);
             var c = m.Wall(single, 0, 40, 10, 40);
+            // a generic model that is not a family instance (as a direct shape) where wall a stands
+            m.InTransaction(() => m.Doc.AddElement(new Group { Category = Category.GetCategory(m.Doc, BuiltInCategory.OST_GenericModel), BoundingBox = new BoundingBoxXYZ { Min = new XYZ(4, -1, 0), Max = new XYZ(6, 1, 3) } }));
 
             new CommandRunner(m.UiApp).Explode(new List<Element> { a, b, c });
 

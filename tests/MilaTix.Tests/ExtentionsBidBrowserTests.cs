@@ -94,6 +94,14 @@ namespace MilaTix.Tests
                 Assert.Equal(2, browser.DataGridView.Rows.Count);
                 Assert.Equal("Type Name", browser.DataGridView.Columns[0].Name);
                 Assert.True(browser.DataGridView.Columns["Type Name"].ReadOnly);
+
+                // Copy Row in a group (the table has no guid column) adds a copy of the row to the table.
+                browser.DataGridView.ClearSelection();
+                browser.DataGridView.Rows[0].Selected = true;
+                var mark = (string)browser.DataGridView.Rows[0].Cells["Mark"].Value;
+                Priv.Call(browser, "menuItemCopyDataRow_Click", null, System.EventArgs.Empty);
+                Assert.Equal(6, browser.DataTable.Rows.Count);
+                Assert.Equal(2, browser.DataTable.Rows.Cast<DataRow>().Count(r => (string)r["Mark"] == mark && (string)r["Type Name"] == "Generic 200"));
             }
         }
 
@@ -324,14 +332,15 @@ namespace MilaTix.Tests
                 Application.DoEvents();
                 browser.dataGridView.ClearSelection();
                 browser.dataGridView.Rows[0].Cells["Mark"].Selected = true;
-                using (var closer = DialogCloser.Start(f =>
+                System.Func<Form, bool> pickMark = f =>
                 {
                     if (!(f is MilaTix.Revit.Extentions.CalculateValue.SelectParameterListForm2)) return !f.Modal;
                     var list = (ListBox)f.Controls.OfType<ListBox>().Single();
                     list.SelectedItem = "Mark";
                     f.Controls.OfType<Button>().Single().PerformClick();
                     return true;
-                }))
+                };
+                using (var closer = DialogCloser.Start(pickMark))
                 {
                     browser.menuItemCreateAssembly_Click(null, System.EventArgs.Empty);
                     Assert.Contains(closer.Seen, t => t.StartsWith("messageBoxCaptionMessage"));   // the count of assemblies created
@@ -339,6 +348,14 @@ namespace MilaTix.Tests
                 var assemblies = new FilteredElementCollector(doc).OfClass(typeof(AssemblyInstance)).Cast<AssemblyInstance>().ToList();
                 Assert.Equal(new[] { "WA", "WB" }, assemblies.Select(a => a.AssemblyTypeName).OrderBy(n => n));
                 Assert.Equal(3, assemblies.Single(a => a.AssemblyTypeName == "WA").GetMemberIds().Count);
+
+                // A host value refused as a name ("W:A") keeps the name given at creation, and does not hang; a taken one ("WB") gets a number.
+                wallA.AddParameter("Mark", StorageType.String, "W:A");
+                using (DialogCloser.Start(pickMark))
+                    browser.menuItemCreateAssembly_Click(null, System.EventArgs.Empty);
+                var names = new FilteredElementCollector(doc).OfClass(typeof(AssemblyInstance)).Cast<AssemblyInstance>().Select(a => a.AssemblyTypeName).ToList();
+                Assert.Equal(4, names.Count);
+                Assert.Contains("WB1", names);
             }
         }
     }

@@ -56,6 +56,17 @@ namespace MilaTix.Tests
                 Assert.True(created.Instance);
                 Assert.Equal("", uiApp.Application.SharedParametersFilename);
             }
+
+            // Built from a table the caller read, OK returns the ticked row of that table.
+            var table = new SharedParameterCreationManagerData(uiApp, Shipped("Forms/SharedParameterCreationManager/SampleSharedParameters.txt"), false, null, false).ToDataTable(false, false);
+            using (var form = new SharedParameterCreationManagerForm(uiApp, table, null, false))
+            {
+                form.Show(); Application.DoEvents();
+                var row = form.BidBrowser.DataGridView.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[SharedCreationManagerConstants.column_ParameterName].Value == "Ceiling Height");
+                row.Cells[SharedCreationManagerConstants.column_Selected].Value = true;
+                Priv.Get<Button>(form, "buttonOK").PerformClick();
+                Assert.Equal("Ceiling Height", form.GetSelectedRowsForCreation.Single()[SharedCreationManagerConstants.column_ParameterName]);
+            }
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -55,6 +56,13 @@ namespace MilaTix.Tests
                 Assert.Equal(3, grid.Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow));
                 Assert.False(grid.Columns[DataReaderGlobalParameters.columnName_Guid].Visible);
                 Assert.Equal("Minutes", grid.Columns["Fire Rating"].ToolTipText);
+
+                // A file opened with it that has only some of the columns adds its rows.
+                var first = Sample();
+                var codesOnly = Path.Combine(Path.GetDirectoryName(first), "codes.walls.txt");
+                File.WriteAllText(codesOnly, "Code\n#Classification code\nW-04\n");
+                Priv.Call(reader, "FillData", new List<string> { first, codesOnly });
+                Assert.Equal(new[] { "W-01", "W-02", "W-03", "W-04" }, reader.dataTable.Rows.Cast<DataRow>().Select(r => (string)r["Code"]));
             }
         }
 
@@ -85,6 +93,18 @@ namespace MilaTix.Tests
                     Assert.Single(d.Seen, s => s.StartsWith("messageBoxCaptionMessage"));
                 }
                 Assert.Contains("W-02", File.ReadAllText(path));
+
+                // Rows alike only once their values are joined with spaces ("A B" "C" and "A" "B C") are not duplicates.
+                reader.dataTable.Rows[0]["Code"] = "A B";
+                reader.dataTable.Rows[0]["Description"] = "C";
+                reader.dataTable.Rows[1]["Code"] = "A";
+                reader.dataTable.Rows[1]["Description"] = "B C";
+                using (var d = DialogCloser.Start(f => f == form))
+                {
+                    Invoke(reader, "menuItemSaveOpendFile_Click");
+                    Assert.DoesNotContain(d.Seen, s => s.StartsWith("messageBoxCaptionMessage"));
+                }
+                Assert.Contains("B C", File.ReadAllText(path));
             }
         }
 

@@ -166,10 +166,18 @@ namespace MilaTix.Tests
                     p2.Cells["Mark"].Value = "RANGE-2";
                     Assert.Equal(50 / 304.8, m.E["P2"].LookupParameter("Diameter").AsDouble(), 9);
                     Assert.Equal("RANGE-2", m.E["P2"].LookupParameter("Mark").AsString());
+                    // a cleared number is not written: the model keeps its value
+                    p2.Cells["Diameter"].Value = DBNull.Value;
+                    Assert.Equal(50 / 304.8, m.E["P2"].LookupParameter("Diameter").AsDouble(), 9);
 
                     // picking rows selects their elements in the model
                     Select(grid, "Mark", "S5", "S6");
                     Assert.Equal(new[] { m.E["S5"].Id, m.E["S6"].Id }, m.UiApp.ActiveUIDocument.Selection.GetElementIds().OrderBy(i => i.Value));
+
+                    // a column's width is kept when another node is shown
+                    grid.Columns["Mark"].Width = 123;
+                    Tree(form).SelectedNode = root.Nodes[0].Nodes[0];
+                    Assert.Equal(123, grid.Columns["Mark"].Width);
                 }
                 finally { form.Close(); }
                 t.Commit();
@@ -310,6 +318,7 @@ namespace MilaTix.Tests
             m.T["P1"].SystemTreeElementAdditionalInfo = new SystemTreeElementAdditionalInfo { PipeAssignedType = PipeAssignedType.Range };
             m.T["F2"].SystemTreeElementAdditionalInfo = new SystemTreeElementAdditionalInfo { FittingType = FittingType.Range, RangeConnectionType = RangeConnectionType.Sided, RangeNumber = 3 };
             m.T["F2"].DesignPoint = true;
+            new SystemTreeElement(null, m.T["P2"]) { InvisiblePoint = true };
             var counts = new Dictionary<long, PipeFixtureInformation>();
             using var t = new Transaction(m.Doc, "walk");
             t.Start();
@@ -327,6 +336,8 @@ namespace MilaTix.Tests
             }
             Assert.Equal("PipeFitting: globalCaptionDesignPoint; globalCaptionNumberofSprinklers; globalCaptionDistributionFittingDescription", F2Caption(m.Root));
             Assert.Equal("PipeFitting: globalCaptionDesignPoint; globalCaptionNumberofSprinklers; globalCaptionDistributionFittingDescriptionWithoutNumber", F2Caption(m.T["P1"]));
+            // the point with no element under P2 is passed over in its count
+            Assert.Equal(2, m.T["P2"].PipeFixtureInformation.SK);
             Assert.True(SystemManager.IsRangePipe(m.E["P2"]));
             Assert.False(SystemManager.IsRangePipe(m.E["P0"]));
 
