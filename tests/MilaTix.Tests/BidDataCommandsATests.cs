@@ -15,7 +15,7 @@ using Xunit;
 
 namespace MilaTix.Tests
 {
-    /// <summary>Part 020, BIDGUI/UserControls/UcBidData.6-.8: the bid data grid's commands that change the model.</summary>
+    /// <summary>Part 020, BIDGUI/UserControls/UcBidData.ParametersAndRoomData, .CoordinatesAndFramingMarks and .TypeChanges: the bid data grid's commands that change the model.</summary>
     [Collection("020 settings folder")]
     public class BidDataCommandsATests
     {

@@ -19,7 +19,7 @@ using Xunit;
 
 namespace MilaTix.Tests
 {
-    /// <summary>Part 020, BIDGUI/UserControls/UcBidData.9-.11: the bid data control's grid commands that write dates and copy values from rooms and hosts.</summary>
+    /// <summary>Part 020, BIDGUI/UserControls/UcBidData.SharedParameters, .Classification and .CopyFromRoomsAndSpaces: the bid data control's grid commands that write dates and copy values from rooms and hosts.</summary>
     [Collection("020 settings folder")]
     public class BidDataCommandsBTests
     {

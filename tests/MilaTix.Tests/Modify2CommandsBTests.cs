@@ -18,7 +18,7 @@ using Xunit;
 namespace MilaTix.Tests
 {
     /// <summary>
-    /// Part 020, the Modify elements dialog's grid commands of Modify2CommonCommandsCntroller.4.cs and .5.cs (room data,
+    /// Part 020, the Modify elements dialog's grid commands of Modify2CommonCommandsCntroller.VisibilityAndRoomData.cs and .TypesAndWallJoins.cs (room data,
     /// framing location marks, sort mark, orientation, replacing types), run from the dialog's grid menu on a stand-in model: a room 10 × 8 ft
     /// (12 ft high) in four walls 10 ft high, two 2 × 4 ft windows in its south wall; two doors; two beams between
     /// grids.

@@ -15,7 +15,7 @@ using Xunit;
 namespace MilaTix.Tests
 {
     /// <summary>
-    /// Part 020, the Modify dialog's grid commands of Modify2CommonCommandsCntroller.6.cs/.7.cs (elevations, coordinates,
+    /// Part 020, the Modify dialog's grid commands of Modify2CommonCommandsCntroller.CoordinatesAndElevations.cs/.ReplaceElements.cs (elevations, coordinates,
     /// replacing doors and windows) run through the modeless dialog that hosts them, and the updater
     /// (ModifyModlessTriger) that feeds the model's changes into that dialog.
     /// </summary>
