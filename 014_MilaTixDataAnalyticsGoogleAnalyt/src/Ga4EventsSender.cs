@@ -119,20 +119,11 @@ namespace MilaTix.DataAnalytics.GoogleAnalytics
             return jsonString.ToString();
         }
 
-        private static string Escape(object value)
+        private static string Escape(string value)
         {
-            var text = value?.ToString() ?? "";
-            var escaped = new StringBuilder();
-            foreach (char c in text)
-            {
-                if (c == '"' || c == '\\')
-                    escaped.Append('\\').Append(c);
-                else if (c < ' ')
-                    escaped.Append("\\u").Append(((int)c).ToString("x4", CultureInfo.InvariantCulture));
-                else
-                    escaped.Append(c);
-            }
-            return escaped.ToString();
+            // The JSON library quotes and escapes the text; the quotes are written by the caller.
+            string quoted = Newtonsoft.Json.JsonConvert.ToString(value ?? "");
+            return quoted.Substring(1, quoted.Length - 2);
         }
     }
 }
