@@ -164,27 +164,13 @@ namespace MilaTix.Revit.Extentions.Common.Controls
 
                 if (FileNames != null && FileNames.Count() > 0)
                 {
-                    // Cleared before FillData, so the new files are the only ones listed. If
-                    // FillData rejects the files, the previous list, table and reader are restored.
-                    List<string> previousOpenFiles = new List<string>(_openFiles);
-                    DataTable previousDataTable = dataTable;
-                    DataReaderData previousFd = fd;
-                    _openFiles.Clear();
-
                     try
                     {
                         DeleteXmlDataConfigurationSelectionFiles();
                     }
                     catch { }
 
-                    dataTable = new DataTable();
-                    FillData(FileNames.ToList());
-                    if (_openFiles.Count == 0)
-                    {
-                        _openFiles.AddRange(previousOpenFiles);
-                        dataTable = previousDataTable;
-                        fd = previousFd;
-                    }
+                    FillDataInPlaceOfOpenFiles(FileNames.ToList());
 
                     // InitialFilePath is replaced by the first chosen file only while the
                     // initial-file flag is still set and the old path exists.
@@ -257,21 +243,31 @@ namespace MilaTix.Revit.Extentions.Common.Controls
 
             if (FileNames != null && FileNames.Count() > 0)
             {
-                List<string> previousOpenFiles = new List<string>(_openFiles);
-                DataTable previousDataTable = dataTable;
-                DataReaderData previousFd = fd;
-                _openFiles.Clear();
-                dataTable = new DataTable();
-
                 DeleteXmlDataConfigurationSelectionFiles();
 
-                FillData(FileNames.ToList());
-                if (_openFiles.Count == 0)
-                {
-                    _openFiles.AddRange(previousOpenFiles);
-                    dataTable = previousDataTable;
-                    fd = previousFd;
-                }
+                FillDataInPlaceOfOpenFiles(FileNames.ToList());
+            }
+        }
+
+        /// <summary>
+        /// The open files and the table are cleared before FillData, so the new files are the only
+        /// ones listed. If FillData rejects the files, the previous list, table and reader are
+        /// restored.
+        /// </summary>
+        private void FillDataInPlaceOfOpenFiles(List<string> fileNames)
+        {
+            List<string> previousOpenFiles = new List<string>(_openFiles);
+            DataTable previousDataTable = dataTable;
+            DataReaderData previousFd = fd;
+            _openFiles.Clear();
+            dataTable = new DataTable();
+
+            FillData(fileNames);
+            if (_openFiles.Count == 0)
+            {
+                _openFiles.AddRange(previousOpenFiles);
+                dataTable = previousDataTable;
+                fd = previousFd;
             }
         }
 
