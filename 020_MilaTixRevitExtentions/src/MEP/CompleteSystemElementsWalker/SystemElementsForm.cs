@@ -53,7 +53,6 @@ namespace MilaTix.Revit.Extentions.MEP.CompleteSystemElementsWalker
         public bool CompleteSystemInvestigationMode = false;
         public bool UseNearestConnectorToLookFrom = true;
         private bool showDesignPointParameterMissing = true;
-        private bool settingDesignPointsSubtree = false;
         private bool _doNotShowRangeNumber = false;
         /// <summary>
         /// Static, so the last position and size are shared by all instances for the lifetime of
@@ -1130,11 +1129,11 @@ namespace MilaTix.Revit.Extentions.MEP.CompleteSystemElementsWalker
         /// CalculateFixtureElements, because SK is read without a null check. A null setElements is
         /// replaced by a new list that is handed back through ref.
         /// </summary>
-        public void SetDesignPoints(SystemTreeElement e, ref List<Element> setElements)
+        public void SetDesignPoints(SystemTreeElement e, ref List<Element> setElements, bool outermostCall = true)
         {
             // Resetting the flag on the outermost call lets each new run warn once about the
             // missing design point parameter.
-            if (!settingDesignPointsSubtree)
+            if (outermostCall)
                 showDesignPointParameterMissing = true;
             if (setElements == null)
                 setElements = new List<Element>();
@@ -1159,16 +1158,7 @@ namespace MilaTix.Revit.Extentions.MEP.CompleteSystemElementsWalker
                         }
                     }
                 }
-                bool outerCall = settingDesignPointsSubtree;
-                settingDesignPointsSubtree = true;
-                try
-                {
-                    SetDesignPoints(te, ref setElements);
-                }
-                finally
-                {
-                    settingDesignPointsSubtree = outerCall;
-                }
+                SetDesignPoints(te, ref setElements, false);
             }
         }
 
