@@ -596,7 +596,7 @@ namespace MilaTix.Revit.Extentions.DrawDataTable {
       bool maximumNumberIsOn = false;
       if (checkBoxMaximumNumberOfRows.Checked) {
         int input = 0;
-        if (int.TryParse(TextBoxMaximumNumberOfRows.Text, out input) && TextBoxMaximumNumberOfRows.Text.Length > 0) {
+        if (int.TryParse(TextBoxMaximumNumberOfRows.Text, out input)) {
           // The per-page count must lie between 1 and _data.Count - 1. For example, a header plus
           // 10 rows allows 1 to 10, or 1 to 11 with a total row. Invalid input shows a message and
           // returns, so the earlier dimensions stay on screen.

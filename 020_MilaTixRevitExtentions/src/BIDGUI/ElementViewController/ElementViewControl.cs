@@ -50,8 +50,7 @@ namespace MilaTix.Revit.Extentions.BIDGUI.ElementViewController
         /// <summary>
         /// When true, unhiding ignores the HiddenElements list. It instead unhides every element of
         /// each recorded category that is hidden in the view the isolate ran in (the active view if
-        /// none), including ones hidden before
-        /// any isolate.
+        /// none), including ones hidden before any isolate.
         /// </summary>
         public bool UnhideCategoriesOnly; // if true Unhide hidden Categories
         /// <summary>

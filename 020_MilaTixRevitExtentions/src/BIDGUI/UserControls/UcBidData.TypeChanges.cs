@@ -505,14 +505,12 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
       // name instead of its own text.
       StartTransaction(sender.ToString().ToLower().Contains("datagrid") ? Localization.GetString("menuItemReplaceNestedType") : sender.ToString());
       // Commits and fully refreshes only when ReplaceNestedType reports success; otherwise the
-      // transaction is ended with true.
+      // finally ends the transaction with true.
       if (ReplaceNestedTypeCommand.ReplaceNestedType(DocumentHolder.UiApp, dataGridView))
       {
         EndTransaction(false, false);
         RefreshAllDataByUpdatingInfoAndSavedParameters(); 
       }
-      else
-        EndTransaction(true, false);
       }
       finally
       {

@@ -1793,7 +1793,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                                 }
                             }
                             tmp.Rows.Add(moved);
-                            _newOldRows.Add(moved, oldMap.ContainsKey(row.Row) ? oldMap[row.Row] : row.Row);
+                            _newOldRows.Add(moved, oldMap.TryGetValue(row.Row, out var source) ? source : row.Row);
                         }
                     }
                     else

@@ -1981,7 +1981,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
                                 }
                             }
                             temporary.Rows.Add(drt);
-                            _newOldRows.Add(drt, previousRows.ContainsKey(dvr.Row) ? previousRows[dvr.Row] : dvr.Row);
+                            _newOldRows.Add(drt, previousRows.TryGetValue(dvr.Row, out var source) ? source : dvr.Row);
                         }
                     }
                     else
