@@ -104,13 +104,13 @@ namespace MilaTix.Revit.Extentions.BID
                         if (areaPlan.AreaScheme != null)
                         {
                             ModelCurve mCurve = DrawUtils.DrawAreaBoundaryCurve(_document, curve, areaPlan);
+                            // The original is deleted only when its boundary curve was drawn, so
+                            // a failed draw keeps the source line.
                             if (mCurve != null)
                             {
                                 createdModelCurves.Add(mCurve);
+                                DocumentUtils.DeleteElement(_document, elInfo.Element);
                             }
-                            // The original is deleted even when no boundary curve was returned, so
-                            // a failed draw still removes the source line.
-                            DocumentUtils.DeleteElement(_document, elInfo.Element);
                         }
                     }
                 }
@@ -124,8 +124,8 @@ namespace MilaTix.Revit.Extentions.BID
                     if (mCurve != null)
                     {
                         createdModelCurves.Add(mCurve);
+                        DocumentUtils.DeleteElement(_document, elInfo.Element);
                     }
-                    DocumentUtils.DeleteElement(_document, elInfo.Element);
                 }
             }
 
