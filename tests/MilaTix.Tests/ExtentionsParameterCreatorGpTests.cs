@@ -209,11 +209,13 @@ namespace MilaTix.Tests
                 t.Start();
                 walls[0].AddParameter("Fire Rating", StorageType.String, "EI 60");
                 walls[1].AddParameter("Fire Rating", StorageType.String, "EI 90");
+                foreach (var w in walls) w.AddParameter("Note", StorageType.String, "n").IsReadOnly = w == walls[1];
                 walls[2].AddParameter("Fire Rating", StorageType.String, "EI 60");
                 t.Commit();
             }
             var elements = walls.Select(w => new ElementInfoCS(w, false)).ToList();
             List<string> groups = null;
+            var locked = new List<string>();
             DialogResult result;
             using (var form = new FormModifyElementsGroupingByParameters(uiApp, "Group walls", GroupingController("Fire Rating")))
             using (DialogCloser.Start(f =>
@@ -225,6 +227,10 @@ namespace MilaTix.Tests
                 {
                     tree.SelectedNode = node;
                     groups.Add(node.Text + ":" + shown.elementBrowser.bidBrowser.DataGridView.Rows.Count);
+                    // walls have no view name; a read-only parameter's cell is still locked
+                    var cell = shown.elementBrowser.bidBrowser.DataGridView.Rows[0].Cells["Note"];
+                    _ = cell.FormattedValue;
+                    if (cell.ReadOnly) locked.Add(node.Text);
                 }
                 ((Button)shown.Controls.Find("buttonOK", true)[0]).PerformClick();
                 return true;
@@ -237,6 +243,7 @@ namespace MilaTix.Tests
 
             Assert.Equal(DialogResult.OK, result);
             Assert.Equal(new[] { "EI 60:2", "EI 90:1" }, groups.OrderBy(g => g));
+            Assert.Equal(new[] { "EI 90" }, locked);
         }
 
         [Fact]

@@ -31,7 +31,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             bidBrowser.Name = "bidBrowser";
             Controls.Add(bidBrowser);
             // The grid keeps each row's element in a column of its own, out of sight.
-            bidBrowser.DataGridView.ColumnAdded += (s, e) => e.Column.Visible &= e.Column.Name != ElementsToDataTable.ElementColumnName;
+            bidBrowser.DataGridView.ColumnAdded += (s, e) => e.Column.Visible &= e.Column.Name != ElementsToDataTable.ElementColumnName && e.Column.Name != ElementsToDataTable.EditableParametersColumnName;
         }
 
         public BidBrowser BidBrowser
@@ -87,6 +87,7 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             if (visible.Count == 0)
                 visible = table.Columns.Cast<DataColumn>().Select(c => c.ColumnName).Where(n => !hidden.Contains(n)).ToList();
             visible.Add(ElementsToDataTable.ElementColumnName);
+            visible.Add(ElementsToDataTable.EditableParametersColumnName);
 
             bidBrowser.SortTreeView = _sortTreeView;
             bidBrowser.Init(uiApp, table, visible, controler, elements, allDocuments);

@@ -97,9 +97,8 @@ namespace MilaTix.Revit.Extentions.Common.Controls
             {
                 GetViewNameParameterNameForColumn();
             }
-            // When no element has a view-name parameter, no cell is formatted or locked, and the
-            // lookup is retried on every formatting event.
-            if (_viewName == null) return;
+            // When no element has a view-name parameter, the lookup is retried on every formatting
+            // event, and cells are still locked by each row's allowed set.
 
             DataGridView dataGridView1 = (DataGridView)sender;
 
