@@ -146,6 +146,9 @@ namespace MilaTix.Tests
                 var grid0 = Priv.Get<DataGridView>(form.ruleParameterSetControl0, "dataGrid");
                 var grid1 = Priv.Get<DataGridView>(form.ruleParameterSetControl1, "dataGrid");
                 Assert.IsType<DataGridViewCheckBoxCell>(grid1.Rows[1].Cells["Value"]);
+                grid0.Rows[0].Cells["Value"].Value = "abc";
+                form.buttonOK.PerformClick();
+                Assert.True(form.Visible);
                 grid0.Rows[0].Cells["Value"].Value = "300";
                 grid1.Rows[2].Cells["Value"].Value = "R";
                 form.buttonOK.PerformClick();

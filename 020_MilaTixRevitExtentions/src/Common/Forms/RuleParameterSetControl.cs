@@ -396,8 +396,8 @@ namespace MilaTix.Revit.Extentions.Common.Forms
 						//init value in api units
 						if (MyUnit.IsValidUnitType(ruleParameter.UnitType))
 						{
-							// Parsing uses the current culture. Text that doesn't parse throws to
-							// the outer catch, so later rows are not refreshed.
+							// Parsing uses the current culture. Text that doesn't parse fails the
+							// whole refresh, so GetRuleParameterSet returns null.
 							double valueDoub = Convert.ToDouble(ruleParameter.ValueString);
 
 							double cell2digits = valueDoub;
@@ -423,6 +423,7 @@ namespace MilaTix.Revit.Extentions.Common.Forms
 			}
 			catch (Exception)
 			{
+				throw;
 			}
 		}
 
