@@ -204,16 +204,26 @@ namespace MilaTix.Revit.SmartViews.Commands
 
 
                     }
+                    catch
+                    {
+                        // A failure part way rolls back the element's transaction, so its stored
+                        // references stay with views that are still there.
+                        tg.RollBack();
+                        throw;
+                    }
                     finally
                     {
                         // Cancelling rolls back only the current element's transaction. Elements
                         // committed earlier stay deleted.
                         if (Progress.WasTerminatedByUser)
                         {
-                            tg.RollBack();
+                            if (tg.GetStatus() == TransactionStatus.Started)
+                            {
+                                tg.RollBack();
+                            }
                             reporting = null;
                         }
-                        else
+                        else if (tg.GetStatus() == TransactionStatus.Started)
                         {
                             // A commit that ends rolled back clears the image, so no deletion is
                             // reported for it.
