@@ -107,6 +107,19 @@ namespace MilaTix.Tests
         }
 
         [Fact]
+        public void FormListSelector_Sorted_KeepsTheGreyedRowUnticked()
+        {
+            using (var form = new FormListSelector("Pick", Items, true, true, null, new List<int> { 1 }, false, true))
+            {
+                form.Show(); Application.DoEvents();
+                var doors = Priv.Get<ListView>(form, "listView").Items.Cast<ListViewItem>().Single(i => i.Text == "Doors");
+                var tick = new ItemCheckEventArgs(doors.Index, CheckState.Checked, CheckState.Unchecked);
+                Priv.Call(form, "listView_ItemCheck", form, tick);   // input row 1, greyed and sorted to the top
+                Assert.Equal(CheckState.Unchecked, tick.NewValue);
+            }
+        }
+
+        [Fact]
         public void FormListSelector_SingleSelect_ReturnsTheHighlightedRow()
         {
             using (var form = new FormListSelector("Pick", Items))

@@ -25,7 +25,8 @@ namespace MilaTix.Revit.Extentions.Forms
   public class FormListSelector : Form, IF1Help
   {
     /// <summary>
-    /// Positions in the input order of items whose check is forced off by listView_ItemCheck.
+    /// Current positions of the items, given by input order, whose check is forced off by
+    /// listView_ItemCheck; read again on each check, so they follow their rows through sorting.
     /// </summary>
     private IEnumerable<int> _disabledIndices;
     private bool _multiSelect;
@@ -161,7 +162,7 @@ namespace MilaTix.Revit.Extentions.Forms
       }
       if (disabledIndices != null)
       {
-        _disabledIndices = disabledIndices;
+        _disabledIndices = disabledIndices.Select(i => listView.Items[i]).ToList().Select(item => item.Index);
         // Disabled rows are only greyed here; their checks are blocked in listView_ItemCheck.
         foreach (int disabledIndex in disabledIndices)
           listView.Items[disabledIndex].ForeColor = SystemColors.InactiveCaptionText;
