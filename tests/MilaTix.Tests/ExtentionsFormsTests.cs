@@ -127,6 +127,9 @@ namespace MilaTix.Tests
                 form.Show(); Application.DoEvents();
                 Priv.Get<ListView>(form, "listView").Items.Cast<ListViewItem>().First(i => i.Text == "Doors").Selected = true;
                 Assert.Equal(2, form.SelectedId);
+                Priv.Call(form, "OnClick", System.EventArgs.Empty);   // a click on the dialog's empty area
+                Assert.True(form.Visible);
+                Assert.Equal(2, form.SelectedId);
                 Priv.Get<Button>(form, "buttonOk").PerformClick();
                 Assert.Equal(DialogResult.OK, form.DialogResult);
             }

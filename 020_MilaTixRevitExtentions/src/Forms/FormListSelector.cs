@@ -355,7 +355,6 @@ namespace MilaTix.Revit.Extentions.Forms
       Name = nameof (FormListSelector);
       ShowIcon = false;
       Text = "Select item";
-      Click += new EventHandler(cancelButton_Click);
       ResumeLayout(false);
     }
 
