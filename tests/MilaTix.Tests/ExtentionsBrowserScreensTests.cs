@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Ac.AppApi.Models;
@@ -131,6 +132,40 @@ namespace MilaTix.Tests
                 Assert.Equal(DialogResult.OK, form.DialogResult);
                 Assert.Equal("BA - Workroom", form.selectedRow.Cells[GlobalParameters.column_CCSSubClassCodeAndDescription].Value);
             }
+        }
+
+        /// <summary>Sends the service's requests to a listener on this machine, bypassing any proxy.</summary>
+        private sealed class LocalService : IWebRequestCreate
+        {
+            internal static string Url;
+            public WebRequest Create(System.Uri uri) { var r = WebRequest.CreateHttp(Url); r.Proxy = null; return r; }
+        }
+        private static readonly bool Redirected = WebRequest.RegisterPrefix("https://ccs.bips.dk/", new LocalService());
+
+        [Fact]
+        public void CcsSpaceFunction_ADownloadNotInTheSchema_LeavesTheLibraryCopy()
+        {
+            var library = TestSettingsFolder.NewFolder();
+            var copy = Path.Combine(library, GlobalParameters.File_CunecoClassificationFileName);
+            File.WriteAllText(copy, "<CCSSpaceFunctionClassification><ClassPrimary ID=\"1\" Code=\"B\" DescriptionDK=\"Work\" /></CCSSpaceFunctionClassification>");
+            var port = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            port.Start(); LocalService.Url = $"http://127.0.0.1:{((IPEndPoint)port.LocalEndpoint).Port}/"; port.Stop();
+            using (var listener = new HttpListener())
+            using (var d = DialogCloser.Start())
+            using (var form = new FormCCSSpaceFunctionClassification(EmptyModel(), library, GlobalParameters.File_CCSSpaceFunctionClassification))
+            {
+                listener.Prefixes.Add(LocalService.Url); listener.Start();
+                listener.BeginGetContext(ar =>
+                {
+                    var c = listener.EndGetContext(ar);
+                    var body = System.Text.Encoding.UTF8.GetBytes("<Concepts><Concept /></Concepts>");
+                    c.Response.OutputStream.Write(body, 0, body.Length); c.Response.Close();
+                }, null);
+                Assert.True(Redirected);
+                form.RetrieveDataFromWeb();
+                Assert.Equal("B", form.UniformatEntries.Single().Code);
+            }
+            Assert.Contains("Work", File.ReadAllText(copy));
         }
 
         [Fact]

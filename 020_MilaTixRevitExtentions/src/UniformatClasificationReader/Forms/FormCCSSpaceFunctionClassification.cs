@@ -174,9 +174,11 @@ namespace MilaTix.Revit.Extentions.UniformatClasificationReader.Forms
                 httpWebRequest.Method = "GET";
                 httpWebRequest.ContentType = "text/html";
                 var response = (HttpWebResponse)httpWebRequest.GetResponse();
-                // The whole response is parsed before anything is written, so malformed XML fails
-                // here and leaves the existing library file untouched.
+                // The whole response is parsed and read as the classification before anything is
+                // written, so malformed XML or a document of another schema fails here and leaves the
+                // existing library file untouched.
                 var streamReader = XDocument.Load(XmlReader.Create(response.GetResponseStream()));
+                new System.Xml.Serialization.XmlSerializer(classification.GetType()).Deserialize(streamReader.CreateReader());
 
                 try
                 {
