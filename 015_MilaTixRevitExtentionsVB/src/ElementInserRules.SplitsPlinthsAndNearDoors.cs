@@ -151,7 +151,7 @@ namespace MilaTix.Revit.Extentions.VB
                             lstPoints.RemoveAll(c => MilaTix.Utilities.PointUtils.IsPointInJsonPointsCollection(c, lstVl.Select(l => l.Origin).ToList(), .1) is false || c.Equals(mpPoint01));
                             // The side elements are disconnected before splitting and reconnected
                             // by Reconnect after all splits. lstEle collects the original element
-                            // and every piece created, so Reconnect can match them.
+                            // and every piece a kept split created, so Reconnect can match them.
                             foreach(var thisJsonPoint in lstVl)
                             {
                                 thisJsonPoint.Disconect();
@@ -236,6 +236,13 @@ namespace MilaTix.Revit.Extentions.VB
                             }
 
                             MilaTix.ElementUtils.DocumentRefreshUtils.RegenerateDocument(uiApp);
+                            // A rolled-back point leaves no piece or fitting to record, reconnect or
+                            // continue from.
+                            if (st.GetStatus() != Autodesk.Revit.DB.TransactionStatus.Committed)
+                            {
+                                lstEle.Remove(created);
+                                createdFamilyInstance = null;
+                            }
 
                             // Only a committed fitting is recorded and passed on to
                             // ProceedConnect2Category. The next split continues from the newly

@@ -383,6 +383,26 @@ namespace MilaTix.Tests
         }
 
         [Fact]
+        public void AUnionTypeOfAnotherModel_LeavesThePipeWhole_AndNoFittingIsRecorded()
+        {
+            var m = new Model();
+            Pipe pipe = null;
+            m.Do(() =>
+            {
+                pipe = m.Doc.AddElement(new Pipe { Name = "Pipe", Category = Category.GetCategory(m.Doc, BuiltInCategory.OST_PipeCurves), Location = new LocationCurve(Line.CreateBound(new XYZ(0, 2, 9), new XYZ(12, 2, 9))), LevelId = m.Level.Id });
+                m.Symbol("Pipe Fittings", "Standard", BuiltInCategory.OST_PipeFitting);
+            });
+            var other = new Document();
+            var union = other.AddElement(new FamilySymbol { Name = "Union 25", FamilyName = "Pipe Fittings", Category = Category.GetCategory(other, BuiltInCategory.OST_PipeFitting) }, new ElementId(900000L));
+            var data = m.Insert(union, HostType.LocationPoint, Related(pipe),
+                ("Rule", ElementInserRules.Rule_Split), ("LayoutRule", "3"), ("LayoutRuleValue", "4"), ("Justification", "0"),
+                ("LayoutDirection", "0"), ("SEExtension", "0"), ("Offset", "0"), ("Elevation", "0"));
+            // the union made at each point cannot take that type, so the point is undone
+            Assert.Empty(data.Items);
+            Assert.Single(m.Doc.Elements.OfType<Pipe>());
+        }
+
+        [Fact]
         public void ARoom_GetsASkirtingAlongEachOfItsBoundaryLines_MovedInByTheOffset()
         {
             var m = new Model();
