@@ -241,6 +241,7 @@ namespace MilaTix.Revit.Extentions.VB
                             if (st.GetStatus() != Autodesk.Revit.DB.TransactionStatus.Committed)
                             {
                                 lstEle.Remove(created);
+                                created = null;
                                 createdFamilyInstance = null;
                             }
 
@@ -263,6 +264,8 @@ namespace MilaTix.Revit.Extentions.VB
 
                                 ProceedConnect2Category(ref createdFamilyInstance, oRuleParameterSet, defaultElementCurve1);
                             }
+                            else if (created is object)
+                                dElement = created;
                         }
                         // The original end points are reconnected after all splits, because
                         // splitting can leave the run ends unconnected from their neighbours.

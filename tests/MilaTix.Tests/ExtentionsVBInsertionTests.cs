@@ -383,6 +383,27 @@ namespace MilaTix.Tests
         }
 
         [Fact]
+        public void APipe_WithTapsAtItsSplitPoints_IsSplitAtEachOfThem_WithoutAUnionThere()
+        {
+            var m = new Model();
+            Pipe pipe = null;
+            FamilySymbol union = null;
+            m.Do(() =>
+            {
+                pipe = m.Doc.AddElement(new Pipe { Name = "Pipe", Category = Category.GetCategory(m.Doc, BuiltInCategory.OST_PipeCurves), Location = new LocationCurve(Line.CreateBound(new XYZ(0, 2, 9), new XYZ(12, 2, 9))), LevelId = m.Level.Id });
+                union = m.Symbol("Pipe Fittings", "Union 25", BuiltInCategory.OST_PipeFitting);
+                var tap = m.Symbol("Equipment", "Tap", BuiltInCategory.OST_MechanicalEquipment);
+                foreach (var x in new[] { 4.0, 8.0 }) m.Doc.Create.NewFamilyInstance(new XYZ(x, 2, 9), tap, m.Level, StructuralType.NonStructural);
+            });
+            var data = m.Insert(union, HostType.LocationPoint, Related(pipe),
+                ("Rule", ElementInserRules.Rule_Split), ("LayoutRule", "3"), ("LayoutRuleValue", "4"), ("Justification", "0"),
+                ("LayoutDirection", "0"), ("SEExtension", "0"), ("Offset", "0"), ("Elevation", "0"));
+            // three connectors meet at each tap (both pieces and the tap's), so no union is made there
+            Assert.Empty(data.Items);
+            Assert.Equal(new[] { 0.0, 4.0, 8.0 }, m.Doc.Elements.OfType<Pipe>().Select(p => Math.Round(((LocationCurve)p.Location).Curve.GetEndPoint(0).X, 6)).OrderBy(x => x));
+        }
+
+        [Fact]
         public void AUnionTypeOfAnotherModel_LeavesThePipeWhole_AndNoFittingIsRecorded()
         {
             var m = new Model();
