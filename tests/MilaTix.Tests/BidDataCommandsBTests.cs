@@ -297,6 +297,31 @@ namespace MilaTix.Tests
         }
 
         [Fact]
+        public void CreateSharedParametersForCcss_WithAColumnTheElementLacks_CreatesItsParameterWithTheRowsValue()
+        {
+            var m = new Model();
+            using (var host = new Form())
+            using (var modify = new Form { Name = "MODIFY2_TEST" })
+            {
+                var c = Control(m, host);
+                modify.Show();
+                var table = new System.Data.DataTable();
+                table.Columns.Add(GlobalParameters.column_CCSSpaceClassCode);
+                var row = table.Rows.Add("B1");
+                using (DialogCloser.Start(f =>
+                {
+                    // The list of parameters created: OK writes the values.
+                    var ok = f.Controls.Cast<Control>().OfType<Button>().FirstOrDefault(b => b.Text == "OK");
+                    if (f == host || f == modify || ok == null) return f == host || f == modify;
+                    ok.PerformClick();
+                    return true;
+                }))
+                    c.CreateSharedParametersForCCSS(new List<ElementDataRow> { new ElementDataRow(m.Chairs[0], row) });
+                Assert.Equal("B1", m.Chairs[0].LookupParameter(GlobalParameters.column_CCSSpaceClassCode)?.AsString());
+            }
+        }
+
+        [Fact]
         public void GeneralParameterCreation_WithALibrary_CreatesTheCategorysNormativeParametersOnTheSelectedElements()
         {
             var m = new Model();

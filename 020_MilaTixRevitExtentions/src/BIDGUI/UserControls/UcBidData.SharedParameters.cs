@@ -495,6 +495,16 @@ public partial class UcBidData : UserControl
                     {
                         //Create shared parameters
                         var definitions = new Dictionary<string, SharedParameters.Definition>();
+                        // One text parameter per column except GUID and ID; as on the CCS row
+                        // path, the class and description columns are type parameters.
+                        foreach (DataColumn dataColumn in elementDataRowList[0].dataRow.Table.Columns)
+                            if (!dataColumn.ColumnName.Equals(GlobalParameters.column_GUID) &&
+                                !dataColumn.ColumnName.Equals(GlobalParameters.column_ID))
+                                definitions[dataColumn.ColumnName] = new SharedParameters.Definition(dataColumn.ColumnName,
+                                    SpecTypeId.String.Text, cats, GroupTypeId.Data,
+                                    !(dataColumn.ColumnName.Equals(GlobalParameters.column_CCSClassCodeAndDescription) ||
+                                      dataColumn.ColumnName.Equals(GlobalParameters.column_CCSSubClassCodeAndDescription) ||
+                                      dataColumn.ColumnName.Equals(GlobalParameters.column_CCSSpaceMainClassDescription)), false);
 
                         SharedParameters.CreateSharedParametersNew(
                             BidDataHolder.DocumentHolder.CurrentProjectDocument,
