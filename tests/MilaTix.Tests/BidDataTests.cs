@@ -179,6 +179,55 @@ namespace MilaTix.Tests
         }
 
         [Fact]
+        public void DeleteRows_ARowAddedWithoutItsSourceRow_IsReportedToTheUser()
+        {
+            var m = new Model();
+            using (var host = new Form())
+            {
+                var c = Control(m, host);
+                var added = ((DataTable)c.dataGridView.DataSource).Clone();
+                var row = added.NewRow();
+                row["Mark"] = "N1";
+                added.Rows.Add(row);
+                c.AddNewDataRowsToGrid(added);
+                c.dataGridView.ClearSelection();
+                c.dataGridView.Rows[RowOf(c, "N1")].Selected = true;
+                var texts = new MessageBoxTexts();
+                using (DialogCloser.Start(f => f == host || texts.Handler(f)))
+                    c.menuItemDeleteRows_Click(new ToolStripMenuItem("Delete rows"), EventArgs.Empty);
+                Assert.Single(texts.Texts);
+            }
+        }
+
+        [Fact]
+        public void DeleteRows_RunModalWithoutAnOpenTransaction_TellsTheUserTheElementWasNotDeleted()
+        {
+            var m = new Model();
+            var texts = new MessageBoxTexts();
+            using (var host = new Form())
+            using (DialogCloser.Start(f => f == host || texts.Handler(f)))
+            {
+                host.Load += (s, e) =>
+                {
+                    var c = new UcBidData { Dock = DockStyle.Fill };
+                    host.Controls.Add(c);
+                    _ = TestSettingsFolder.Root;
+                    c.DocumentHolder = new DocumentContainer(m.UiApp, false, true);
+                    c.BidDataHolder = new BidDataHolder(c.DocumentHolder, new List<Category> { m.WallsCategory }) { FormDefaultParameters = new List<string> { "Mark" } };
+                    c.InitializeContentControllers(false, false, true, "sp_" + Guid.NewGuid().ToString("N") + ".xml", "g_" + Guid.NewGuid().ToString("N") + ".xml");
+                    c.InitializeCommandsManager(null);
+                    c.UpdateTree();
+                    c.dataGridView.Rows[RowOf(c, "W1")].Selected = true;
+                    c.menuItemDeleteRows_Click(new ToolStripMenuItem("Delete rows"), EventArgs.Empty);
+                    host.BeginInvoke(new Action(host.Close));
+                };
+                host.ShowDialog();
+            }
+            Assert.NotNull(m.Doc.GetElement(m.Walls[2].Id));
+            Assert.Single(texts.Texts);
+        }
+
+        [Fact]
         public void ChangeValue_WritesTheTypedValueIntoTheSelectedRowsParameter()
         {
             var m = new Model();

@@ -599,8 +599,12 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
                     UpdateTree();
                     this.EndTransaction(false, false);
                 }
-                catch
+                catch (Exception ex)
                 {
+                    // Hides the progress display before reporting the error, so the message box
+                    // is not left behind it.
+                    Utilities.ProgressUtilities.Hide();
+                    MessageBox.Show(ex.Message, Ac.Mui.Localization.GetString("messageBoxCaptionMessage"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
                 finally
                 {

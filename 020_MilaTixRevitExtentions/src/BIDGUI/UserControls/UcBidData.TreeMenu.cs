@@ -39,16 +39,17 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
         {
             try
             {
-                // A null or empty set is ignored. Any deletion error is swallowed.
+                // A null or empty set is ignored. A deletion error is shown to the user.
                 if (elementSetForDelete != null && elementSetForDelete.Size > 0)
                 {
                     DocumentUtils.DeleteElement(DocumentHolder.CurrentProjectDocument,
                         elementSetForDelete);
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                Revit.Extentions.Utilities.ProgressUtilities.Hide();
+                MessageBox.Show(ex.Message, Localization.GetString("messageBoxCaptionMessage"), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
