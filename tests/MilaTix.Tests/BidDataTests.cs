@@ -366,6 +366,35 @@ namespace MilaTix.Tests
         }
 
         [Fact]
+        public void ExcelImport_ChangeValues_SkipsARowWithoutId_AndReportsANonNumericId()
+        {
+            var m = new Model();
+            using (var host = new Form())
+            {
+                var c = Control(m, host);
+                var table = ((DataTable)c.dataGridView.DataSource).Clone();
+                table.Columns.Add("Id", typeof(string));
+                table.Columns.Remove("ParameterInfoList");
+                table.Columns.Remove(BidDataHolder.ElementColumn);
+                table.Rows.Add(table.NewRow());   // an empty Id cell
+                var row = table.NewRow();
+                row["Id"] = m.Doors[1].Id.Value.ToString();
+                row["Comments"] = "from Excel";
+                table.Rows.Add(row);
+                var texts = new MessageBoxTexts();
+                using (DialogCloser.Start(f => f == host || texts.Handler(f)))
+                {
+                    c.ChangeValues(table);
+                    Assert.Equal("from Excel", m.Doors[1].LookupParameter("Comments").AsString());
+                    Assert.Empty(texts.Texts);
+                    row["Id"] = "D1";
+                    c.ChangeValues(table);
+                    Assert.Single(texts.Texts);
+                }
+            }
+        }
+
+        [Fact]
         public void Buttons_RaiseTheirEventsForTheHost_InPlaceOfTheirOwnAction()
         {
             var m = new Model();

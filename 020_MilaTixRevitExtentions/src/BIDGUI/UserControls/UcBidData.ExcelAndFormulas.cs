@@ -273,10 +273,10 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
                     foreach (DataRow row in dtForExcel.Rows)
                     {
                         string sId = row["Id"].ToString();
-                        if (sId != null)
+                        if (!string.IsNullOrEmpty(sId))
                         {
                             // A non-numeric Id throws here. The outer catch then abandons the
-                            // remaining rows.
+                            // remaining rows and shows the error.
                             Element element = DocumentHolder.CurrentProjectDocument.GetElement(ElementIdWrapper.Create(int.Parse(sId)));
                             foreach (DataColumn column in dtForExcel.Columns)
                             {
@@ -310,8 +310,9 @@ namespace MilaTix.Revit.Extentions.BIDGUI.UserControls
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Windows.Forms.MessageBox.Show(ex.Message);
             }
             finally
             {
