@@ -279,7 +279,7 @@ namespace MilaTix.Tests
         }
 
         [Fact]
-        public void CreateSharedParametersForCcss_WithAModelessModifyForm_StoresTheRowsValueInTheElement()
+        public void CreateSharedParametersForCcss_WithAModelessModifyForm_StoresTheRowsValuesInTheElement_CreatingTheParametersItLacks()
         {
             var m = new Model();
             using (var host = new Form())
@@ -289,25 +289,8 @@ namespace MilaTix.Tests
                 modify.Show();
                 var table = new System.Data.DataTable();
                 table.Columns.Add("Comments");
-                var row = table.Rows.Add("Seat");
-                using (DialogCloser.Start(f => f == host || f == modify))
-                    c.CreateSharedParametersForCCSS(new List<ElementDataRow> { new ElementDataRow(m.Chairs[0], row) });
-                Assert.Equal("Seat", Comments(m.Chairs[0]));
-            }
-        }
-
-        [Fact]
-        public void CreateSharedParametersForCcss_WithAColumnTheElementLacks_CreatesItsParameterWithTheRowsValue()
-        {
-            var m = new Model();
-            using (var host = new Form())
-            using (var modify = new Form { Name = "MODIFY2_TEST" })
-            {
-                var c = Control(m, host);
-                modify.Show();
-                var table = new System.Data.DataTable();
                 table.Columns.Add(GlobalParameters.column_CCSSpaceClassCode);
-                var row = table.Rows.Add("B1");
+                var row = table.Rows.Add("Seat", "B1");
                 using (DialogCloser.Start(f =>
                 {
                     // The list of parameters created: OK writes the values.
@@ -317,6 +300,7 @@ namespace MilaTix.Tests
                     return true;
                 }))
                     c.CreateSharedParametersForCCSS(new List<ElementDataRow> { new ElementDataRow(m.Chairs[0], row) });
+                Assert.Equal("Seat", Comments(m.Chairs[0]));
                 Assert.Equal("B1", m.Chairs[0].LookupParameter(GlobalParameters.column_CCSSpaceClassCode)?.AsString());
             }
         }

@@ -345,28 +345,7 @@ namespace MilaTix.Tests
         }
 
         [Fact]
-        public void ExcelImport_ChangeValues_WritesTheEditedValuesByElementId()
-        {
-            var m = new Model();
-            using (var host = new Form())
-            {
-                var c = Control(m, host);
-                var table = ((DataTable)c.dataGridView.DataSource).Clone();
-                table.Columns.Add("Id", typeof(int));
-                table.Columns.Remove("ParameterInfoList");
-                table.Columns.Remove(BidDataHolder.ElementColumn);
-                var row = table.NewRow();
-                row["Id"] = (int)m.Doors[1].Id.Value;
-                row["Comments"] = "from Excel";
-                table.Rows.Add(row);
-                c.ChangeValues(table);
-                Assert.Equal("from Excel", m.Doors[1].LookupParameter("Comments").AsString());
-                Assert.Equal("", m.Doors[0].LookupParameter("Comments").AsString());
-            }
-        }
-
-        [Fact]
-        public void ExcelImport_ChangeValues_SkipsARowWithoutId_AndReportsANonNumericId()
+        public void ExcelImport_ChangeValues_WritesTheEditedValuesByElementId_AndReportsANonNumericId()
         {
             var m = new Model();
             using (var host = new Form())
@@ -376,7 +355,7 @@ namespace MilaTix.Tests
                 table.Columns.Add("Id", typeof(string));
                 table.Columns.Remove("ParameterInfoList");
                 table.Columns.Remove(BidDataHolder.ElementColumn);
-                table.Rows.Add(table.NewRow());   // an empty Id cell
+                table.Rows.Add(table.NewRow());   // an empty Id cell is passed over
                 var row = table.NewRow();
                 row["Id"] = m.Doors[1].Id.Value.ToString();
                 row["Comments"] = "from Excel";
@@ -386,6 +365,7 @@ namespace MilaTix.Tests
                 {
                     c.ChangeValues(table);
                     Assert.Equal("from Excel", m.Doors[1].LookupParameter("Comments").AsString());
+                    Assert.Equal("", m.Doors[0].LookupParameter("Comments").AsString());
                     Assert.Empty(texts.Texts);
                     row["Id"] = "D1";
                     c.ChangeValues(table);
