@@ -116,15 +116,12 @@ namespace MilaTix.Tests
                 Assert.Equal(new[] { "W2", "W3" }, Column(c, "Mark").OrderBy(x => x));
             }
         }
-        [Fact]
-        public void BidData_RunModal_ChangesTheModelInTheHostsTransaction()
+        /// <summary>Shows the control in a modal dialog and deletes W1's row there; true when the control ran modeless.</summary>
+        private static bool DeleteW1InAModalDialog(Model m)
         {
-            var m = new Model();
             bool modeless = true;
-            using (var t = new Transaction(m.Doc, "host command"))
             using (var host = new Form())
             {
-                t.Start();
                 host.Load += (s, e) =>
                 {
                     var c = new UcBidData { Dock = DockStyle.Fill };
@@ -141,7 +138,18 @@ namespace MilaTix.Tests
                     host.BeginInvoke(new Action(host.Close));
                 };
                 host.ShowDialog();
-                Assert.False(modeless);
+            }
+            return modeless;
+        }
+
+        [Fact]
+        public void BidData_RunModal_ChangesTheModelInTheHostsTransaction()
+        {
+            var m = new Model();
+            using (var t = new Transaction(m.Doc, "host command"))
+            {
+                t.Start();
+                Assert.False(DeleteW1InAModalDialog(m));
                 var id = m.Walls[2].Id;
                 Assert.Null(m.Doc.GetElement(id));
                 t.RollBack();
@@ -204,25 +212,8 @@ namespace MilaTix.Tests
         {
             var m = new Model();
             var texts = new MessageBoxTexts();
-            using (var host = new Form())
-            using (DialogCloser.Start(f => f == host || texts.Handler(f)))
-            {
-                host.Load += (s, e) =>
-                {
-                    var c = new UcBidData { Dock = DockStyle.Fill };
-                    host.Controls.Add(c);
-                    _ = TestSettingsFolder.Root;
-                    c.DocumentHolder = new DocumentContainer(m.UiApp, false, true);
-                    c.BidDataHolder = new BidDataHolder(c.DocumentHolder, new List<Category> { m.WallsCategory }) { FormDefaultParameters = new List<string> { "Mark" } };
-                    c.InitializeContentControllers(false, false, true, "sp_" + Guid.NewGuid().ToString("N") + ".xml", "g_" + Guid.NewGuid().ToString("N") + ".xml");
-                    c.InitializeCommandsManager(null);
-                    c.UpdateTree();
-                    c.dataGridView.Rows[RowOf(c, "W1")].Selected = true;
-                    c.menuItemDeleteRows_Click(new ToolStripMenuItem("Delete rows"), EventArgs.Empty);
-                    host.BeginInvoke(new Action(host.Close));
-                };
-                host.ShowDialog();
-            }
+            using (DialogCloser.Start(f => f.GetType() == typeof(Form) || texts.Handler(f)))   // the host stays open
+                DeleteW1InAModalDialog(m);
             Assert.NotNull(m.Doc.GetElement(m.Walls[2].Id));
             Assert.Single(texts.Texts);
         }
